@@ -1,0 +1,239 @@
+using Alsarel.UI.App.Module.Common.View;
+using Alsarel.UI.Common;
+using Alsarel.UI.Common.Events;
+using Alsarel.UI.Models;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
+using System.Collections.Specialized;
+using System.Windows;
+
+namespace Alsarel.UI.App.Module.Common.ViewModel
+{
+  /// <summary>
+  /// Tracks the current app's notification list, keeps the counts shown in the view, and raises an
+  /// alert for each notification type that calls for one.
+  /// </summary>
+  public class NotificationsViewModel : ViewModelBase, INotificationsViewModel
+  {
+    #region fields
+    private bool _hasNotices;
+    IApp _appInstance;
+    IAppModel _appModel;
+    NotifyCollectionChangedEventHandler _noticesAddedHandler;
+
+    int _newNotices;
+    #endregion
+    #region Properties
+    public AppCommand<object> CloseCommand { get; set; }
+    public AppCommand<object> CancelCommand { get; set; }
+    public AppCommand<object> ClearCommand { get; set; }
+
+    public INotificationsView View { get; set; }
+
+    public bool HasActivity
+    {
+      get
+      {
+        return _hasNotices;
+      }
+      set
+      {
+        if (_hasNotices != value)
+        {
+          _hasNotices = value;
+          OnPropertyChanged("HasActivity");
+        }
+      }
+    }
+    public IApp CurrentApp
+    {
+      get
+      {
+        return _appInstance;
+      }
+      set
+      {
+        if (_appInstance != value)
+        {
+          _appInstance = value;
+          OnPropertyChanged("CurrentApp");
+        }
+      }
+    }
+
+    public int NewNotices
+    {
+      get
+      {
+        return _newNotices;
+      }
+      set
+      {
+        if (_newNotices != value)
+        {
+          _newNotices = value;
+          OnPropertyChanged("NewNotices");
+        }
+      }
+    }
+    #endregion
+    #region Constructor
+    public NotificationsViewModel(IEventAggregator eventAggr, IRegionManager regMgr, INotificationsView view, IAppModel appModel)
+      : base(eventAggr, regMgr)
+    {
+      View = view;
+      View.ViewModel = this;
+
+      _appModel = appModel;
+      _appInstance = appModel.CurrentAppInstance;
+
+      CloseCommand = new AppCommand<object>(OnCloseCommand);
+      CancelCommand = new AppCommand<object>(OnCancelCommand);
+      ClearCommand = new AppCommand<object>(OnClearCommand);
+
+      EventAggregator.GetEvent<AppUpdatedEvent>().Subscribe(OnAppUpdated, ThreadOption.UIThread);
+      _noticesAddedHandler = new NotifyCollectionChangedEventHandler(Activities_CollectionChanged);
+    }
+    #endregion
+
+    #region Event Handlers
+    private void Activities_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+    {
+      // Both values come from the whole collection after any change, so Clear and Remove also
+      // reset them.
+      HasActivity = _appInstance.NotificationManager.Notifications.Count > 0;
+      NewNotices = _appInstance.NotificationManager.Notifications.Count;
+
+      if(e.Action == NotifyCollectionChangedAction.Add)
+      {
+        // Only the first item of an Add is checked, so a batch add alerts for at most its first
+        // notification.
+        bool requiresAlert = RequiresAlert(e.NewItems[0] as INotification);
+        if(requiresAlert)
+        {
+          // The alert's context is the active shell window's view model. This line fails if the
+          // active window is not an IShellView.
+          EventAggregator.GetEvent<ShowAlertEvent>().Publish(new AlsarelUIEventArgs() 
+          {Context = (_appModel.ActiveWindow as IShellView).ViewModel, Payload = e.NewItems[0]});
+        }
+      }
+    }
+
+    /// <summary>
+    /// Every listed type alerts except unknown and ignored. Any value that is not listed also gives
+    /// false.
+    /// </summary>
+    bool RequiresAlert(INotification notification)
+    {
+      bool ret = false;
+      switch(notification.TypeId)
+      {
+        case NGNotificationTypeId.ackreceived:
+          ret = true;
+          break;
+        case NGNotificationTypeId.boltbig:
+          ret = true;
+          break;
+        case NGNotificationTypeId.boltheader:
+          ret = true;
+          break;
+        case NGNotificationTypeId.booleanupdate:
+          ret = true;
+          break;
+        case NGNotificationTypeId.collectioncontrol:
+          ret = true;
+          break;
+        case NGNotificationTypeId.exportspan:
+          ret = true;
+          break;
+        case NGNotificationTypeId.rawimage:
+          ret = true;
+          break;
+        case NGNotificationTypeId.rawimagecontent:
+          ret = true;
+          break;
+        case NGNotificationTypeId.simplestatus:
+          ret = true;
+          break;
+        case NGNotificationTypeId.slidershow:
+          ret = true;
+          break;
+        case NGNotificationTypeId.triggerupdate:
+          ret = true;
+          break;
+        case NGNotificationTypeId.viewerimage:
+          ret = true;
+          break;
+        case NGNotificationTypeId.viewerimagecontent:
+          ret = true;
+          break;
+        case NGNotificationTypeId.viewerimageready:
+          ret = true;
+          break;
+        case NGNotificationTypeId.viewerrotation:
+          ret = true;
+          break;
+        case NGNotificationTypeId.camstate:
+          ret = true;
+          break;   
+        case NGNotificationTypeId.obdone:
+          ret = true;
+          break;
+        case NGNotificationTypeId.obstep:
+          ret = true;
+          break;         
+        case NGNotificationTypeId.welcomeresource:
+          ret = true;
+          break;
+        case NGNotificationTypeId.obstart:
+          ret = true;
+          break;
+        case NGNotificationTypeId.welcomedone:
+          ret = true;
+          break;
+        case NGNotificationTypeId.unknown:
+          break;
+        case NGNotificationTypeId.ignored:
+          break;
+      }
+      return ret;
+    }
+
+    /// <summary>
+    /// The handler is removed from the previous app before it is added to the new one, so a
+    /// notification is never counted twice. The new app instance must not be null.
+    /// </summary>
+    public void OnAppUpdated(object arg)
+    {
+      if (_appInstance != null)
+      {
+        _appInstance.NotificationManager.Notifications.CollectionChanged -= _noticesAddedHandler;
+      }
+      CurrentApp = _appModel.CurrentAppInstance;
+      _appInstance.NotificationManager.Notifications.CollectionChanged += _noticesAddedHandler;
+    }
+
+    void OnCloseCommand(object param)
+    {
+    }
+
+    void OnCancelCommand(object param)
+    {
+    }
+
+    void OnClearCommand(object param)
+    {
+      _appInstance.NotificationManager.Notifications.Clear();
+    }
+    #endregion
+    #region INotificationsViewModel Members
+
+    object INotificationsViewModel.MyContext
+    {
+      get { return this.MyContext; }
+      set { this.MyContext = value; }
+    }
+    #endregion
+  }
+}

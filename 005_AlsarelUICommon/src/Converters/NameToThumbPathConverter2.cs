@@ -1,0 +1,61 @@
+using System;
+using System.Windows.Data;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using System.Collections;
+using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
+
+namespace Alsarel.UI.Common.Converters
+{
+    /// <summary>
+    /// Maps the index of an album to a thumbnail file from a fixed folder, by position.
+    /// </summary>
+    public class NameToThumbPathConverter2 : IMultiValueConverter
+    {
+        static string[] _files;
+        static int _fileCount = 0;
+        /// <summary>
+        /// Runs once per process. It throws if the folder is missing, which makes the type
+        /// unusable.
+        /// </summary>
+        static NameToThumbPathConverter2()
+        {
+            String filter = "*.png;*.jpg;*.bmp";
+            // Directory.GetFiles takes only one pattern, so the filter list is split and the
+            // results joined.
+            _files = filter.Split(';')
+                .SelectMany(f => Directory.GetFiles("C:\\Temp\\pics_thumbs", f))
+                .ToArray();
+
+            _fileCount = _files.Count();
+        }
+
+
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            var albums = values[1] as IEnumerable<object>;
+            if (albums == null)
+            {
+                return new Uri(_files[0]);
+            }
+            for (int i = 0; i < albums.Count(); i++)
+            {
+                // Album i gets file i, so there must be at least as many files as albums. An album
+                // not in the list gets the first file.
+                if (albums.ElementAt(i) == values[0])
+                {
+                    return new Uri(_files[i]);
+                }
+            }
+            return new Uri(_files[0]);
+        }
+
+       public object[] ConvertBack(object value, Type[]targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+
+    }
+   
+}

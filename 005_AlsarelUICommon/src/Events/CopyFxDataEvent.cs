@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace Alsarel.UI.Common.Events
+{
+    /// <summary>
+    /// Prism event requesting a copy of the effect data; it carries AlsarelUIEventArgs.
+    /// </summary>
+    public class CopyFxDataEvent : CompositePresentationEvent<AlsarelUIEventArgs>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace Alsarel.UI.Common.Events
+{
+    /// <summary>
+    /// Subscribers receive whatever AlsarelUIEventArgs instance was passed to Publish.
+    /// </summary>
+    public class ShowNotificationsEvent : CompositePresentationEvent<AlsarelUIEventArgs>
+    {
+    }
+}

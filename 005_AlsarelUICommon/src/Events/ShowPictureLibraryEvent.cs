@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace Alsarel.UI.Common.Events
+{
+    /// <summary>
+    /// Default subscriptions hold weak references, so handlers need an owner kept alive.
+    /// </summary>
+    public class ShowPictureLibraryEvent : CompositePresentationEvent<AlsarelUIEventArgs>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace Alsarel.UI.Common.Events
+{
+    /// <summary>
+    /// This empty subclass only gives the message its own event type.
+    /// </summary>
+    public class ShowViewSettingsEvent : CompositePresentationEvent<AlsarelUIEventArgs>
+    {
+    }
+}

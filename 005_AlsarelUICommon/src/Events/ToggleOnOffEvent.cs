@@ -1,0 +1,12 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace Alsarel.UI.Common.Events
+{
+  /// <summary>
+  /// Defines a UI event that passes AlsarelUIEventArgs
+  /// </summary>
+  public class ToggleOnOffEvent
+      : CompositePresentationEvent<AlsarelUIEventArgs>
+  {
+  }
+}

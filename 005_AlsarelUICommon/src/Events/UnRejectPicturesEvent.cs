@@ -1,0 +1,11 @@
+using Microsoft.Practices.Prism.Events;
+
+namespace Alsarel.UI.Common.Events
+{
+    /// <summary>
+    /// Prism event keyed by its type; payload is a AlsarelUIEventArgs instance.
+    /// </summary>
+    public class UnRejectPicturesEvent : CompositePresentationEvent<AlsarelUIEventArgs>
+    {
+    }
+}

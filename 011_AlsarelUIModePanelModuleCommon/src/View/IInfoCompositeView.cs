@@ -1,0 +1,10 @@
+namespace Alsarel.UI.ModePanel.Module.Common.View
+{
+   /// <summary>
+   /// Host that swaps in an info sub-view.
+   /// </summary>
+   public interface IInfoCompositeView
+   {
+      void SetSubView(object view);
+   }
+}

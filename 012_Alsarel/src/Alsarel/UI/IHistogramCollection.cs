@@ -1,0 +1,8 @@
+namespace Alsarel.UI {
+    /// <summary>
+    /// Returns one histogram for each colour component.
+    /// </summary>
+    public interface IHistogramCollection {
+        IHistogram getHistogram(NGHistogramComponent component);
+    }
+}

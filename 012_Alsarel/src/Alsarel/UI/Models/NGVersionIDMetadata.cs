@@ -1,0 +1,12 @@
+namespace Alsarel.UI.Models
+{
+    public class NGVersionIDMetadata
+    {
+        /// <summary>
+        /// No state is held; every instance is empty.
+        /// </summary>
+        public NGVersionIDMetadata()
+        {
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Alsarel.UI.Models;
+
+namespace LFWrapper
+{
+    /// <summary>
+    /// Library base class; it owns a NativeRecord16J, raises change notifications and keeps a
+    /// registry of named native collections.
+    /// </summary>
+    public unsafe abstract class NativeLibraryBase : IModelNotifier, IDisposable
+    {
+        event PropertyChangedEventHandler m_propertyChanged;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        NativeRecord16J* m_impl;
+        public virtual event PropertyChangedEventHandler PropertyChanged
+        {
+            // Subscription changes lock on the instance, so concurrent add and remove calls never
+            // overwrite each other's delegate chains.
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(this.m_propertyChanged, (Delegate)value);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
+            }
+        }
+        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        {
+            PropertyChangedEventHandler handler = this.m_propertyChanged;
+            if (handler != null) {
+                handler(value0, value1);
+            }
+        }
+        void ReleaseNative()
+        {
+            // Native cleanup through Module1.wkg runs before the memory is freed, and nothing
+            // happens when no record is attached.
+            NativeRecord16J* impl = m_impl;
+            if (impl != null) {
+                Module1.wkg((boost.CameraBase*)impl);
+                Module1.delete((void*)impl);
+            }
+        }
+        public virtual void NotifyPropertyChanged(string propertyName)
+        {
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        /// <summary>
+        /// Detaching leaves this wrapper without a native record; later disposal skips native
+        /// cleanup and leaves the record to its new owner.
+        /// </summary>
+        public virtual void DetachChild()
+        {
+            m_impl = null;
+        }
+        [
+            HandleProcessCorruptedStateExceptions
+        ]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            this.ReleaseNative();
+        }
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        /// <summary>
+        /// A later registration under the same name replaces the earlier collection.
+        /// </summary>
+        protected void RegisterObservableCollection(string collectionName, IObservableNativeCollectionNotifier collection)
+        {
+            this.m_collections[collectionName] = collection;
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Alsarel.UI.Models;
+
+namespace LFWrapper
+{
+    /// <summary>
+    /// Base for managed models that own one native record through m_impl and forward property
+    /// changes to bound views; subclasses register their observable collections by name.
+    /// </summary>
+    public unsafe abstract class NativeModelBase : IModelNotifier, IDisposable
+    {
+        event 
+        PropertyChangedEventHandler m_propertyChanged;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> 
+        m_collections;
+        NativeRecord16A* m_impl;
+        public virtual 
+        event PropertyChangedEventHandler PropertyChanged
+        {
+            // Synchronized locks on this instance, so adding and removing handlers from different
+            // threads cannot lose a subscriber.
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(this.m_propertyChanged, (Delegate)value);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
+            }
+        }
+        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        {
+            // The handler is copied to a local first, so a handler removed on another thread
+            // between the null test and the call cannot cause a null invocation.
+            PropertyChangedEventHandler handler = this.m_propertyChanged;
+            if (handler != null) {
+                handler(value0, value1);
+            }
+        }
+        void ReleaseNative()
+        {
+            // The native record is first passed to Module1.wke and then its memory is freed; this
+            // order must be kept, since the record cannot be used once it is deleted.
+            NativeRecord16A* impl = m_impl;
+            if (impl != null) {
+                Module1.wke((boost.SceneBase*)impl);
+                Module1.delete((void*)impl);
+            }
+        }
+        public virtual void NotifyPropertyChanged(string propertyName)
+        {
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        /// <summary>
+        /// After this call, disposing the object no longer frees the native record, so use it only
+        /// when something else has taken ownership of that record.
+        /// </summary>
+        public virtual void DetachChild()
+        {
+            m_impl = null;
+        }
+        [
+            HandleProcessCorruptedStateExceptions
+        ]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            this.ReleaseNative();
+        }
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        protected void RegisterObservableCollection(string collectionName, IObservableNativeCollectionNotifier collection)
+        {
+            // The indexer replaces any collection already registered under the same name instead
+            // of throwing on a duplicate key.
+            this.m_collections[collectionName] = collection;
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Alsarel.UI.Models;
+
+namespace LFWrapper
+{
+    /// <summary>
+    /// Base for picture models; it owns a NativeRecord16Y and does no collection registry work of
+    /// its own.
+    /// </summary>
+    public unsafe abstract class NativePictureBase : IModelNotifier, IDisposable
+    {
+        event 
+        PropertyChangedEventHandler m_propertyChanged;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> 
+        m_collections;
+        NativeRecord16Y* m_impl;
+        public virtual event 
+        PropertyChangedEventHandler PropertyChanged
+        {
+            // Handler changes lock on the instance, so simultaneous subscribers from different
+            // threads are all kept.
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(this.m_propertyChanged, (Delegate)value);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
+            }
+        }
+        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        {
+            // A snapshot of the delegate is taken so an unsubscribe that races with this call
+            // cannot null the handler between the test and the invocation.
+            PropertyChangedEventHandler handler = this.m_propertyChanged;
+            if (handler != null) {
+                handler(value0, value1);
+            }
+        }
+        void ReleaseNative()
+        {
+            // Native teardown through Module1.wkh must come before the delete; a null record is
+            // skipped.
+            NativeRecord16Y* impl = m_impl;
+            if (impl != null) {
+                Module1.wkh((boost.LensBase*)impl);
+                Module1.delete((void*)impl);
+            }
+        }
+        public virtual void NotifyPropertyChanged(string propertyName)
+        {
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        /// <summary>
+        /// Once detached, Dispose no longer touches the native record; whoever now owns it must
+        /// free it.
+        /// </summary>
+        public virtual void DetachChild()
+        {
+            m_impl = null;
+        }
+        [
+            HandleProcessCorruptedStateExceptions
+        ]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            this.ReleaseNative();
+        }
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

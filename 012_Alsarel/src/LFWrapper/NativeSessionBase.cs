@@ -1,0 +1,77 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Alsarel.UI.Models;
+
+namespace LFWrapper
+{
+    /// <summary>
+    /// Session base class; it owns a NativeRecord16F and raises change notifications.
+    /// </summary>
+    public unsafe abstract class NativeSessionBase : IModelNotifier, IDisposable
+    {
+        event PropertyChangedEventHandler m_propertyChanged;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        NativeRecord16F* m_impl;
+        public virtual event PropertyChangedEventHandler PropertyChanged
+        {
+            // Subscription changes lock on the instance, so handlers added from several threads
+            // are not lost.
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(this.m_propertyChanged, (Delegate)value);
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
+            }
+        }
+        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        {
+            // The delegate is snapshotted locally so a concurrent removal between the check and
+            // the call cannot cause a null invocation.
+            PropertyChangedEventHandler handler = this.m_propertyChanged;
+            if (handler != null) {
+                handler(value0, value1);
+            }
+        }
+        void ReleaseNative()
+        {
+            // The record is passed to Module1.wkj and then freed; a missing record skips both
+            // steps.
+            NativeRecord16F* impl = m_impl;
+            if (impl != null) {
+                Module1.wkj((boost.FrameBase*)impl);
+                Module1.delete((void*)impl);
+            }
+        }
+        public virtual void NotifyPropertyChanged(string propertyName)
+        {
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+        /// <summary>
+        /// After detaching, disposal leaves the native record alone, so another owner must free it.
+        /// </summary>
+        public virtual void DetachChild()
+        {
+            m_impl = null;
+        }
+        [
+            HandleProcessCorruptedStateExceptions
+        ]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            this.ReleaseNative();
+        }
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
