@@ -16,7 +16,7 @@ using LFWrapper.Interface.Exception;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Alsarel.UI.App.Module.Common.View.Help.HelpFeatures;
 using Alsarel.UI.App.Module.Common.View.Login;

@@ -17,7 +17,7 @@ using System.Windows.Threading;
 
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 
 using LFWrapper;

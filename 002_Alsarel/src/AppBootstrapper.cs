@@ -2,7 +2,8 @@ using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.UnityExtensions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using System;
 using System.Windows;
 
@@ -71,7 +72,7 @@ namespace Alsarel
         /// Create IoC Container
         /// </summary>
         /// <returns></returns>
-        protected override Microsoft.Practices.Unity.IUnityContainer CreateContainer()
+        protected override Unity.IUnityContainer CreateContainer()
         {
             return base.CreateContainer();
         }

@@ -15,7 +15,7 @@ namespace Alsarel
     using Alsarel.UI.Models;
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Win32;
 
     /// <summary>

@@ -17,7 +17,7 @@ using Alsarel.UI.Images.Module.Common.ViewModel;
 using Alsarel.UI.Models;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Alsarel
 {

@@ -9,7 +9,7 @@ using Alsarel.UI.Images.Module.Common.ViewModel;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Middleware;
 using NG.Player;
 using CommonResources = Alsarel.Resources.Common.Properties.Resources;

@@ -11,7 +11,7 @@ using Alsarel.UI.Images.Module.Common.ViewModel;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -15,7 +15,7 @@ using Alsarel.UI.ModePanel.Module.Common.View;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.Views;

@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Alsarel.UI.Common
 {

@@ -11,7 +11,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
     using Alsarel.UI.ModePanel.Module.Common.ViewModel;
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System;
 
     /// <summary>

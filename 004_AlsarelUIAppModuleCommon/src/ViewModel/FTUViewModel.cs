@@ -9,7 +9,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Alsarel.UI.App.Module.Common.View;
     using Alsarel.UI.App.Module.Common.View.FTU;

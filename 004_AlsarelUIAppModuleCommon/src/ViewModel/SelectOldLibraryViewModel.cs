@@ -1,5 +1,5 @@
 using NET = System.Net;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Alsarel.Resources.Common.Properties;

@@ -1,7 +1,7 @@
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.Common;

@@ -18,7 +18,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
     using Alsarel.UI.Models;
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using NG.Player;
     using System;
     using System.ComponentModel;

@@ -10,7 +10,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
     using Alsarel.UI.ModePanel.Module.Common.View;
     using Microsoft.Practices.Prism.Events;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Models;
 
     /// <summary>

@@ -5,7 +5,7 @@ using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 

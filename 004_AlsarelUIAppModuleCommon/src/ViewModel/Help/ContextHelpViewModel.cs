@@ -6,7 +6,7 @@ using Alsarel.UI.App.Module.Common.View.Help;
 
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel.Help
 {

@@ -10,7 +10,7 @@ using System.Windows.Threading;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Events;

@@ -10,7 +10,7 @@ using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using Alsarel.UI.App.Module.Common.View.Share;
 using System.ComponentModel;

@@ -22,7 +22,7 @@ using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using LFWrapper;
 using System.Windows.Controls;

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;

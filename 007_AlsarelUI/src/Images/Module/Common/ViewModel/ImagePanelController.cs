@@ -7,7 +7,7 @@ using System.Collections.ObjectModel;
 using Alsarel.UI.Common;
 using Alsarel.UI.Models;
 using Alsarel.UI.Common.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;

@@ -19,7 +19,7 @@ using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Alsarel.UI.Images.Module.Common.ViewModel
 {

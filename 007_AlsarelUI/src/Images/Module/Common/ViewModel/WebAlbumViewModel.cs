@@ -8,7 +8,7 @@ using Alsarel.UI.Models;
 using Alsarel.Resources.Common.Properties;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
