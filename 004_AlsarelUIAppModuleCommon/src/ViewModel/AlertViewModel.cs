@@ -1,4 +1,3 @@
-using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Models;
@@ -12,6 +11,7 @@ using System.Windows;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel
 {
+    using Alsarel.Resources.Common.Properties;
     /// <summary>
     /// The Alert view model is useful for displaying simple notifications in a view with a message and a set of buttons.
     /// Various alerts can be predefined, and alerts can be integrated with delegates to notify when "OK" is chosen.

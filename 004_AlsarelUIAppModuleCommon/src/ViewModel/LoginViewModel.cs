@@ -1,4 +1,3 @@
-using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
@@ -17,6 +16,7 @@ using System.Windows.Threading;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel
 {
+  using Alsarel.Resources.Common.Properties;
   /// <summary>
   /// Handles sign-in with e-mail and password or with Facebook. Sign-in progress is followed
   /// through the IOperationStatus that arrives with LoggingInEvent.

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Events;
@@ -21,6 +20,7 @@ using Middleware;
 
 namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
 {
+    using Alsarel.Resources.Common.Properties;
     public class LibraryViewModel : ViewModelBase, ILibraryViewModel, IDropTarget
     {
         private ObservableCollection<IAlbum> _albums = new ObservableCollection<IAlbum>();

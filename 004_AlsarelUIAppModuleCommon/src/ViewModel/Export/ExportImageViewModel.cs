@@ -1,4 +1,3 @@
-using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
@@ -16,6 +15,7 @@ using System.IO;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 {
+    using Alsarel.Resources.Common.Properties;
     /// <summary>
     /// Dialog state for exporting one or more pictures: format list, target folder, file naming and
     /// clash handling. ExportImages reports whether the user confirmed, and is only set to true

@@ -1,4 +1,3 @@
-using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.App.Module.Common.View.Import;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
@@ -17,6 +16,7 @@ using System.Windows.Forms;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel.Import
 {
+  using Alsarel.Resources.Common.Properties;
   /// <summary>
   /// Collects the pictures to import and the folder they come from. ImportImages stays false until
   /// OK is chosen, so after the view closes the caller can tell an import from a cancel.

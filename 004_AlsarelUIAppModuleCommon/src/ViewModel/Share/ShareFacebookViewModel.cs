@@ -14,7 +14,6 @@ using Unity;
 using System.Windows;
 using Alsarel.UI.App.Module.Common.View.Share;
 using System.ComponentModel;
-using Alsarel.Resources.Common.Properties;
 using System.Net.Http;
 using System.Runtime.Serialization.Json;
 using System.Collections.ObjectModel;
@@ -23,6 +22,7 @@ using System.Windows.Threading;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel.Share
 {
+    using Alsarel.Resources.Common.Properties;
     /// <summary>
     /// Collects pictures to post, walks the user through server login and Facebook linking, starts
     /// the upload and reacts to its outcome. Acts as drop target and paste context for the picture

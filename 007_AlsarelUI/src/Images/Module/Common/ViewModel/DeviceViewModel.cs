@@ -7,7 +7,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
-using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Controls;
@@ -23,6 +22,7 @@ using LFWrapper;
 
 namespace Alsarel.UI.Images.Module.Common.ViewModel
 {
+    using Alsarel.Resources.Common.Properties;
     public class DeviceViewModel : ViewModelBase, IDeviceViewModel, IDragSource, IPictureContainer
     {
         #region Public Commands

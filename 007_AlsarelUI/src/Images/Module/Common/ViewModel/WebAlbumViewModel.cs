@@ -5,7 +5,6 @@ using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Models;
-using Alsarel.Resources.Common.Properties;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
@@ -19,6 +18,7 @@ using System.Windows.Data;
 
 namespace Alsarel.UI.Images.Module.Common.ViewModel
 {   
+    using Alsarel.Resources.Common.Properties;
     /// <summary>
     /// Displays picture or album's details.
     /// </summary>
