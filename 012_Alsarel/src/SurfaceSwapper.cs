@@ -1,4 +1,3 @@
-using Common;
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
@@ -8,7 +7,6 @@ using System.Windows.Threading;
 
 using System.Drawing;
 using System.Runtime.ExceptionServices;
-using HoloForV2.Library.Common;
 
 public partial class SurfaceSwapper : IDisposable
 {

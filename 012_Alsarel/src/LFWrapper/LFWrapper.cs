@@ -27,5 +27,10 @@ namespace LFWrapper
 		public static void Debug(string message)
 		{
 		}
+
+		public static void Error(string message)
+		{
+			System.Diagnostics.Trace.TraceError(message);
+		}
 	}
 }

@@ -6,7 +6,7 @@ namespace LFWrapper
     /// The library exposes its albums through Albums, which returns null until m_albums has been
     /// assigned.
     /// </summary>
-    public abstract class NGLibrary2 : NativeLibraryBase, ILibrary
+    public abstract partial class NGLibrary2 : NativeLibraryBase, ILibrary
     {
         IObservableNativeCollection<IAlbum> m_albums;
         public virtual string Id

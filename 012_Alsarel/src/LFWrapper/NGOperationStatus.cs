@@ -8,7 +8,7 @@ namespace LFWrapper
     /// Same status contract as OperationStatusBase, but built on NativeStatusBase instead of
     /// NativeOperationBase.
     /// </summary>
-    public abstract class NGOperationStatus : NativeStatusBase, IOperationStatus
+    public abstract partial class NGOperationStatus : NativeStatusBase, IOperationStatus
     {
         public virtual string Name
         {

@@ -7,7 +7,7 @@ namespace LFWrapper
     /// <summary>
     /// The lazy metadata field is not guarded, even though m_lock is declared.
     /// </summary>
-    public class NGPicture : NativePictureBase, IPicture
+    public partial class NGPicture : NativePictureBase, IPicture
     {
         bool m_isVisible;
         object m_lock;

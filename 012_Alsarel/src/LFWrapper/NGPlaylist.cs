@@ -4,7 +4,7 @@ using BelsaTia;
 
 namespace LFWrapper
 {
-    public partial class NGPlaylist : NGNativeObject, Alsarel.UI.Models.IPlaylist    {
+    public partial class NGPlaylist : NativeModelBase, Alsarel.UI.Models.IPlaylist    {
         /// <summary>
         /// Not assigned anywhere in this file, so PlaylistItems returns null unless another part of
         /// this partial class sets it.

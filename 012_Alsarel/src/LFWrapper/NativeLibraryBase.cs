@@ -12,10 +12,10 @@ namespace LFWrapper
     /// Library base class; it owns a NativeRecord16J, raises change notifications and keeps a
     /// registry of named native collections.
     /// </summary>
-    public unsafe abstract class NativeLibraryBase : IModelNotifier, IDisposable
+    public unsafe abstract partial class NativeLibraryBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
-        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         NativeRecord16J* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {

@@ -12,12 +12,12 @@ namespace LFWrapper
     /// Base for managed models that own one native record through m_impl and forward property
     /// changes to bound views; subclasses register their observable collections by name.
     /// </summary>
-    public unsafe abstract class NativeModelBase : IModelNotifier, IDisposable
+    public unsafe abstract partial class NativeModelBase : IModelNotifier, IDisposable
     {
         event 
         PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> 
-        m_collections;
+        m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         NativeRecord16A* m_impl;
         public virtual 
         event PropertyChangedEventHandler PropertyChanged

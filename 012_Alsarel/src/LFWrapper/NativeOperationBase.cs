@@ -11,12 +11,12 @@ namespace LFWrapper
     /// <summary>
     /// Base for long-running operation models, owning a NativeRecord16O.
     /// </summary>
-    public unsafe abstract class NativeOperationBase : IModelNotifier, IDisposable
+    public unsafe abstract partial class NativeOperationBase : IModelNotifier, IDisposable
     {
         event 
         PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> 
-        m_collections;
+        m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         NativeRecord16O* m_impl;
         public virtual event 
         PropertyChangedEventHandler PropertyChanged

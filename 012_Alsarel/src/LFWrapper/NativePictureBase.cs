@@ -12,12 +12,12 @@ namespace LFWrapper
     /// Base for picture models; it owns a NativeRecord16Y and does no collection registry work of
     /// its own.
     /// </summary>
-    public unsafe abstract class NativePictureBase : IModelNotifier, IDisposable
+    public unsafe abstract partial class NativePictureBase : IModelNotifier, IDisposable
     {
         event 
         PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> 
-        m_collections;
+        m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         NativeRecord16Y* m_impl;
         public virtual event 
         PropertyChangedEventHandler PropertyChanged

@@ -11,7 +11,7 @@ namespace LFWrapper
     public unsafe abstract partial class NativePictureEnumeratorBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
-        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         /// <summary>
         /// Enumerator base class; ReleaseNative comes from another part of this partial class.
         /// </summary>

@@ -11,10 +11,10 @@ namespace LFWrapper
     /// <summary>
     /// Request base class; it owns a NativeRecord16M and raises change notifications.
     /// </summary>
-    public unsafe abstract class NativeRequestBase : IModelNotifier, IDisposable
+    public unsafe abstract partial class NativeRequestBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
-        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         NativeRecord16M* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {

@@ -11,10 +11,10 @@ namespace LFWrapper
     /// <summary>
     /// Session base class; it owns a NativeRecord16F and raises change notifications.
     /// </summary>
-    public unsafe abstract class NativeSessionBase : IModelNotifier, IDisposable
+    public unsafe abstract partial class NativeSessionBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
-        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         NativeRecord16F* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {

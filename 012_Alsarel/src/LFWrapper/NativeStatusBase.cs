@@ -11,7 +11,7 @@ namespace LFWrapper
     public unsafe abstract partial class NativeStatusBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
-        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         /// <summary>
         /// Status base class; ReleaseNative is declared in another part of this partial class.
         /// </summary>

@@ -12,10 +12,10 @@ namespace LFWrapper
     /// Same ownership pattern as NativeModelBase, but it holds a NativeRecord16D and has no method
     /// for registering collections.
     /// </summary>
-    public unsafe abstract class NativeWrapperBase : IModelNotifier, IDisposable
+    public unsafe abstract partial class NativeWrapperBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
-        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections;
+        readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
         NativeRecord16D* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {

@@ -8,7 +8,7 @@ namespace LFWrapper
     /// Read-only view of an operation's progress, state and capabilities; each getter is supplied
     /// by a subclass.
     /// </summary>
-    public abstract class OperationStatusBase : NativeOperationBase, IOperationStatus
+    public abstract partial class OperationStatusBase : NativeOperationBase, IOperationStatus
     {
         public virtual string Name
         {

@@ -8,7 +8,7 @@ namespace LFWrapper
     /// Base for picture lists such as albums; the Pictures collection stays null until a subclass
     /// calls RegisterPicturesCollection.
     /// </summary>
-    public abstract class PictureListBase : NativeModelBase, IPictureList
+    public abstract partial class PictureListBase : NativeModelBase, IPictureList
     {
         IObservableNativeCollection<IPicture> m_pictures;
         public virtual string Id

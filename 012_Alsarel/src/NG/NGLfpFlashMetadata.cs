@@ -1,7 +1,7 @@
 namespace NG
 {
     using System;
-    unsafe public class NGLfpFlashMetadata : IDisposable
+    unsafe public partial class NGLfpFlashMetadata : IDisposable
     {
         private NGLfpFlashMetadataPrivate* m;
         private void DisposeManaged()

@@ -20,7 +20,7 @@ using System.Runtime.CompilerServices;
 
 namespace Alsarel.UI
 {
-	public class NGCalibrationDataImportExport
+	public partial class NGCalibrationDataImportExport
 	{
 	}
 
@@ -79,7 +79,7 @@ namespace Alsarel.UI
 		}
 	}
 
-	public class NGLenticularAssetsExporter
+	public partial class NGLenticularAssetsExporter
 	{
 	}
 
@@ -159,14 +159,14 @@ namespace Alsarel.UI
 		}
 	}
 
-	public class NGMovieExporter
+	public partial class NGMovieExporter
 	{
 	}
 
 	/// <summary>
 	/// Reports whether an image can be sent to Photoshop, using ahhc.
 	/// </summary>
-	public class NGSendToPhotoshop
+	public partial class NGSendToPhotoshop
 	{
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool CanSendToPhotoshop()
@@ -319,7 +319,7 @@ namespace NG.Player
 
 namespace Alsarel.UI
 {
-	public class NGHistogramCollection : IHistogramCollection, IDisposable
+	public partial class NGHistogramCollection : IHistogramCollection, IDisposable
 	{
 		private unsafe NGHistogramCollectionPrivate* m;
 

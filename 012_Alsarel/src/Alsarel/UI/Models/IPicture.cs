@@ -83,7 +83,7 @@ namespace Alsarel.UI.Models {
         NGPictureDemodMode DemodMode { get; }
         string CameraSerialNumber { get; }
 
-        LFWrapper.NG.NGLfpFlashMetadata FlashMetadata { get; }
+        NG.NGLfpFlashMetadata FlashMetadata { get; }
 
         /// <summary>
         /// Returns false when the removal does not take place.

@@ -8,7 +8,7 @@ namespace Alsarel.UI.Models
     {
         /// <summary>
         /// Pointer to the native settings object that this wrapper owns. Every accessor below
-        /// reinterprets it as NG.ViewParameters* and passes it to the matching static
+        /// reinterprets it as BelsaTia.ViewParameters* and passes it to the matching static
         /// NGViewParametersPrivate function with no null or liveness check. It must therefore point
         /// at a live native object whenever any property is read or written.
         /// </summary>
@@ -30,12 +30,12 @@ namespace Alsarel.UI.Models
         /// caller does not own it and must not use it after this wrapper is disposed. It must not
         /// release it either, or the next property access here would touch freed memory.
         /// </summary>
-        public unsafe NG.ViewParameters* GetNativeView()
+        internal unsafe BelsaTia.ViewParameters* GetNativeView()
         {
             // The field is typed as NGViewParametersPrivate* but used throughout as
-            // NG.ViewParameters*. The cast only reinterprets the address, so the two types must
+            // BelsaTia.ViewParameters*. The cast only reinterprets the address, so the two types must
             // stay layout-compatible at that address.
-            return (NG.ViewParameters*) this.m;
+            return (BelsaTia.ViewParameters*) this.m;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.versionAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.versionAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.whiteBalanceModeAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.whiteBalanceModeAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.orientation((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.orientation((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
@@ -85,7 +85,7 @@ namespace Alsarel.UI.Models
                 // against orientationMin or orientationMax. The same holds for every setter in the
                 // class. Callers that need the value kept in range must check the Min and Max
                 // properties themselves before assigning.
-                NGViewParametersPrivate.set_orientation((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_orientation((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.orientationMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.orientationMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -105,7 +105,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.orientationMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.orientationMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.orientationDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.orientationDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.orientationAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.orientationAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -139,13 +139,13 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropAng((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropAng((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
                 // Written straight through to native code. Other crop edges are not adjusted here
                 // when this changes.
-                NGViewParametersPrivate.set_cropAng((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_cropAng((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropAngMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropAngMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -161,7 +161,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropAngMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropAngMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -169,7 +169,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropAngDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropAngDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -178,7 +178,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.cropAngAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropAngAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -189,12 +189,12 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropTop((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropTop((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
                 // Not validated against cropBottom here; the two edges are written separately.
-                NGViewParametersPrivate.set_cropTop((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_cropTop((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -202,7 +202,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropTopMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropTopMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -210,7 +210,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropTopMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropTopMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropTopDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropTopDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -227,7 +227,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.cropTopAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropTopAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -238,12 +238,12 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropLeft((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropLeft((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
                 // Not validated against cropRight here; the two edges are written separately.
-                NGViewParametersPrivate.set_cropLeft((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_cropLeft((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -251,7 +251,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropLeftMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropLeftMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropLeftMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropLeftMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -267,7 +267,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropLeftDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropLeftDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -276,7 +276,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.cropLeftAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropLeftAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -287,11 +287,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropBottom((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropBottom((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_cropBottom((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_cropBottom((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -299,7 +299,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropBottomMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropBottomMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -307,7 +307,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropBottomMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropBottomMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -315,7 +315,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropBottomDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropBottomDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -324,7 +324,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.cropBottomAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropBottomAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -335,11 +335,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropRight((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropRight((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_cropRight((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_cropRight((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -347,7 +347,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropRightMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropRightMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -355,7 +355,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropRightMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropRightMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -363,7 +363,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.cropRightDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropRightDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -372,7 +372,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.cropRightAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.cropRightAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -384,11 +384,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focus((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focus((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_focus((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_focus((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -396,7 +396,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focusMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -404,7 +404,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focusMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -412,7 +412,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focusDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -421,7 +421,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.focusAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -433,11 +433,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focusSpread((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusSpread((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_focusSpread((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_focusSpread((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -445,7 +445,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focusSpreadMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusSpreadMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -453,7 +453,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focusSpreadMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusSpreadMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -461,7 +461,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.focusSpreadDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusSpreadDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -470,7 +470,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.focusSpreadAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.focusSpreadAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -483,11 +483,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltX((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltX((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_tiltX((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_tiltX((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -495,7 +495,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltXMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltXMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -503,7 +503,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltXMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltXMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -511,7 +511,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltXDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltXDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -520,7 +520,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.tiltXAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltXAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -531,11 +531,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltY((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltY((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_tiltY((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_tiltY((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -543,7 +543,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltYMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltYMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -551,7 +551,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltYMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltYMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -559,7 +559,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltYDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltYDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -568,7 +568,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.tiltYAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltYAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -579,11 +579,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltRotation((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltRotation((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_tiltRotation((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_tiltRotation((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -591,7 +591,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltRotationMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltRotationMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -599,7 +599,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltRotationMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltRotationMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -607,7 +607,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltRotationDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltRotationDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -616,7 +616,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.tiltRotationAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltRotationAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -627,11 +627,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltAngle((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltAngle((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_tiltAngle((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_tiltAngle((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -639,7 +639,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltAngleMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltAngleMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -647,7 +647,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltAngleMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltAngleMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -655,7 +655,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tiltAngleDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltAngleDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -664,7 +664,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.tiltAngleAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tiltAngleAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -676,11 +676,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.aperture((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.aperture((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_aperture((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_aperture((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -688,7 +688,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.apertureMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.apertureMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -696,7 +696,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.apertureMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.apertureMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -704,7 +704,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.apertureDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.apertureDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -713,7 +713,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.apertureAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.apertureAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -725,11 +725,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveU((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveU((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_perspectiveU((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_perspectiveU((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -737,7 +737,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveUMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveUMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -745,7 +745,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveUMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveUMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -753,7 +753,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveUDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveUDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -762,7 +762,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.perspectiveUAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveUAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -773,11 +773,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveV((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveV((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_perspectiveV((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_perspectiveV((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -785,7 +785,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveVMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveVMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -793,7 +793,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveVMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveVMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -801,7 +801,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.perspectiveVDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveVDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -810,7 +810,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.perspectiveVAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.perspectiveVAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -821,11 +821,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.pivot((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.pivot((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_pivot((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_pivot((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -833,7 +833,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.pivotMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.pivotMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -841,7 +841,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.pivotMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.pivotMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -849,7 +849,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.pivotDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.pivotDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -858,7 +858,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.pivotAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.pivotAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -870,11 +870,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoPivot((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoPivot((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_stereoPivot((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_stereoPivot((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -882,7 +882,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoPivotMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoPivotMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -890,7 +890,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoPivotMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoPivotMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -898,7 +898,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoPivotDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoPivotDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -907,7 +907,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.stereoPivotAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoPivotAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -918,11 +918,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoBaseline((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoBaseline((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_stereoBaseline((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_stereoBaseline((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -930,7 +930,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoBaselineMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoBaselineMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -938,7 +938,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoBaselineMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoBaselineMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -946,7 +946,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoBaselineDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoBaselineDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -955,7 +955,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.stereoBaselineAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoBaselineAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -966,11 +966,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoAngle((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoAngle((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_stereoAngle((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_stereoAngle((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -978,7 +978,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoAngleMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoAngleMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -986,7 +986,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoAngleMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoAngleMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -994,7 +994,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.stereoAngleDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoAngleDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1003,7 +1003,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.stereoAngleAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.stereoAngleAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1015,11 +1015,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.exposure((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.exposure((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_exposure((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_exposure((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1027,7 +1027,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.exposureMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.exposureMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.exposureMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.exposureMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1043,7 +1043,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.exposureDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.exposureDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1052,7 +1052,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.exposureAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.exposureAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1065,11 +1065,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.temperature((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.temperature((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_temperature((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_temperature((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1077,7 +1077,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.temperatureMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.temperatureMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1085,7 +1085,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.temperatureMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.temperatureMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1093,7 +1093,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.temperatureDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.temperatureDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1102,7 +1102,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.temperatureAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.temperatureAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1113,11 +1113,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tint((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tint((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_tint((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_tint((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1125,7 +1125,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tintMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tintMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1133,7 +1133,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tintMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tintMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1141,7 +1141,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.tintDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tintDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1150,7 +1150,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.tintAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.tintAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1162,11 +1162,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.blacks((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.blacks((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_blacks((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_blacks((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1174,7 +1174,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.blacksMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.blacksMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1182,7 +1182,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.blacksMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.blacksMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1190,7 +1190,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.blacksDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.blacksDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1199,7 +1199,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.blacksAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.blacksAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1210,11 +1210,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.whites((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.whites((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_whites((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_whites((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1222,7 +1222,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.whitesMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.whitesMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1230,7 +1230,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.whitesMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.whitesMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1238,7 +1238,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.whitesDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.whitesDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1247,7 +1247,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.whitesAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.whitesAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1258,11 +1258,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.shadows((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.shadows((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_shadows((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_shadows((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1270,7 +1270,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.shadowsMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.shadowsMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1278,7 +1278,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.shadowsMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.shadowsMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1286,7 +1286,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.shadowsDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.shadowsDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1295,7 +1295,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.shadowsAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.shadowsAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1306,11 +1306,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.highlights((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.highlights((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_highlights((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_highlights((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1318,7 +1318,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.highlightsMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.highlightsMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1326,7 +1326,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.highlightsMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.highlightsMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1334,7 +1334,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.highlightsDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.highlightsDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1343,7 +1343,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.highlightsAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.highlightsAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1355,11 +1355,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.luminanceNoiseReduction((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.luminanceNoiseReduction((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_luminanceNoiseReduction((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_luminanceNoiseReduction((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1367,7 +1367,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.luminanceNoiseReductionMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.luminanceNoiseReductionMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1375,7 +1375,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.luminanceNoiseReductionMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.luminanceNoiseReductionMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1383,7 +1383,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.luminanceNoiseReductionDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.luminanceNoiseReductionDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1392,7 +1392,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.luminanceNoiseReductionAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.luminanceNoiseReductionAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1403,11 +1403,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.colorNoiseReduction((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.colorNoiseReduction((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_colorNoiseReduction((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_colorNoiseReduction((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1415,7 +1415,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.colorNoiseReductionMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.colorNoiseReductionMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1423,7 +1423,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.colorNoiseReductionMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.colorNoiseReductionMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1431,7 +1431,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.colorNoiseReductionDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.colorNoiseReductionDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1440,7 +1440,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.colorNoiseReductionAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.colorNoiseReductionAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1452,11 +1452,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpness((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpness((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_sharpness((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_sharpness((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1464,7 +1464,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpnessMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpnessMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1472,7 +1472,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpnessMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpnessMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1480,7 +1480,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpnessDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpnessDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1489,7 +1489,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.sharpnessAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpnessAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1500,11 +1500,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpenRadius((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpenRadius((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_sharpenRadius((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_sharpenRadius((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1512,7 +1512,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpenRadiusMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpenRadiusMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1520,7 +1520,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpenRadiusMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpenRadiusMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1528,7 +1528,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.sharpenRadiusDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpenRadiusDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1537,7 +1537,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.sharpenRadiusAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.sharpenRadiusAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1548,11 +1548,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.contrast((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.contrast((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_contrast((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_contrast((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1560,7 +1560,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.contrastMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.contrastMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1568,7 +1568,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.contrastMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.contrastMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1576,7 +1576,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.contrastDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.contrastDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1585,7 +1585,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.contrastAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.contrastAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1597,11 +1597,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturation((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturation((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_saturation((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_saturation((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1609,7 +1609,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1617,7 +1617,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1625,7 +1625,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1634,7 +1634,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.saturationAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1645,11 +1645,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.vibrance((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.vibrance((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_vibrance((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_vibrance((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1657,7 +1657,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.vibranceMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.vibranceMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1665,7 +1665,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.vibranceMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.vibranceMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1673,7 +1673,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.vibranceDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.vibranceDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1682,7 +1682,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.vibranceAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.vibranceAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1694,11 +1694,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panX((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panX((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_panX((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_panX((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1706,7 +1706,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panXMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panXMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1714,7 +1714,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panXMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panXMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1722,7 +1722,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panXDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panXDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1731,7 +1731,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.panXAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panXAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1742,11 +1742,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panY((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panY((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_panY((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_panY((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1754,7 +1754,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panYMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panYMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1762,7 +1762,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panYMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panYMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1770,7 +1770,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.panYDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panYDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1779,7 +1779,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.panYAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.panYAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1790,11 +1790,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.zoom((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.zoom((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_zoom((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_zoom((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1802,7 +1802,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.zoomMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.zoomMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1810,7 +1810,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.zoomMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.zoomMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1818,7 +1818,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.zoomDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.zoomDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1827,7 +1827,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.zoomAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.zoomAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1839,11 +1839,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationRed((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationRed((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_saturationRed((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_saturationRed((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1851,7 +1851,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationRedMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationRedMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1859,7 +1859,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationRedMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationRedMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1867,7 +1867,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationRedDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationRedDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1876,7 +1876,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.saturationRedAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationRedAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1887,11 +1887,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationGreen((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationGreen((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_saturationGreen((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_saturationGreen((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1899,7 +1899,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationGreenMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationGreenMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1907,7 +1907,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationGreenMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationGreenMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1915,7 +1915,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationGreenDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationGreenDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1924,7 +1924,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.saturationGreenAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationGreenAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1935,11 +1935,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationBlue((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationBlue((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_saturationBlue((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_saturationBlue((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1947,7 +1947,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationBlueMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationBlueMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1955,7 +1955,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationBlueMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationBlueMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1963,7 +1963,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationBlueDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationBlueDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1972,7 +1972,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.saturationBlueAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationBlueAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -1983,11 +1983,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationCyan((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationCyan((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_saturationCyan((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_saturationCyan((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -1995,7 +1995,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationCyanMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationCyanMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2003,7 +2003,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationCyanMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationCyanMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2011,7 +2011,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationCyanDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationCyanDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2020,7 +2020,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.saturationCyanAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationCyanAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2031,11 +2031,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationMagenta((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationMagenta((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_saturationMagenta((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_saturationMagenta((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -2043,7 +2043,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationMagentaMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationMagentaMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2051,7 +2051,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationMagentaMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationMagentaMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2059,7 +2059,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationMagentaDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationMagentaDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2068,7 +2068,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.saturationMagentaAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationMagentaAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2079,11 +2079,11 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationYellow((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationYellow((BelsaTia.ViewParameters*) this.m);
             }
             set
             {
-                NGViewParametersPrivate.set_saturationYellow((NG.ViewParameters*) this.m, value);
+                NGViewParametersPrivate.set_saturationYellow((BelsaTia.ViewParameters*) this.m, value);
             }
         }
 
@@ -2091,7 +2091,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationYellowMin((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationYellowMin((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2099,7 +2099,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationYellowMax((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationYellowMax((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2107,7 +2107,7 @@ namespace Alsarel.UI.Models
         {
             get
             {
-                return NGViewParametersPrivate.saturationYellowDefault((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationYellowDefault((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2116,7 +2116,7 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return NGViewParametersPrivate.saturationYellowAvailable((NG.ViewParameters*) this.m);
+                return NGViewParametersPrivate.saturationYellowAvailable((BelsaTia.ViewParameters*) this.m);
             }
         }
 
@@ -2128,11 +2128,11 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenDetail((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenDetail((BelsaTia.ViewParameters*) this.m);
 			}
 			set
 			{
-				NGViewParametersPrivate.set_sharpenDetail((NG.ViewParameters*) this.m, value);
+				NGViewParametersPrivate.set_sharpenDetail((BelsaTia.ViewParameters*) this.m, value);
 			}
 		}
 
@@ -2140,7 +2140,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenDetailMin((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenDetailMin((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2148,7 +2148,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenDetailMax((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenDetailMax((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2156,7 +2156,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenDetailDefault((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenDetailDefault((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2165,7 +2165,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.sharpenDetailAvailable((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenDetailAvailable((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2176,11 +2176,11 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenEdgeMasking((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenEdgeMasking((BelsaTia.ViewParameters*) this.m);
 			}
 			set
 			{
-				NGViewParametersPrivate.set_sharpenEdgeMasking((NG.ViewParameters*) this.m, value);
+				NGViewParametersPrivate.set_sharpenEdgeMasking((BelsaTia.ViewParameters*) this.m, value);
 			}
 		}
 
@@ -2188,7 +2188,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenEdgeMaskingMin((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenEdgeMaskingMin((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2196,7 +2196,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenEdgeMaskingMax((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenEdgeMaskingMax((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2204,7 +2204,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.sharpenEdgeMaskingDefault((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenEdgeMaskingDefault((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2213,7 +2213,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.sharpenEdgeMaskingAvailable((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.sharpenEdgeMaskingAvailable((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2226,14 +2226,14 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useDefringe((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useDefringe((BelsaTia.ViewParameters*) this.m);
 			}
 			// Needed on the setter as well as the getter. Without it the value would be marshalled
 			// at a different size from the native bool parameter.
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				NGViewParametersPrivate.set_useDefringe((NG.ViewParameters*) this.m, value);
+				NGViewParametersPrivate.set_useDefringe((BelsaTia.ViewParameters*) this.m, value);
 			}
 		}
 
@@ -2246,7 +2246,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useDefringeMin((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useDefringeMin((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2255,7 +2255,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useDefringeMax((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useDefringeMax((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2264,7 +2264,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useDefringeDefault((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useDefringeDefault((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2273,7 +2273,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useDefringeAvailable((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useDefringeAvailable((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2285,11 +2285,11 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeRadius((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeRadius((BelsaTia.ViewParameters*) this.m);
 			}
 			set
 			{
-				NGViewParametersPrivate.set_defringeRadius((NG.ViewParameters*) this.m, value);
+				NGViewParametersPrivate.set_defringeRadius((BelsaTia.ViewParameters*) this.m, value);
 			}
 		}
 
@@ -2297,7 +2297,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeRadiusMin((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeRadiusMin((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2305,7 +2305,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeRadiusMax((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeRadiusMax((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2313,7 +2313,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeRadiusDefault((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeRadiusDefault((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2322,7 +2322,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.defringeRadiusAvailable((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeRadiusAvailable((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2333,11 +2333,11 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeThreshold((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeThreshold((BelsaTia.ViewParameters*) this.m);
 			}
 			set
 			{
-				NGViewParametersPrivate.set_defringeThreshold((NG.ViewParameters*) this.m, value);
+				NGViewParametersPrivate.set_defringeThreshold((BelsaTia.ViewParameters*) this.m, value);
 			}
 		}
 
@@ -2345,7 +2345,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeThresholdMin((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeThresholdMin((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2353,7 +2353,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeThresholdMax((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeThresholdMax((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2361,7 +2361,7 @@ namespace Alsarel.UI.Models
 		{
 			get
 			{
-				return NGViewParametersPrivate.defringeThresholdDefault((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeThresholdDefault((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2370,7 +2370,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.defringeThresholdAvailable((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.defringeThresholdAvailable((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2383,13 +2383,13 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useReduceFlare((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useReduceFlare((BelsaTia.ViewParameters*) this.m);
 			}
 			// The one-byte parameter marshalling must match the native bool, as on useDefringe.
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				NGViewParametersPrivate.set_useReduceFlare((NG.ViewParameters*) this.m, value);
+				NGViewParametersPrivate.set_useReduceFlare((BelsaTia.ViewParameters*) this.m, value);
 			}
 		}
 
@@ -2398,7 +2398,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useReduceFlareMin((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useReduceFlareMin((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2407,7 +2407,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useReduceFlareMax((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useReduceFlareMax((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2416,7 +2416,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useReduceFlareDefault((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useReduceFlareDefault((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 
@@ -2425,7 +2425,7 @@ namespace Alsarel.UI.Models
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NGViewParametersPrivate.useReduceFlareAvailable((NG.ViewParameters*) this.m);
+				return NGViewParametersPrivate.useReduceFlareAvailable((BelsaTia.ViewParameters*) this.m);
 			}
 		}
 

@@ -1,0 +1,133 @@
+// Stands in for the native entry points of the engine that the wrapper calls through Module1:
+// operator new and delete, the model destructors (wke ... wkk), the NitroCore settings
+// (ahgq ... ahgw), the Photoshop check (ahhc), histogram data copy and release (aeut, aewa), the
+// white-balance check (ahdi), the release of marshalled buffers (agih) and the WinSparkle updater
+// calls. Native memory is taken from the process heap here and given back here.
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.Win32;
+
+internal unsafe partial class Module1
+{
+    /// <summary>
+    /// Allocates a zero-filled block that delete releases.
+    /// </summary>
+    internal static void* @new(ulong size)
+    {
+        IntPtr memory = Marshal.AllocHGlobal((IntPtr)(long)size);
+        byte* bytes = (byte*)memory;
+        for (ulong i = 0; i < size; i++)
+        {
+            bytes[i] = 0;
+        }
+        return (void*)memory;
+    }
+
+    internal static void delete(void* memory)
+    {
+        if (memory != null)
+        {
+            Marshal.FreeHGlobal((IntPtr)memory);
+        }
+    }
+
+    /// <summary>
+    /// Releases a buffer that marshalling allocated.
+    /// </summary>
+    internal static void agih(void* memory)
+    {
+        delete(memory);
+    }
+
+    // The model records hold nothing of their own to release before delete frees them.
+    internal static void wke(boost.SceneBase* record) { }
+    internal static void wkf(boost.ImageBase* record) { }
+    internal static void wkg(boost.CameraBase* record) { }
+    internal static void wkh(boost.LensBase* record) { }
+    internal static void wki(boost.SensorBase* record) { }
+    internal static void wkj(boost.FrameBase* record) { }
+    internal static void wkk(boost.StreamBase* record) { }
+
+    static NitroCoreConfig* s_nitroCoreConfig;
+
+    /// <summary>
+    /// The NitroCore settings of the process, created on first use and kept until it exits.
+    /// </summary>
+    internal static NitroCoreConfig* ahgq()
+    {
+        if (s_nitroCoreConfig == null)
+        {
+            s_nitroCoreConfig = (NitroCoreConfig*)@new((ulong)sizeof(NitroCoreConfig));
+        }
+        return s_nitroCoreConfig;
+    }
+
+    internal static void ahgr(NitroCoreConfig* config, bool value) { config->autoProcess = value; }
+    internal static bool ahgs(NitroCoreConfig* config) { return config->autoProcess; }
+    internal static void ahgt(NitroCoreConfig* config, bool value) { config->autoCheckForFirmwareUpdates = value; }
+    internal static bool ahgu(NitroCoreConfig* config) { return config->autoCheckForFirmwareUpdates; }
+    internal static void ahgv(NitroCoreConfig* config, bool value) { config->fixupBadLfpsOnUpload = value; }
+    internal static bool ahgw(NitroCoreConfig* config) { return config->fixupBadLfpsOnUpload; }
+
+    /// <summary>
+    /// Photoshop can take pictures only where it is installed.
+    /// </summary>
+    internal static bool ahhc()
+    {
+        try
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Adobe\Photoshop"))
+            {
+                return key != null;
+            }
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// Frees the bins that histogram data owns.
+    /// </summary>
+    internal static void aewa(NativeLayouts.cpd* data)
+    {
+        if (data->bins != null)
+        {
+            delete(data->bins);
+            data->bins = null;
+        }
+        data->count = 0;
+    }
+
+    /// <summary>
+    /// Makes destination an independent copy of source.
+    /// </summary>
+    internal static void aeut(NativeLayouts.cpd* destination, NativeLayouts.cpd* source)
+    {
+        aewa(destination);
+        if (source->bins != null)
+        {
+            destination->bins = (int*)@new((ulong)source->count * sizeof(int));
+            for (int i = 0; i < source->count; i++)
+            {
+                destination->bins[i] = source->bins[i];
+            }
+        }
+        destination->count = source->count;
+    }
+
+    internal static bool ahdi(NG.WhiteBalanceInfo* info)
+    {
+        return info != null && info->valid;
+    }
+
+    internal static void win_sparkle_cleanup()
+    {
+    }
+
+    internal static void win_sparkle_check_update_with_ui()
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,109 @@
+// Stands in for the native layouts that the wrapper only holds pointers to: the model records of
+// the Native*Base classes, the boost and container types their pointers are cast to, the private
+// blocks of the histogram, renderer, flash, white-balance and export wrappers, the NitroCore
+// settings block, and the Direct3D, DXGI and surface-queue interfaces of SurfaceSwapper.
+
+namespace LFWrapper
+{
+    internal struct NativeRecord16A { }
+    internal struct NativeRecord16D { }
+    internal struct NativeRecord16F { }
+    internal struct NativeRecord16J { }
+    internal struct NativeRecord16M { }
+    internal struct NativeRecord16O { }
+    internal struct NativeRecord16P { }
+    internal struct NativeRecord16W { }
+    internal struct NativeRecord16Y { }
+}
+
+namespace boost
+{
+    internal struct SceneBase { }
+    internal struct ImageBase { }
+    internal struct CameraBase { }
+    internal struct LensBase { }
+    internal struct SensorBase { }
+    internal struct FrameBase { }
+    internal struct StreamBase { }
+}
+
+namespace NativeLayouts
+{
+    /// <summary>
+    /// Histogram data: count bins, owned by the block that holds it.
+    /// </summary>
+    internal unsafe struct cpd
+    {
+        public int* bins;
+        public int count;
+    }
+
+    internal struct SurfaceMap { }
+    internal struct SurfaceResourceMap { }
+    internal struct TimerMap { }
+}
+
+namespace NG
+{
+    internal struct WhiteBalanceInfo
+    {
+        public int temperature;
+        public int tint;
+        public bool valid;
+    }
+}
+
+internal struct NitroCoreConfig
+{
+    public bool autoProcess;
+    public bool autoCheckForFirmwareUpdates;
+    public bool fixupBadLfpsOnUpload;
+}
+
+internal struct NGHistogramPrivate
+{
+    public NativeLayouts.cpd data;
+}
+
+internal struct NGHistogramCollectionPrivate
+{
+    public NativeLayouts.cpd data;
+}
+
+internal struct NitroRendererPrivate { }
+
+internal struct NGLfpFlashMetadataPrivate
+{
+    public int mode;
+    public int curtainTriggerSync;
+}
+
+internal struct NGExportMovieParametersPrivate
+{
+    public int compression;
+    public int fileType;
+    public float fps;
+    public int outputSize;
+    public int renderQuality;
+    public int stereoMode;
+}
+
+internal struct NGExportLenticularAssetsParametersPrivate
+{
+    public bool antiAlias;
+    public int numberOfImages;
+}
+
+internal struct HWND__ { }
+internal struct IDirect3D9Ex { }
+internal struct IDirect3DDevice9Ex { }
+internal struct IDirect3DTexture9 { }
+internal struct IDXGIDevice { }
+internal struct IDXGIAdapter { }
+internal struct ID3D11Device { }
+internal struct ID3D11DeviceContext { }
+internal struct ID3D11Texture2D { }
+internal struct ID3D11Query { }
+internal struct ISurfaceQueue { }
+internal struct ISurfaceProducer { }
+internal struct ISurfaceConsumer { }
