@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using NG.Player;
 
 using LFWrapper;
-using LFWrapper.Interface.Exception;
 
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
@@ -501,13 +500,13 @@ namespace Alsarel
       {
         // A payload that is not a string makes the cast throw, and a null payload throws at
         // Equals. Any unrecognized string falls back to the filter (anaglyph) mode, unlike Show3D,
-        // which falls back to the mix mode.
+        // which falls back to kOff.
         string stereoType = (string)eventArgs.Payload;
-        NGStereoMode stereoMode = NGStereoMode.Stereo_Filter;
+        NGStereoMode stereoMode = NGStereoMode.kAnaglyph;
         if (stereoType.Equals("SideBySide", StringComparison.InvariantCultureIgnoreCase))
-          stereoMode = NGStereoMode.Stereo_SideBySide;
+          stereoMode = NGStereoMode.kSXS;
         else if (stereoType.Equals("Anaglyph", StringComparison.InvariantCultureIgnoreCase))
-          stereoMode = NGStereoMode.Stereo_Filter;
+          stereoMode = NGStereoMode.kAnaglyph;
 
         EventAggregator.GetEvent<ShowFullscreenEvent>().Publish(new AlsarelUIEventArgs { Context = this, Payload = stereoMode });
       }
@@ -622,17 +621,17 @@ namespace Alsarel
 
     private void OnShow3DCommand(object arg)
     {
-      // Same mapping as the fullscreen 3D handler, except that unknown names map to Stereo_Mix
-      // here. For example, "sidebyside" gives Stereo_SideBySide because the comparison ignores
+      // Same mapping as the fullscreen 3D handler, except that unknown names map to kOff
+      // here. For example, "sidebyside" gives kSXS because the comparison ignores
       // case.
       string stereoType = (string)arg;
-      NGStereoMode stereoMode = NGStereoMode.Stereo_Filter;
+      NGStereoMode stereoMode = NGStereoMode.kAnaglyph;
       if (stereoType.Equals("SideBySide", StringComparison.InvariantCultureIgnoreCase))
-        stereoMode = NGStereoMode.Stereo_SideBySide;
+        stereoMode = NGStereoMode.kSXS;
       else if (stereoType.Equals("Anaglyph", StringComparison.InvariantCultureIgnoreCase))
-        stereoMode = NGStereoMode.Stereo_Filter;
+        stereoMode = NGStereoMode.kAnaglyph;
       else
-        stereoMode = NGStereoMode.Stereo_Mix;
+        stereoMode = NGStereoMode.kOff;
 
       // Publish the information that the 3D button was pressed so that the image presenter can take care of enabling/disabling
       EventAggregator.GetEvent<Show3DEvent>().Publish(new AlsarelUIEventArgs { Context = this, Payload = stereoMode });
@@ -1116,26 +1115,25 @@ namespace Alsarel
 
     /// <summary>
     /// Adds one filter entry and its export type, keeping the two in step. The ref list and the
-    /// filter index must stay aligned. Extra-metadata and plain raw both map to
-    /// NGExportType_XRawLfpFile.
+    /// filter index must stay aligned.
     /// </summary>
     private string GetLightFieldSaveAsFilterString(NGExportType nGExportType, ref IList<NGExportType> expTypes)
     {
       StringBuilder filter = new StringBuilder();
-      if (nGExportType == NGExportType.NGExportType_XRawLfpFile_ExtraMetaData)
+      if (nGExportType == NGExportType.XRawLfp)
       {
         filter.AppendFormat("{0} (*.{1})|*.{1}", Alsarel.Resources.Common.Properties.Resources.XRawLfp, Alsarel.Resources.Common.Properties.Resources.lfxExt);
-        expTypes.Add(NGExportType.NGExportType_XRawLfpFile);
+        expTypes.Add(NGExportType.XRawLfp);
       }
-      else if (nGExportType == NGExportType.NGExportType_XRawAdjustableLfpFile)
+      else if (nGExportType == NGExportType.AdjustableXRawLfp)
       {
         filter.AppendFormat("{0} (*.{1})|*.{1}", Alsarel.Resources.Common.Properties.Resources.XRawAdjustableLfp, Alsarel.Resources.Common.Properties.Resources.lfxExt);
-        expTypes.Add(NGExportType.NGExportType_XRawAdjustableLfpFile);
+        expTypes.Add(NGExportType.AdjustableXRawLfp);
       }
       else
       {
         filter.AppendFormat("{0} (*.{1})|*.{1}", Alsarel.Resources.Common.Properties.Resources.RawLfp, Alsarel.Resources.Common.Properties.Resources.lfrExt);
-        expTypes.Add(NGExportType.NGExportType_XRawLfpFile);
+        expTypes.Add(NGExportType.RawLfp);
       }
 
       return filter.ToString();
@@ -1149,13 +1147,13 @@ namespace Alsarel
     {
       StringBuilder filter = new StringBuilder();
       filter.AppendFormat("{0} (*.{1})|*.{1}", Alsarel.Resources.Common.Properties.Resources.RefocusedJpeg, Alsarel.Resources.Common.Properties.Resources.jpegExt);
-      expTypes.Add(NGExportType.NGExportType_Jpeg);
+      expTypes.Add(NGExportType.RefocusedJpeg);
 
       filter.AppendFormat("|{0} (*.{1})|*.{1}", Alsarel.Resources.Common.Properties.Resources.RedCyanExtendedFocusJpeg, Alsarel.Resources.Common.Properties.Resources.jpegExt);
-      expTypes.Add(NGExportType.NGExportType_DualDocStackJpeg);
+      expTypes.Add(NGExportType.RedCyanExtendedFocusJpeg);
 
       filter.AppendFormat("|{0} (*.{1})|*.{1}", Alsarel.Resources.Common.Properties.Resources.StereoJpeg, Alsarel.Resources.Common.Properties.Resources.StereoJpegExt);
-      expTypes.Add(NGExportType.NGExportType_DualDocStackAnaglyph);
+      expTypes.Add(NGExportType.Jps3dJpegStereo);
 
       return filter.ToString();
     }

@@ -1667,7 +1667,7 @@ namespace Alsarel
 
                         string cp = GetColorProfile();
 
-                        var album = lib.GetSpecialAlbum(NGPictureListFilter.kAll);
+                        var album = lib.GetSpecialAlbum(NGPictureListFilter.All);
                         // Unlike AppInitialized, this path waits for the whole prefetch before
                         // showing the library.
                         await StagingImage.PrefetchThumbs(album, cp, App._appModel.AppWindows[0]);
@@ -1726,7 +1726,7 @@ namespace Alsarel
 
                     string cp = GetColorProfile();
 
-                    var album = lib.GetSpecialAlbum(NGPictureListFilter.kAll);
+                    var album = lib.GetSpecialAlbum(NGPictureListFilter.All);
                     var prefetch = StagingImage.PrefetchThumbs(album, cp, App._appModel.AppWindows[0]);
                     // Thumbnail prefetch keeps running while the shell waits 500 ms. The library
                     // is then shown, so the view opens after about half a second even if prefetch
@@ -1860,7 +1860,7 @@ namespace Alsarel
                 {
                     // An operation that has already completed will not raise a State change, so
                     // its result is read right away. Otherwise the handler waits for completion.
-                    if (_loginOp.State != NGOperationState.kComplete)
+                    if (_loginOp.State != NGOperationState.Done)
                     {
                         _loginOp.PropertyChanged += _opStateChangedHandler;
                     }
@@ -1887,10 +1887,10 @@ namespace Alsarel
 
             private static async void op_PropertyChanged(object sender, PropertyChangedEventArgs e)
             { 
-                // Reacts only to State reaching kComplete. Other property changes and intermediate
+                // Reacts only to State reaching Done. Other property changes and intermediate
                 // states are ignored.
                 if (e.PropertyName.Equals("State", StringComparison.InvariantCultureIgnoreCase)
-                            && (sender as IOperationStatus).State == NGOperationState.kComplete)
+                            && (sender as IOperationStatus).State == NGOperationState.Done)
                 {
                     // The handler is detached before the await so a later State change cannot run
                     // the login handling a second time.

@@ -510,7 +510,7 @@ namespace Alsarel
                 MigratingOp = eventArgs.Payload as IOperationStatus;
                 // A null payload is treated the same as an already completed operation. The dialog
                 // closes at once, and no handler is attached that could wait forever.
-                if (_migratingOp == null || _migratingOp.State == NGOperationState.Complete)
+                if (_migratingOp == null || _migratingOp.State == NGOperationState.Done)
                 {
                     IsMigrating = false;
                     IsShowingDialog = false;
@@ -532,7 +532,7 @@ namespace Alsarel
         private void op_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName.Equals("State", StringComparison.InvariantCultureIgnoreCase) &&
-                    (sender as IOperationStatus).State == NGOperationState.Complete)
+                    (sender as IOperationStatus).State == NGOperationState.Done)
             {
                 IsMigrating = false;
                 IsShowingDialog = false;

@@ -214,7 +214,7 @@ namespace Alsarel.UI.Images.Provider
         public IPictureList GetPictures(ILibrary library, string filterParam)
         {
             IPictureList list = null;
-            NGPictureListFilter filter = NGPictureListFilter.NGLFPICTURELISTFILTER_ALL;
+            NGPictureListFilter filter = NGPictureListFilter.All;
             // filterParam must name an NGPictureListFilter member (case-sensitive) or be a numeric
             // string, otherwise the method returns null. Enum.TryParse also accepts numbers that
             // match no defined member.

@@ -101,12 +101,12 @@ namespace Alsarel.UI.Models
             {
                 
                 vp.whiteBalanceMode = ViewParams.whiteBalanceMode;
-                if (vp.whiteBalanceMode == NGWhiteBalanceMode.NGWhiteBalanceModeAsShot)
+                if (vp.whiteBalanceMode == NGWhiteBalanceMode.AsShot)
                 {
                     vp.temperature = pic.AsShotWhiteBalanceTemperature;
                     vp.tint = pic.AsShotWhiteBalanceTint;
                 }
-                else if (vp.whiteBalanceMode == NGWhiteBalanceMode.NGWhiteBalanceModeAuto)
+                else if (vp.whiteBalanceMode == NGWhiteBalanceMode.Auto)
                 {
                     vp.temperature = pic.AutoWhiteBalanceTemperature;
                     vp.tint = pic.AutoWhiteBalanceTint;

@@ -38,9 +38,9 @@ namespace Alsarel.UI.Models
 
         private NGPlaylistItemTransition _typeOfTransition;
         /// <summary>
-        /// Order matters here. Leaving None sets AnimationTime to 500 ms before the type changes.
-        /// Entering None zeroes it after "TypeOfTransition" is raised. So None to another type
-        /// gives 500 ms, and any type to None gives 0.
+        /// Order matters here. Leaving Cut sets AnimationTime to 500 ms before the type changes.
+        /// Entering Cut zeroes it after "TypeOfTransition" is raised. So Cut to another type
+        /// gives 500 ms, and any type to Cut gives 0.
         /// </summary>
         public NGPlaylistItemTransition TypeOfTransition
         {
@@ -49,13 +49,13 @@ namespace Alsarel.UI.Models
             {
                 if (_typeOfTransition != value)
                 {
-                    if (_typeOfTransition==NGPlaylistItemTransition.NGPlaylistItemTransitionNone)
+                    if (_typeOfTransition==NGPlaylistItemTransition.Cut)
                     {
                         AnimationTime = new TimeSpan(0, 0, 0, 0, 500);
                     }
                     _typeOfTransition = value;
                     OnPropertyChanged("TypeOfTransition");
-                    if (_typeOfTransition == NGPlaylistItemTransition.NGPlaylistItemTransitionNone)
+                    if (_typeOfTransition == NGPlaylistItemTransition.Cut)
                     {
                         AnimationTime = new TimeSpan(0, 0, 0);
                     }

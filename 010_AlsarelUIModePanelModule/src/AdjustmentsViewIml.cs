@@ -63,9 +63,9 @@ namespace Alsarel.UI.ModePanel.Module
 
             // Kept so that a later load or resize of the chart can redraw without new data.
             _histogramCollection = histogramCollection;
-            UpdatePath(redPath, _histogramCollection.getHistogram(NGHistogramComponent.Red));
-            UpdatePath(greenPath, _histogramCollection.getHistogram(NGHistogramComponent.Green));
-            UpdatePath(bluePath, _histogramCollection.getHistogram(NGHistogramComponent.Blue));
+            UpdatePath(redPath, _histogramCollection.getHistogram(NGHistogramComponent.R));
+            UpdatePath(greenPath, _histogramCollection.getHistogram(NGHistogramComponent.G));
+            UpdatePath(bluePath, _histogramCollection.getHistogram(NGHistogramComponent.B));
         }
 
         private void chartBorder_Loaded(object sender, RoutedEventArgs e)
@@ -150,9 +150,9 @@ namespace Alsarel.UI.ModePanel.Module
         {
             if (_histogramCollection != null)
             {
-                UpdatePath(redPath, _histogramCollection.getHistogram(NGHistogramComponent.Red));
-                UpdatePath(greenPath, _histogramCollection.getHistogram(NGHistogramComponent.Green));
-                UpdatePath(bluePath, _histogramCollection.getHistogram(NGHistogramComponent.Blue));
+                UpdatePath(redPath, _histogramCollection.getHistogram(NGHistogramComponent.R));
+                UpdatePath(greenPath, _histogramCollection.getHistogram(NGHistogramComponent.G));
+                UpdatePath(bluePath, _histogramCollection.getHistogram(NGHistogramComponent.B));
             }
         }
 

@@ -1,7 +1,8 @@
 // Stands in for the native layouts that the wrapper only holds pointers to: the model records of
 // the Native*Base classes, the boost and container types their pointers are cast to, the private
-// blocks of the histogram, renderer, flash, white-balance and export wrappers, the NitroCore
-// settings block, and the Direct3D, DXGI and surface-queue interfaces of SurfaceSwapper.
+// blocks of the histogram, renderer, flash and export wrappers, the white-balance info with its
+// light-source presets, the NitroCore settings block, and the Direct3D, DXGI and surface-queue
+// interfaces of SurfaceSwapper.
 
 namespace LFWrapper
 {
@@ -45,11 +46,31 @@ namespace NativeLayouts
 
 namespace NG
 {
-    internal struct WhiteBalanceInfo
+    internal unsafe struct WhiteBalanceInfo
     {
         public int temperature;
         public int tint;
         public bool valid;
+
+        /// <summary>
+        /// The preset temperature (kelvin) and tint of a light source; the other modes have none.
+        /// </summary>
+        internal static WhiteBalanceInfo* FromMode(Alsarel.UI.Models.NGWhiteBalanceMode mode)
+        {
+            WhiteBalanceInfo* info = (WhiteBalanceInfo*)Module1.@new((ulong)sizeof(WhiteBalanceInfo));
+            switch (mode)
+            {
+                case Alsarel.UI.Models.NGWhiteBalanceMode.Daylight: info->temperature = 5500; info->tint = 10; break;
+                case Alsarel.UI.Models.NGWhiteBalanceMode.Cloudy: info->temperature = 6500; info->tint = 10; break;
+                case Alsarel.UI.Models.NGWhiteBalanceMode.Shade: info->temperature = 7500; info->tint = 10; break;
+                case Alsarel.UI.Models.NGWhiteBalanceMode.Tungsten: info->temperature = 2850; info->tint = 0; break;
+                case Alsarel.UI.Models.NGWhiteBalanceMode.Fluorescent: info->temperature = 3800; info->tint = 21; break;
+                case Alsarel.UI.Models.NGWhiteBalanceMode.Flash: info->temperature = 5500; info->tint = 0; break;
+                default: return info;
+            }
+            info->valid = true;
+            return info;
+        }
     }
 }
 

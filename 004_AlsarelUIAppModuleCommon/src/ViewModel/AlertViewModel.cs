@@ -522,17 +522,17 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
             // alert shows whatever was set before.
             switch (_notification.TypeId)
             {
-                case NGNotificationTypeId.CameraConnectionFailed:
+                case NGNotificationTypeId.CameraConnectionFailure:
                     AlertButtons = AlertButton.OK;
                     Caption = Resources.CameraConnectionFailureCaption;
                     Message = Resources.CameraConnectionFailureMessage;
                     break;
-                case NGNotificationTypeId.FirmwareUpdateFailedLowBattery:
+                case NGNotificationTypeId.FirmwareUpdateFailureLowBattery:
                     AlertButtons = AlertButton.OK;
                     Caption = Resources.LowBatteryCaption;
                     Message = Resources.FirmwareUpdateFailureLowBatteryMessage;
                     break;
-                case NGNotificationTypeId.FirmwareUpdateFailedNoInternet:
+                case NGNotificationTypeId.FirmwareUpdateFailureNoInternet:
                     AlertButtons = AlertButton.OK;
                     Caption = Resources.NoInternetCaption;
                     Message = Resources.FirmwareUpdateFailureNoInternetMessage;
@@ -567,12 +567,12 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
                     Caption = Resources.ProcessingFailureCaption;
                     Message = Resources.ProcessingFailureMessage;
                     break;
-                case NGNotificationTypeId.SoftwareUpdateFailedNoInternet:
+                case NGNotificationTypeId.SoftwareUpdateFailureNoInternet:
                     AlertButtons = AlertButton.OK;
                     Caption = Resources.NoInternetCaption;
                     Message = Resources.SoftwareUpdateFailureNoInternetMessage;
                     break;
-                case NGNotificationTypeId.SoftwareUpdateRequiredGeneralFailure:
+                case NGNotificationTypeId.SoftwareUpdateRequiredGeneral:
                     AlertButtons = AlertButton.OK;
                     Caption = Resources.SoftwareUpdateRequiredGeneralCaption;
                     Message = Resources.SoftwareUpdateRequiredGeneralMessage;

@@ -380,7 +380,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
       _loginOp = op;
       if (_loginOp != null)
       {
-        if ((_loginOp != null) && (_loginOp.State != NGOperationState.Complete))
+        if ((_loginOp != null) && (_loginOp.State != NGOperationState.Done))
         {
           LoggingIn = true;
           _loginOp.PropertyChanged += _opStateChangedHandler;
@@ -410,7 +410,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
     {
       if(e.PropertyName.Equals("State", StringComparison.InvariantCultureIgnoreCase))
       {
-        if((sender as IOperationStatus).State == NGOperationState.Complete)
+        if((sender as IOperationStatus).State == NGOperationState.Done)
         {
           _loginOp.PropertyChanged -= this._opStateChangedHandler;
           _loginOp = null;

@@ -462,30 +462,30 @@ namespace Alsarel.UI.Common.Controls
 
         public static string GetCameraName(IUsbCamera device)
         {
-            // Black and any colour without a case share the default name.
+            // DefaultColor and any colour without a case share the default name.
             string cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Default;
 
             switch (device.Color)
             {
-                case NGUsbCameraColor.Black:
+                case NGUsbCameraColor.DefaultColor:
                     cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Default;
                     break;
-                case NGUsbCameraColor.Blue:
+                case NGUsbCameraColor.BLUE:
                     cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Blue;
                     break;
-                case NGUsbCameraColor.Green:
+                case NGUsbCameraColor.GREEN:
                     cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Green;
                     break;
-                case NGUsbCameraColor.Gunmetal:
+                case NGUsbCameraColor.GRAPHITE:
                     cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Grey;
                     break;
-                case NGUsbCameraColor.Orange:
+                case NGUsbCameraColor.ORANGE:
                     cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Orange;
                     break;
-                case NGUsbCameraColor.Pink:
+                case NGUsbCameraColor.PINK:
                     cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Pink;
                     break;
-                case NGUsbCameraColor.Red:
+                case NGUsbCameraColor.RED:
                     cameraString = Alsarel.Resources.Common.Properties.Resources.Firefly_Red;
                     break;
                 default:

@@ -19,58 +19,58 @@ namespace Alsarel.UI.Common.Converters
             // member needs a case added to show a name.
             switch (effectType)     
             {
-                case NGAnimationEffect.AUTO:
+                case NGAnimationEffect.kAuto:
                     effectName = Resources.Common.Properties.Resources.Effect_Auto;
                     break;
-                case NGAnimationEffect.BASIC:
+                case NGAnimationEffect.kNone:
                     effectName = Resources.Common.Properties.Resources.Effect_Basic;
                     break;
-                case NGAnimationEffect.FOCUS_SWEEP_COMBO:
+                case NGAnimationEffect.kFocusSweepCombo:
                     effectName = Resources.Common.Properties.Resources.Effect_FocusSweepCombo;
                     break;
-                case NGAnimationEffect.ISOLATE:
+                case NGAnimationEffect.kIsolate:
                     effectName = Resources.Common.Properties.Resources.Effect_Isolate;
                     break;
-                case NGAnimationEffect.LOOK_AROUND_FG_OBJ:
+                case NGAnimationEffect.kLookAroundFgObj:
                     effectName = Resources.Common.Properties.Resources.Effect_LookAroundFgObj;
                     break;
-                case NGAnimationEffect.POWER_FOCUS:
+                case NGAnimationEffect.kPowerFocus:
                     effectName = Resources.Common.Properties.Resources.Effect_PowerFocus;
                     break;
-                case NGAnimationEffect.POWER_FOCUS_PAN_ZOOM:
+                case NGAnimationEffect.kPowerFocusPanZoom:
                     effectName = Resources.Common.Properties.Resources.Effect_PowerFocusPanZoom;
                     break;
-                case NGAnimationEffect.POWER_PAN:
+                case NGAnimationEffect.kPowerPan:
                     effectName = Resources.Common.Properties.Resources.Effect_PowerPan;
                     break;
-                case NGAnimationEffect.POWER_PAN_ZOOM:
+                case NGAnimationEffect.kPowerPanZoom:
                     effectName = Resources.Common.Properties.Resources.Effect_PowerPanZoom;
                     break;
-                case NGAnimationEffect.REVEAL:
+                case NGAnimationEffect.kReveal:
                     effectName = Resources.Common.Properties.Resources.Effect_Reveal;
                     break;
-                case NGAnimationEffect.ROTATE:
+                case NGAnimationEffect.kRotate:
                     effectName = Resources.Common.Properties.Resources.Effect_Rotate;
                     break;
-                case NGAnimationEffect.SNAP_FOCUS:
+                case NGAnimationEffect.kSnapFocus:
                     effectName = Resources.Common.Properties.Resources.Effect_SnapFocus;
                     break;
-                case NGAnimationEffect.SNAP_FOCUS_PAN_ZOOM:
+                case NGAnimationEffect.kSnapFocusPanZoom:
                     effectName = Resources.Common.Properties.Resources.Effect_SnapFocusPanZoom;
                     break;
-                case NGAnimationEffect.SNAP_PAN:
+                case NGAnimationEffect.kSnapPan:
                     effectName = Resources.Common.Properties.Resources.Effect_SnapPan;
                     break;
-                case NGAnimationEffect.SNAP_PAN_ZOOM:
+                case NGAnimationEffect.kSnapPanZoom:
                     effectName = Resources.Common.Properties.Resources.Effect_SnapPanZoom;
                     break;
-                case NGAnimationEffect.TILT_SHIFT_SEPARATE:
+                case NGAnimationEffect.kTiltShiftSeparate:
                     effectName = Resources.Common.Properties.Resources.Effect_TiltShiftSeparate;
                     break;
-                case NGAnimationEffect.WIGGLE:
+                case NGAnimationEffect.kWiggle:
                     effectName = Resources.Common.Properties.Resources.Effect_Wiggle;
                     break;
-                case NGAnimationEffect.BASIC_PS:
+                case NGAnimationEffect.kNonePS:
                     effectName = Resources.Common.Properties.Resources.Effect_BasicPS;
                     break;
             }

@@ -18,13 +18,13 @@ namespace Alsarel.UI.Common.Converters
             var flashMetadata = (NGLfpFlashMetadata) value;
             switch (flashMetadata.mode)
             {
-                // Auto shows the same label as None.
-                case NGLfpFlashMetadata.Mode.None:
-                case NGLfpFlashMetadata.Mode.Auto:
+                // On shows the same label as Off.
+                case NGLfpFlashMetadata.Mode.Off:
+                case NGLfpFlashMetadata.Mode.On:
                     mode = Resources.Common.Properties.Resources.FlashMode_None;
                     break;
-                // Fill mode is shown with the TTL label.
-                case NGLfpFlashMetadata.Mode.Fill:
+                // Ttl mode is shown with the TTL label.
+                case NGLfpFlashMetadata.Mode.Ttl:
                     mode = Resources.Common.Properties.Resources.FlashMode_TTL;
                     break;
                 case NGLfpFlashMetadata.Mode.Multi:

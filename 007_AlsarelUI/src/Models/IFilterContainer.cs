@@ -2,7 +2,6 @@
 
 using System.Collections.ObjectModel;
 using Alsarel.UI.Common;
-using NG.Serialization;
 
 #endregion
 

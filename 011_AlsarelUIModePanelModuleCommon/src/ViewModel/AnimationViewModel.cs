@@ -415,7 +415,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_Auto,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_AUTO,
+                    Effect = NGAnimationEffect.kAuto,
                     Description = Resources.Effect_Auto_Description
                 }
             );
@@ -425,7 +425,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_Basic,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_BASIC,
+                    Effect = NGAnimationEffect.kNone,
                     Description = Resources.Effect_Basic_Description
                 }
             );
@@ -435,7 +435,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_Reveal,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_EXPLORE,
+                    Effect = NGAnimationEffect.kReveal,
                     Description = Resources.Effect_Reveal_Description
                 }
                 );
@@ -445,7 +445,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_Isolate,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_ISOLATED_SNAPFOCUS,
+                    Effect = NGAnimationEffect.kIsolate,
                     Description = Resources.Effect_Isolate_Description
                 }
                 );
@@ -455,7 +455,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_SnapFocus,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_SNAPFOCUS,
+                    Effect = NGAnimationEffect.kSnapFocus,
                     Description = Resources.Effect_SnapFocus_Description
                 }
                 );
@@ -465,7 +465,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_SnapFocusPanZoom,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_SNAPFOCUS_PANZOOM,
+                    Effect = NGAnimationEffect.kSnapFocusPanZoom,
                     Description = Resources.Effect_SnapFocusPanZoom_Description
                 }
             );
@@ -475,7 +475,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_LookAroundFgObj,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_LOOKAROUND_FGOBJ,
+                    Effect = NGAnimationEffect.kLookAroundFgObj,
                     Description = Resources.Effect_LookAroundFgObj_Description
                 }
                 );
@@ -485,7 +485,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 {
                     Name = Resources.Effect_BasicPS,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
-                    Effect = NGAnimationEffect.NG_ANIM_EFFECT_BASIC_WITH_PARALLAX,
+                    Effect = NGAnimationEffect.kNonePS,
                     Description = Resources.Effect_BasicPS_Description
                 }
                 );
@@ -503,7 +503,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                     Name = Resources.Transition_Crosfade,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
                     IconFile = "pack://application:,,,/Alsarel;component/Images/bottomBar/crossFade.png",
-                    TypeOfTransition = NGPlaylistItemTransition.NG_PLAYLIST_TRANSITION_CROSSFADE
+                    TypeOfTransition = NGPlaylistItemTransition.Crossfade
                 }
                 );
 
@@ -514,7 +514,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                     Name = Resources.Transition_FadeIn,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
                     IconFile = "pack://application:,,,/Alsarel;component/Images/bottomBar/fadeIn.png",
-                    TypeOfTransition = NGPlaylistItemTransition.NG_PLAYLIST_TRANSITION_FADEIN
+                    TypeOfTransition = NGPlaylistItemTransition.FadeIn
                 }
                 );
 
@@ -524,7 +524,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 Name = Resources.Transition_FadeOut,
                     ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
                     IconFile = "pack://application:,,,/Alsarel;component/Images/bottomBar/fadeOut.png",
-                    TypeOfTransition = NGPlaylistItemTransition.NG_PLAYLIST_TRANSITION_FADEOUT
+                    TypeOfTransition = NGPlaylistItemTransition.FadeOut
                 });
 
             TransitionList.Add(new AnimTransition()
@@ -532,7 +532,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 Name = Resources.Transition_SlideLeft,
                 ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
                 IconFile = "pack://application:,,,/Alsarel;component/Images/bottomBar/slideLeft.png",
-                TypeOfTransition = NGPlaylistItemTransition.NG_PLAYLIST_TRANSITION_SLIDE_LEFT
+                TypeOfTransition = NGPlaylistItemTransition.SlideLeft
             }
             );
 
@@ -541,7 +541,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 Name = Resources.Transition_SlideRight,
                 ImageFile = "pack://application:,,,/Alsarel;component/Images/Filters/8-track_80x960.png",
                 IconFile = "pack://application:,,,/Alsarel;component/Images/bottomBar/slideRight.png",
-                TypeOfTransition = NGPlaylistItemTransition.NG_PLAYLIST_TRANSITION_SLIDE_RIGHT
+                TypeOfTransition = NGPlaylistItemTransition.SlideRight
             }
             );
         }

@@ -876,7 +876,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                     {
                         // Save it
                         IDepthFxPreset.RenameError err = _selectedPreset.DepthFxPreset.Rename(_selectedPreset.PresetName);
-                        if (err != IDepthFxPreset.RenameError.Success)
+                        if (err != IDepthFxPreset.RenameError.None)
                         {
                             // Revert
                             _selectedPreset.PresetName = _selectedPreset.DepthFxPreset.Name;
@@ -2907,7 +2907,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                     IList<IDepthFxContainer> dfxContainers = new List<IDepthFxContainer>();
                     IDepthFxPreset.LoadError ret =
                         itemPreset.Load(dfxContainers, _currentPicture.ViewParameters.version);
-                    if (ret == IDepthFxPreset.LoadError.Success && dfxContainers != null && dfxContainers.Count > 0)
+                    if (ret == IDepthFxPreset.LoadError.None && dfxContainers != null && dfxContainers.Count > 0)
                     {
                         // Insert in reverse order to add in correct expected order
                         int containerIndex = 0;
@@ -2991,7 +2991,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                         IList<IDepthFxContainer> dfxContainers = new List<IDepthFxContainer>();
                         IDepthFxPreset.LoadError ret =
                             itemPreset.Load(dfxContainers, _currentPicture.ViewParameters.version);
-                        if (ret == IDepthFxPreset.LoadError.Success && dfxContainers != null && dfxContainers.Count > 0)
+                        if (ret == IDepthFxPreset.LoadError.None && dfxContainers != null && dfxContainers.Count > 0)
                         {
                             // Insert in reverse order to add in correct expected order
                             int targetIndex = _FilterContainers.IndexOf(targetContainer);

@@ -250,28 +250,28 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                     // A PNG sequence is written under a base path with no extension, so the
                     // extension is removed here. For example, if _extension is ".ext",
                     // "C:\v\clip.ext" becomes "C:\v\clip".
-                    if (MovieParams.compression == NGExportMovieParameters.MovieCompression.PNGSeq)
+                    if (MovieParams.compression == NGExportMovieParameters.MovieCompression.PNGSeries)
                     {
-                        MovieParams.fileType = NGExportMovieParameters.FileType.PNGSeq;
+                        MovieParams.fileType = NGExportMovieParameters.FileType.FileTypePng;
                         FileLocation = StripExtension(FileLocation);
                     }
-                    else if (MovieParams.compression == NGExportMovieParameters.MovieCompression.GIF)
+                    else if (MovieParams.compression == NGExportMovieParameters.MovieCompression.AnimatedGIF)
                     {
                         // The extension is added back only when leaving a PNG sequence. Switching
                         // between GIF and H264 keeps the path as it is.
-                        if (MovieParams.fileType == NGExportMovieParameters.FileType.PNGSeq)
+                        if (MovieParams.fileType == NGExportMovieParameters.FileType.FileTypePng)
                         {
                             FileLocation = AddExtension(FileLocation);
                         }
-                        MovieParams.fileType = NGExportMovieParameters.FileType.GIF;
+                        MovieParams.fileType = NGExportMovieParameters.FileType.FileTypeGif;
                     }
                     else
                     {
-                        if (MovieParams.fileType == NGExportMovieParameters.FileType.PNGSeq)
+                        if (MovieParams.fileType == NGExportMovieParameters.FileType.FileTypePng)
                         {
                             FileLocation = AddExtension(FileLocation);
                         }
-                        MovieParams.fileType = NGExportMovieParameters.FileType.H264;
+                        MovieParams.fileType = NGExportMovieParameters.FileType.FileTypeH264;
                     }
                 }
             }
@@ -320,7 +320,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                     MovieParams.renderQuality = GetSelectedRenderQuality();
                     // Only Fast render quality allows a stereo mode other than 2D. Any other
                     // quality forces the first stereo entry (Mono).
-                    CanExport3D = MovieParams.renderQuality == NGExportMovieParameters.MovieRenderQuality.MovieRenderQualityFast;
+                    CanExport3D = MovieParams.renderQuality == NGExportMovieParameters.MovieRenderQuality.Fast;
                     if (!CanExport3D)
                     {
                         SelectedStereoMode = StereoList[0];
@@ -486,8 +486,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             // into it.
             MovieParams = new NGExportMovieParameters()
                             {
-                                fileType = NGExportMovieParameters.FileType.H264,
-                                stereoMode = NGExportMovieParameters.StereoMode.Mono,
+                                fileType = NGExportMovieParameters.FileType.FileTypeH264,
+                                stereoMode = NGExportMovieParameters.StereoMode.StereoMode2D,
                                 fps = 30.0f,
                             };
             this.CurrentApp = appModel;
@@ -570,8 +570,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             OutputSizes.Add(LRes.MovieSize1080);
             OutputSizes.Add(LRes.MovieSize720);
 
-            _mappedSizes.Add(OutputSizes[0], NGExportMovieParameters.MovieOutputSize.MovieSize1080);
-            _mappedSizes.Add(OutputSizes[1], NGExportMovieParameters.MovieOutputSize.MovieSize720);
+            _mappedSizes.Add(OutputSizes[0], NGExportMovieParameters.MovieOutputSize.X1080);
+            _mappedSizes.Add(OutputSizes[1], NGExportMovieParameters.MovieOutputSize.X720);
             
             // Index 1 is 720, which is also the fallback in GetSelectedOutputSize.
             SelectedOutputSize = OutputSizes[1];            // 720 Size
@@ -589,23 +589,23 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
                 // Indices 2 to 7 exist only because the internal-build entries are appended after
                 // the two standard sizes.
-                _mappedSizes.Add(OutputSizes[2], NGExportMovieParameters.MovieOutputSize.MovieSize480);
-                _mappedSizes.Add(OutputSizes[3], NGExportMovieParameters.MovieOutputSize.MovieSize360);
-                _mappedSizes.Add(OutputSizes[4], NGExportMovieParameters.MovieOutputSize.MovieSize240);
-                _mappedSizes.Add(OutputSizes[5], NGExportMovieParameters.MovieOutputSize.MovieSize144);
-                _mappedSizes.Add(OutputSizes[6], NGExportMovieParameters.MovieOutputSize.MovieSize100);
-                _mappedSizes.Add(OutputSizes[7], NGExportMovieParameters.MovieOutputSize.MovieSize1440);
+                _mappedSizes.Add(OutputSizes[2], NGExportMovieParameters.MovieOutputSize.X480);
+                _mappedSizes.Add(OutputSizes[3], NGExportMovieParameters.MovieOutputSize.X360);
+                _mappedSizes.Add(OutputSizes[4], NGExportMovieParameters.MovieOutputSize.X240);
+                _mappedSizes.Add(OutputSizes[5], NGExportMovieParameters.MovieOutputSize.X144);
+                _mappedSizes.Add(OutputSizes[6], NGExportMovieParameters.MovieOutputSize.X100);
+                _mappedSizes.Add(OutputSizes[7], NGExportMovieParameters.MovieOutputSize.X1440);
             }
             
             RenderQualities = new ObservableCollection<string>();
             RenderQualities.Add(LRes.RenderQualityFast);
-            _mappedQualities.Add(RenderQualities[0], NGExportMovieParameters.MovieRenderQuality.MovieRenderQualityFast);
+            _mappedQualities.Add(RenderQualities[0], NGExportMovieParameters.MovieRenderQuality.Fast);
             // Best quality is offered only when no picture is read-only. For this check to see the
             // pictures, PicsToExport must be set before InitOptions runs.
             if (!HasReadOnly())
             {
                 RenderQualities.Add(LRes.RenderQualityBest);
-                _mappedQualities.Add(RenderQualities[1], NGExportMovieParameters.MovieRenderQuality.MovieRenderQualityBest);
+                _mappedQualities.Add(RenderQualities[1], NGExportMovieParameters.MovieRenderQuality.Best);
             }
             // Fast is selected while CanExport3D is still true, so the stereo reset above is not
             // reached here. StereoList is only rebuilt further down in this method.
@@ -621,22 +621,22 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                 Compressions.Add(LRes.H264Balanced);
                 Compressions.Add(LRes.H264Size);
 
-                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.QualityH264);
-                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.BalancedH264);
-                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.SmallerH264);
+                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.H264Quality);
+                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.H264Balanced);
+                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.H264Size);
             }
 
             if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.pngmovie)
             {
                 Compressions.Add(LRes.PNGMovie);
-                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.PNGSeq);
+                _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.PNGSeries);
             }
             if (IsInternalBuild())
             {
                 if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.gif)
                 {
                     Compressions.Add(LRes.AnimatedGIF);
-                    _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.GIF);
+                    _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.AnimatedGIF);
                 }
             }
             // With no restriction, or a movie restriction, the H264 entries come first, so index 1
@@ -684,9 +684,9 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             StereoList.Add(LRes.StereoModeAnaglyph);
             StereoList.Add(LRes.StereoModeSideBySide);
 
-            _mappedStereoModes.Add(StereoList[0], NGExportMovieParameters.StereoMode.Mono);
-            _mappedStereoModes.Add(StereoList[1], NGExportMovieParameters.StereoMode.Anaglyph);
-            _mappedStereoModes.Add(StereoList[2], NGExportMovieParameters.StereoMode.SideBySide);
+            _mappedStereoModes.Add(StereoList[0], NGExportMovieParameters.StereoMode.StereoMode2D);
+            _mappedStereoModes.Add(StereoList[1], NGExportMovieParameters.StereoMode.StereoModeAnaglyph);
+            _mappedStereoModes.Add(StereoList[2], NGExportMovieParameters.StereoMode.StereoModeSideBySide);
 
             SelectedStereoMode = StereoList[0];
         }
@@ -724,21 +724,21 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             StringBuilder sbFilter = new StringBuilder();
 
-            if (MovieParams.fileType == NGExportMovieParameters.FileType.H264)
+            if (MovieParams.fileType == NGExportMovieParameters.FileType.FileTypeH264)
             {
                 sbFilter.AppendFormat("{0} (*.{1})|*.{1}", LRes.H264Movie, LRes.h264MovieExt);
-                expTypes.Add(NGExportMovieParameters.FileType.H264);
+                expTypes.Add(NGExportMovieParameters.FileType.FileTypeH264);
             }
-            else if (MovieParams.fileType == NGExportMovieParameters.FileType.PNGSeq)
+            else if (MovieParams.fileType == NGExportMovieParameters.FileType.FileTypePng)
             {
                 // A sequence has no single extension, so any file name is accepted.
                 sbFilter.AppendFormat("{0} (*.*)|*.*", LRes.PNGMovie);
-                expTypes.Add(NGExportMovieParameters.FileType.PNGSeq);
+                expTypes.Add(NGExportMovieParameters.FileType.FileTypePng);
             }
-            else if (MovieParams.fileType == NGExportMovieParameters.FileType.GIF)
+            else if (MovieParams.fileType == NGExportMovieParameters.FileType.FileTypeGif)
             {
                 sbFilter.AppendFormat("{0} (*.{1})|*.{1}", LRes.AnimatedGIF, LRes.GIFMovie);
-                expTypes.Add(NGExportMovieParameters.FileType.GIF);
+                expTypes.Add(NGExportMovieParameters.FileType.FileTypeGif);
             }
 
             return sbFilter.ToString();
@@ -750,7 +750,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             // getters below follow the same rule with their own defaults.
             if (_selectedRenderQuality == null)
             {
-                return NGExportMovieParameters.MovieRenderQuality.MovieRenderQualityFast;
+                return NGExportMovieParameters.MovieRenderQuality.Fast;
             }
             return _mappedQualities[_selectedRenderQuality];
         }
@@ -759,7 +759,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             if (_selectedCompression == null)
             {
-                return NGExportMovieParameters.MovieCompression.BalancedH264;
+                return NGExportMovieParameters.MovieCompression.H264Balanced;
             }
             return _mappedCompressions[_selectedCompression];
         }
@@ -768,7 +768,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             if (_selectedOutputSize == null)
             {
-                return NGExportMovieParameters.MovieOutputSize.MovieSize720;
+                return NGExportMovieParameters.MovieOutputSize.X720;
             }
             return _mappedSizes[_selectedOutputSize];
         }
@@ -786,7 +786,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             if (_SelectedStereoMode == null)
             {
-                return NGExportMovieParameters.StereoMode.Mono;
+                return NGExportMovieParameters.StereoMode.StereoMode2D;
             }
             return _mappedStereoModes[_SelectedStereoMode];
         }
@@ -862,7 +862,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             SaveFileDialog saveDialog = new SaveFileDialog();
             // A PNG sequence takes a base name only, so the dialog must not append an extension.
-            saveDialog.AddExtension = !(MovieParams.fileType == NGExportMovieParameters.FileType.PNGSeq);
+            saveDialog.AddExtension = !(MovieParams.fileType == NGExportMovieParameters.FileType.FileTypePng);
             // A single picture suggests its own name without path or extension. Several pictures
             // get a generic name instead.
             saveDialog.FileName = (PicsToExport.Count == 1) ? Path.GetFileNameWithoutExtension(AlsarelCommon.Behaviors.Utilities.StripPath(PicsToExport[0].Name)) : LRes.MultiplePictures;

@@ -193,18 +193,18 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                     // PNG output has no single-file extension, so the H.264 extension is removed
                     // from the path; switching back adds it again only when the previous type was
                     // PNG, so the extension is never appended twice.
-                    if (Compression == NGMovieCompression.PNG)
+                    if (Compression == NGMovieCompression.PNGSeries)
                     {
-                        ExportType = NGExportType.MoviePNG;
+                        ExportType = NGExportType.PNGMovie;
                         FileLocation = StripExtension(FileLocation);
                     }
                     else
                     {
-                        if (ExportType == NGExportType.MoviePNG)
+                        if (ExportType == NGExportType.PNGMovie)
                         {
                             FileLocation = AddExtension(FileLocation);
                         }
-                        ExportType = NGExportType.MovieH264;
+                        ExportType = NGExportType.H264Movie;
                     }
                 }
             }
@@ -387,7 +387,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         public ExportTimelapseViewModel(IEventAggregator eventAggr, IRegionManager regMgr, IExportTimelapseView view, IAppModel appModel)
             : base(eventAggr, regMgr)
         {
-            ExportType = NGExportType.MovieH264;
+            ExportType = NGExportType.H264Movie;
             CurrentApp = appModel;
 
             // InitOptions sets SelectedCompression, which writes FileLocation and therefore raises
@@ -457,16 +457,16 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             OutputSizes = new ObservableCollection<string>();
             OutputSizes.Add(Header.MovieSize1080);
             OutputSizes.Add(Header.MovieSize720);
-            _mappedSizes.Add(OutputSizes[0], NGMovieOutputSize.H264_1080P);
-            _mappedSizes.Add(OutputSizes[1], NGMovieOutputSize.H264_720P);
+            _mappedSizes.Add(OutputSizes[0], NGMovieOutputSize.X1080);
+            _mappedSizes.Add(OutputSizes[1], NGMovieOutputSize.X720);
             SelectedOutputSize = OutputSizes[1];
 
             // Render Qualities
             RenderQualities = new ObservableCollection<string>();
             RenderQualities.Add(Header.RenderQualityFast);
             RenderQualities.Add(Header.RenderQualityBest);
-            _mappedQualities.Add(RenderQualities[0], NGMovieRenderQuality.QualityFast);
-            _mappedQualities.Add(RenderQualities[1], NGMovieRenderQuality.QualityBest);
+            _mappedQualities.Add(RenderQualities[0], NGMovieRenderQuality.Fast);
+            _mappedQualities.Add(RenderQualities[1], NGMovieRenderQuality.Best);
             SelectedRenderQuality = RenderQualities[0];
 
             // Compressions
@@ -475,10 +475,10 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             Compressions.Add(Header.H264Balanced);
             Compressions.Add(Header.H264Size);
             Compressions.Add(Header.PNGMovie);
-            _mappedCompressions.Add(Compressions[0], NGMovieCompression.Quality);
-            _mappedCompressions.Add(Compressions[1], NGMovieCompression.Balanced);
-            _mappedCompressions.Add(Compressions[2], NGMovieCompression.Size);
-            _mappedCompressions.Add(Compressions[3], NGMovieCompression.PNG);
+            _mappedCompressions.Add(Compressions[0], NGMovieCompression.H264Quality);
+            _mappedCompressions.Add(Compressions[1], NGMovieCompression.H264Balanced);
+            _mappedCompressions.Add(Compressions[2], NGMovieCompression.H264Size);
+            _mappedCompressions.Add(Compressions[3], NGMovieCompression.PNGSeries);
             SelectedCompression = Compressions[1];
         }
 
@@ -496,15 +496,15 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         private string GetSaveAsFilterString(ref IList<NGExportType> expTypes)
         {
             var sb = new StringBuilder();
-            if (ExportType == NGExportType.MovieH264)
+            if (ExportType == NGExportType.H264Movie)
             {
                 sb.AppendFormat("{0} (*.{1})|*.{1}", Header.H264Movie, Header.h264MovieExt);
-                expTypes.Add(NGExportType.MovieH264);
+                expTypes.Add(NGExportType.H264Movie);
             }
-            else if (ExportType == NGExportType.MoviePNG)
+            else if (ExportType == NGExportType.PNGMovie)
             {
                 sb.AppendFormat("{0} (*.*)|*.*", Header.PNGMovie);
-                expTypes.Add(NGExportType.MoviePNG);
+                expTypes.Add(NGExportType.PNGMovie);
             }
             return sb.ToString();
         }
@@ -578,7 +578,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             var dlg = new SaveFileDialog();
             // Only H.264 output lets the dialog append an extension; a PNG target is left as
             // typed.
-            dlg.AddExtension = ExportType == NGExportType.MovieH264;
+            dlg.AddExtension = ExportType == NGExportType.H264Movie;
 
             // The file name is suggested from the single picture's name without its path and
             // extension; several pictures get a generic name.

@@ -402,7 +402,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
         {
             if (e.PropertyName.Equals(@"State", StringComparison.InvariantCultureIgnoreCase))
             {
-                if ((sender as IOperationStatus).State == NGOperationState.Completed)
+                if ((sender as IOperationStatus).State == NGOperationState.Done)
                 {
                     // CatchErrors updates bound properties and shows alerts, so it runs on the UI
                     // dispatcher. Invoke blocks the raising thread until it returns.
@@ -461,7 +461,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
                 // A null payload, or an operation that has already completed, will raise no later
                 // State change, so the outcome is handled here at once. The handler is attached
                 // first, so a completion after this check still reaches op_PropertyChanged.
-                if (_uploadingOp == null || _uploadingOp.State == NGOperationState.Completed)
+                if (_uploadingOp == null || _uploadingOp.State == NGOperationState.Done)
                 {
                     // CatchErrors returns false only when there is no error and a cancellation has
                     // already been reported; that case is logged as a success and the view closes.
@@ -484,7 +484,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
         {
             // Only an unfinished operation is cancelled; the result then arrives through its State
             // change and CatchErrors.
-            if (_uploadingOp != null && _uploadingOp.State != Models.NGOperationState.Completed)
+            if (_uploadingOp != null && _uploadingOp.State != Models.NGOperationState.Done)
                 _uploadingOp.Cancel();
         }
 

@@ -282,7 +282,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
             // Only the move to complete matters. The work is marshalled with a blocking Invoke
             // because the operation may report from a worker thread.
             if (e.PropertyName.Equals("State", StringComparison.InvariantCultureIgnoreCase) &&
-                (sender as IOperationStatus).State == NGOperationState.Ngps_complete)
+                (sender as IOperationStatus).State == NGOperationState.Done)
             {
                 Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
@@ -334,7 +334,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
 
                 // A null payload or an already-finished operation is judged at once; a running one
                 // is judged later through op_PropertyChanged.
-                if (_uploadingOp == null || _uploadingOp.State == NGOperationState.Ngps_complete)
+                if (_uploadingOp == null || _uploadingOp.State == NGOperationState.Done)
                 {
                     // CatchErrors returns false only when nothing was reported, which here means a
                     // normal finish that was already marked cancelled. That path records a
@@ -354,7 +354,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
         void assocOp_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName.Equals("State", StringComparison.InvariantCultureIgnoreCase) &&
-                (sender as IOperationStatus).State == NGOperationState.Ngps_complete)
+                (sender as IOperationStatus).State == NGOperationState.Done)
             {
                 // BeginInvoke at Send priority queues the report ahead of normal UI work without
                 // blocking the thread that changed the state.
@@ -378,7 +378,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
             {
                 // An operation that is still running is watched. One that is already complete is
                 // reported and dropped at once.
-                if (_assocOp != null && _assocOp.State != NGOperationState.Ngps_complete)
+                if (_assocOp != null && _assocOp.State != NGOperationState.Done)
                 {
                     _assocOp.PropertyChanged += _assocOpStateChangedHandler;
                 }
@@ -406,7 +406,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
         {
             // Cancelling a finished operation has no effect, so only a running one is told to
             // stop.
-            if (_uploadingOp != null && _uploadingOp.State != NGOperationState.Ngps_complete)
+            if (_uploadingOp != null && _uploadingOp.State != NGOperationState.Done)
             {
                 _uploadingOp.Cancel();
             }
@@ -687,7 +687,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
             IsUploading = false;
             // A bad Facebook token asks for Facebook login again and a bad server token asks for
             // server login. The operation is dropped so the retry starts with a new one.
-            if (_uploadingOp != null && _uploadingOp.Error && _uploadingOp.ErrorCode == NGOperationError.Ngoe_badFacebookToken)
+            if (_uploadingOp != null && _uploadingOp.Error && _uploadingOp.ErrorCode == NGOperationError.FacebookLoginError)
             {
                 ret = true;
                 DisconnectUploadOp();
@@ -695,7 +695,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
                 _shareInProgress = true;
                 _loginViewModel.ShowFacebookLogin();
             }
-            else if (_uploadingOp != null && _uploadingOp.Error && _uploadingOp.ErrorCode == NGOperationError.Ngoe_badToken)
+            else if (_uploadingOp != null && _uploadingOp.Error && _uploadingOp.ErrorCode == NGOperationError.UserLoginError)
             {
                 ret = true;
                 DisconnectUploadOp();

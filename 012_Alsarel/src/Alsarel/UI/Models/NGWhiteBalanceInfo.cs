@@ -8,7 +8,7 @@ namespace Alsarel.UI.Models
     /// <summary>
     /// Owns a native WhiteBalanceInfo allocation, which is released by Dispose.
     /// </summary>
-    public unsafe class NGWhiteBalanceInfo : IDisposable
+    public unsafe partial class NGWhiteBalanceInfo : IDisposable
     {
         WhiteBalanceInfo* m_data;
         void ReleaseData()

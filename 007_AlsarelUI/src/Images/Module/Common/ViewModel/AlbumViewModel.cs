@@ -1007,7 +1007,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 					WarningText = Resources.WarningFilterHelp;
 					WarningLink = Resources.WarningFilterButton;
 				}
-				else if(warningTarget.DemodMode == NGPictureDemodMode.OnDemand)
+				else if(warningTarget.DemodMode == NGPictureDemodMode.NGPictureDemodModeExternalPairingPassthrough)
 				{
 					if(Alsarel.UI.Common.Behaviors.Utilities.IsCameraPaired(warningTarget.CameraSerialNumber))
 					{
@@ -1075,7 +1075,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 			{
 				// The payload carries only the export type. The handler is expected to read the
 				// selection from the shared selection state.
-				EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = NGExportType.LightFieldPicture });
+				EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = NGExportType.RawLfp });
 			}
 		}
 
@@ -1100,7 +1100,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             {
                 // This uses the same event as the light field export and differs only in its
                 // export type.
-                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = NGExportType.XRawEdit});
+                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = NGExportType.XRawLfp});
             }
         }
 
@@ -1121,7 +1121,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (_selections.HasPicturesSelected())
             {
-                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = NGExportType.XRawParams});
+                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = NGExportType.AdjustableXRawLfp});
             }
         }
 

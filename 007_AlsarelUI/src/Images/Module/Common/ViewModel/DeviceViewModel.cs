@@ -538,7 +538,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             if (_currentLibrary != null)
             {
                 // get the "standard" picture list, ie, the Recents list
-                PictureList = _currentLibrary.GetSpecialAlbum(NGPictureListFilter.NGHistoryFilter);
+                PictureList = _currentLibrary.GetSpecialAlbum(NGPictureListFilter.Recents);
             }
         }
 

@@ -74,11 +74,11 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 					_playerMode = value;
 					View.SetViewMode(PlayerMode);
 
-					// Only the stereo modes are logged to analytics. Switching to MONO records
+					// Only the stereo modes are logged to analytics. Switching to kOff records
 					// nothing.
-					if (PlayerMode == NGStereoMode.ANAGLYPH)
+					if (PlayerMode == NGStereoMode.kAnaglyph)
 						NGAnalyticsSession.GetInstance().AddEvent(NGAnalyticsSession.EventType.SingleLeftAnaglyphView, true);
-					else if (PlayerMode == NGStereoMode.SIDE_BY_SIDE)
+					else if (PlayerMode == NGStereoMode.kSXS)
 						NGAnalyticsSession.GetInstance().AddEvent(NGAnalyticsSession.EventType.SingleLeftStereoView, true);
 
 					// Mode changes made here are forwarded to the picture view model, except while
@@ -367,18 +367,18 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		{
 			string param = (string)arg;
 			// Matching is case-insensitive. Any value other than SideBySide or Anaglyph selects
-			// MONO.
+			// kOff.
 			if (param.Equals("SideBySide", StringComparison.InvariantCultureIgnoreCase))
 			{
-				PlayerMode = NGStereoMode.SIDE_BY_SIDE;
+				PlayerMode = NGStereoMode.kSXS;
 			}
 			else if (param.Equals("Anaglyph", StringComparison.InvariantCultureIgnoreCase))
 			{
-				PlayerMode = NGStereoMode.ANAGLYPH;
+				PlayerMode = NGStereoMode.kAnaglyph;
 			}
 			else
 			{
-				PlayerMode = NGStereoMode.MONO;
+				PlayerMode = NGStereoMode.kOff;
 			}
 		}
 

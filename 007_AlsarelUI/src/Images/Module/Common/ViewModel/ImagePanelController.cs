@@ -39,7 +39,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         private ContextItem _currentContext = null;
 
         private bool _bShowFullscreen = false;
-        private NGStereoMode _fullscreenMode = NGStereoMode.NGStereoModeNONE;
+        private NGStereoMode _fullscreenMode = NGStereoMode.kOff;
 
 
         #endregion

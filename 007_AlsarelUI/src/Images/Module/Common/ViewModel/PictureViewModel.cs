@@ -1189,7 +1189,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     Tint = _currentPicture.ViewParameters.tint
                 });
 
-                SetWhiteBalanceInfo(NGWhiteBalanceMode.kCustom, wbi.temperature, wbi.tint);
+                SetWhiteBalanceInfo(NGWhiteBalanceMode.Custom, wbi.temperature, wbi.tint);
             }
         }
 
@@ -3356,9 +3356,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     ExitDepthPicking();
 
                     // DepthFX always starts with the depth map hidden.
-                    if (View.Renderer.DepthMapMode != NGDepthMapMode.kHidden)
+                    if (View.Renderer.DepthMapMode != NGDepthMapMode.DepthMapOff)
                     {
-                        View.Renderer.DepthMapMode = NGDepthMapMode.kHidden;
+                        View.Renderer.DepthMapMode = NGDepthMapMode.DepthMapOff;
                     }
 
                     if (PictureMode == PictureMode.ColorPicker)

@@ -863,14 +863,14 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         private void UpdatePictureFilter()
         {
             // Rejected pictures stay visible only when the user asks for them or the filter is
-            // Rejected. Otherwise the list is narrowed with FilterUsb.
+            // Rejected. Otherwise the list is narrowed with Approved.
             if (ShowingRejected || _currentFilter.Equals("Rejected", StringComparison.InvariantCultureIgnoreCase))
             {
                 CurrentPictures = _currentPicList.Pictures;
             }
             else
             {
-                CurrentPictures = _currentPicList.FilterBy(NGPictureListFilter.FilterUsb).Pictures;
+                CurrentPictures = _currentPicList.FilterBy(NGPictureListFilter.Approved).Pictures;
             }
         }
 
@@ -1188,7 +1188,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (ModelUtilities.HasPicturesSelected(_selections))
             {
-                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext, Payload = NGExportType.NG_LFR });
+                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext, Payload = NGExportType.RawLfp });
             }
         }
 
@@ -1212,7 +1212,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (ModelUtilities.HasPicturesSelected(_selections))
             {
-                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext, Payload = NGExportType.NG_XRAW });
+                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext, Payload = NGExportType.XRawLfp });
             }
         }
 
@@ -1235,7 +1235,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (ModelUtilities.HasPicturesSelected(_selections))
             {
-                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext, Payload = NGExportType.NG_ADJUST_XRAW });
+                EventAggregator.GetEvent<ExportLightFieldEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext, Payload = NGExportType.AdjustableXRawLfp });
             }
         }
 
@@ -1352,7 +1352,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     // Only pictures whose camera model is not Other, that are writable, and that
                     // are not already at the current version are sent for upgrade. An empty result
                     // sends nothing.
-                    if (pic.CameraModel != NGPictureCameraModel.NGPictureCameraModelOther && !pic.IsReadOnly && !ModelUtilities.IsCurrentVersion(pic.ViewParameters.version))
+                    if (pic.CameraModel != NGPictureCameraModel.Firefly && !pic.IsReadOnly && !ModelUtilities.IsCurrentVersion(pic.ViewParameters.version))
                     {
                         pics.Add(pic);
                     }

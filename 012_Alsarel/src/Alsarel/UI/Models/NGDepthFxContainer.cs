@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Windows.Media.Imaging;
+
+namespace Alsarel.UI.Models
+{
+    /// <summary>
+    /// A depth-effect container: named properties and the ordered filters added to it. A property
+    /// never set reads as 0, false or null.
+    /// </summary>
+    public class NGDepthFxContainer : IDepthFxContainer
+    {
+        private readonly Dictionary<string, object> m_properties = new Dictionary<string, object>();
+        private IList<IDepthFxData> m_filters = new List<IDepthFxData>();
+
+        public bool GetBoolProperty(string name) { return NGDepthFxData.Get<bool>(m_properties, name); }
+        public void SetBoolProperty(string name, bool value) { m_properties[name] = value; }
+        public float GetFloatProperty(string name) { return NGDepthFxData.Get<float>(m_properties, name); }
+        public void SetFloatProperty(string name, float value) { m_properties[name] = value; }
+        public int GetIntProperty(string name) { return NGDepthFxData.Get<int>(m_properties, name); }
+        public void SetIntProperty(string name, int value) { m_properties[name] = value; }
+        public string GetStringProperty(string name) { return NGDepthFxData.Get<string>(m_properties, name); }
+        public void SetStringProperty(string name, string value) { m_properties[name] = value; }
+
+        public IList<IDepthFxData> Filters
+        {
+            get { return m_filters; }
+            set { m_filters = value; }
+        }
+
+        /// <summary>
+        /// Appends a new filter of the named type and returns it.
+        /// </summary>
+        public IDepthFxData AddFilter(string name)
+        {
+            NGDepthFxData filter = new NGDepthFxData(name);
+            m_filters.Add(filter);
+            return filter;
+        }
+
+        public bool IsEquivalentToExcludingFilters(IDepthFxContainer data)
+        {
+            NGDepthFxContainer other = data as NGDepthFxContainer;
+            return other != null && NGDepthFxData.SameValues(m_properties, other.m_properties);
+        }
+    }
+
+    /// <summary>
+    /// One depth-effect filter of a fixed type with named properties; a property never set reads as
+    /// 0, false or null.
+    /// </summary>
+    public class NGDepthFxData : IDepthFxData
+    {
+        private readonly string m_type;
+        private readonly Dictionary<string, object> m_properties = new Dictionary<string, object>();
+
+        public NGDepthFxData(string type)
+        {
+            m_type = type;
+        }
+
+        public string Type
+        {
+            get { return m_type; }
+        }
+
+        public bool GetBoolProperty(string name) { return Get<bool>(m_properties, name); }
+        public void SetBoolProperty(string name, bool value) { m_properties[name] = value; }
+        public float GetFloatProperty(string name) { return Get<float>(m_properties, name); }
+        public void SetFloatProperty(string name, float value) { m_properties[name] = value; }
+        public int GetIntProperty(string name) { return Get<int>(m_properties, name); }
+        public void SetIntProperty(string name, int value) { m_properties[name] = value; }
+        public string GetStringProperty(string name) { return Get<string>(m_properties, name); }
+        public void SetStringProperty(string name, string value) { m_properties[name] = value; }
+        public BitmapSource GetImageProperty(string name) { return Get<object>(m_properties, name) as BitmapSource; }
+        public void SetImageProperty(string name, BitmapSource value) { m_properties[name] = value; }
+
+        /// <summary>
+        /// Same type and the same value under every name; images count as equal only when they are
+        /// the same object.
+        /// </summary>
+        public bool IsEquivalentTo(IDepthFxData data)
+        {
+            NGDepthFxData other = data as NGDepthFxData;
+            return other != null && other.m_type == m_type && SameValues(m_properties, other.m_properties);
+        }
+
+        internal static T Get<T>(Dictionary<string, object> properties, string name)
+        {
+            object value;
+            if (properties.TryGetValue(name, out value) && value is T)
+            {
+                return (T)value;
+            }
+            return default(T);
+        }
+
+        internal static bool SameValues(Dictionary<string, object> a, Dictionary<string, object> b)
+        {
+            if (a.Count != b.Count)
+            {
+                return false;
+            }
+            foreach (KeyValuePair<string, object> entry in a)
+            {
+                object value;
+                if (!b.TryGetValue(entry.Key, out value) || !Equals(entry.Value, value))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}
