@@ -13,15 +13,10 @@ namespace LFWrapper
     }
 
     /// <summary>
-    /// A collection owned by a model; CollectionChanged reports every change to bound views.
+    /// A list owned by a model; CollectionChanged reports every change to bound views.
     /// </summary>
-    public interface IObservableNativeCollection<T> : IEnumerable<T>, INotifyCollectionChanged, IObservableNativeCollectionNotifier
+    public interface IObservableNativeCollection<T> : IList<T>, INotifyCollectionChanged, IObservableNativeCollectionNotifier
     {
-        int Count { get; }
-        void Add(T item);
-        bool Remove(T item);
-        bool Contains(T item);
-        void Clear();
     }
 
     /// <summary>
