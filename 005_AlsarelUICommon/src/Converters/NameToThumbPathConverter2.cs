@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Collections;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 
 namespace Alsarel.UI.Common.Converters
 {
