@@ -815,7 +815,7 @@ namespace Alsarel
           editCopyVM.MyContext = this;
           editCopyVM.ShowEditChoices();
           cancelled = editCopyVM.SelectedOption == EditCopyOption.Cancel;
-          modifyReadOnly = editCopyVM.SelectedOption == EditCopyOption.ModifyCopy;
+          modifyReadOnly = editCopyVM.SelectedOption == EditCopyOption.CopyWithEdit;
         }
       }
 
@@ -976,7 +976,7 @@ namespace Alsarel
             deleteOK = true;
             IAlertViewModel alertBox = _container.Resolve<IAlertViewModel>();
             alertBox.MyContext = this;
-            alertBox.AlertButtons = AlertButton.OkAndCancel;
+            alertBox.AlertButtons = AlertButton.OKCancel;
             alertBox.Caption = Alsarel.Resources.Common.Properties.Resources.DeleteCaption;
             alertBox.Message = string.Format(Alsarel.Resources.Common.Properties.Resources.DeletePictureMessage, _selectedPics.Count > 1 ? Alsarel.Resources.Common.Properties.Resources.MultiplePictures : Alsarel.Resources.Common.Properties.Resources.SinglePicture);
             alertBox.ShowAlert();

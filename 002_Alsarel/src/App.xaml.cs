@@ -873,10 +873,10 @@ namespace Alsarel
                     }
                     catch (Exception)
                     {
-                        return UIExportType.UIExportRefocusable;
+                        return UIExportType.RefocusedJpeg;
                     }
 
-                    return UIExportType.UIExportRefocusable;
+                    return UIExportType.RefocusedJpeg;
                 }
                 set
                 {
@@ -1253,7 +1253,7 @@ namespace Alsarel
                 var dlg = _container.Resolve<IAlertViewModel>();
 
                 dlg.MyContext = null;
-                dlg.AlertButtons = AlertButton.kOK;
+                dlg.AlertButtons = AlertButton.OK;
                 dlg.Caption = AlsarelStrings.UnsupportedAdaptersCaption;
                 dlg.Message = AlsarelStrings.UnsupportedAdaptersMessage;
 
@@ -1343,7 +1343,7 @@ namespace Alsarel
             var dlg = _container.Resolve<IAlertViewModel>();
 
             dlg.MyContext = null;
-            dlg.AlertButtons = AlertButton.kYesNo;
+            dlg.AlertButtons = AlertButton.YesNo;
             dlg.Caption = AlsarelStrings.AnalyticsOptInCaption;
             dlg.Message = string.Format(AlsarelStrings.AnalyticsOptInMessage, Environment.NewLine);
 
@@ -1378,7 +1378,7 @@ namespace Alsarel
                 // get the short prompt.
                 if (dbVersion < 13)
                 {
-                    dlg.AlertButtons = AlertButton.kYesNo;
+                    dlg.AlertButtons = AlertButton.YesNo;
                     dlg.Caption = AlsarelStrings.UpgradeLibraryCaption;
                     dlg.Message = string.Format(AlsarelStrings.LibraryNeedsUpgradeMessage, libraryName, Environment.NewLine);
                     dlg.SubMessage = string.Format(AlsarelStrings.LibraryNeedsUpgradeWarningMessage, Environment.NewLine);
@@ -1390,7 +1390,7 @@ namespace Alsarel
                 }
                 else
                 {
-                    dlg.AlertButtons = AlertButton.kYesNo;
+                    dlg.AlertButtons = AlertButton.YesNo;
                     dlg.Caption = AlsarelStrings.UpgradeLibraryCaption;
                     dlg.Message = string.Format(AlsarelStrings.UpgradeLibraryMessage, libraryName, Environment.NewLine);
 
@@ -1403,7 +1403,7 @@ namespace Alsarel
                 var dlg = _container.Resolve<IAlertViewModel>();
 
                 dlg.MyContext = vm;
-                dlg.AlertButtons = AlertButton.kOK;
+                dlg.AlertButtons = AlertButton.OK;
                 dlg.Caption = AlsarelStrings.SoftwareUpdateRequiredGeneralCaption;
                 dlg.Message = AlsarelStrings.SoftwareUpdateRequiredNewerLibraryMessage;
 
@@ -1415,7 +1415,7 @@ namespace Alsarel
                 var dlg = _container.Resolve<IAlertViewModel>();
 
                 dlg.MyContext = vm;
-                dlg.AlertButtons = AlertButton.kOK;
+                dlg.AlertButtons = AlertButton.OK;
                 dlg.Caption = AlsarelStrings.LibraryOpenFailureCaption;
                 dlg.Message = AlsarelStrings.NotValidLibrary;
 
@@ -1427,7 +1427,7 @@ namespace Alsarel
                 var dlg = _container.Resolve<IAlertViewModel>();
 
                 dlg.MyContext = vm;
-                dlg.AlertButtons = AlertButton.kOK;
+                dlg.AlertButtons = AlertButton.OK;
                 dlg.Caption = AlsarelStrings.LibraryOpenFailureCaption;
                 dlg.Message = AlsarelStrings.LibraryCorrupt;
                 dlg.SubMessage = AlsarelStrings.LibraryCorruptSubMessage;
@@ -1440,7 +1440,7 @@ namespace Alsarel
                 var dlg = _container.Resolve<IAlertViewModel>();
 
                 dlg.MyContext = vm;
-                dlg.AlertButtons = AlertButton.kOKCancel;
+                dlg.AlertButtons = AlertButton.OKCancel;
                 dlg.Caption = AlsarelStrings.LibraryOpenFailureCaption;
                 dlg.Message = AlsarelStrings.LibraryCorruptRecoverable;
                 dlg.SubMessage = AlsarelStrings.LibraryCorruptRecoverableSubMessage;
@@ -1698,7 +1698,7 @@ namespace Alsarel
             {
                 var dlg = _container.Resolve<IAlertViewModel>();
                 dlg.MyContext = (App._appModel.AppWindows[0] as IShellView).ViewModel;
-                dlg.AlertButtons = AlertButton.kOK;
+                dlg.AlertButtons = AlertButton.OK;
                 dlg.Caption = AlsarelStrings.GeneralErrorCaption;
                 dlg.Message = AlsarelStrings.GeneralErrorMessage;
 

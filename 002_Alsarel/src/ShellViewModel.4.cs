@@ -10,7 +10,6 @@ using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Events;
 using Unity;
-using Middleware;
 using NG.Player;
 using CommonResources = Alsarel.Resources.Common.Properties.Resources;
 

@@ -193,7 +193,7 @@ namespace Alsarel
             bool readOnlyAlbums = false;
 
             // The edit-copy dialog is shown only when the selection has read-only pictures.
-            // AutoEdit sends duplicates of those instead, and Cancel aborts the whole edit.
+            // CopyWithEdit sends duplicates of those instead, and Cancel aborts the whole edit.
             if (readOnlyPics > 0)
             {
                 var confirmModalVM = _container.Resolve<IEditCopyViewModel>();
@@ -202,7 +202,7 @@ namespace Alsarel
                     confirmModalVM.MyContext = this;
                     confirmModalVM.ShowEditChoices();
                     doEdit = confirmModalVM.SelectedOption != EditCopyOption.Cancel;
-                    copyFireflies = confirmModalVM.SelectedOption == EditCopyOption.AutoEdit;
+                    copyFireflies = confirmModalVM.SelectedOption == EditCopyOption.CopyWithEdit;
                 }
 
 
@@ -626,7 +626,7 @@ namespace Alsarel
                             this.EventAggregator.GetEvent<SwitchToAlbumEvent>().Publish(new AlsarelUINewAlbumEventArgs() { Context = this, Payload = newAlbum, ShouldEditName = true });
                         }
                     }
-                    else if (avm.ImportParams == UIImportType.Picture)
+                    else if (avm.ImportParams == UIImportType.Files)
                     {
                         // The extension filter and the new album together mean an album is created
                         // only if at least one file qualifies.

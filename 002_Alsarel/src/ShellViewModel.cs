@@ -25,7 +25,6 @@ using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Provider;
 using Alsarel.UI.Images.Provider.Common.Extensions;
 using Alsarel.Resources;
-using Middleware;
 
 namespace Alsarel
 {

@@ -15,7 +15,6 @@ using Alsarel.UI.Common.Extension;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Module.Common.ViewModel;
 using Alsarel.UI.Models;
-using Middleware;
 using NG.Player;
 using Application = System.Windows.Application;
 using Control = System.Windows.Controls.Control;
@@ -45,7 +44,7 @@ namespace Alsarel.UI.Images.Module
 
 
             //scrollviewwer that has information
-            this._sc1 = Utilities.GetDescendantByType<ScrollViewer>(this.PictureThumbs);
+            this._sc1 = Utilities.FindVisualChild<ScrollViewer>(this.PictureThumbs);
             // A handler is attached only for a scroll viewer that was found.
             if (this._sc1 != null)
             {
@@ -53,7 +52,7 @@ namespace Alsarel.UI.Images.Module
             }
 
             //second scrollviewer, must mimic
-            this._sc2 = Utilities.GetDescendantByType<ScrollViewer>(this.PictureThumbs2);
+            this._sc2 = Utilities.FindVisualChild<ScrollViewer>(this.PictureThumbs2);
             if (this._sc2 != null)
             {
                 this._sc2.ScrollChanged += sc2_ScrollChanged;

@@ -30,7 +30,7 @@ namespace Alsarel.UI.Images.Module
         private NG.Player.INitroRenderer _renderer;
         private bool _bIsPanning;
         private Point _initialMousePosition;
-        private EdgeDragged _edgeDragged = EdgeDragged.LEFT;
+        private EdgeDragged _edgeDragged = EdgeDragged.Left;
         private Size _bitSize;
         private Size _dims;
         private double _ellipseDim;
@@ -341,24 +341,24 @@ namespace Alsarel.UI.Images.Module
 
             private EdgeDragged GetEdgeDrag(Border borderEdge)
             {
-                var edgeDragged = EdgeDragged.LEFT;
+                var edgeDragged = EdgeDragged.Left;
                 if (borderEdge == leftScalingBorder)
                 {
                     // A negative scale means the insert is mirrored, so each border acts as the
                     // opposite edge.
-                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.RIGHT : EdgeDragged.LEFT;
+                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.Right : EdgeDragged.Left;
                 }
                 else if (borderEdge == topScalingBorder)
                 {
-                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.BOTTOM : EdgeDragged.TOP;
+                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.Bottom : EdgeDragged.Top;
                 }
                 else if (borderEdge == rightScalingBorder)
                 {
-                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.LEFT : EdgeDragged.RIGHT;
+                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.Left : EdgeDragged.Right;
                 }
                 else if (borderEdge == bottomScalingBorder)
                 {
-                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.TOP : EdgeDragged.BOTTOM;
+                    edgeDragged = ViewModel.ImageScaleValue < 0 ? EdgeDragged.Top : EdgeDragged.Bottom;
                 }
                 return edgeDragged;
             }
@@ -376,10 +376,10 @@ namespace Alsarel.UI.Images.Module
 
                 // Dragging past the centre to the far side of the dragged edge turns the scale
                 // negative and mirrors the insert.
-                if ((_edgeDragged == EdgeDragged.LEFT && rotPt.X > center.X) ||
-                    (_edgeDragged == EdgeDragged.RIGHT && rotPt.X < center.X) ||
-                    (_edgeDragged == EdgeDragged.TOP && rotPt.Y > center.Y) ||
-                    (_edgeDragged == EdgeDragged.BOTTOM && rotPt.Y < center.Y))
+                if ((_edgeDragged == EdgeDragged.Left && rotPt.X > center.X) ||
+                    (_edgeDragged == EdgeDragged.Right && rotPt.X < center.X) ||
+                    (_edgeDragged == EdgeDragged.Top && rotPt.Y > center.Y) ||
+                    (_edgeDragged == EdgeDragged.Bottom && rotPt.Y < center.Y))
                 {
                     flipped = true;
                 }
@@ -397,7 +397,7 @@ namespace Alsarel.UI.Images.Module
                 var rotPt = rotMat.Transform(pt);
                 // Keeps only the component along the dragged edge's axis, so a sideways pointer
                 // drift does not change the size.
-                if (edgeDragged == EdgeDragged.LEFT || edgeDragged == EdgeDragged.RIGHT)
+                if (edgeDragged == EdgeDragged.Left || edgeDragged == EdgeDragged.Right)
                 {
                     rotPt.Y = center.Y;
                 }
@@ -429,7 +429,7 @@ namespace Alsarel.UI.Images.Module
                     var scaleDiff = diff.Length * 2 * flipValue;
 
                     // calculate scales
-                    if (_edgeDragged == EdgeDragged.LEFT || _edgeDragged == EdgeDragged.RIGHT)
+                    if (_edgeDragged == EdgeDragged.Left || _edgeDragged == EdgeDragged.Right)
                     {
                         var scale = (float)(scaleDiff / _bitSize.Width) * 100.0f;
                         ViewModel.ImageScaleValue = scale;

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Alsarel.Framework;
 using Alsarel.UI.Common;
 
 namespace Alsarel.UI.Models

@@ -201,9 +201,9 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
                     // set which button is the default
                     IsOkDefault = (_alertButtons == AlertButton.OK || _alertButtons == AlertButton.OKCancel);
                     IsYesDefault = (_alertButtons == AlertButton.YesNo);
-                    // Cancel is the default only for Determine; for every other button set it is
+                    // Cancel is the default only for ActionCancel; for every other button set it is
                     // switched off, even though it starts as true.
-                    IsCancelDefault = (_alertButtons == AlertButton.Determine);
+                    IsCancelDefault = (_alertButtons == AlertButton.ActionCancel);
                     IsNoDefault = (_alertButtons == AlertButton.YesNo);
                 }
             }

@@ -309,7 +309,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
       {
         IAlertViewModel vm = _container.Resolve<IAlertViewModel>();
         vm.MyContext = this;
-        vm.AlertButtons = AlertButton.Ok;
+        vm.AlertButtons = AlertButton.OK;
         vm.Caption = Resources.GeneralErrorCaption;
         vm.Message = Resources.LoginWithFBTokenFailedCaption;
         vm.ShowAlert();

@@ -198,7 +198,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 									alertVM.MyContext = this;
 									// Two buttons: the action publishes UpdateCameraFirmwareEvent
 									// for this camera, the alternate publishes the skip event.
-									alertVM.AlertButtons = AlertButton.Left | AlertButton.Right;
+									alertVM.AlertButtons = AlertButton.ActionCancel;
 									alertVM.Caption = Resources.FirmwareUpdateAvailable;
 									alertVM.Message = string.Format(Resources.FirmwareUpdateAvailableMessage, Utils.GetCameraName((IUsbCamera)opDevice.Item2));
 									alertVM.ActionText = Resources.UpdateFirmwareCaption;
@@ -221,7 +221,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 
 									// Single button, no action: the camera is reported as already
 									// current.
-									avm.AlertButtons = AlertButton.Right;
+									avm.AlertButtons = AlertButton.Close;
 									avm.Caption = Resources.UpdateFirmwareCaption;
 									avm.Message = string.Format(Resources.FirmwareUpdateToDateMessage, Utils.GetCameraName(opDevice.Item2));
 									avm.ShowAlert();

@@ -521,7 +521,7 @@ namespace Alsarel.UI.Common.Controls
         /// above maxVal return maxVal, with no error. A null val of a reference type throws on
         /// CompareTo.
         /// </summary>
-        public static T Clamp<T>(T val, T minVal, T maxVal) where T : System.IComparable<T>
+        public static T Clamp<T>(this T val, T minVal, T maxVal) where T : System.IComparable<T>
         {
             if (val.CompareTo(minVal) < 0)
             {

@@ -10,7 +10,6 @@ using System.Windows.Media.Imaging;
 
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Models;
-using Alsarel.UI.Common.Models;
 
 namespace Alsarel.UI.Common.Converters
 {

@@ -29,7 +29,7 @@ namespace Alsarel.UI.Models
         protected bool _CanEdit = true;
         private bool _IsEnabled = true;
         private int _Blend = 100;
-        private BlendMode _BlendingMode = BlendMode.SourceOver;
+        private BlendMode _BlendingMode = BlendMode.on;
         private IDepthFxContainer _container;
         /// <summary>
         /// Master order of every filter, masks and effects interleaved, as pushed to the engine

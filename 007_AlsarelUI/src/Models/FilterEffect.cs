@@ -382,7 +382,7 @@ namespace Alsarel.UI.Models
 			}
 		}
 		
-		private InputChannelOption _InputChannel = InputChannelOption.Luma;
+		private InputChannelOption _InputChannel = InputChannelOption.Luminance;
 		public InputChannelOption InputChannel
 		{
 			get

@@ -103,10 +103,10 @@ namespace Alsarel.UI.Models
 					// built with the same type as the source.
 					this.MaskDepth.Clone(fm.MaskDepth);
 					break;
-				case FilterMaskType.Radial2d:
+				case FilterMaskType.Shape2D:
 					this.Mask2DRadial.Clone(fm.Mask2DRadial);
 					break;
-				case FilterMaskType.Global3d:
+				case FilterMaskType.Shape3D:
                     this.Mask3DRadial.Clone(fm.Mask3DRadial);
 					break;
 				default:
@@ -121,9 +121,9 @@ namespace Alsarel.UI.Models
         public IFxRadialData GetRadialData()
         {
             IFxRadialData maskData=null;
-            if(MaskType == FilterMaskType.Radial2d){
+            if(MaskType == FilterMaskType.Shape2D){
                 maskData = Mask2DRadial;
-            } else if(MaskType == FilterMaskType.Global3d){
+            } else if(MaskType == FilterMaskType.Shape3D){
                 maskData = Mask3DRadial;
             }
             return maskData;
@@ -132,9 +132,9 @@ namespace Alsarel.UI.Models
 		public IFxMaskData GetMaskData()
 		{
 			IFxMaskData maskData=null;
-			if(MaskType == FilterMaskType.Radial2d){
+			if(MaskType == FilterMaskType.Shape2D){
 				maskData = Mask2DRadial;
-			} else if(MaskType == FilterMaskType.Global3d){
+			} else if(MaskType == FilterMaskType.Shape3D){
 				maskData = Mask3DRadial;
 			} else if(MaskType == FilterMaskType.Depth){
 				maskData = MaskDepth;
@@ -155,10 +155,10 @@ namespace Alsarel.UI.Models
 				case FilterMaskType.Depth:
 					this.MaskDepth = new FxMaskZdData(this._dfxData, this._CurrentSession);
 					break;
-				case FilterMaskType.Radial2d:
+				case FilterMaskType.Shape2D:
                     this.Mask2DRadial = new FxMask2dData(this._dfxData, this._CurrentSession);
 					break;
-				case FilterMaskType.Global3d:
+				case FilterMaskType.Shape3D:
 					this.Mask3DRadial = new FxMask3dData(this._dfxData, this._CurrentSession);
 					break;
 				default:

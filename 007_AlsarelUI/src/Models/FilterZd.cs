@@ -211,7 +211,7 @@ namespace Alsarel.UI.Models
 
 
 
-        public FxRangeData(Middleware.IDepthFxData dfxData, IDepthFXSession currentSession)
+        public FxRangeData(IDepthFxData dfxData, IDepthFXSession currentSession)
             : base(dfxData, currentSession)
         {
             GetValues();
@@ -269,7 +269,7 @@ namespace Alsarel.UI.Models
         {
             if (param != null)
             {
-                PickerMode pickerMode = PickerMode.Off;
+                PickerMode pickerMode = PickerMode.None;
                 if (Enum.TryParse(param as string, out pickerMode))
                 {
                     _CurrentSession.EventAggr.GetEvent<ToggleDepthPickerEvent>().Publish(new AlsarelUIDepthPickerEventArgs { Context = _CurrentSession.GetContexts(), Payload = this, DepthMode = pickerMode });
@@ -508,7 +508,7 @@ namespace Alsarel.UI.Models
             }
         }
 
-        public FxMaskZdData(Middleware.IDepthFxData dfxData, IDepthFXSession currentSession)
+        public FxMaskZdData(IDepthFxData dfxData, IDepthFXSession currentSession)
             : base(dfxData, currentSession)
         {
             GetValues();
@@ -1080,7 +1080,7 @@ namespace Alsarel.UI.Models
             }
         }
 
-        public FxMask3dData(Middleware.IDepthFxData dfxData, IDepthFXSession currentSession)
+        public FxMask3dData(IDepthFxData dfxData, IDepthFXSession currentSession)
             : base(dfxData, currentSession)
         {
             GetValues();

@@ -2688,7 +2688,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
             CropModes.Add(new CropMode { Mode = NGCropMode.Custom, Name = Resources.Crop_Custom });
             CropModes.Add(new CropMode { Mode = NGCropMode.OneByOne, Name = Resources.Crop_OneByOne });
             CropModes.Add(new CropMode { Mode = NGCropMode.FourByFive, Name = Resources.Crop_FourByFive });
-            CropModes.Add(new CropMode { Mode = NGCropMode.EightByEleven, Name = Resources.Crop_EightByEleven });
+            CropModes.Add(new CropMode { Mode = NGCropMode.EightHalfByEleven, Name = Resources.Crop_EightByEleven });
             CropModes.Add(new CropMode { Mode = NGCropMode.FiveBySeven, Name = Resources.Crop_FiveBySeven });
             CropModes.Add(new CropMode { Mode = NGCropMode.ThreeByTwo, Name = Resources.Crop_ThreeByTwo });
             CropModes.Add(new CropMode { Mode = NGCropMode.FourByThree, Name = Resources.Crop_FourByThree });
@@ -3037,7 +3037,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 }
                 else if (IsEqual(picAspect, eightHalfByeleven, diff) || IsEqual(picAspect, 11.0/8.5, diff))
                 {
-                    SelectCropMode(NGCropMode.EightByEleven);
+                    SelectCropMode(NGCropMode.EightHalfByEleven);
                 }
                 else if (IsEqual(picAspect, sixteenByten, diff) || IsEqual(picAspect, 10.0/16.0,diff))
                 {

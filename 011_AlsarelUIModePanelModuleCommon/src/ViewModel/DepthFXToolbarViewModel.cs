@@ -2057,21 +2057,21 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
         {
             FilterContainer fc = obj as FilterContainer;
             if (fc != null)
-                AddMask(fc, FilterMaskType.Shape3DMask);
+                AddMask(fc, FilterMaskType.Shape3D);
         }
 
         private void OnAddShape2DMaskCommand(object obj)
         {
             FilterContainer fc = obj as FilterContainer;
             if (fc != null)
-                AddMask(fc, FilterMaskType.Shape2DMask);
+                AddMask(fc, FilterMaskType.Shape2D);
         }
 
         private void OnAddDepthMaskCommand(object obj)
         {
             FilterContainer fc = obj as FilterContainer;
             if (fc != null)
-                AddMask(fc, FilterMaskType.DepthMask);
+                AddMask(fc, FilterMaskType.Depth);
         }
 
         private void OnAddImageInsertEffectCommand(object obj)
@@ -2120,7 +2120,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
         {
             FilterContainer fc = obj as FilterContainer;
             if (fc != null)
-                AddEffect(fc, FilterEffectType.ExposureBrightnessContrast);
+                AddEffect(fc, FilterEffectType.Exposure);
         }
 
         private void OnReplaceMaskCommand(object param)

@@ -16,7 +16,6 @@ using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
-using Middleware;
 
 namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
 {
@@ -533,7 +532,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
 
         private void OnPostAlbumCommand(object postType)
         {
-            ShareType share = ShareType.Album;
+            ShareType share = ShareType.Unknown;
             //check to see if we have a valid type
             if ((postType != null) &&
                 (Enum.TryParse<ShareType>((string)postType, out share)))
@@ -563,7 +562,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                     {
                         IAlertViewModel alert = _container.Resolve<IAlertViewModel>();
                         alert.MyContext = MyContext;
-                        alert.AlertButtons = AlertButton.Yes | AlertButton.No;
+                        alert.AlertButtons = AlertButton.YesNo;
                         alert.Caption = Resources.DeleteCaption;
                         alert.Message = string.Format(Resources.DeleteAlbumMessage, Resources.SingleAlbum);
                         alert.ShowAlert();

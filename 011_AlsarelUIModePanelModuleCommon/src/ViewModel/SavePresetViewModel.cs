@@ -1,6 +1,5 @@
 using Alsarel.Resources.Common;
 using Alsarel.UI.Common;
-using Alsarel.UI.Common.Extensions;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.Models;
 using Microsoft.Practices.Prism.Commands;

@@ -87,9 +87,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
         private void OnCancelCommand(object param)
         {
-            // Cancel forces the plain Copy option, so a caller reading SelectedOption after close
-            // treats cancel as copying without edits.
-            SelectedOption = EditCopyOption.Copy;
+            // A caller reading SelectedOption after close sees Cancel and drops the edit.
+            SelectedOption = EditCopyOption.Cancel;
             CloseView();
         }
 

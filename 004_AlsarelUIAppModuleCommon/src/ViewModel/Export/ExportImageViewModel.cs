@@ -348,7 +348,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
             // This default applies until Export picks a type. GetSelectedExport also falls back to
             // JPEG for any display string that is not in the map.
-            ExportParams = UIExportType.JPEG;
+            ExportParams = UIExportType.RefocusedJpeg;
 
             if (!string.IsNullOrWhiteSpace(_appModel.LastExportFolder))
             {
@@ -425,12 +425,12 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             // Bundle, living-picture, lenticular and depth exports take no user file name. For
             // these formats ValidateNames skips all name building and clash checks.
-            ShowFileNameOptions = ((ExportParams != UIExportType.PictureBundle) && (ExportParams != UIExportType.LivingPicture) &&
-                (ExportParams != UIExportType.Lenticular) && (ExportParams != UIExportType.Depth));
+            ShowFileNameOptions = ((ExportParams != UIExportType.Bundle) && (ExportParams != UIExportType.ExplodedTiffStackFolder) &&
+                (ExportParams != UIExportType.Lenticular) && (ExportParams != UIExportType.DepthMap));
 
-            ShowMovieOptions = ((ExportParams == UIExportType.PNGFrames)
+            ShowMovieOptions = ((ExportParams == UIExportType.PNGMovie)
                 || (ExportParams == UIExportType.H264Movie)
-                || (ExportParams == UIExportType.MP4Movie));
+                || (ExportParams == UIExportType.AnimatedGIF));
 
             ShowLenticularOptions = ((ExportParams == UIExportType.Lenticular));
 
@@ -449,19 +449,19 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
             switch (ExportParams)
             {
-                case UIExportType.XRAW:
+                case UIExportType.XRawLfp:
                     _ext = Resources.lfxExt;
                     break;
 
-                case UIExportType.PictureBundle:
+                case UIExportType.Bundle:
                     _ext = string.Empty;
                     break;
 
-                case UIExportType.Depth:
+                case UIExportType.DepthMap:
                     _ext = string.Empty;
                     break;
 
-                case UIExportType.LivingPicture:
+                case UIExportType.ExplodedTiffStackFolder:
                     _ext = string.Empty;
                     break;
 
@@ -469,33 +469,33 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                     _ext = Resources.h264MovieExt;
                     break;
 
-                case UIExportType.StereoJPEG:
+                case UIExportType.Jps3dJpegStereo:
                     _ext = Resources.StereoJpegExt;
                     break;
 
-                case UIExportType.PresentationLF:
+                case UIExportType.AdjustableWarpStackLfp:
                     _ext = Resources.lfpExt;
                     break;
 
-                case UIExportType.LF:
+                case UIExportType.RawLfp:
                     _ext = Resources.lfrExt;
                     break;
 
-                case UIExportType.JPEG:
+                case UIExportType.RefocusedJpeg:
                     _ext = Resources.jpegExt;
                     break;
 
-                case UIExportType.JPEG_Focus:
+                case UIExportType.RedCyanExtendedFocusJpeg:
                     _ext = Resources.jpegExt;
                     break;
 
-                case UIExportType.LF_Stack:
+                case UIExportType.PackagedStackForUpload:
                     _ext = Resources.lfpExt;
                     break;
-                case UIExportType.TIFF:
+                case UIExportType.StillTiff:
                     _ext = Resources.tiffExt;
                     break;
-                case UIExportType.XRAW_ALF:
+                case UIExportType.AdjustableXRawLfp:
                     _ext = Resources.lfxExt;
                     break;
                 default:
@@ -506,7 +506,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
         private UIExportType GetSelectedExport()
         {
-            UIExportType export = UIExportType.JPEG;
+            UIExportType export = UIExportType.RefocusedJpeg;
 
             if (_mappedExportTypes.ContainsKey(_SelectedExportType))
             {
@@ -557,10 +557,10 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             ExportTypes.Add(GetExportDescription(Resources.StereoJpeg, Resources.StereoJpegExt));
             ExportTypes.Add(GetExportDescription(Resources.Tiff, Resources.tiffExt));
 
-            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.JPEG);
-            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.JPEG_Focus);
-            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.StereoJPEG);
-            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.TIFF);
+            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.RefocusedJpeg);
+            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.RedCyanExtendedFocusJpeg);
+            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.Jps3dJpegStereo);
+            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.StillTiff);
 
             // Internal builds offer extra stack, bundle, adjustable raw and GIF formats.
             bool isInternal = IsInternalBuild();
@@ -570,9 +570,9 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                 ExportTypes.Add(GetExportDescription(Resources.WarpStack, Resources.lfpExt));
                 ExportTypes.Add(GetExportDescription(Resources.PackageStackLfpForUpload, Resources.lfpExt));
                 ExportTypes.Add(Resources.PictureBundle);
-                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.PresentationLF);
-                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.LF_Stack);
-                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.PictureBundle);
+                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.AdjustableWarpStackLfp);
+                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.PackagedStackForUpload);
+                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.Bundle);
             }
             
             // Raw formats are listed unless every picture is read-only. With no pictures,
@@ -580,16 +580,16 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             if (!AllReadOnly())
             {
                 ExportTypes.Add(GetExportDescription(Resources.XRawLfp, Resources.lfxExt));
-                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.XRAW);
+                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.XRawLfp);
 
                 if (isInternal)
                 {
                     ExportTypes.Add(GetExportDescription(Resources.XRawAdjustableLfp, Resources.lfxExt));
-                    _mappedExportTypes.Add(ExportTypes[i++], UIExportType.XRAW_ALF);
+                    _mappedExportTypes.Add(ExportTypes[i++], UIExportType.AdjustableXRawLfp);
                 }
 
                 ExportTypes.Add(GetExportDescription(Resources.RawLfp, Resources.lfrExt));
-                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.LF);
+                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.RawLfp);
             }
 
             // The depth map needs at least one editable picture. With an empty or null list it is
@@ -597,24 +597,23 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             if (HasNonReadOnly())
             {
                 ExportTypes.Add(Resources.DepthMap);
-                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.Depth);
+                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.DepthMap);
             }
             
             ExportTypes.Add(Resources.EditableLivingPicture);
-            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.LivingPicture);
+            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.ExplodedTiffStackFolder);
 
             ExportTypes.Add(GetExportDescription(Resources.H264Movie, Resources.h264MovieExt));
             _mappedExportTypes.Add(ExportTypes[i++], UIExportType.H264Movie);
 
             ExportTypes.Add(Resources.PNGMovie);
-            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.PNGFrames);
+            _mappedExportTypes.Add(ExportTypes[i++], UIExportType.PNGMovie);
 
             if (isInternal)
             {
                 ExportTypes.Add(GetExportDescription(Resources.AnimatedGIF, Resources.GIFMovie));
-                // This display text is described as an animated GIF but is mapped to MP4Movie,
-                // which ConfigureMoreOptions treats as a movie type.
-                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.MP4Movie);
+                // ConfigureMoreOptions treats the animated GIF as a movie type.
+                _mappedExportTypes.Add(ExportTypes[i++], UIExportType.AnimatedGIF);
             }
 
             ExportTypes.Add(Resources.Lenticular);

@@ -533,7 +533,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             // Compression is shown only for a movie restriction. Under any other restriction there
             // is only one format to choose.
-            ShowCompression = (exportParams == AlsarelModels.UIExportType.movie);
+            ShowCompression = (exportParams == AlsarelModels.UIExportType.H264Movie);
             this._restrictedType = exportParams;
             PicsToExport = new ObservableCollection<AlsarelModels.IPicture>(pics);
             InitOptions();
@@ -615,7 +615,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             // resultIndex tracks the position of the next compression string, because which groups
             // get added depends on _restrictedType and on the build.
             int resultIndex = 0;
-            if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.movie)
+            if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.H264Movie)
             {
                 Compressions.Add(LRes.H264Quality);
                 Compressions.Add(LRes.H264Balanced);
@@ -626,14 +626,14 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                 _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.H264Size);
             }
 
-            if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.pngmovie)
+            if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.PNGMovie)
             {
                 Compressions.Add(LRes.PNGMovie);
                 _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.PNGSeries);
             }
             if (IsInternalBuild())
             {
-                if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.gif)
+                if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.AnimatedGIF)
                 {
                     Compressions.Add(LRes.AnimatedGIF);
                     _mappedCompressions.Add(Compressions[resultIndex++], NGExportMovieParameters.MovieCompression.AnimatedGIF);
@@ -641,7 +641,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
             }
             // With no restriction, or a movie restriction, the H264 entries come first, so index 1
             // is Balanced. Under any other restriction, the single allowed entry is at index 0.
-            if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.movie)
+            if (!_restrictedType.HasValue || _restrictedType == AlsarelModels.UIExportType.H264Movie)
             {
                 SelectedCompression = Compressions[1];      // BalancedH264
             }

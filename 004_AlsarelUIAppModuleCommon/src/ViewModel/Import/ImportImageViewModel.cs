@@ -140,7 +140,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
           OnPropertyChanged("SelectedImportType");
           ImportParams = GetSelectedImport();
           // A depth map import may not change processing options, and every other type may.
-          CanAlterProcessing = !(ImportParams == UIImportType.DEPTH);
+          CanAlterProcessing = !(ImportParams == UIImportType.DepthMap);
           // Changing the import type opens the matching picker at once, so Files and
           // InputDirectory always reflect the current type.
           OnSelectFileCommand(null);
@@ -173,7 +173,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
     {
       _container   = container;
       CurrentApp   = appModel;
-      ImportParams = UIImportType.FOLDER;
+      ImportParams = UIImportType.Folder;
       View         = view;
       View.ViewModel = this;
 
@@ -208,9 +208,9 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
       ImportTypes.Add(Resources.ImportFromFolder);
       ImportTypes.Add(Resources.ImportFiles);
       ImportTypes.Add(Resources.ImportDepthMap);
-      _mappedImportTypes.Add(ImportTypes[i++], UIImportType.FOLDER);
-      _mappedImportTypes.Add(ImportTypes[i++], UIImportType.FILES);
-      _mappedImportTypes.Add(ImportTypes[i++], UIImportType.DEPTH); 
+      _mappedImportTypes.Add(ImportTypes[i++], UIImportType.Folder);
+      _mappedImportTypes.Add(ImportTypes[i++], UIImportType.Files);
+      _mappedImportTypes.Add(ImportTypes[i++], UIImportType.DepthMap); 
       // The backing field is set directly so the SelectedImportType setter is skipped, which keeps
       // a picker from opening before the view is shown.
       _SelectedImportType = ImportTypes[0];
@@ -224,7 +224,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
     /// </summary>
     UIImportType GetSelectedImport()
     {
-      UIImportType ret = UIImportType.FOLDER;
+      UIImportType ret = UIImportType.Folder;
       if(_mappedImportTypes.ContainsKey(_SelectedImportType))
       {
         ret = _mappedImportTypes[_SelectedImportType];
@@ -262,7 +262,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
 
     void OnSelectFileCommand(object param)
     {
-      if(ImportParams == UIImportType.FOLDER)
+      if(ImportParams == UIImportType.Folder)
       {
         using (FolderBrowserDialog browser = new FolderBrowserDialog())
         {
@@ -291,7 +291,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
       else
       {
         OpenFileDialog dlg = new OpenFileDialog();
-        dlg.Filter = (ImportParams == UIImportType.FILES) ? string.Format("Alsarel {0} (*.lfp;*.lfr;*.lfx)|*.lfp;*.lfr;*.lfx", Alsarel.Resources.Common.Properties.Resources.MultiplePictures)
+        dlg.Filter = (ImportParams == UIImportType.Files) ? string.Format("Alsarel {0} (*.lfp;*.lfr;*.lfx)|*.lfp;*.lfr;*.lfx", Alsarel.Resources.Common.Properties.Resources.MultiplePictures)
                                                       : string.Format("{0} (*.{1})|*.{1}", Alsarel.Resources.Common.Properties.Resources.DepthMap, Alsarel.Resources.Common.Properties.Resources.depthExt);
         dlg.Multiselect = true;
         dlg.Title = Alsarel.Resources.Common.Properties.Resources.ImportLightFields;
@@ -303,7 +303,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
         {
           // The extensions are checked again after the dialog, because a user can type any file
           // name into the dialog.
-          var extensions = (ImportParams == UIImportType.FILES) ? new string[] { ".lfp", ".lfr", ".lfx" } : new string[] { "." + Alsarel.Resources.Common.Properties.Resources.depthExt };
+          var extensions = (ImportParams == UIImportType.Files) ? new string[] { ".lfp", ".lfr", ".lfx" } : new string[] { "." + Alsarel.Resources.Common.Properties.Resources.depthExt };
           _Files = new List<string>();
           foreach(var f in dlg.FileNames)
           {

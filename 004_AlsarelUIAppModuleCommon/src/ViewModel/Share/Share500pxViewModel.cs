@@ -872,7 +872,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
                 errorReported = true;
                 IAlertViewModel alertVM = _container.Resolve<IAlertViewModel>();
                 alertVM.MyContext = this;
-                alertVM.AlertButtons = AlertButton.Ok;
+                alertVM.AlertButtons = AlertButton.OK;
                 alertVM.Caption = rUI.PictureUploadFailureCaption;
                 // The message wording is singular or plural depending on how many pictures were
                 // queued.
@@ -893,7 +893,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
                 _bIsCancelled = true;
                 IAlertViewModel alertVM = _container.Resolve<IAlertViewModel>();
                 alertVM.MyContext = this;
-                alertVM.AlertButtons = AlertButton.Ok;
+                alertVM.AlertButtons = AlertButton.OK;
                 alertVM.Caption = rUI.UploadPicturesBatchOperation;
                 alertVM.Message = rUI.UploadPicturesCancelledMessage;
                 alertVM.ShowAlert();

@@ -747,7 +747,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
                 ret = true;
                 IAlertViewModel vm = _container.Resolve<IAlertViewModel>();
                 vm.MyContext = this;
-                vm.AlertButtons = AlertButton.AlertOK;
+                vm.AlertButtons = AlertButton.OK;
                 vm.Caption = Resources.PictureUploadFailureCaption;
                 vm.Message = String.Format(Resources.PictureUploadFailureMessage, (_picsToPost.Count > 1) ? Resources.MultiplePictures : Resources.SinglePicture);
                 vm.ShowAlert();
@@ -765,7 +765,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
                 _bIsCancelled = true;
                 IAlertViewModel vm = _container.Resolve<IAlertViewModel>();
                 vm.MyContext = this;
-                vm.AlertButtons = AlertButton.AlertOK;
+                vm.AlertButtons = AlertButton.OK;
                 vm.Caption = Resources.UploadPicturesBatchOperation;
                 vm.Message = Resources.UploadPicturesCancelledMessage;
                 vm.ShowAlert();
@@ -785,7 +785,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
             {
                 IAlertViewModel vm = _container.Resolve<IAlertViewModel>();
                 vm.MyContext = this;
-                vm.AlertButtons = AlertButton.AlertOK;
+                vm.AlertButtons = AlertButton.OK;
                 vm.Caption = Resources.AssociateWithFacebookFailureCaption;
                 vm.Message = Resources.AssociateWithFacebookFailureMessage;
                 vm.ShowAlert();
@@ -796,7 +796,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
         {
             IAlertViewModel vm = _container.Resolve<IAlertViewModel>();
             vm.MyContext = this;
-            vm.AlertButtons = AlertButton.AlertOK;
+            vm.AlertButtons = AlertButton.OK;
             vm.Caption = Resources.LoginWithFBTokenFailedCaption;
             vm.Message = Resources.LoginWithFBTokenFailedMessage;
             vm.ShowAlert();

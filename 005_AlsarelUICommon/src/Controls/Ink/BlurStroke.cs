@@ -81,7 +81,7 @@ namespace Alsarel.UI.Common.Controls.Ink
 				// stops once it reaches 0. A fade of 4 gives stamps at 1, 0.75, 0.5 and 0.25, and
 				// the loop breaks after the fourth stamp. Without fading the index stays at 1 and
 				// every point is stamped.
-				double delta = BrushSettings.IsFading ? 1 / BrushSettings.BrushFade : 0;
+				double delta = BrushSettings.IsFading ? 1.0 / BrushSettings.BrushFade : 0;
 				// A brush is built per stamp only for soft or fading strokes; otherwise BlurStamp
 				// gets null.
 				bool complex = BrushSettings.BrushHardness < 100 || BrushSettings.IsFading;

@@ -23,7 +23,7 @@ namespace Alsarel.UI.Common.Controls.Ink
         /// </summary>
         /// <param name="brushSettings">The <see cref="BrushParameters"/>.</param>
         /// <param name="drawingContext">The <see cref="DrawingContext"/>.</param>
-        public static void SetOpacity(BrushParameters brushSettings, DrawingContext drawingContext)
+        public static void SetOpacity(this BrushParameters brushSettings, DrawingContext drawingContext)
         {
             // Must stay in step with RemoveOpacity, which pops only under the same condition; the
             // two calls need the same settings or the context stack goes out of balance.
@@ -39,7 +39,7 @@ namespace Alsarel.UI.Common.Controls.Ink
         /// </summary>
         /// <param name="brushSettings">The <see cref="BrushParameters"/>.</param>
         /// <param name="drawingContext">The <see cref="DrawingContext"/>.</param>
-        public static void RemoveOpacity(BrushParameters brushSettings, DrawingContext drawingContext)
+        public static void RemoveOpacity(this BrushParameters brushSettings, DrawingContext drawingContext)
         {
             if (brushSettings.BrushOpacity < 1)
             {
@@ -380,7 +380,7 @@ namespace Alsarel.UI.Common.Controls.Ink
         /// under the opacity mask and are also written back into writeableBmp, so later stamps blur
         /// the result that is already blurred.
         /// </summary>
-        public static void BlurStamp(DrawingContext drawingContext, DrawingAttributes drawingAttributes, WriteableBitmap writeableBmp, Point pt, Size drawingSize, Rect srcRect, Brush opacityMask, float[] kernel)
+        public static void BlurStamp(this DrawingContext drawingContext, DrawingAttributes drawingAttributes, WriteableBitmap writeableBmp, Point pt, Size drawingSize, Rect srcRect, Brush opacityMask, float[] kernel)
         {
             // Shifts from the stamp centre to the top-left corner of the stamp square.
             pt.X -= drawingAttributes.Width / 2;
@@ -429,7 +429,7 @@ namespace Alsarel.UI.Common.Controls.Ink
         /// Same as the float-kernel overload, except that it uses a 2-D convolution kernel and
         /// draws the original inside the ellipse clip before the blurred image.
         /// </summary>
-        public static void BlurStamp(DrawingContext drawingContext, DrawingAttributes drawingAttributes, WriteableBitmap writeableBmp, Point pt, Size drawingSize, Rect srcRect, Brush opacityMask, double[,] kernel)
+        public static void BlurStamp(this DrawingContext drawingContext, DrawingAttributes drawingAttributes, WriteableBitmap writeableBmp, Point pt, Size drawingSize, Rect srcRect, Brush opacityMask, double[,] kernel)
         {
 
             pt.X -= drawingAttributes.Width / 2;
@@ -470,7 +470,7 @@ namespace Alsarel.UI.Common.Controls.Ink
         /// <param name="brushSettings">The <see cref="BrushParameters"/>.</param>
         /// <param name="fadeLevel">The <see cref="double"/>.</param>
         /// <returns></returns>
-        public static Brush GetBrush(BrushParameters brushSettings, double fadeLevel = 1)
+        public static Brush GetBrush(this BrushParameters brushSettings, double fadeLevel = 1)
         {
             Brush brush = null;
             if (brushSettings.BrushHardness < 100)
@@ -528,7 +528,7 @@ namespace Alsarel.UI.Common.Controls.Ink
         /// <param name="bounds">The <see cref="Rect"/>.</param>
         /// <param name="BoundingBounds">The <see cref="Rect"/>.</param>
         /// <returns></returns>
-        public static Rect ClampBounds(Rect bounds, Rect BoundingBounds)
+        public static Rect ClampBounds(this Rect bounds, Rect BoundingBounds)
         {
             // If the rectangles do not overlap, Rect.Intersect makes the result Rect.Empty.
             bounds.Intersect(BoundingBounds);

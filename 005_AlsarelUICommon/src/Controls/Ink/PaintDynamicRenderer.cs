@@ -41,7 +41,7 @@ namespace Alsarel.UI.Common.Controls.Ink
             this._leftOverDistance = 0.0;
             this._fadeLevel = 1.0;
             this._spacing = CanvasUtilities.GetSpacing(this.DrawingAttributes.Width);
-            this._fadeStep = this.BrushSettings.IsFading ? 1 / this.BrushSettings.BrushFade : 0.0;
+            this._fadeStep = this.BrushSettings.IsFading ? 1.0 / this.BrushSettings.BrushFade : 0.0;
 
             this._drawPts.Clear();
 
@@ -228,7 +228,7 @@ namespace Alsarel.UI.Common.Controls.Ink
 
             double leftOverDistance = 0.0;
             double fadeLevel = 1.0;
-            double fadeStep = this._brushSettings.IsFading ? 1 / this._brushSettings.BrushFade : 0.0;
+            double fadeStep = this._brushSettings.IsFading ? 1.0 / this._brushSettings.BrushFade : 0.0;
             double spacing = CanvasUtilities.GetSpacing(drawingAttributes.Width);
             double radius = this.DrawingAttributes.Width / 2.0;
             Brush brush = CanvasUtilities.GetBrush(this._brushSettings);

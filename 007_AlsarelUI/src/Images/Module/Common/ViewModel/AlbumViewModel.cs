@@ -13,7 +13,6 @@ using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Events;
-using Alsarel.UI.Common.Extensions;
 using Alsarel.UI.Common.Controls;
 using Alsarel.UI.Images.Module.Common.Layout;
 using Alsarel.UI.Images.Module.Common.View;
@@ -1580,7 +1579,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		/// <param name="postType">Optional arg</param>
 		private void OnSharePicCommand(object postType)
 		{
-			ShareType shareType = ShareType.SnapChat;
+			ShareType shareType = ShareType.Unknown;
 
 			// The argument must be the name of a ShareType as a string. Any other value leaves the
 			// picker open and does nothing.

@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Controls.Ink;
 using Alsarel.UI.Common.Events;
-using Alsarel.UI.Common.Extensions;
 using Alsarel.UI.Images.Module.Common.Constants;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
@@ -58,9 +57,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         private Int32 _redoCount;
         private bool _CanUndo;
         private bool _CanRedo;
-        private PictureMode _pictureMode = PictureMode.None;
+        private PictureMode _pictureMode = PictureMode.Normal;
         private PickerMode _pickerMode = PickerMode.Brush;
-        private DepthViewMode _DepthMode = DepthViewMode.Normal;
+        private DepthViewMode _DepthMode = DepthViewMode.GrayScale;
         private double _Opacity = 1.0f;
         private float _showHighlight;
         private byte _MinimumDepth = 0;
@@ -261,31 +260,31 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     ShowHighlight = 0;
                     switch (_DepthMode)
                     {
-                        case DepthViewMode.Normal:
+                        case DepthViewMode.GrayScale:
                             LightColor = Colors.White;
                             DarkColor = Colors.Black;
                             break;
 
-                        case DepthViewMode.Red:
+                        case DepthViewMode.RedScale:
                             LightColor = Colors.Orange;
                             DarkColor = Colors.Red;
                             GradientMap = _redScale;
                             break;
 
-                        case DepthViewMode.Blue:
+                        case DepthViewMode.BlueScale:
                             LightColor = Colors.Cyan;
                             DarkColor = Colors.Blue;
                             GradientMap = _blueScale;
                             break;
 
-                        case DepthViewMode.BlueRed:
+                        case DepthViewMode.BlueRedScale:
                             LightColor = Colors.Cyan;
                             DarkColor = Colors.Red;
                             GradientMap = _blueRedScale;
                             break;
                     }
 
-                    ShowHighlight = _DepthMode != DepthViewMode.Normal ? 1 : 0;
+                    ShowHighlight = _DepthMode != DepthViewMode.GrayScale ? 1 : 0;
                 }
             }
         }
@@ -415,7 +414,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                 {
                     _pictureMode = value;
                     OnPropertyChanged("PictureMode");
-                    View.ColorPicking(_pictureMode == PictureMode.Color);
+                    View.ColorPicking(_pictureMode == PictureMode.ColorPicker);
                 }
             }
         }
@@ -644,8 +643,8 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             // The view is called only when the request differs from the current mode, so a
             // temporary picker is never shown while color picking is already on, and never hidden
             // while it is off.
-            if ((isOn && PictureMode != PictureMode.Color) ||
-                (!isOn && PictureMode == PictureMode.Color))
+            if ((isOn && PictureMode != PictureMode.ColorPicker) ||
+                (!isOn && PictureMode == PictureMode.ColorPicker))
             {
                 View.SetTemporaryPicker(isOn);
             }
@@ -1025,7 +1024,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             // While color picking is active, going back only leaves picker mode instead of leaving
             // the editor.
-            if (PictureMode == PictureMode.Color)
+            if (PictureMode == PictureMode.ColorPicker)
             {
                 OnColorPickerCommand(null);
             }
@@ -1151,7 +1150,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         /// <param name="param"></param>
         private void OnColorPickerCommand(object param)
         {
-            PictureMode = PictureMode == PictureMode.Color ? PictureMode.None : PictureMode.Color;
+            PictureMode = PictureMode == PictureMode.ColorPicker ? PictureMode.Normal : PictureMode.ColorPicker;
         }
 
         private bool CanColorPickerCommand(object param)

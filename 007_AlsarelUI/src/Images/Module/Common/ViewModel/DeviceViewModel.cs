@@ -456,7 +456,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             _firmwareUpdateAlertShown[CurrentDevice.SerialNumber] = true;
             var alert = _container.Resolve<IAlertViewModel>();
             alert.MyContext = MyContext;
-            alert.AlertButtons = AlertButton.Continue | AlertButton.Action | AlertButton.AlternateAction;
+            alert.AlertButtons = AlertButton.ActionClose;
             alert.Caption = Resources.FirmwareUpdateAvailable;
             alert.Message = String.Format(Resources.FirmwareUpdateAvailableMessage,
                 Utils.GetCameraName(CurrentDevice));
@@ -618,7 +618,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     // ask if they're sure - its a destructive action
                     var alert = _container.Resolve<IAlertViewModel>();
                     alert.MyContext = MyContext;
-                    alert.AlertButtons = AlertButton.Yes | AlertButton.No;
+                    alert.AlertButtons = AlertButton.YesNo;
                     alert.Caption = Resources.DeleteCaption;
                     // The wording switches between the multiple-picture and single-picture texts
                     // based on how many pictures are selected.

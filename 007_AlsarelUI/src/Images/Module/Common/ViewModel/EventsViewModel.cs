@@ -347,7 +347,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (SelectedAlbums != null && SelectedAlbums.Count > 0)
             {
-                ShareType type = ShareType.Gadget;
+                ShareType type = ShareType.Unknown;
                 // postType must be a string naming a ShareType member. If it is null or does not
                 // parse, nothing is shared.
                 if (postType != null && Enum.TryParse((string)postType, out type))

@@ -616,7 +616,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             {
                 IPicture pic = null;
                 //if exit depth editor/effects/animation, just exit from it
-                if ((_currentContext.ContextData is IPictureViewModel) && ((_currentContext.ContextData as IPictureViewModel).PictureMode != PictureMode.NONE) && ((_currentContext.ContextData as IPictureViewModel).PictureMode != PictureMode.AlbumMode))
+                if ((_currentContext.ContextData is IPictureViewModel) && ((_currentContext.ContextData as IPictureViewModel).PictureMode != PictureMode.Normal) && ((_currentContext.ContextData as IPictureViewModel).PictureMode != PictureMode.AlbumMode))
                 {
                     (_currentContext.ContextData as IPictureViewModel).ExitMode();
                 }

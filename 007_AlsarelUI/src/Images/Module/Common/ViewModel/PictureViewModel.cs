@@ -2620,7 +2620,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
                             IFilterMask filterMask = _selectedFxData[0] as IFilterMask;
 
-                            if (filterMask.MaskType == FilterMaskType.RadialBinary || filterMask.MaskType == FilterMaskType.RadialContinuous)
+                            if (filterMask.MaskType == FilterMaskType.Shape2D || filterMask.MaskType == FilterMaskType.Shape3D)
                             {
                                 _dfxRadialData = filterMask.GetRadialData();
                             }

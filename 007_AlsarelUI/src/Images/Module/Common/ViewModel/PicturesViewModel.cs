@@ -1467,7 +1467,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     // answers.
                     IAlertViewModel alert = _container.Resolve<IAlertViewModel>();
                     alert.MyContext = MyContext;
-                    alert.AlertButtons = AlertButton.AlertOkCancel;
+                    alert.AlertButtons = AlertButton.OKCancel;
                     alert.Caption = Resources.DeleteCaption;
                     alert.Message = string.Format(Resources.DeletePictureMessage, (_selections.Count > 1 ? Resources.MultiplePictures : Resources.SinglePicture));
                     alert.ShowAlert();
@@ -1548,7 +1548,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
         private void OnSharePicsCommand(object postType)
         {
-            ShareType type = ShareType.ST_WEBSITE;
+            ShareType type = ShareType.Unknown;
             // The parameter must be a string naming a ShareType value. A null or unparsable value
             // leaves the picker open and shares nothing.
             if (postType != null && Enum.TryParse<ShareType>((string)postType, out type))

@@ -476,7 +476,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		/// first new item go at Count. Only the first element of the array decides whether the drop
 		/// is handled.
 		/// </summary>
-		public void AddNew(object parentContext, object source, object dataToDrop)
+		public void AddNew(object parentContext, object source, object dataToDrop, bool isMove, IDragSource ds)
 		{
 			if (dataToDrop is object[])
 			{
@@ -494,7 +494,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         #endregion
         #region IDropTarget Members
 
-        public void Insert(object parentContext, object target, object dataToDrop)
+        public void Insert(object parentContext, object target, object dataToDrop, bool isMove, IDragSource ds)
 		{
 			if (dataToDrop is object[])
 			{

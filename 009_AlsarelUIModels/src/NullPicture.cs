@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Windows.Media.Imaging;
-using Alsarel.Middleware.Util;
 using NG;
 
 namespace Alsarel.UI.Models

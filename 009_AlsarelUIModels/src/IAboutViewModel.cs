@@ -1,0 +1,8 @@
+namespace Alsarel.UI.Models
+{
+    public interface IAboutViewModel
+    {
+        object MyContext { get; set; }
+        void Close();
+    }
+}
