@@ -123,7 +123,7 @@ namespace Alsarel.UI.Common.Controls
         /// The min pos.
         /// </summary>
         public static readonly DependencyProperty MinPosProperty =
-            DependencyProperty.Register("MinPos", typeof(Thickness), typeof(RangeSlider), new PropertyMetadata(null));
+            DependencyProperty.Register("MinPos", typeof(Thickness), typeof(RangeSlider), new PropertyMetadata(new Thickness()));
 
         /// <summary>
         /// The is updating.
