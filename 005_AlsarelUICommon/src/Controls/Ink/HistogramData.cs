@@ -1,5 +1,3 @@
-using Microsoft.Practices.Prism.ViewModel;
-
 namespace Alsarel.UI.Common.Controls.Ink
 {
     /// <summary>

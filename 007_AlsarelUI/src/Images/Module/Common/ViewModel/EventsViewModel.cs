@@ -28,19 +28,19 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         #region Private Fields
         private ILibraryProvider _libraryProvider;
         private ObservableCollection<IEvent> _events = new ObservableCollection<IEvent>();
-        private Common.Interfaces.IAlbumCover _CurrentAlbumCover = null;     
+        private IAlbumCover _CurrentAlbumCover = null;     
         private IAppModel _appModel;
         private ObservableCollection<SortableField> _sortableFields;
         private int _zoomHeight = 200;
         private DateTime _startDate = DateTime.Now;
         private DateTime _endDate = DateTime.Now;
         private string _sortField = "Name";
-        private ObservableCollection<Common.Interfaces.IAlbumCover> _AlbumCovers = new ObservableCollection<Common.Interfaces.IAlbumCover>();
-        private ObservableCollection<Common.Interfaces.IAlbumCover> _selections;
+        private ObservableCollection<IAlbumCover> _AlbumCovers = new ObservableCollection<IAlbumCover>();
+        private ObservableCollection<IAlbumCover> _selections;
         private ICollectionView _sortedAlbums;
         private ListSortDirection _sortDirection;
         private ILibrary _currentLibrary;
-        private Common.Interfaces.IAlbumCover _menuContext;
+        private IAlbumCover _menuContext;
         private IUnityContainer _container;
         private bool _albumNameChanging;
         #endregion
@@ -86,7 +86,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         /// With no explicit context, a single selected album serves as the menu target. With
         /// several selected albums it stays null, which disables rename and open-window.
         /// </summary>
-        public void UpdateMenuContext(Common.Interfaces.IAlbumCover menuContext)
+        public void UpdateMenuContext(IAlbumCover menuContext)
         {
             _menuContext = menuContext;
             if (_menuContext == null && _selections != null && _selections.Count == 1)
@@ -96,7 +96,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             UpdateCommands();
         }
 
-        private ObservableCollection<IAlbum> GetAlbums(ObservableCollection<Common.Interfaces.IAlbumCover> selectedAlbums)
+        private ObservableCollection<IAlbum> GetAlbums(ObservableCollection<IAlbumCover> selectedAlbums)
         {
             ObservableCollection<IAlbum> albums = new ObservableCollection<IAlbum>();
             foreach (var album in selectedAlbums)
@@ -115,7 +115,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (SortedAlbums != null && _currentLibrary.Albums.Count > 0)
             {
-                var albCovers = new ObservableCollection<Common.Interfaces.IAlbumCover>();
+                var albCovers = new ObservableCollection<IAlbumCover>();
                 await Task.Factory.StartNew(() =>
                 {
                     foreach (IAlbum album in SortedAlbums)
@@ -176,7 +176,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             // This sorts a copy and replaces AlbumCovers as a whole, so bindings get a single
             // property change instead of many moves.
-            IEnumerable<Common.Interfaces.IAlbumCover> albumCovers = from ac in _AlbumCovers
+            IEnumerable<IAlbumCover> albumCovers = from ac in _AlbumCovers
                                                                      select ac;
             if (_sortField == "CreationDate")
             {
@@ -200,7 +200,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     albumCovers = albumCovers.OrderByDescending(x => (x.CurrentAlbum).Name);
                 }
             }
-            ObservableCollection<Common.Interfaces.IAlbumCover> temp = new ObservableCollection<Common.Interfaces.IAlbumCover>();
+            ObservableCollection<IAlbumCover> temp = new ObservableCollection<IAlbumCover>();
             foreach (var item in albumCovers)
             {
                 temp.Add(item);
@@ -228,9 +228,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                         newPictures.Add(p);
                     }
                 }
-                else if (pic is Common.Interfaces.IAlbumCover)
+                else if (pic is IAlbumCover)
                 {
-                    foreach (var p in ((pic as Common.Interfaces.IAlbumCover).CurrentAlbum).Pictures)
+                    foreach (var p in ((pic as IAlbumCover).CurrentAlbum).Pictures)
                     {
                         newPictures.Add(p);
                     }
@@ -272,7 +272,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             {
                 return ItemDropType.Album;
             }
-            else if (pics[0] is Common.Interfaces.IAlbumCover)
+            else if (pics[0] is IAlbumCover)
             {
                 return ItemDropType.AlbumCover;
             }
@@ -414,8 +414,8 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                 // This local shadows the field of the same name. Every item must be an
                 // IAlbumCover, or the foreach cast throws.
                 IEnumerable<object> _selections = selections as IEnumerable<object>;
-                ObservableCollection<Common.Interfaces.IAlbumCover> temp = new ObservableCollection<Common.Interfaces.IAlbumCover>();
-                foreach (Common.Interfaces.IAlbumCover ac in _selections)
+                ObservableCollection<IAlbumCover> temp = new ObservableCollection<IAlbumCover>();
+                foreach (IAlbumCover ac in _selections)
                 {
                     temp.Add(ac);
                 }
@@ -550,14 +550,14 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                             foreach (var ac in pics as object[])
                             {
                                 IList<IPicture> newPictures = new List<IPicture>();
-                                if (ac is Common.Interfaces.IAlbumCover)
+                                if (ac is IAlbumCover)
                                 {
-                                    foreach (var p in (ac as Common.Interfaces.IAlbumCover).CurrentAlbum.Pictures)
+                                    foreach (var p in (ac as IAlbumCover).CurrentAlbum.Pictures)
                                     {
                                         newPictures.Add(p);
                                     }
                                 }
-                                newAlbum = AddNewAlbum(currentLib, currentLib.GetUniqueAlbumName((ac as Common.Interfaces.IAlbumCover).CurrentAlbum.Name), newPictures);
+                                newAlbum = AddNewAlbum(currentLib, currentLib.GetUniqueAlbumName((ac as IAlbumCover).CurrentAlbum.Name), newPictures);
                             }
                             // Same rule for covers: the app switches only when a single cover was
                             // dropped.
@@ -577,9 +577,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             {
                 object[] pics = dataToDrop as object[];
                 // Dropping onto a cover adds to that cover's album. Other targets are ignored.
-                if (pics != null && target is Common.Interfaces.IAlbumCover)
+                if (pics != null && target is IAlbumCover)
                 {
-                    IAlbum album = (target as Common.Interfaces.IAlbumCover).CurrentAlbum;
+                    IAlbum album = (target as IAlbumCover).CurrentAlbum;
                     AddPicsToAlbum(pics, album);                
                     // ShouldEditName is false because the album already exists. New albums open
                     // with the name ready for editing.
@@ -627,7 +627,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             get;set;
         }
-        public ObservableCollection<Common.Interfaces.IAlbumCover> AlbumCovers
+        public ObservableCollection<IAlbumCover> AlbumCovers
 		{
 			get { return _AlbumCovers; }
 			set
@@ -742,7 +742,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             }
         }
    
-        public Common.Interfaces.IAlbumCover CurrentAlbumCover
+        public IAlbumCover CurrentAlbumCover
         {
             get { return _CurrentAlbumCover; }
             set
@@ -791,7 +791,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                 }
             }
         }
-        public ObservableCollection<Common.Interfaces.IAlbumCover> SelectedAlbums
+        public ObservableCollection<IAlbumCover> SelectedAlbums
         {
             get { return _selections; }
             set
