@@ -41,7 +41,7 @@ namespace Alsarel
         protected static IUnityContainer _container;
         protected static IEventAggregator _eventaggr;
         private static PropertyChangedEventHandler _opStateChangedHandler;
-        private static AppSettings _appSettings = new AppSettings();
+        internal static AppSettings _appSettings = new AppSettings();
         private static IOperationStatus _loginOp = null;
         private static ILibraryProvider _libraryProvider = null;
         private static INotificationsViewModel _notificationViewModel = null;
@@ -55,7 +55,7 @@ namespace Alsarel
         /// Every getter returns a fixed default when the value is missing or stored as a different
         /// type, so reading a setting never throws.
         /// </summary>
-        public class AppSettings : System.Configuration.ApplicationSettingsBase
+        public class AppSettings : System.Configuration.ApplicationSettingsBase, IAppSettings
         {
             public AppSettings() : base("Alsarel") { }
 
@@ -1068,7 +1068,8 @@ namespace Alsarel
 
             _container = bootstrapper.Container;
 
-            // Settings are copied into the model here. SaveSettings copies them back at exit.
+            // The model reads and writes the settings through _appSettings (handed to it by
+            // AppBootstrapper), so these copies and those in SaveSettings store what is already there.
             // ProcessPicturesAfterImport, AutoCheckForCameraUpdate and AutoCheckForSoftwareUpdate
             // are copied later, in InitAppModel. LastLibraryPath and RecentLibraries are copied
             // after the library check.

@@ -95,6 +95,8 @@ namespace Alsarel
             // one instance for the life of the container.
             Container.RegisterType<Alsarel.UI.Images.Provider.Common.ILibraryService, Alsarel.UI.Images.Provider.LibraryService>(new ContainerControlledLifetimeManager());
             Container.RegisterType<Alsarel.UI.Models.IAppModel, Alsarel.UI.Models.AppModel>(new ContainerControlledLifetimeManager());
+            // The app model keeps the user settings in App's settings store.
+            Container.RegisterInstance<Alsarel.UI.Models.IAppSettings>(App._appSettings);
 
             // albumwindow
             Container.RegisterType<IAlbumWindowViewModel, AlbumWindowViewModel>();
