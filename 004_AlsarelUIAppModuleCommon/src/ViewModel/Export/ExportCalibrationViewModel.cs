@@ -190,9 +190,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
         private void OnOkCommand(object param)
         {
-            // Stores the parent of the chosen folder, not the folder itself, as the starting point
-            // for the next browse.
-            _appModel.LastExportFolder = Path.GetDirectoryName(FileLocation);
+            // Stores the chosen folder as the starting point for the next browse.
+            _appModel.LastExportFolder = FileLocation;
             ExportCalibrationData = true;
             CloseView();
         }

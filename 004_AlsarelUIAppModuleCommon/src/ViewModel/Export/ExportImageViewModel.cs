@@ -842,9 +842,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             if (ValidateNames())
             {
-                // GetDirectoryName stores the parent of the chosen folder, not the folder itself.
-                // For example, choosing C:\Out\Pics stores C:\Out.
-                _appModel.LastExportFolder = Path.GetDirectoryName(FileLocation);
+                // The chosen folder itself, which the next export starts in.
+                _appModel.LastExportFolder = FileLocation;
                 _appModel.LastExportType = ExportParams;
 
                 ExportImages = true;

@@ -235,9 +235,9 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
         private void OnOkCommand(object param)
         {
-            // As in the image dialog, this stores the parent of the chosen folder. Frame count and
-            // anti-alias are not saved back to preferences here.
-            _appModel.LastExportFolder = Path.GetDirectoryName(FileLocation);
+            // As in the image dialog, this stores the chosen folder. Frame count and anti-alias are
+            // not saved back to preferences here.
+            _appModel.LastExportFolder = FileLocation;
             
             ExportImages = true;
             CloseView();            

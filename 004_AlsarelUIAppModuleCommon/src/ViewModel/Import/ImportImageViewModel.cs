@@ -241,12 +241,11 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
     }
 
     /// <summary>
-    /// InputDirectory already holds a directory, so GetDirectoryName stores its parent. For
-    /// example, a selection of C:\pics\set1 stores C:\pics.
+    /// InputDirectory already holds a directory, which the next folder browse starts at.
     /// </summary>
     void OnOkCommand(object param)
     {
-      _appModel.LastImportFolder = Path.GetDirectoryName(InputDirectory);
+      _appModel.LastImportFolder = InputDirectory;
       ImportImages = true;
       CloseView();
     }
@@ -266,8 +265,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Import
       {
         using (FolderBrowserDialog browser = new FolderBrowserDialog())
         {
-          // The browser opens at the last export folder, not at LastImportFolder.
-          browser.SelectedPath = _appModel.LastExportFolder;
+          // The browser opens at the last import folder.
+          browser.SelectedPath = _appModel.LastImportFolder;
           if (browser.ShowDialog() == DialogResult.OK)
           {
             _Files = new List<string>();
