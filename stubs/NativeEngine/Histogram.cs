@@ -1,19 +1,68 @@
 // Stands in for the native histograms behind NGHistogram and NGHistogramCollection (Alsarel.UI):
-// the bins of the rendered picture, one histogram per colour channel.
+// the bins of the rendered picture, one histogram of 256 bins per colour channel, counted from the
+// pixels the renderer last drew.
 using System;
 
 namespace Alsarel.UI
 {
 	public partial class NGHistogramCollection
 	{
-		public virtual IHistogram getHistogram(NGHistogramComponent component)
+		internal const int BinCount = 256;
+
+		public unsafe NGHistogramCollection()
 		{
-			throw new NotImplementedException();
+			m = (NGHistogramCollectionPrivate*)Module1.@new((ulong)sizeof(NGHistogramCollectionPrivate));
+			m->data.count = 3 * BinCount;
+			m->data.bins = (int*)Module1.@new((ulong)(3 * BinCount * sizeof(int)));
+		}
+
+		~NGHistogramCollection()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Counts the pixels of a 32-bit BGRA frame: red bins first, then green, then blue.
+		/// </summary>
+		internal unsafe void Count(byte* pixels, int width, int height, int stride)
+		{
+			int* bins = m->data.bins;
+			for (int i = 0; i < m->data.count; i++)
+			{
+				bins[i] = 0;
+			}
+			for (int y = 0; y < height; y++)
+			{
+				byte* pixel = pixels + y * stride;
+				for (int x = 0; x < width; x++, pixel += 4)
+				{
+					bins[pixel[2]]++;
+					bins[BinCount + pixel[1]]++;
+					bins[2 * BinCount + pixel[0]]++;
+				}
+			}
+		}
+
+		public virtual unsafe IHistogram getHistogram(NGHistogramComponent component)
+		{
+			return new NGHistogram(m->data.bins + (int)component * BinCount, BinCount);
 		}
 	}
 
 	public partial class NGHistogram
 	{
+		internal unsafe NGHistogram(int* bins, int count)
+		{
+			NativeLayouts.cpd source = new NativeLayouts.cpd { bins = bins, count = count };
+			m = (NGHistogramPrivate*)Module1.@new((ulong)sizeof(NGHistogramPrivate));
+			Module1.aeut(&m->data, &source);
+		}
+
+		~NGHistogram()
+		{
+			Dispose(false);
+		}
+
 		private unsafe void ReleaseNative()
 		{
 			NGHistogramPrivate* ptr = m;
@@ -25,49 +74,110 @@ namespace Alsarel.UI
 			m = null;
 		}
 
+		/// <summary>
+		/// The value of the lowest bin that holds any pixel; 0 when none does.
+		/// </summary>
 		public virtual float GetMin()
 		{
-			throw new NotImplementedException();
+			for (int i = 0; i < GetBinCount(); i++)
+			{
+				if (GetAt(i) > 0)
+				{
+					return GetBinValue(i);
+				}
+			}
+			return 0;
 		}
 
+		/// <summary>
+		/// The value of the highest bin that holds any pixel; 0 when none does.
+		/// </summary>
 		public virtual float GetMax()
 		{
-			throw new NotImplementedException();
+			for (int i = GetBinCount() - 1; i >= 0; i--)
+			{
+				if (GetAt(i) > 0)
+				{
+					return GetBinValue(i);
+				}
+			}
+			return 0;
 		}
 
-		public virtual int GetBinCount()
+		public virtual unsafe int GetBinCount()
 		{
-			throw new NotImplementedException();
+			return m->data.count;
 		}
 
+		/// <summary>
+		/// The number of pixels counted.
+		/// </summary>
 		public virtual int GetArea()
 		{
-			throw new NotImplementedException();
+			int area = 0;
+			for (int i = 0; i < GetBinCount(); i++)
+			{
+				area += GetAt(i);
+			}
+			return area;
 		}
 
-		public virtual int GetAt(int index)
+		/// <summary>
+		/// The pixels in the bin; 0 outside the bins (the chart reads one past the last).
+		/// </summary>
+		public virtual unsafe int GetAt(int index)
 		{
-			throw new NotImplementedException();
+			if (index < 0 || index >= m->data.count)
+			{
+				return 0;
+			}
+			return m->data.bins[index];
 		}
 
+		/// <summary>
+		/// The channel value at the bin's centre, from 0 to 1.
+		/// </summary>
 		public virtual float GetBinValue(int index)
 		{
-			throw new NotImplementedException();
+			return (index + 0.5f) / GetBinCount();
 		}
 
 		public virtual int GetMaxValue()
 		{
-			throw new NotImplementedException();
+			int max = 0;
+			for (int i = 0; i < GetBinCount(); i++)
+			{
+				max = Math.Max(max, GetAt(i));
+			}
+			return max;
 		}
 
 		public virtual int GetMinValue()
 		{
-			throw new NotImplementedException();
+			int min = int.MaxValue;
+			for (int i = 0; i < GetBinCount(); i++)
+			{
+				min = Math.Min(min, GetAt(i));
+			}
+			return GetBinCount() == 0 ? 0 : min;
 		}
 
+		/// <summary>
+		/// The first bin at which the bins up to it hold ratio of the pixels.
+		/// </summary>
 		public virtual int GetBinByRatio(float ratio)
 		{
-			throw new NotImplementedException();
+			float wanted = ratio * GetArea();
+			int sum = 0;
+			for (int i = 0; i < GetBinCount(); i++)
+			{
+				sum += GetAt(i);
+				if (sum >= wanted)
+				{
+					return i;
+				}
+			}
+			return GetBinCount() - 1;
 		}
 	}
 }

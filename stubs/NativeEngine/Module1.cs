@@ -2,7 +2,7 @@
 // operator new and delete, the model destructors (wke ... wkk), the NitroCore settings
 // (ahgq ... ahgw), the Photoshop check (ahhc), histogram data copy and release (aeut, aewa), the
 // white-balance check (ahdi), the release of marshalled buffers (agih) and the WinSparkle updater
-// calls. Native memory is taken from the process heap here and given back here.
+// calls (no update is ever available). Native memory is taken from the process heap here and given back here.
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
@@ -126,8 +126,13 @@ internal unsafe partial class Module1
     {
     }
 
+    /// <summary>
+    /// The updater's check with its window: no update is offered here, so it tells the user that
+    /// the version running is the latest.
+    /// </summary>
     internal static void win_sparkle_check_update_with_ui()
     {
-        throw new NotImplementedException();
+        System.Reflection.AssemblyName program = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Module1).Assembly).GetName();
+        System.Windows.Forms.MessageBox.Show(string.Format("{0} {1} is up to date: no update is available.", program.Name, program.Version), program.Name);
     }
 }
