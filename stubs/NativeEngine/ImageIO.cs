@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 
-internal static class ImageIO
+internal static partial class ImageIO
 {
     static readonly string[] s_imageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif", ".tif", ".tiff" };
 

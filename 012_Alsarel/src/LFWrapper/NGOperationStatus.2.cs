@@ -4,11 +4,15 @@ using Alsarel.UI.Models;
 
 namespace LFWrapper
 {
+    /// <summary>
+    /// The engine's operations derive from OperationStatusBase (see NGOperation); a status built on
+    /// this class supplies these itself.
+    /// </summary>
     public abstract partial class NGOperationStatus
     {
-        public virtual string GetDescriptionData(NGOperationDataKey key) { throw new NotImplementedException(); }
-        public virtual void Cancel() { throw new NotImplementedException(); }
-        public virtual void Pause() { throw new NotImplementedException(); }
-        public virtual void Resume() { throw new NotImplementedException(); }
+        public abstract string GetDescriptionData(NGOperationDataKey key);
+        public abstract void Cancel();
+        public abstract void Pause();
+        public abstract void Resume();
     }
 }

@@ -13,12 +13,26 @@ namespace NG
             }
         }
 
+        NGLfpFlashMetadata()
+        {
+            this.m = (NGLfpFlashMetadataPrivate*)Module1.@new((ulong)sizeof(NGLfpFlashMetadataPrivate));
+        }
+
+        ~NGLfpFlashMetadata()
+        {
+            this.Dispose(false);
+        }
+
         /// <summary>
-        /// Reads the flash settings that the picture's file carries.
+        /// Reads the flash settings that the picture's file carries: On when its flash fired, else
+        /// Off; the front curtain.
         /// </summary>
         public static NGLfpFlashMetadata CreateFromPicture(NGPicture picture)
         {
-            throw new NotImplementedException();
+            NGLfpFlashMetadata metadata = new NGLfpFlashMetadata();
+            metadata.m->mode = (int)(picture.m_record.Camera.FlashFired ? Mode.On : Mode.Off);
+            metadata.m->curtainTriggerSync = (int)CurtainTriggerSync.Front;
+            return metadata;
         }
     }
 }

@@ -20,6 +20,7 @@ namespace Alsarel.UI.Models
         public void SetIntProperty(string name, int value) { m_properties[name] = value; }
         public string GetStringProperty(string name) { return NGDepthFxData.Get<string>(m_properties, name); }
         public void SetStringProperty(string name, string value) { m_properties[name] = value; }
+        internal Dictionary<string, object> Properties { get { return m_properties; } }
 
         public IList<IDepthFxData> Filters
         {
@@ -73,6 +74,7 @@ namespace Alsarel.UI.Models
         public void SetStringProperty(string name, string value) { m_properties[name] = value; }
         public BitmapSource GetImageProperty(string name) { return Get<object>(m_properties, name) as BitmapSource; }
         public void SetImageProperty(string name, BitmapSource value) { m_properties[name] = value; }
+        internal Dictionary<string, object> Properties { get { return m_properties; } }
 
         /// <summary>
         /// Same type and the same value under every name; images count as equal only when they are
