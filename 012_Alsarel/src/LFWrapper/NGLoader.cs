@@ -179,6 +179,7 @@ namespace LFWrapper
                 picture.Changed("HasRefocusStack");
                 picture.NotifyPropertyChanged("CanBeAdjusted");
                 picture.NotifyPropertyChanged("ThumbName");
+                picture.NotifyPropertyChanged("AccelStacks");
             });
         }
 
@@ -398,11 +399,19 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// One name for each screen, in the order the screens are numbered.
+        /// One name for each screen, in the order the screens are numbered; none where there is no
+        /// display to ask (a machine without one has no screens).
         /// </summary>
         public static IList<string> GetMonitorNames()
         {
-            return Screen.AllScreens.Select(screen => screen.DeviceName.TrimStart('\\', '.')).ToList();
+            try
+            {
+                return Screen.AllScreens.Select(screen => screen.DeviceName.TrimStart('\\', '.')).ToList();
+            }
+            catch (TypeInitializationException)
+            {
+                return new List<string>();
+            }
         }
 
         internal static void Notify(NGNotificationTypeId typeId, NGNotificationDataKey key, string data)

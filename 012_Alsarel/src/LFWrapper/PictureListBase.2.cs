@@ -155,7 +155,7 @@ namespace LFWrapper
         public override NGPictureListSortOrder SortOrder
         {
             get { return base.SortOrder; }
-            set { base.SortOrder = value; Refresh(); }
+            set { base.SortOrder = value; NotifyPropertyChanged("SortOrder"); Refresh(); }
         }
 
         public override DateTime StartDate { get { return FirstCaptureDate(); } }

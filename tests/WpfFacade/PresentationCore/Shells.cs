@@ -1,2 +1,7 @@
 // Load-only facade of PresentationCore for the tests under Mono, which lacks WPF: empty shells of the WPF types
 // that stand in the fields and signatures of the classes the tests load. No behaviour; nothing in it is tested.
+
+namespace System.Windows.Media.Imaging
+{
+    public class BitmapSource { }
+}
