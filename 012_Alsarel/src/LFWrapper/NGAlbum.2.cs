@@ -25,7 +25,7 @@ namespace LFWrapper
         void Changed(string propertyName)
         {
             m_library.Save();
-            NotifyPropertyChanged(propertyName);
+            this.Raise(propertyName);
         }
 
         public virtual string UserId { get { return m_record.UserId; } set { m_record.UserId = value; Changed("UserId"); } }

@@ -129,8 +129,8 @@ namespace LFWrapper
         void OnFramesChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             Store();
-            NotifyPropertyChanged("AnimationFrameCount");
-            NotifyPropertyChanged("Duration");
+            this.Raise("AnimationFrameCount");
+            this.Raise("Duration");
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace LFWrapper
         internal void FrameChanged()
         {
             m_picture.m_library.Save();
-            NotifyPropertyChanged("Duration");
+            this.Raise("Duration");
         }
     }
 
@@ -184,7 +184,7 @@ namespace LFWrapper
 
         void Changed(string propertyName)
         {
-            NotifyPropertyChanged(propertyName);
+            this.Raise(propertyName);
             m_animation.FrameChanged();
         }
 

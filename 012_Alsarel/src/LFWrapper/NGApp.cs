@@ -31,13 +31,13 @@ namespace LFWrapper
         public virtual AlsarelVersion Version
         {
             get { return m_version; }
-            set { m_version = value; NotifyPropertyChanged("Version"); }
+            set { m_version = value; this.Raise("Version"); }
         }
 
         public virtual NGBuildType BuildType
         {
             get { return m_buildType; }
-            set { m_buildType = value; NotifyPropertyChanged("BuildType"); }
+            set { m_buildType = value; this.Raise("BuildType"); }
         }
 
         /// <summary>
@@ -51,13 +51,13 @@ namespace LFWrapper
         public virtual string ApplicationPathRoot
         {
             get { return m_applicationPathRoot; }
-            set { m_applicationPathRoot = value; NotifyPropertyChanged("ApplicationPathRoot"); }
+            set { m_applicationPathRoot = value; this.Raise("ApplicationPathRoot"); }
         }
 
         public virtual string UserTempPathRoot
         {
             get { return m_userTempPathRoot; }
-            set { m_userTempPathRoot = value; NotifyPropertyChanged("UserTempPathRoot"); }
+            set { m_userTempPathRoot = value; this.Raise("UserTempPathRoot"); }
         }
 
         public virtual ILibraryManager LibraryManager { get { return m_libraryManager; } }
@@ -79,7 +79,7 @@ namespace LFWrapper
         public NGOperationStatusCollection()
         {
             RegisterObservableCollection("OperationStatuses", m_operationStatuses);
-            m_operationStatuses.CollectionChanged += (sender, e) => NotifyPropertyChanged("OperationStatusCount");
+            m_operationStatuses.CollectionChanged += (sender, e) => this.Raise("OperationStatusCount");
         }
 
         public virtual int OperationStatusCount { get { return m_operationStatuses.Count; } }
@@ -106,7 +106,7 @@ namespace LFWrapper
         public NGNotificationManager()
         {
             RegisterObservableCollection("Notifications", m_notifications);
-            m_notifications.CollectionChanged += (sender, e) => NotifyPropertyChanged("NotificationCount");
+            m_notifications.CollectionChanged += (sender, e) => this.Raise("NotificationCount");
         }
 
         public virtual int NotificationCount { get { return m_notifications.Count; } }

@@ -52,7 +52,7 @@ namespace LFWrapper
             }
             m_albums = m_albumList = new ObservableNativeCollection<IAlbum>(albums);
             RegisterObservableCollection("Albums", m_albumList);
-            m_albumList.CollectionChanged += (sender, e) => NotifyPropertyChanged("AlbumCount");
+            m_albumList.CollectionChanged += (sender, e) => this.Raise("AlbumCount");
         }
 
         internal static bool IsPictureFile(string path)

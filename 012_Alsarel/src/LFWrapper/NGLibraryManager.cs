@@ -22,7 +22,7 @@ namespace LFWrapper
         {
             m_app = app;
             RegisterObservableCollection("Libraries", m_libraries);
-            m_libraries.CollectionChanged += (sender, e) => NotifyPropertyChanged("LibraryCount");
+            m_libraries.CollectionChanged += (sender, e) => this.Raise("LibraryCount");
         }
 
         public virtual string Id { get { return m_id; } }

@@ -177,9 +177,9 @@ namespace LFWrapper
                 NGPicture picture = (NGPicture)p;
                 picture.m_library.Process(picture);
                 picture.Changed("HasRefocusStack");
-                picture.NotifyPropertyChanged("CanBeAdjusted");
-                picture.NotifyPropertyChanged("ThumbName");
-                picture.NotifyPropertyChanged("AccelStacks");
+                picture.Raise("CanBeAdjusted");
+                picture.Raise("ThumbName");
+                picture.Raise("AccelStacks");
             });
         }
 
@@ -432,7 +432,7 @@ namespace LFWrapper
             picture.Changed(propertyNames[0]);
             foreach (string propertyName in propertyNames.Skip(1))
             {
-                picture.NotifyPropertyChanged(propertyName);
+                picture.Raise(propertyName);
             }
         }
 

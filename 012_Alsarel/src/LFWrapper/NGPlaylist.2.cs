@@ -18,11 +18,11 @@ namespace LFWrapper
             ObservableNativeCollection<IPlaylistItem> items = new ObservableNativeCollection<IPlaylistItem>();
             m_playlistItems = items;
             RegisterObservableCollection("PlaylistItems", items);
-            items.CollectionChanged += (sender, e) => NotifyPropertyChanged("PlaylistItemCount");
+            items.CollectionChanged += (sender, e) => this.Raise("PlaylistItemCount");
         }
 
         public virtual string Id { get { return m_id; } }
-        public virtual string Name { get { return m_name; } set { m_name = value; NotifyPropertyChanged("Name"); } }
+        public virtual string Name { get { return m_name; } set { m_name = value; this.Raise("Name"); } }
         public virtual int PlaylistItemCount { get { return m_playlistItems.Count; } }
 
         public virtual IEnumerator<IPlaylistItem> GetPlaylistItemsEnumerator()
@@ -84,8 +84,8 @@ namespace LFWrapper
         float m_transitionDuration;
 
         public virtual string Id { get { return m_id; } }
-        public virtual IAnimation Animation { get { return m_animation; } set { m_animation = value; NotifyPropertyChanged("Animation"); } }
-        public virtual NGPlaylistItemTransition Transition { get { return m_transition; } set { m_transition = value; NotifyPropertyChanged("Transition"); } }
-        public virtual float TransitionDuration { get { return m_transitionDuration; } set { m_transitionDuration = value; NotifyPropertyChanged("TransitionDuration"); } }
+        public virtual IAnimation Animation { get { return m_animation; } set { m_animation = value; this.Raise("Animation"); } }
+        public virtual NGPlaylistItemTransition Transition { get { return m_transition; } set { m_transition = value; this.Raise("Transition"); } }
+        public virtual float TransitionDuration { get { return m_transitionDuration; } set { m_transitionDuration = value; this.Raise("TransitionDuration"); } }
     }
 }

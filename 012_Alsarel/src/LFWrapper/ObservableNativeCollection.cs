@@ -202,8 +202,9 @@ namespace LFWrapper
     }
 
     /// <summary>
-    /// The thread that started the engine. Collection changes run there, as views bound to the
-    /// collections expect; from other threads they wait until it has run them.
+    /// The thread that started the engine. Collection changes and the engine's property changes
+    /// run there, as views and the view models bound to them expect; from other threads they wait
+    /// until it has run them.
     /// </summary>
     internal static class EngineThread
     {
@@ -227,6 +228,11 @@ namespace LFWrapper
             {
                 context.Send(state => action(), null);
             }
+        }
+
+        internal static void Raise(this IModelNotifier model, string propertyName)
+        {
+            Run(() => model.NotifyPropertyChanged(propertyName));
         }
     }
 }

@@ -40,7 +40,7 @@ namespace LFWrapper
                 return;
             }
             m_canceled = true;
-            NotifyPropertyChanged("IsCanceled");
+            this.Raise("IsCanceled");
             Resume();
         }
 
@@ -52,7 +52,7 @@ namespace LFWrapper
             }
             m_running.Reset();
             SetState(NGOperationState.Paused);
-            NotifyPropertyChanged("IsPaused");
+            this.Raise("IsPaused");
         }
 
         public virtual void Resume()
@@ -62,7 +62,7 @@ namespace LFWrapper
                 return;
             }
             SetState(NGOperationState.Running);
-            NotifyPropertyChanged("IsPaused");
+            this.Raise("IsPaused");
             m_running.Set();
         }
 
@@ -88,17 +88,17 @@ namespace LFWrapper
         {
             m_value = value;
             m_maxValue = maxValue;
-            NotifyPropertyChanged("Value");
-            NotifyPropertyChanged("MaxValue");
-            NotifyPropertyChanged("Progress");
+            this.Raise("Value");
+            this.Raise("MaxValue");
+            this.Raise("Progress");
         }
 
         internal void Fail(NGOperationError errorCode)
         {
             m_error = true;
             m_errorCode = errorCode;
-            NotifyPropertyChanged("Error");
-            NotifyPropertyChanged("ErrorCode");
+            this.Raise("Error");
+            this.Raise("ErrorCode");
         }
 
         internal void Finish()
@@ -110,7 +110,7 @@ namespace LFWrapper
         void SetState(NGOperationState state)
         {
             m_state = state;
-            NotifyPropertyChanged("State");
+            this.Raise("State");
         }
     }
 

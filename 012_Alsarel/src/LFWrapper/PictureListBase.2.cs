@@ -44,10 +44,10 @@ namespace LFWrapper
             m_sorted.Reset(Sort(Members(), SortOrder).Cast<IPicture>());
             if (count != m_sorted.Count)
             {
-                NotifyPropertyChanged("PictureCount");
+                this.Raise("PictureCount");
             }
-            NotifyPropertyChanged("StartDate");
-            NotifyPropertyChanged("EndDate");
+            this.Raise("StartDate");
+            this.Raise("EndDate");
         }
 
         internal static IEnumerable<NGPicture> Sort(IEnumerable<NGPicture> pictures, NGPictureListSortOrder sortOrder)
@@ -155,7 +155,7 @@ namespace LFWrapper
         public override NGPictureListSortOrder SortOrder
         {
             get { return base.SortOrder; }
-            set { base.SortOrder = value; NotifyPropertyChanged("SortOrder"); Refresh(); }
+            set { base.SortOrder = value; this.Raise("SortOrder"); Refresh(); }
         }
 
         public override DateTime StartDate { get { return FirstCaptureDate(); } }
