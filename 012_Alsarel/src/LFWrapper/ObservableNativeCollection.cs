@@ -14,6 +14,10 @@ namespace LFWrapper
     public class ObservableNativeCollection<T> : IObservableNativeCollection<T>
     {
         readonly List<T> m_items = new List<T>();
+        /// <summary>
+        /// The model that keeps the list up to date, kept alive as long as the list is.
+        /// </summary>
+        internal object m_owner;
 
         public ObservableNativeCollection()
         {
@@ -149,7 +153,7 @@ namespace LFWrapper
             {
                 lock (m_items)
                 {
-                    if (newItems.Count == m_items.Count && newItems.Count > 0 && IndexOfDifference(newItems) < 0)
+                    if (newItems.Count == m_items.Count && IndexOfDifference(newItems) < 0)
                     {
                         return;
                     }

@@ -21,6 +21,7 @@ namespace LFWrapper
             Id = id;
             Filter = filter;
             ShowRejectedPictures = showRejectedPictures;
+            m_sorted.m_owner = this;
             RegisterPicturesCollection(m_sorted);
         }
 
