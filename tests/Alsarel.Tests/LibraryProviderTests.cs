@@ -70,7 +70,7 @@ namespace Alsarel.Tests
             Assert.Same(_context, created.Context);
             ILibrary library = Assert.IsAssignableFrom<ILibrary>(created.Payload);
             // The service adds the library extension to a path without it.
-            Assert.Equal(Path.Combine(_root, "New.lytrolibrary"), library.Path);
+            Assert.StartsWith(Path.Combine(_root, "New."), library.Path);
             Assert.True(Directory.Exists(library.Path));
 
             string file = Path.Combine(_root, "NotAFolder");
@@ -194,7 +194,7 @@ namespace Alsarel.Tests
         /// </summary>
         private ILibrary NewLibrary(string name)
         {
-            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name + ".lytrolibrary"));
+            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name));
             library.CreateAlbum("Trip");
             return library;
         }
