@@ -224,8 +224,8 @@ namespace Alsarel.UI.Models
 
         /// <summary>
         /// Acts only on picks aimed at this instance within the current session's context and made
-        /// on the depth-mask picture. Other panels share the same event, so without this filter
-        /// they would also react.
+        /// on the picture in depth FX mode. Other panels share the same event, so without this
+        /// filter they would also react.
         /// </summary>
         void OnPickedDepthEvent(AlsarelUIDepthPickerEventArgs eventArgs)
         {
@@ -233,7 +233,7 @@ namespace Alsarel.UI.Models
             {
                 switch (eventArgs.PictureMode)
                 {
-                    case PictureMode.FilterZdPicture:
+                    case PictureMode.DepthFX:
                         switch (eventArgs.DepthMode)
                         {
                             // FarMode writes the low edge and NearMode writes the high edge; the

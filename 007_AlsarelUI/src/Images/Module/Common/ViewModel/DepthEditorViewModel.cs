@@ -19,27 +19,6 @@ using Microsoft.Practices.Prism.Regions;
 
 namespace Alsarel.UI.Images.Module.Common.ViewModel
 {
-    public interface IDepthEditorViewModel
-    {
-        object MyContext { get; set; }
-
-        void Save();
-
-        bool AutoContrastOn { get; set; }
-
-        void TogglePicker(bool isOn);
-
-        double Opacity { get; set; }
-
-        void ExitMode();
-
-        void UpdateStrokes(int undoCount, int redoCount);
-
-        void GetCompositeHistogramData(WriteableBitmap nWB, ref float innerMin, ref float innerSpread);
-
-        void UpdateHistogramSpread(Byte newcolor, ref float colorMin, ref float colorMax);
-    }
-
     public class DepthEditorViewModel : ViewModelBase, IDepthEditorViewModel
     {
         private ILibraryProvider _libraryProvider;

@@ -82,8 +82,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 						NGAnalyticsSession.GetInstance().AddEvent(NGAnalyticsSession.EventType.SingleLeftStereoView, true);
 
 					// Mode changes made here are forwarded to the picture view model, except while
-					// SyncPlayerModes is applying a mode that came from that side.
-					if (!_bSyncMode)
+					// SyncPlayerModes is applying a mode that came from that side, or when the view
+					// was opened from a picture list without one.
+					if (!_bSyncMode && _pictureViewModel != null)
 					{
 						_pictureViewModel.SyncPlayerModes(PlayerMode);
 					}          
@@ -270,6 +271,8 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		{
 			if (e.PropertyName.Equals("CurrentPicture", StringComparison.InvariantCultureIgnoreCase))
 			{
+				// Next and previous move the picture view model; rating and flag act on this one.
+				CurrentPicture = _pictureViewModel.CurrentPicture;
 			}
 		}
 
@@ -304,8 +307,11 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		public void CloseView()
 		{
 			_appModel.PropertyChanged -= _appModel_PropertyChanged;
-			_pictureViewModel.PropertyChanged -= _pictureViewModel_PropertyChanged;
-			View.Renderer.PropertyChanged -= Renderer_PropertyChanged;
+			if (_pictureViewModel != null)
+			{
+				_pictureViewModel.PropertyChanged -= _pictureViewModel_PropertyChanged;
+				View.Renderer.PropertyChanged -= Renderer_PropertyChanged;
+			}
 
 			if (IsPlaying)
 			{
@@ -384,6 +390,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
 		private void OnToggleAutoPlayCommand(object arg)
 		{
+			EventAggregator.GetEvent<ToggleAutoPlayEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext });
 		}
 
 		public void OnChangeStereoBaselineCommand(object arg)

@@ -30,6 +30,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         PictureMode PictureMode { get; set; }
         DepthBrush SelectedDepthBrush { get; set; }
         bool AutoContrastOn { get; set; }
+        double Opacity { get; set; }
         bool CanUndo { get; }
         bool CanRedo { get; }
 

@@ -158,9 +158,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             }
             CreatePictureViewModel();
 
-            // Library-only view models are created ahead of time only for LibraryWindow; the Show
-            // handlers still create them on first use in other modes.
-            if (mode == ImagePanelMode.LibraryWindow)
+            // Library-only view models are created ahead of time only for the shell window; the
+            // Show handlers still create them on first use in other modes.
+            if (mode == ImagePanelMode.ShellWindow)
             {
                 if (_eventsVM == null)
                 {

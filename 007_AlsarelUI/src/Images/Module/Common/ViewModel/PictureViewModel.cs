@@ -3083,7 +3083,12 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
         private void OnRejectPicturesEvent(AlsarelUIEventArgs eventArgs)
         {
-            HandleCurrentPictureRemoval(IsFirstPic(), 0);
+            // Only a reject in this window that takes the picture on show moves on from it.
+            IList<IPicture> rejectedPics = eventArgs.Payload as IList<IPicture>;
+            if (IsValidContext(eventArgs.Context) && _bShowingPicture && rejectedPics != null && rejectedPics.Contains(_currentPicture))
+            {
+                HandleCurrentPictureRemoval(IsFirstPic(), 0);
+            }
         }
 
         private void OnRejectPictureEvent(AlsarelUIEventArgs eventArgs)
