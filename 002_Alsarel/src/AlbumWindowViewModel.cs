@@ -358,7 +358,7 @@ namespace Alsarel
       // MyContext has to be set before Init, so that the controller's own events carry this window
       // as their context.
       _imagePanelController.MyContext = this;
-      _imagePanelController.Init(ImagePanelMode.Pictures);
+      _imagePanelController.Init(ImagePanelMode.AlbumWindow);
     }
 
     #endregion Constructor

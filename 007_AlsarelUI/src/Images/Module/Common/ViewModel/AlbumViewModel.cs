@@ -14,7 +14,6 @@ using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Common.Controls;
-using Alsarel.UI.Images.Module.Common.Layout;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;

@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Controls.Ink;
 using Alsarel.UI.Common.Events;
-using Alsarel.UI.Images.Module.Common.Constants;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Models;

@@ -17,7 +17,6 @@ using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Interfaces;
-using Microsoft.Practices.ObjectBuilder2;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 
