@@ -177,9 +177,9 @@ namespace Alsarel.UI.ModePanel.Module
             path.Segments.Add(new LineSegment(p, true));
 
             int binCount = histogram.GetBinCount();
-            // Runs for binCount + 1 points, i = 0 through binCount, so the last point lands on the
+            // One point per bin, i = 0 through binCount - 1; the line below closes the path at the
             // right edge.
-            for (int i = 0; i <= binCount; i++)
+            for (int i = 0; i < binCount; i++)
             {
                 Point p2 = new Point(ToChartX(i, binCount), ToChartY(histogram.GetAt(i) / areaCovered));
                 path.Segments.Add(new LineSegment(p2, true));

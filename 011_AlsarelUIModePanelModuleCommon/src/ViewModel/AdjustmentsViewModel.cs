@@ -14,6 +14,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
     using Alsarel.UI.Images.Module.Common.ViewModel;
     using Alsarel.UI.Images.Provider.Common;
     using Alsarel.UI.ModePanel.Module.Common;
+    using Alsarel.UI.ModePanel.Module.Common.Presets;
     using Alsarel.UI.ModePanel.Module.Common.View;
     using Alsarel.UI.Models;
     using Microsoft.Practices.Prism.Events;
@@ -3587,8 +3588,37 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
         private void OnLoadPresetCommand(object device)
         {
             ISelectPresetViewModel viewModel = _container.Resolve<ISelectPresetViewModel>();
-            viewModel.MyContext = this;
+            viewModel.MyContext = MyContext;
             viewModel.SelectPreset();
+            if (viewModel.SelectResult && viewModel.SelectedPreset != null)
+            {
+                // The chosen preset is applied as pasted adjustments are: to the picture shown,
+                // else to every selected picture. A change that needs refocus reprocesses.
+                bool isPictureView = _svm.CurrentContext is IPictureViewModel;
+                IList<IPicture> pics = isPictureView ? new List<IPicture> { _currentPicture } : _svm.SelectedPics.ToList();
+                IList<IPicture> dirtyList = new List<IPicture>();
+                foreach (IPicture pic in pics)
+                {
+                    IViewParameters parameters = pic.ViewParameters;
+                    if (viewModel.SelectedPreset.ApplyPreset(pic, ref parameters))
+                    {
+                        dirtyList.Add(pic);
+                    }
+                    pic.ViewParameters = parameters;
+                }
+                if (isPictureView)
+                {
+                    _pvm.UpdateViewProperties(_currentPicture.ViewParameters);
+                }
+                else
+                {
+                    _libraryProvider.ApplyAdjustments(pics.Except(dirtyList).ToList());
+                }
+                if (dirtyList.Count > 0)
+                {
+                    _libraryProvider.ReprocessPictures(dirtyList);
+                }
+            }
         }
 
         /// <summary>
@@ -3614,7 +3644,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
         private void OnSavePresetCommand(object device)
         {
             ISavePresetViewModel viewModel = _container.Resolve<ISavePresetViewModel>();
-            viewModel.MyContext = this;
+            viewModel.MyContext = MyContext;
             IPicture picture = _currentPicture;
             if (picture == null && _svm.SelectedPics.Count > 0)
             {
@@ -3623,6 +3653,10 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                     picture = pic;
                     break;
                 }
+            }
+            if (picture != null && viewModel.SavePreset(picture, false, null))
+            {
+                AdjustmentPresets.Add(viewModel.Preset);
             }
         }
 

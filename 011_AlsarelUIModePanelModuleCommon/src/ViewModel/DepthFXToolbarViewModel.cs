@@ -25,7 +25,7 @@ using LFWrapper;
 
 namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
 {
-    public class DepthFXToolbarViewModel : ViewModelBase, IDepthFXToolbarViewModel, IDropTarget, IDragSource,
+    public class DepthFXToolbarViewModel : ViewModelBase, IDepthFXToolbarViewModel, Alsarel.UI.Common.Behaviors.IDropTarget, IDragSource,
         IDropFxData
     {
         #region Inner class DepthFX Edit Command
@@ -375,10 +375,10 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                         {
                             if (isMask)
                                 newFxData = TargetContainer.InsertMask(SourceItem as FilterMask,
-                                    TargetItem as FilterMask);
+                                    TargetItem as FilterMask, false);
                             else
                                 newFxData = TargetContainer.InsertEffect(SourceItem as FilterEffect,
-                                    TargetItem as FilterEffect);
+                                    TargetItem as FilterEffect, false);
                         }
                         else if (isMask)
                             newFxData = TargetContainer.InsertMask(SourceItem as FilterMask, TargetIndex);

@@ -1,4 +1,5 @@
 using Alsarel.UI.ModePanel.Module.Common.View;
+using Alsarel.UI.Models;
 
 namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
 {
@@ -10,6 +11,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
         ISelectPresetView View { get; set; }
         object MyContext { get; set; }
         bool SelectResult { get; set; }
+        AdjustmentPreset SelectedPreset { get; set; }
 
         /// <summary>
         /// Shows the dialog; read SelectResult for the user's choice.

@@ -194,6 +194,11 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                         {
                             EventAggregator.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = item.Tag.ToString() });
                         }
+                        else if (_currentAlbumLibrary is string)
+                        {
+                            // A fixed library name, as set after an eject, is itself the key.
+                            EventAggregator.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = _currentAlbumLibrary });
+                        }
                     }
                 }
             }

@@ -160,7 +160,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
             {
                 return _selectedScreen;
             }
-            private set
+            set
             {
                 if( _selectedScreen != value )
                 {

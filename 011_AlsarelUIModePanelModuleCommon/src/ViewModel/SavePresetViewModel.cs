@@ -737,8 +737,8 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
             }
 
             // This call blocks until the view closes. CloseView sets SaveResult before that
-            // happens.
-            bool OKresult = this.View.ShowView(MyContext);
+            // happens, and only a close through SaveCommand confirms.
+            bool OKresult = this.View.ShowView(MyContext) && SaveResult;
 
             if (OKresult)
             {

@@ -3,6 +3,7 @@ using Alsarel.UI.Common;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
+using Alsarel.UI.ModePanel.Module.Common.Presets;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.Models;
 
@@ -140,13 +141,12 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
          return SelectedPreset != null;
       }
 
+      /// <summary>
+      /// Lists the presets saved from the adjustments panel.
+      /// </summary>
       private void InitPresets()
       {
-         _presets = new ObservableCollection<AdjustmentPreset>();
-         _presets.Add(new AdjustmentPreset() { Name = "Preset1" });
-         _presets.Add(new AdjustmentPreset() { Name = "Preset2" });
-         _presets.Add(new AdjustmentPreset() { Name = "Preset3" });
-         _presets.Add(new AdjustmentPreset() { Name = "Preset4" });
+         _presets = AdjustmentPresets.Presets;
       }
 
       /// <summary>
