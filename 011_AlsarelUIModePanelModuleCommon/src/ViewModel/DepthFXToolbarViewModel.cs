@@ -2682,7 +2682,9 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
             PasteContainerCommand.RaiseCanExecuteChanged();
             ReplaceContainerCommand.RaiseCanExecuteChanged();
             SaveContainerCommand.RaiseCanExecuteChanged();
-            ExportPresetsCommand.RaiseCanExecuteChanged();
+            PasteEffectCommand.RaiseCanExecuteChanged();
+            ReplaceEffectCommand.RaiseCanExecuteChanged();
+            DeletePresetCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
