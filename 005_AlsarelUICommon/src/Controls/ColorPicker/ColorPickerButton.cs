@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using Alsarel.UI.Common.Behaviors;
 
@@ -42,11 +43,17 @@ namespace Alsarel.UI.Common.Controls.ColorPicker
 				dialog.Color = System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
 				if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
-					SliderDragBehaviors.Execute(SliderDragBehaviors.GetStartDragCommand(this), this);
+					Execute(SliderDragBehaviors.GetStartDragCommand(this));
 					SelectedColor = Color.FromArgb(255, dialog.Color.R, dialog.Color.G, dialog.Color.B);
-					SliderDragBehaviors.Execute(SliderDragBehaviors.GetEndDragCommand(this), this);
+					Execute(SliderDragBehaviors.GetEndDragCommand(this));
 				}
 			}
+		}
+
+		void Execute(ICommand command)
+		{
+			if (command != null && command.CanExecute(this))
+				command.Execute(this);
 		}
 	}
 }
