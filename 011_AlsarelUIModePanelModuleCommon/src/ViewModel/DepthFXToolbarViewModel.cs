@@ -17,7 +17,6 @@ using Unity;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Controls;
-using Alsarel.UI.Common.Dialogs;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
