@@ -17,7 +17,6 @@ using Unity;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Controls;
-using Alsarel.UI.Common.Dialogs;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
@@ -25,7 +24,7 @@ using LFWrapper;
 
 namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
 {
-    public class DepthFXToolbarViewModel : ViewModelBase, IDepthFXToolbarViewModel, IDropTarget, IDragSource,
+    public class DepthFXToolbarViewModel : ViewModelBase, IDepthFXToolbarViewModel, Alsarel.UI.Common.Behaviors.IDropTarget, IDragSource,
         IDropFxData
     {
         #region Inner class DepthFX Edit Command
@@ -375,10 +374,10 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                         {
                             if (isMask)
                                 newFxData = TargetContainer.InsertMask(SourceItem as FilterMask,
-                                    TargetItem as FilterMask);
+                                    TargetItem as FilterMask, false);
                             else
                                 newFxData = TargetContainer.InsertEffect(SourceItem as FilterEffect,
-                                    TargetItem as FilterEffect);
+                                    TargetItem as FilterEffect, false);
                         }
                         else if (isMask)
                             newFxData = TargetContainer.InsertMask(SourceItem as FilterMask, TargetIndex);
@@ -2682,7 +2681,9 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
             PasteContainerCommand.RaiseCanExecuteChanged();
             ReplaceContainerCommand.RaiseCanExecuteChanged();
             SaveContainerCommand.RaiseCanExecuteChanged();
-            ExportPresetsCommand.RaiseCanExecuteChanged();
+            PasteEffectCommand.RaiseCanExecuteChanged();
+            ReplaceEffectCommand.RaiseCanExecuteChanged();
+            DeletePresetCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
