@@ -136,6 +136,20 @@ namespace Alsarel.UI.App.Module.Common.View.Export
 namespace Alsarel.UI.App.Module.Common.View.FTU
 {
     /// <summary>
+    /// One page of the FTU; the FTU view model walks a list of them with Next and Prev.
+    /// </summary>
+    public interface IFTUPanel
+    {
+    }
+
+    /// <summary>
+    /// The third FTU page, which has content of its own rather than an image.
+    /// </summary>
+    public interface IFTUPanel3 : IFTUPanel
+    {
+    }
+
+    /// <summary>
     /// An FTU panel that also names an image to show.
     /// </summary>
     public interface IFTUImagePanel : IFTUPanel
@@ -146,6 +160,27 @@ namespace Alsarel.UI.App.Module.Common.View.FTU
 
 namespace Alsarel.UI.App.Module.Common.View.Help
 {
+    /// <summary>
+    /// Content that the help window shows.
+    /// </summary>
+    public interface IHelpPanel
+    {
+    }
+
+    /// <summary>
+    /// The help panel on calibration data.
+    /// </summary>
+    public interface ICalibrationHelp : IHelpPanel
+    {
+    }
+
+    /// <summary>
+    /// The context help shown for the picture page.
+    /// </summary>
+    public interface IPicturePageContextHelp : IContextHelpView
+    {
+    }
+
     public interface IContextHelpView
     {
         IContextHelpViewModel ViewModel { get; set; }

@@ -170,17 +170,17 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
         private void GetPanels()
         {
             IFTUImagePanel assetPanel = _container.Resolve<IFTUImagePanel>();
-            assetPanel.PanelImage = Alsarel.UI.Common.Controls.Utils.GetFTUPath("ftu1.png", useRelativePath: true);
+            assetPanel.PanelImage = Alsarel.UI.Common.Controls.Utils.GetFTUPath("ftu1.png", localeDependent: true);
             _panels.AddLast(assetPanel);
 
             assetPanel = _container.Resolve<IFTUImagePanel>();
-            assetPanel.PanelImage = Alsarel.UI.Common.Controls.Utils.GetFTUPath("ftu2.png", useRelativePath: true);
+            assetPanel.PanelImage = Alsarel.UI.Common.Controls.Utils.GetFTUPath("ftu2.png", localeDependent: true);
             _panels.AddLast(assetPanel);
 
             _panels.AddLast(_container.Resolve<IFTUPanel3>());
 
             assetPanel = _container.Resolve<IFTUImagePanel>();
-            assetPanel.PanelImage = Alsarel.UI.Common.Controls.Utils.GetFTUPath("ftu4.png", useRelativePath: true);
+            assetPanel.PanelImage = Alsarel.UI.Common.Controls.Utils.GetFTUPath("ftu4.png", localeDependent: true);
             _panels.AddLast(assetPanel);
 
             CurrentPanel = _panels.First;

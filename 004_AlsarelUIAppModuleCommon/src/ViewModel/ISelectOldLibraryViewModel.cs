@@ -1,6 +1,7 @@
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.Models;
 using System;
+using System.Collections.Generic;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel
 {
@@ -40,5 +41,22 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
         /// <param name="isFTU">To indicates if this selection is conducting at FTU page. True if this selection is conducting at FTU page.</param>
         /// <returns>True for user sucessfully selects a library. False for user fails to select a library</returns>
         Boolean SelectLibrary(GlycerinLibraries libs, Boolean isFTU);
+    }
+
+    /// <summary>
+    /// The older libraries offered for migration.
+    /// </summary>
+    public class GlycerinLibraries
+    {
+        public IList<GlycerinLibraryPath> Paths { get; set; }
+    }
+
+    /// <summary>
+    /// One older library: its folder, and whether it is the one to offer first.
+    /// </summary>
+    public class GlycerinLibraryPath
+    {
+        public String Path { get; set; }
+        public Boolean IsDefault { get; set; }
     }
 }

@@ -7,7 +7,6 @@ using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Controls;
 using Alsarel.UI.Common.Extension;
-using Alsarel.UI.Common.IO;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common;
 using Alsarel.UI.Models;

@@ -8,7 +8,6 @@ using Alsarel.UI.Common;
 using Alsarel.UI.Common.Controls;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Models;
-using Alsarel.UI.Common.Trace;
 using LFWrapper;
 using System;
 using System.Collections.Generic;

@@ -14,4 +14,9 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Help
         Object MyContext { get; set; }
     }
 
+
+   /// <summary>
+   /// The page whose context help is asked for, carried as the payload of AppShowContextHelpEvent.
+   /// </summary>
+   public enum ContextHelpPage { PicturePage, LibraryPage }
 }

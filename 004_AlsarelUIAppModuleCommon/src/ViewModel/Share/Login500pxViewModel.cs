@@ -1,5 +1,4 @@
 using System;
-using Alsarel.UI.App.Module.Common.Models;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel.Share
 {

@@ -1,6 +1,5 @@
 using System;
 using Facebook;
-using Alsarel.UI.App.Module.Common.Models;
 
 namespace Alsarel.UI.App.Module.Common.ViewModel.Share
 {

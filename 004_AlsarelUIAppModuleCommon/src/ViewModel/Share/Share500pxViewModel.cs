@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Configuration;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -236,7 +237,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
         const string _consumerKey = "YOUR_500PX_CONSUMER_KEY";
         const string _consumerSecretKey = "YOUR_500PX_CONSUMER_SECRET";
         OAuthHelper _oAuthHelper = new OAuthHelper(_consumerKey, _consumerSecretKey);
-        string _500pxUserLimitUrl = @"https://api.500px.com/v1/users";
+        // The address comes from the appSettings key "500pxUserLimitUrl" when App.config has it.
+        string _500pxUserLimitUrl = ConfigurationManager.AppSettings["500pxUserLimitUrl"] ?? @"https://api.500px.com/v1/users";
         #endregion
 
         #region Constructors
