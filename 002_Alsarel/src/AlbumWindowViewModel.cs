@@ -52,7 +52,7 @@ namespace Alsarel
   /// event by Context == this, so several album windows can stay open without acting on each
   /// other's events.
   /// </summary>
-  public class AlbumWindowViewModel : ViewModelBase, IAlbumWindowViewModel
+  public class AlbumWindowViewModel : ViewModelBase, IAlbumWindowViewModel, IWindowModel
   {
     #region Properties
 
@@ -553,7 +553,7 @@ namespace Alsarel
           string folderPath = exportVM.FileLocation;
 
           // If only one picture selected, use filename rename.  Otherwise, with multiple files, use numbering scheme
-          string filePrefix = SelectedPics.Count == 1 ? exportVM.FileName : (exportVM.SelectedPrefixOption == PrefixOption.None) ? string.Empty : exportVM.FilePrefix;
+          string filePrefix = SelectedPics.Count == 1 ? exportVM.FileName : (exportVM.SelectedPrefixOption == PrefixOption.UseOriginal) ? string.Empty : exportVM.FilePrefix;
 
           // MP4, MOV and animated GIF go through the movie exporter with its own settings.
           // Lenticular output receives the folder through its parameter object instead of a

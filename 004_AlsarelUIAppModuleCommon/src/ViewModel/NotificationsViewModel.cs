@@ -121,80 +121,95 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
     }
 
     /// <summary>
-    /// Every listed type alerts except unknown and ignored. Any value that is not listed also gives
-    /// false.
+    /// The types that alert are those the alert view model has a caption and message for. Any value
+    /// that is not listed gives false.
     /// </summary>
     bool RequiresAlert(INotification notification)
     {
       bool ret = false;
       switch(notification.TypeId)
       {
-        case NGNotificationTypeId.ackreceived:
+        case NGNotificationTypeId.CameraConnectionFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.boltbig:
+        case NGNotificationTypeId.FirmwareUpdateFailureLowBattery:
           ret = true;
           break;
-        case NGNotificationTypeId.boltheader:
+        case NGNotificationTypeId.FirmwareUpdateFailureNoInternet:
           ret = true;
           break;
-        case NGNotificationTypeId.booleanupdate:
+        case NGNotificationTypeId.ImportFailedInsufficientDiskSpace:
           ret = true;
           break;
-        case NGNotificationTypeId.collectioncontrol:
+        case NGNotificationTypeId.AlsarelDesktopInitInsufficientDiskSpace:
           ret = true;
           break;
-        case NGNotificationTypeId.exportspan:
+        case NGNotificationTypeId.LibraryCorruption:
           ret = true;
           break;
-        case NGNotificationTypeId.rawimage:
+        case NGNotificationTypeId.LibraryWriteFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.rawimagecontent:
+        case NGNotificationTypeId.PictureImportFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.simplestatus:
+        case NGNotificationTypeId.ProcessingFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.slidershow:
+        case NGNotificationTypeId.SoftwareUpdateFailureNoInternet:
           ret = true;
           break;
-        case NGNotificationTypeId.triggerupdate:
+        case NGNotificationTypeId.SoftwareUpdateRequiredGeneral:
           ret = true;
           break;
-        case NGNotificationTypeId.viewerimage:
+        case NGNotificationTypeId.SoftwareUpdateRequiredNewerLibrary:
           ret = true;
           break;
-        case NGNotificationTypeId.viewerimagecontent:
+        case NGNotificationTypeId.ExportRawLfpFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.viewerimageready:
+        case NGNotificationTypeId.ExportStackLfpFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.viewerrotation:
+        case NGNotificationTypeId.ExportRefocusSliceToJpegFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.camstate:
-          ret = true;
-          break;   
-        case NGNotificationTypeId.obdone:
+        case NGNotificationTypeId.FirmwareUpdateGeneralFailure:
           ret = true;
           break;
-        case NGNotificationTypeId.obstep:
-          ret = true;
-          break;         
-        case NGNotificationTypeId.welcomeresource:
+        case NGNotificationTypeId.FirmwareUpdateDownloadFailed:
           ret = true;
           break;
-        case NGNotificationTypeId.obstart:
+        case NGNotificationTypeId.Upload4kProxyContentCompleted:
           ret = true;
           break;
-        case NGNotificationTypeId.welcomedone:
+        case NGNotificationTypeId.Upload4kProxyContentCompleted3rdParty:
           ret = true;
           break;
-        case NGNotificationTypeId.unknown:
+        case NGNotificationTypeId.GeneralError:
+          ret = true;
           break;
-        case NGNotificationTypeId.ignored:
+        case NGNotificationTypeId.ExportStillImageFailure:
+          ret = true;
+          break;
+        case NGNotificationTypeId.ExportDepthMapFailure:
+          ret = true;
+          break;
+        case NGNotificationTypeId.ImportPerspectiveMapFailure:
+          ret = true;
+          break;
+        case NGNotificationTypeId.ExportAnimationMovieFailure:
+          ret = true;
+          break;
+        case NGNotificationTypeId.ImportFailedStackNotDecodable:
+          ret = true;
+          break;
+        case NGNotificationTypeId.UnsupportedFirmware:
+          ret = true;
+          break;
+        case NGNotificationTypeId.PictureImportComplete:
+          break;
+        case NGNotificationTypeId.SharePictureComplete:
           break;
       }
       return ret;

@@ -705,7 +705,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
                 foreach (var p in PicsToExport)
                 {
-                    if ((_ShowSingleFile == false) && (_SelectedPrefixOption == PrefixOption.UsePictureName))
+                    if ((_ShowSingleFile == false) && (_SelectedPrefixOption == PrefixOption.UseOriginal))
                     {
                         // Picture-name mode uses each picture's own base name, so two pictures
                         // with the same name produce duplicates that the loop below resolves.
