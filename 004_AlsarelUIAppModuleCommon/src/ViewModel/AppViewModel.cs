@@ -343,7 +343,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
             this._modePanelViewModel.MyContext = this.MyContext;
             this._loginViewModel.MyContext = this.MyContext;
             this._ContextHelpPanel.MyContext = this.MyContext;
-            this._imagePanelController.Init(ImagePanelMode.Library);
+            this._imagePanelController.Init(ImagePanelMode.ShellWindow);
         }
 
         #endregion Public Interface
