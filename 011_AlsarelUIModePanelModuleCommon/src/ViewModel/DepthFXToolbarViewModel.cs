@@ -17,7 +17,6 @@ using Unity;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Controls;
-using Alsarel.UI.Common.Dialogs;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
@@ -2682,7 +2681,9 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
             PasteContainerCommand.RaiseCanExecuteChanged();
             ReplaceContainerCommand.RaiseCanExecuteChanged();
             SaveContainerCommand.RaiseCanExecuteChanged();
-            ExportPresetsCommand.RaiseCanExecuteChanged();
+            PasteEffectCommand.RaiseCanExecuteChanged();
+            ReplaceEffectCommand.RaiseCanExecuteChanged();
+            DeletePresetCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
