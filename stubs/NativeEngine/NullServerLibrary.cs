@@ -1,5 +1,6 @@
 // Stands in for the web service's offline account (LFWrapper.NullServerLibrary): used while no
-// server connection exists, it is never signed in and holds no web albums or linked accounts.
+// server connection exists, it is never signed in and holds no web albums or linked accounts;
+// signing in and uploading report a failed operation.
 using System;
 using System.Collections.Generic;
 using Alsarel.UI.Models;
@@ -8,6 +9,8 @@ namespace LFWrapper
 {
     public class NullServerLibrary : IServerLibrary
     {
+        readonly ObservableNativeCollection<ISimpleWebAlbum> m_webAlbums = new ObservableNativeCollection<ISimpleWebAlbum>();
+
         public bool LoggedIn { get { return false; } }
         public string AuthenticationToken { get { return null; } }
         public string AvatarUrl { get { return null; } }
@@ -17,47 +20,55 @@ namespace LFWrapper
 
         public IObservableNativeCollection<ISimpleWebAlbum> WebAlbums
         {
-            get { throw new NotImplementedException(); }
+            get { return m_webAlbums; }
         }
 
         public string GenerateFacebookLoginUri(string redirectUri)
         {
-            throw new NotImplementedException();
+            return "http://localhost/login/facebook?redirect_uri=" + Uri.EscapeDataString(redirectUri ?? string.Empty);
         }
 
         public string Generate500pxLoginUri()
         {
-            throw new NotImplementedException();
+            return "http://localhost/login/500px";
         }
 
         public IOperationStatus LoginWithAuthenticationToken(string authenticationToken)
         {
-            throw new NotImplementedException();
+            return Failed(NGOperationDescriptionType.None, NGOperationError.UserLoginError);
         }
 
         public IOperationStatus LoginWithUserCredentials(string user, string password)
         {
-            throw new NotImplementedException();
+            return Failed(NGOperationDescriptionType.None, NGOperationError.UserLoginError);
         }
 
         public IOperationStatus LoginWithFacebookToken(string facebookToken)
         {
-            throw new NotImplementedException();
+            return Failed(NGOperationDescriptionType.None, NGOperationError.FacebookLoginError);
         }
 
         public IOperationStatus AttachFacebookAccountWithLogin(string facebookToken)
         {
-            throw new NotImplementedException();
+            return Failed(NGOperationDescriptionType.None, NGOperationError.FacebookLoginError);
         }
 
         public IOperationStatus UploadPictures(IList<IPicture> pictures, string title, string description, NGFacebookContentType facebookPostType, NGFiveHundredPxContentType fiveHundredPxPostType, bool makePublic, ILibraryManager libraryManager)
         {
-            throw new NotImplementedException();
+            return Failed(NGOperationDescriptionType.UploadPicturesBatch, NGOperationError.UserLoginError);
         }
 
         public IOperationStatus UploadPictures(IList<IPicture> pictures, string webAlbumId, NGFacebookContentType facebookPostType, bool makePublic, ILibraryManager libraryManager)
         {
-            throw new NotImplementedException();
+            return Failed(NGOperationDescriptionType.UploadPicturesBatch, NGOperationError.UserLoginError);
+        }
+
+        static IOperationStatus Failed(NGOperationDescriptionType descriptionType, NGOperationError error)
+        {
+            NGOperation operation = new NGOperation(descriptionType, false, false);
+            operation.Fail(error);
+            operation.Finish();
+            return operation;
         }
     }
 }

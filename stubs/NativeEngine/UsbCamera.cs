@@ -1,18 +1,28 @@
-// Stands in for the USB camera device and its manager (LFWrapper.NGUsbCameraManager): a camera is
-// connected when the App.config setting "UsbCameraFolder" names a folder that holds pictures.
+// Stands in for the USB camera device and its manager (LFWrapper.NGUsbCameraManager, made by
+// NGLoader.Init, and NGUsbCamera): a camera is connected when the App.config setting
+// "UsbCameraFolder" names a folder (relative to the program's folder) that holds pictures. The
+// camera's library shows the pictures of that folder where they are; importing copies the chosen
+// ones into a library or album through the engine, in the background as a camera transfer;
+// deleting removes them from the folder. Its firmware is always current. Its calibration data are
+// the .tar files of the folder (Calibration.cs).
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Alsarel.UI.Models;
 
 namespace LFWrapper
 {
     public class NGUsbCameraManager : IUsbCameraManager
     {
-        IObservableNativeCollection<IUsbCamera> m_usbCameras;
+        readonly ObservableNativeCollection<IUsbCamera> m_usbCameras = new ObservableNativeCollection<IUsbCamera>();
 
         public NGUsbCameraManager()
         {
+            Refresh();
         }
 
         public IObservableNativeCollection<IUsbCamera> UsbCameras
@@ -20,8 +30,27 @@ namespace LFWrapper
             get { return m_usbCameras; }
         }
 
+        /// <summary>
+        /// Looks again, now that the program is up: the camera is listed while its folder holds
+        /// pictures.
+        /// </summary>
         public void OnAppInit()
         {
+            Refresh();
+        }
+
+        void Refresh()
+        {
+            string folder = GetCameraFolder();
+            bool connected = folder != null && Directory.GetFiles(folder).Any(NGLibrary2.IsPictureFile);
+            if (connected && m_usbCameras.Count == 0)
+            {
+                m_usbCameras.Add(new NGUsbCamera(folder));
+            }
+            else if (!connected && m_usbCameras.Count > 0)
+            {
+                m_usbCameras.Clear();
+            }
         }
 
         /// <summary>
@@ -30,7 +59,167 @@ namespace LFWrapper
         internal static string GetCameraFolder()
         {
             string folder = ConfigurationManager.AppSettings["UsbCameraFolder"];
-            return string.IsNullOrWhiteSpace(folder) || !Directory.Exists(folder) ? null : folder;
+            if (string.IsNullOrWhiteSpace(folder))
+            {
+                return null;
+            }
+            folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
+            return Directory.Exists(folder) ? folder : null;
+        }
+    }
+
+    public class NGUsbCamera : NativeModelBase, IUsbCamera
+    {
+        readonly string m_folder;
+        readonly NGOperationStatusCollection m_operations = new NGOperationStatusCollection();
+        NGLibrary m_library;
+        NGUsbCameraState m_state = NGUsbCameraState.NGUsbCameraStateNormal;
+
+        internal NGUsbCamera(string folder)
+        {
+            m_folder = folder;
+        }
+
+        /// <summary>
+        /// The name of the camera's folder.
+        /// </summary>
+        public virtual string SerialNumber
+        {
+            get { return Path.GetFileName(m_folder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)); }
+        }
+
+        /// <summary>
+        /// The one type of camera there is.
+        /// </summary>
+        public virtual NGUsbCameraType CameraType { get { return NGUsbCameraType.ILLUM_V1_GEN_1; } }
+        public virtual NGUsbCameraColor Color { get { return NGUsbCameraColor.DefaultColor; } }
+        public virtual NGUsbCameraState State { get { return m_state; } }
+
+        /// <summary>
+        /// The pictures of the folder where they are, read when first asked for.
+        /// </summary>
+        public virtual ILibrary Library
+        {
+            get
+            {
+                lock (m_operations)
+                {
+                    if (m_library == null)
+                    {
+                        m_library = NGLibrary.ForFolder(m_folder);
+                    }
+                    return m_library;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The transfers running now.
+        /// </summary>
+        public virtual IOperationStatusCollection Operations { get { return m_operations; } }
+        public virtual bool FirmwareUpdateAvailable { get { return false; } }
+
+        /// <summary>
+        /// No newer firmware is offered.
+        /// </summary>
+        public virtual string FirmwareUpdateVersion { get { return string.Empty; } }
+
+        /// <summary>
+        /// Finds the firmware current. The check is Done once the caller has the status: on the
+        /// caller's thread after it, as a check that asks elsewhere would be.
+        /// </summary>
+        public virtual IOperationStatus CheckForFirmwareUpdate()
+        {
+            NGOperation operation = new NGOperation(NGOperationDescriptionType.None, false, false);
+            SynchronizationContext context = SynchronizationContext.Current;
+            if (context == null)
+            {
+                operation.Finish();
+            }
+            else
+            {
+                context.Post(state => operation.Finish(), null);
+            }
+            return operation;
+        }
+
+        /// <summary>
+        /// There is no newer firmware to install.
+        /// </summary>
+        public virtual IOperationStatus DownloadAndInstallFirmwareUpdate()
+        {
+            NGOperation operation = new NGOperation(NGOperationDescriptionType.UpgradeCamera, false, false);
+            operation.Finish();
+            return operation;
+        }
+
+        /// <summary>
+        /// Copies the pictures (with none given, every picture of the camera, or with applyFilter
+        /// those not yet in the library) into the library and album in the background; the camera
+        /// is in transfer until it is Done. With deleteAfterImport the imported pictures are then
+        /// deleted from the camera.
+        /// </summary>
+        public virtual IOperationStatus ImportSelectedInto(ILibrary library, IAlbum album, IList<IPicture> pictures, bool applyFilter, bool deleteAfterImport)
+        {
+            List<IPicture> selected = new List<IPicture>(pictures != null && pictures.Count > 0 ? pictures : GetPicturesToImport(library, applyFilter));
+            NGOperation operation = new NGOperation(NGOperationDescriptionType.ImportFromCamera, false, false);
+            m_operations.OperationStatuses.Add(operation);
+            SetState(NGUsbCameraState.NGUsbCameraStateTransfer);
+            Task.Run(() =>
+            {
+                try
+                {
+                    NGOperation import = NGLoader.Import(selected.Select(picture => picture.Path).ToList(), library, album, NGOperationDescriptionType.ImportFromCamera, m_folder);
+                    if (import.Error)
+                    {
+                        operation.Fail(import.ErrorCode);
+                    }
+                    else if (deleteAfterImport)
+                    {
+                        DeletePictures(selected);
+                    }
+                }
+                catch (Exception e)
+                {
+                    NGLog.Error(e.Message);
+                    operation.Fail(NGOperationError.None);
+                }
+                finally
+                {
+                    operation.Finish();
+                    m_operations.OperationStatuses.Remove(operation);
+                    SetState(NGUsbCameraState.NGUsbCameraStateNormal);
+                }
+            });
+            return operation;
+        }
+
+        /// <summary>
+        /// Deletes the pictures' files from the camera's folder and takes them out of its library.
+        /// </summary>
+        public virtual void DeletePictures(IList<IPicture> pictures)
+        {
+            foreach (IPicture picture in pictures.ToList())
+            {
+                if (string.Equals(Path.GetDirectoryName(picture.Path), Path.GetFullPath(m_folder).TrimEnd(Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
+                {
+                    File.Delete(picture.Path);
+                    picture.RemoveFromLibrary();
+                }
+            }
+        }
+
+        IList<IPicture> GetPicturesToImport(ILibrary library, bool applyFilter)
+        {
+            IPictureList pictures = Library.GetSpecialAlbum(NGPictureListFilter.Recents);
+            IPictureList newPictures = applyFilter ? pictures.FilterByPictureSha1(library) : null;
+            return (newPictures ?? pictures).Pictures;
+        }
+
+        void SetState(NGUsbCameraState state)
+        {
+            m_state = state;
+            this.Raise("State");
         }
     }
 }

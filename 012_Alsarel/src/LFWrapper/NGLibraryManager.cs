@@ -55,7 +55,7 @@ namespace LFWrapper
         /// </summary>
         public virtual IServerLibrary GetServerLibrary(string endpointName)
         {
-            return m_serverEndpoints.Contains(endpointName) ? new NullServerLibrary() : null;
+            return m_serverEndpoints.Contains(endpointName) ? new NGServerLibrary(endpointName) : null;
         }
 
         public virtual void AddLibrary(ILibrary item)
