@@ -72,7 +72,6 @@ namespace NG.Player
 		public unsafe NitroRenderer()
 		{
 			m = (NitroRendererPrivate*)Module1.@new((ulong)sizeof(NitroRendererPrivate));
-			m_delegates = new VoidDelegateCollection();
 			m_firstTime = true;
 		}
 
