@@ -17,23 +17,13 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
 
-using Alsarel.UI.App.Module.Common.View.Help.HelpFeatures;
-using Alsarel.UI.App.Module.Common.View.Login;
 using Alsarel.UI.Common;
-using Alsarel.UI.Common.Adobe;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Events;
-using Alsarel.UI.Common.Exceptions;
 using Alsarel.UI.Common.Extension;
-using Alsarel.UI.Common.Operations;
-using Alsarel.UI.Common.Operations.Common;
-using Alsarel.UI.Common.Settings;
-using Alsarel.UI.Common.Survey;
 using Alsarel.UI.Images.Module.Common.ViewModel;
-using Alsarel.UI.Images.Module.Common.Views;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;
-using Alsarel.UI.ModePanel.Module.Common.Model.Common;
 using Alsarel.UI.ModePanel.Module.Common.Presets;
 
 using Alsarel.UI.Models;
@@ -555,15 +545,15 @@ namespace Alsarel
           // If only one picture selected, use filename rename.  Otherwise, with multiple files, use numbering scheme
           string filePrefix = SelectedPics.Count == 1 ? exportVM.FileName : (exportVM.SelectedPrefixOption == PrefixOption.UseOriginal) ? string.Empty : exportVM.FilePrefix;
 
-          // MP4, MOV and animated GIF go through the movie exporter with its own settings.
+          // H.264 and PNG movies and animated GIFs go through the movie exporter with its own settings.
           // Lenticular output receives the folder through its parameter object instead of a
           // prefix.
-          if (exportVM.ExportParams == NGExportType.NGExportType_Mp4 || exportVM.ExportParams == NGExportType.NGExportType_Mov || exportVM.ExportParams == NGExportType.NGExportType_AnimatedGif)
+          if (exportVM.ExportParams == UIExportType.H264Movie || exportVM.ExportParams == UIExportType.PNGMovie || exportVM.ExportParams == UIExportType.AnimatedGIF)
           {
             IExportMovieViewModel movieSettings = exportVM.ExportMovieOptions;
             _libraryProvider.ExportMovies(SelectedPics, folderPath, filePrefix, movieSettings.MovieParams, exportVM.RenamingOption, exportVM.ExportNames);
           }
-          else if(exportVM.ExportParams == NGExportType.NGExportType_Lenticular)
+          else if(exportVM.ExportParams == UIExportType.Lenticular)
           { 
             IExportLenticularViewModel lenticularSettings = exportVM.ExportLenticularOptions;
             lenticularSettings.ExportParams.outputDirectory = folderPath;
@@ -571,7 +561,7 @@ namespace Alsarel
           }
           else
           {
-            NGExportType exportType = exportVM.ExportParams;
+            NGExportType exportType = (NGExportType)exportVM.ExportParams;
             _libraryProvider.ExportPictures(SelectedPics, folderPath, filePrefix, exportType, exportVM.RenamingOption, exportVM.ExportNames);
           }
 
@@ -602,6 +592,7 @@ namespace Alsarel
 
     private void OnToggleAutoPlayCommand(object arg)
     {
+      EventAggregator.GetEvent<ToggleAutoPlayEvent>().Publish(new AlsarelUIEventArgs { Context = this });
     }
 
     private bool CanToggleAutoPlayCommand(object arg)

@@ -27,7 +27,6 @@ using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Controls;
 using Alsarel.UI.Common.Events;
-using Alsarel.UI.Common.LazyTabControl;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
@@ -106,6 +105,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("True")]
             public bool MakePostPublic
             {
                 get
@@ -200,6 +200,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("DateDescending")]
             public NGPictureListSortOrder FilteredAlbumSortOrder
             {
                 get
@@ -222,6 +223,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("ImportDateDescending")]
             public NGPictureListSortOrder AllAlbumsSortOrder
             {
                 get
@@ -244,6 +246,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("True")]
             public bool IsNewFilterOn
             {
                 get
@@ -315,6 +318,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("True")]
             public bool AutoCheckForSoftwareUpdate
             {
                 get
@@ -339,6 +343,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("True")]
             public bool AutoCheckForCameraUpdate
             {
                 get
@@ -389,6 +394,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("True")]
             public bool IsFTU
             {
                 get
@@ -414,6 +420,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("True")]
             public bool UpgradeRequired
             {
                 get
@@ -507,6 +514,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("256")]
             public int AlbumThumbZoom
             {
                 get
@@ -654,6 +662,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("True")]
             public bool ShowingPSIcons
             {
                 get
@@ -839,6 +848,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("12")]
             public int LenticularNumberOfFrames
             {
                 get
@@ -862,6 +872,7 @@ namespace Alsarel
             }
 
             [UserScopedSetting()]
+            [DefaultSettingValue("RefocusedJpeg")]
             public UIExportType LastExportType
             {
                 get
@@ -973,8 +984,6 @@ namespace Alsarel
             if (_updateSettings)
             {
                 SaveSettings();
-                // The provider is shut down before the session backups below run.
-                _libraryProvider.Shutdown();
 
                 var timeSinceLastBackup = DateTime.Now - _appSettings.LastBackup;
                 // TimeSpan.Days counts whole days only, so a backup needs at least 8 full days.
@@ -1000,6 +1009,9 @@ namespace Alsarel
                 {
                     _libraryProvider.BackupLibrary(s, backupNeeded);
                 }
+
+                // The engine is shut down once the session backups are done.
+                _libraryProvider.Shutdown();
             }
             else
             {
@@ -1357,7 +1369,7 @@ namespace Alsarel
         /// Shows one alert for each problem state and returns whether to open the library at path.
         /// States that only report a problem always return false.
         /// </summary>
-        private static bool CheckLibraryVersion(IShellViewModel vm, string path)
+        internal static bool CheckLibraryVersion(IShellViewModel vm, string path)
         {
             var libraryName = Utilities.GetLibraryName(path);
             if (string.IsNullOrWhiteSpace(libraryName))
@@ -1895,7 +1907,7 @@ namespace Alsarel
                 {
                     // The handler is detached before the await so a later State change cannot run
                     // the login handling a second time.
-                    _loginOp.PropertyChanged -= _opStateChangedHandler;
+                    (sender as IOperationStatus).PropertyChanged -= _opStateChangedHandler;
                     _loginOp = null;
 
                     if (App._appModel.ServerLibrary.LoggedIn)

@@ -586,7 +586,7 @@ namespace Alsarel
                 alertVm.MyContext = this;
                 alertVm.ShowAlert(eventArgs.Payload as INotification);
 
-                AlertButton buttonHit = alertVm.SelectResult;
+                bool buttonHit = alertVm.SelectResult;
             }
         }
 

@@ -510,6 +510,7 @@ namespace Alsarel
         private void OnToggleAutoPlayCommand(object arg)
         {
             var pictureViewModel = CurrentContext as IPictureViewModel;
+            EventAggregator.GetEvent<ToggleAutoPlayEvent>().Publish(new AlsarelUIEventArgs { Context = this });
         }
 
         private bool CanToggleAutoPlayCommand(object arg)
@@ -571,12 +572,13 @@ namespace Alsarel
 
         private void OnShareCommand(object arg)
         {
-            if (SelectedPics != null && SelectedPics.Count > 0)
+            ShareType shareType;
+            if (SelectedPics != null && SelectedPics.Count > 0 && Enum.TryParse<ShareType>(arg as string, out shareType))
             {
                 var shareEvent = EventAggregator.GetEvent<SharePicsEvent>();
-                // The share method is always email, whatever the argument holds; the list is a
-                // copy taken when the command runs.
-                shareEvent.Publish(new AlsarelUIShareEventArgs { Context = this, Payload = SelectedPics.ToList(), ShareMethod = ShareType.Email });
+                // The argument names the share method; the list is a copy taken when the command
+                // runs.
+                shareEvent.Publish(new AlsarelUIShareEventArgs { Context = this, Payload = SelectedPics.ToList(), ShareMethod = shareType });
             }
         }
 

@@ -459,7 +459,7 @@ namespace Alsarel
                 }
                 // A false result means the library must not be opened, for example when conversion
                 // is refused.
-                bool askConversionPermission = CheckLibraryVersion(libraryPath);
+                bool askConversionPermission = App.CheckLibraryVersion(this, libraryPath);
                 if (askConversionPermission)
                 {
                     _libraryProvider.OpenLibrary(this, libraryPath);
@@ -484,7 +484,7 @@ namespace Alsarel
                 if (dr == DialogResult.OK)
                 {
                     string selectedFilePath = diag.SelectedPath;
-                    bool askConversionPermission = CheckLibraryVersion(selectedFilePath);
+                    bool askConversionPermission = App.CheckLibraryVersion(this, selectedFilePath);
                     if (askConversionPermission)
                     {
                         _appModel.LastOpenLibraryFolder = selectedFilePath;

@@ -18,12 +18,7 @@ using Microsoft.Practices.Prism.Regions;
 using Unity;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.ViewModel;
-using Alsarel.UI.Views;
-using Alsarel.UI.Models.Common;
-using Alsarel.UI.Menus.ViewModel;
 using Alsarel.UI.Images.Provider.Common;
-using Alsarel.UI.Images.Provider.Common.Provider;
-using Alsarel.UI.Images.Provider.Common.Extensions;
 using Alsarel.Resources;
 
 namespace Alsarel

@@ -368,12 +368,14 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 
         #region Subscriptions
         /// <summary>
-        /// The result of the context check is discarded, so a toggle event currently changes no
-        /// state.
+        /// Opens or closes the sidebar of this window.
         /// </summary>
         private void OnToggleSidebar(AlsarelUIEventArgs args)
         {
-            this.IsValidContext(args.Context);
+            if (this.IsValidContext(args.Context))
+            {
+                this.ShowingSidebar = !this.ShowingSidebar;
+            }
         }
 
         /// <summary>
