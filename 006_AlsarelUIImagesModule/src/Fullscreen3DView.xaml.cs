@@ -102,6 +102,14 @@ namespace Alsarel.UI.Images.Module
             this.Show();
             this.SetWindowPosition(screen);
 
+            var windowModel = vmContext as IWindowModel;
+            if (windowModel != null)
+            {
+                this.PictureThumbs.ItemsSource = windowModel.Pictures;
+                this.PictureThumbs2.ItemsSource = windowModel.Pictures;
+                this.ShowPicInFilmstrip(this._picture);
+            }
+
             return true;
         }
 
@@ -130,6 +138,32 @@ namespace Alsarel.UI.Images.Module
         public void ShowEDOF()
         {
             this.Renderer.ToggleEdof();
+        }
+
+        /// <summary>
+        /// Side-by-side shows a filmstrip under each half of the window.
+        /// </summary>
+        public void SetViewMode(NGStereoMode PlayerMode)
+        {
+            this._renderer.StereoMode = PlayerMode;
+
+            bool sideBySide = PlayerMode == NGStereoMode.kSXS;
+            this.FilmstripPanel2.Visibility = sideBySide ? Visibility.Visible : Visibility.Collapsed;
+            Grid.SetColumnSpan(this.FilmstripPanel, sideBySide ? 1 : 2);
+        }
+
+        public void ShowPicInFilmstrip(IPicture picture)
+        {
+            this._selectingThumb = true;
+            foreach (var thumbs in new[] { this.PictureThumbs, this.PictureThumbs2 })
+            {
+                thumbs.SelectedItem = picture;
+                if (picture != null)
+                {
+                    thumbs.ScrollIntoView(picture);
+                }
+            }
+            this._selectingThumb = false;
         }
 
         /// <summary>
@@ -233,6 +267,29 @@ namespace Alsarel.UI.Images.Module
         private void filmstripBorder_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
             this.ViewModel.OpenFilmstrip = false;
+        }
+
+        /// <summary>
+        /// The filmstrip opens once its storyboard ends: the current picture is brought into view.
+        /// </summary>
+        private void Storyboard_Completed(object sender, EventArgs e)
+        {
+            this.ShowPicInFilmstrip(this._picture);
+        }
+
+        /// <summary>
+        /// A picture chosen in the filmstrip becomes the window's current picture: the picture view
+        /// model shown in the window loads it, and this view follows it.
+        /// </summary>
+        private void PictureThumbs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var picture = ((ListBox)sender).SelectedItem as IPicture;
+            var windowModel = this.ViewModel == null ? null : this.ViewModel.MyContext as IWindowModel;
+            var pictureViewModel = windowModel == null ? null : windowModel.CurrentContext as IPictureViewModel;
+            if (!this._selectingThumb && picture != null && picture != this._picture && pictureViewModel != null)
+            {
+                pictureViewModel.CurrentPicture = picture;
+            }
         }
 
         #region code to synchronize the selected scroller
@@ -746,6 +803,7 @@ namespace Alsarel.UI.Images.Module
         private readonly DispatcherTimer _hideCursorTimer = new DispatcherTimer();
 
         private bool _firstEnter = true;
+        private bool _selectingThumb;
         private Point _canonicalMouseUnitPoint = new Point();
         private int screenNum = -1;
     }

@@ -162,8 +162,8 @@ public partial class SurfaceSwapper
     }
 
     /// <summary>
-    /// Gives the frame to each Image of the window (or of the application, without a window)
-    /// that shows the D3DImage or the frame before.
+    /// Gives the frame to each Image of the window (or of the application, when the window has
+    /// none: the handle may be another window's) that shows the D3DImage or the frame before.
     /// </summary>
     bool ShowFrame()
     {
@@ -173,7 +173,7 @@ public partial class SurfaceSwapper
         {
             shown = ShowFrameIn(source.RootVisual);
         }
-        else if (Application.Current != null)
+        if (!shown && Application.Current != null)
         {
             foreach (Window window in Application.Current.Windows)
             {
