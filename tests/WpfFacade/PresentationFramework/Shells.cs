@@ -1,2 +1,12 @@
 // Load-only facade of PresentationFramework for the tests under Mono, which lacks WPF: empty shells of the WPF types
 // that stand in the fields and signatures of the classes the tests load. No behaviour; nothing in it is tested.
+
+namespace System.Windows
+{
+    public class Window { }
+}
+
+namespace System.Windows.Controls
+{
+    public class Image { }
+}

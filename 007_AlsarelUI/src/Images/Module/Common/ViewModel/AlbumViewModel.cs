@@ -2216,6 +2216,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
 		private void InsertPicsInAlbum(object[] pics, IPicture targetPicture, IAlbum currentAlbum)
 		{
+			// The dropped pictures go in before the picture they were dropped on.
+			IList<IPicture> picList = ToPicList(pics);
+			currentAlbum.InsertPictures(currentAlbum.Pictures.GetIndexOf(targetPicture), picList);
 		}
 
 		private void AddPicsToAlbum(object[] pics, IAlbum currentAlbum)
