@@ -3,10 +3,16 @@
 
 namespace System.Windows
 {
+    public class FrameworkElement
+    {
+        public object Tag { get; set; }
+    }
+
     public class Window { }
 }
 
 namespace System.Windows.Controls
 {
     public class Image { }
+    public class ListBoxItem : FrameworkElement { }
 }
