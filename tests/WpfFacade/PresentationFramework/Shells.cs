@@ -7,9 +7,12 @@ namespace System.Windows
     {
         public object Tag { get; set; }
     }
+
+    public class Window { }
 }
 
 namespace System.Windows.Controls
 {
+    public class Image { }
     public class ListBoxItem : FrameworkElement { }
 }
