@@ -11,6 +11,7 @@ using System.Windows.Threading;
 using Alsarel.UI;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
+using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Module.Common.ViewModel;
 using Alsarel.UI.Images.Provider;
 using Alsarel.UI.Images.Provider.Common;
@@ -144,6 +145,30 @@ namespace Alsarel.Tests
             Assert.True(view.AllAlbumsSelected);
         }
 
+        [Fact]
+        public void FilterPickedInThePanelIsAppliedToTheSelectedPicture()
+        {
+            IPicture picture = ImportPictures(Color.Green)[0];
+            _container.RegisterInstance<IAppModel>(new AppModel(null));
+            _container.RegisterInstance<IPicturesView>(new PicturesView());
+            _container.RegisterType<IPicturesViewModel, PicturesViewModel>();
+            var panel = _container.Resolve<ImagePanelController>();
+            panel.MyContext = _shell;
+            var filters = new FiltersViewModel(_events, new RegionManager(), new FiltersView());
+            filters.SetContext(_shell);
+            Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _events.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = "All" }));
+            var pictures = Assert.IsAssignableFrom<PicturesViewModel>(_shell.CurrentContext);
+
+            pictures.UpdateSelectionCommand.Execute(new object[] { picture });
+            Assert.True(filters.CanSetFilter);
+            Assert.Same(filters.Filters[0], filters.CurrentFilter);
+
+            filters.CurrentFilter = filters.Filters.First(f => f.PostFilterName == "Pop");
+            Receive<FilterAppliedEvent, IList<IPicture>>(() => filters.SelectFilterCommand.Execute(null));
+            Assert.Equal("Pop", picture.PostFilterName);
+            GC.KeepAlive(panel);
+        }
+
         private void Select(IPicture picture)
         {
             _shell.SelectedPics = new ObservableCollection<IPicture> { picture };
@@ -155,7 +180,8 @@ namespace Alsarel.Tests
             string dir = Directory.CreateDirectory(Path.Combine(_root, "Source")).FullName;
             string[] files = colors.Select(color =>
             {
-                string path = Path.Combine(dir, color.Name + ".jpg");
+                // A light-field file carrying a JPEG preview, so the picture can be adjusted.
+                string path = Path.Combine(dir, color.Name + ".lfp");
                 using (var bitmap = new Bitmap(8, 6))
                 {
                     using (Graphics g = Graphics.FromImage(bitmap))
@@ -273,6 +299,20 @@ namespace Alsarel.Tests
                 vm.SelectCommand.Execute(null);
                 return true;
             }
+        }
+
+        private class PicturesView : IPicturesView
+        {
+            public IPicturesViewModel ViewModel { get; set; }
+            public void SelectAll() { }
+            public void UnSelectAll() { }
+            public void ShowPicture(IPicture currentPicture) { }
+            public void UpdateThumbs() { }
+        }
+
+        private class FiltersView : IFiltersView
+        {
+            public IFiltersViewModel ViewModel { get; set; }
         }
 
         private class AdjustmentsView : IAdjustmentsView

@@ -3,13 +3,17 @@
 
 namespace System.Windows
 {
-    public class FrameworkElement
+    public class FrameworkElement : DependencyObject
     {
         public object Tag { get; set; }
     }
+
+    public class Window { }
 }
 
 namespace System.Windows.Controls
 {
+    public class Image : FrameworkElement { }
+
     public class ListBoxItem : FrameworkElement { }
 }
