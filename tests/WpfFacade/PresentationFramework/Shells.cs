@@ -3,7 +3,7 @@
 
 namespace System.Windows
 {
-    public class FrameworkElement
+    public class FrameworkElement : DependencyObject
     {
         public object Tag { get; set; }
     }
@@ -13,6 +13,7 @@ namespace System.Windows
 
 namespace System.Windows.Controls
 {
-    public class Image { }
+    public class Image : FrameworkElement { }
+
     public class ListBoxItem : FrameworkElement { }
 }
