@@ -23,6 +23,7 @@ using Alsarel.UI.Models;
 using LFWrapper;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
+using NG.Player;
 using Unity;
 using Unity.Lifetime;
 using Xunit;
@@ -106,8 +107,10 @@ namespace Alsarel.Tests
 
             Select(pics[1]);
             selectView.Choose = name;
-            PumpUntil(() => pics[1].ThumbName != null && File.Exists(pics[1].ThumbName) && pics[1].Operations.OperationStatuses.Count == 0,
-                () => adjustments.LoadPresetCommand.Execute(null));
+            // The provider redraws the picture with its new adjustments.
+            bool redrawn = false;
+            pics[1].PropertyChanged += (s, e) => redrawn |= e.PropertyName == "ThumbName";
+            PumpUntil(() => redrawn, () => adjustments.LoadPresetCommand.Execute(null));
 
             Assert.Contains(name, selectView.Listed);
             Assert.Equal(1.5f, pics[1].ViewParameters.exposure);
@@ -149,15 +152,10 @@ namespace Alsarel.Tests
         public void FilterPickedInThePanelIsAppliedToTheSelectedPicture()
         {
             IPicture picture = ImportPictures(Color.Green)[0];
-            _container.RegisterInstance<IAppModel>(new AppModel(null));
-            _container.RegisterInstance<IPicturesView>(new PicturesView());
-            _container.RegisterType<IPicturesViewModel, PicturesViewModel>();
-            var panel = _container.Resolve<ImagePanelController>();
-            panel.MyContext = _shell;
+            ImagePanelController panel = StartImagePanel();
             var filters = new FiltersViewModel(_events, new RegionManager(), new FiltersView());
             filters.SetContext(_shell);
-            Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _events.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = "All" }));
-            var pictures = Assert.IsAssignableFrom<PicturesViewModel>(_shell.CurrentContext);
+            PicturesViewModel pictures = ShowAllPictures();
 
             pictures.UpdateSelectionCommand.Execute(new object[] { picture });
             Assert.True(filters.CanSetFilter);
@@ -167,6 +165,83 @@ namespace Alsarel.Tests
             Receive<FilterAppliedEvent, IList<IPicture>>(() => filters.SelectFilterCommand.Execute(null));
             Assert.Equal("Pop", picture.PostFilterName);
             GC.KeepAlive(panel);
+        }
+
+        [Fact]
+        public void InfoPanelShowsTheSelectedPicture()
+        {
+            IPicture picture = ImportPictures(Color.Green)[0];
+            picture.Caption = "Harbour at dusk";
+            ImagePanelController panel = StartImagePanel();
+            PicturesViewModel pictures = ShowAllPictures();
+            var allPicturesInfo = new AllPicturesInfoView();
+            _container.RegisterInstance<IInfoView>(new InfoView());
+            _container.RegisterInstance<IAllPicturesInfoView>(allPicturesInfo);
+            _container.RegisterType<IPictureInfoView, PictureInfoView>();
+            _container.RegisterType<IInfoViewModel, InfoViewModel>();
+            var modePanel = new ModePanelViewModel(_events, new RegionManager(), _container, new ModePanelView());
+            modePanel.MyContext = _shell;
+
+            _events.GetEvent<ShowInfoEvent>().Publish(new AlsarelUIEventArgs { Context = _shell });
+            Assert.Same(allPicturesInfo, modePanel.CurrentModePanelView);
+            Assert.Same(pictures, allPicturesInfo.Context);
+            Assert.Null(allPicturesInfo.SubView);
+
+            // The grid makes the clicked picture current and passes on the selection.
+            pictures.CurrentPicture = picture;
+            pictures.UpdateSelectionCommand.Execute(new object[] { picture });
+            var pictureInfo = Assert.IsType<PictureInfoView>(allPicturesInfo.SubView);
+            Assert.Equal("Harbour at dusk", Assert.IsAssignableFrom<IPicturesViewModel>(pictureInfo.Context).CurrentPicture.Caption);
+            GC.KeepAlive(panel);
+        }
+
+        [Fact]
+        public void EffectPickedInTheAnimationPanelIsStoredWithThePicture()
+        {
+            IPicture picture = ImportPictures(Color.Green)[0];
+            ImagePanelController panel = StartImagePanel();
+            ShowAllPictures().UpdateSelectionCommand.Execute(new object[] { picture });
+            _container.RegisterType<ITimelineView, TimelineView>();
+            _container.RegisterInstance<IAnimationView>(new AnimationView());
+            _container.RegisterType<IAnimationViewModel, AnimationViewModel>();
+            var modePanel = new ModePanelViewModel(_events, new RegionManager(), _container, new ModePanelView());
+            modePanel.MyContext = _shell;
+
+            // The animation button opens the picture, the animation panel and its editor.
+            _events.GetEvent<ShowAnimationEvent>().Publish(new AlsarelUIEventArgs { Context = _shell });
+            var animation = (AnimationViewModel)((AnimationView)modePanel.CurrentModePanelView).ViewModel;
+            Assert.True(animation.CanDoEffects);
+            // The timeline's add button makes the first keyframe, and the playhead picks it.
+            var pictureView = Assert.IsType<PictureViewModel>(_shell.CurrentContext);
+            pictureView.InsertKeyframeCommand.Execute(null);
+            pictureView.PlayheadPosition = 0;
+
+            animation.CurrentEffect = animation.EffectList.First(e => e.Effect == NGAnimationEffect.kSnapFocus);
+            animation.SelectEffectCommand.Execute(null);
+            Assert.Equal(NGAnimationEffect.kSnapFocus, picture.Animation.AnimationFrames.GetItemAtIndex(0).AnimationEffect);
+            GC.KeepAlive(panel);
+        }
+
+        /// <summary>
+        /// The image panel of the window, with the pictures and picture views it switches to.
+        /// </summary>
+        private ImagePanelController StartImagePanel()
+        {
+            _container.RegisterInstance<IAppModel>(new AppModel(new Settings()));
+            _container.RegisterInstance<IPicturesView>(new PicturesView());
+            _container.RegisterType<IPicturesViewModel, PicturesViewModel>();
+            _container.RegisterInstance<IPictureView>(new PictureView());
+            _container.RegisterType<IPictureViewModel, PictureViewModel>();
+            _container.RegisterType<IDepthFXSessionInfo, DepthFXSessionInfo>(new ContainerControlledLifetimeManager());
+            var panel = _container.Resolve<ImagePanelController>();
+            panel.MyContext = _shell;
+            return panel;
+        }
+
+        private PicturesViewModel ShowAllPictures()
+        {
+            Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _events.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = "All" }));
+            return Assert.IsAssignableFrom<PicturesViewModel>(_shell.CurrentContext);
         }
 
         private void Select(IPicture picture)
@@ -313,6 +388,115 @@ namespace Alsarel.Tests
         private class FiltersView : IFiltersView
         {
             public IFiltersViewModel ViewModel { get; set; }
+        }
+
+        /// <summary>
+        /// The user settings, kept in memory.
+        /// </summary>
+        private class Settings : IAppSettings
+        {
+            public string LastLibraryPath { get; set; }
+            public string AuthToken { get; set; }
+            public bool MakePostPublic { get; set; }
+            public bool ShareToFacebook { get; set; }
+            public ObservableCollection<string> RecentLibraries { get; set; }
+            public byte[] AvatarData { get; set; }
+            public NGPictureListSortOrder FilteredAlbumSortOrder { get; set; }
+            public NGPictureListSortOrder AllAlbumsSortOrder { get; set; }
+            public bool IsNewFilterOn { get; set; }
+            public bool DeletePicturesAfterImport { get; set; }
+            public bool ProcessPicturesAfterImport { get; set; }
+            public bool AutoCheckForSoftwareUpdate { get; set; }
+            public bool AutoCheckForCameraUpdate { get; set; }
+            public bool IsFTU { get; set; }
+            public string LastImportFolder { get; set; }
+            public string LastOpenLibraryFolder { get; set; }
+            public string LastExportFolder { get; set; }
+            public int AlbumThumbZoom { get; set; }
+            public List<string> FirmwareSkipList { get; set; }
+            public bool InitiallyShowEDOF { get; set; }
+            public bool ShowingRatings { get; set; }
+            public bool ShowingDepthScore { get; set; }
+            public bool ShowingPSIcons { get; set; }
+            public string WebAlbumsSortField { get; set; }
+            public bool WebAlbumsSortAscending { get; set; }
+            public bool EnableGPUProcessing { get; set; }
+            public NGPlayerQuality PictureQuality { get; set; }
+            public AdjustmentsSaved AdjustmentSelections { get; set; }
+            public bool LenticularAntiAliasImages { get; set; }
+            public int LenticularNumberOfFrames { get; set; }
+            public UIExportType LastExportType { get; set; }
+        }
+
+        private class PictureView : IPictureView
+        {
+            private readonly INitroRenderer _renderer = new NitroRenderer();
+            public IPictureViewModel ViewModel { get; set; }
+            public INitroRenderer Renderer { get { return _renderer; } }
+            public void LoadPicture(IPicture picture) { _renderer.LoadPicture(picture); }
+            public void ClearPreviousPicture() { }
+            public void ApplyFilter(string filterName) { }
+            public void ShowPicInFilmstrip(IPicture picture) { }
+            public bool IsActive() { return true; }
+            public void ShowDepthMap(bool isVisible) { }
+            public void SetViewMode(NGStereoMode PlayerMode) { }
+            public void IncrementStereoBaseline() { }
+            public void DecrementStereoBaseline() { }
+            public void AutoPlay(bool autoPlaying) { }
+            public void ShowEDOF() { }
+            public void EnterPreviewMode() { }
+            public void ExitPreviewMode() { }
+            public void EnterCpuPreviewMode() { }
+            public void ExitCpuPreviewMode() { }
+            public void EnterVirtualCameraPreviewMode() { }
+            public void ExitVirtualCameraPreviewMode() { }
+            public void UpdateViewProperties(IViewParameters viewProps) { }
+            public void UpdateViewProperty(SetViewParameterPropertyDelegate setPropertyOnViewParameters) { }
+            public void SaveViewProperties(IList<SetViewParameterPropertyDelegate> props) { }
+            public void ReloadAnimation() { }
+            public void RevertToOriginal() { }
+            public void RefreshColorPicker() { }
+            public void ColorPicking(bool isColorPicking) { }
+            public void ZoomPicking(bool isZoomPicking) { }
+            public void DepthPicking(bool isDepthPicking) { }
+            public void SetColorProfile(string profileFileName) { }
+        }
+
+        private class AnimationView : IAnimationView
+        {
+            public IAnimationViewModel ViewModel { get; set; }
+        }
+
+        private class TimelineView : ITimelineView
+        {
+            public IPictureViewModel ViewModel { get; set; }
+            public INitroRenderer Renderer { get; set; }
+            public void UpdatePlayhead() { }
+            public void SeekToKeyframe(IAnimationFrame kf) { }
+        }
+
+        private class ModePanelView : IModePanelView
+        {
+            public IModePanelViewModel ViewModel { get; set; }
+        }
+
+        private class InfoView : IInfoView
+        {
+            public IInfoViewModel ViewModel { get; set; }
+        }
+
+        private class PictureInfoView : IPictureInfoView
+        {
+            public object Context;
+            public void SetContext(object newContext) { Context = newContext; }
+        }
+
+        private class AllPicturesInfoView : IAllPicturesInfoView
+        {
+            public object Context;
+            public object SubView;
+            public void SetContext(object newContext) { Context = newContext; }
+            public void SetSubView(object view) { SubView = view; }
         }
 
         private class AdjustmentsView : IAdjustmentsView

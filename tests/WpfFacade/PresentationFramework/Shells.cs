@@ -17,3 +17,14 @@ namespace System.Windows.Controls
 
     public class ListBoxItem : FrameworkElement { }
 }
+
+namespace System.Windows.Controls.Primitives
+{
+    public class DragCompletedEventArgs { }
+
+    public delegate void DragCompletedEventHandler(object sender, DragCompletedEventArgs e);
+
+    public class DragStartedEventArgs { }
+
+    public delegate void DragStartedEventHandler(object sender, DragStartedEventArgs e);
+}
