@@ -3,10 +3,19 @@
 
 namespace System.Windows
 {
+    public class Application
+    {
+        public static Application Current { get { return null; } }
+    }
+
     public class FrameworkElement : DependencyObject
     {
         public object Tag { get; set; }
     }
+
+    public class ExitEventArgs { }
+
+    public class StartupEventArgs { }
 
     public class Window { }
 }
