@@ -573,6 +573,14 @@ namespace Alsarel
 
     private void OnExportCalibrationDataCommand(object param)
     {
+      // The chosen camera's calibration data is copied into the chosen folder.
+      IExportCalibrationViewModel calibrationVM = _container.Resolve<IExportCalibrationViewModel>();
+      calibrationVM.MyContext = this;
+      calibrationVM.SelectExport();
+      if (calibrationVM.ExportCalibrationData && File.Exists(calibrationVM.SelectedCameraPath))
+      {
+        File.Copy(calibrationVM.SelectedCameraPath, Path.Combine(calibrationVM.FileLocation, Path.GetFileName(calibrationVM.SelectedCameraPath)), true);
+      }
     }
 
     private bool CanExportCalibrationDataCommand(object param)

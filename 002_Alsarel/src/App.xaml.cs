@@ -1791,6 +1791,7 @@ namespace Alsarel
             {
                 if (e.PropertyName.Equals("EnableGPUProcessing", StringComparison.InvariantCultureIgnoreCase))
                 {
+                    _libraryProvider.SetGPUProcessing(_appModel.EnableGPUProcessing);
                 }
             }
 
