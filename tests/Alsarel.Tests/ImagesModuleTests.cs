@@ -201,6 +201,37 @@ namespace Alsarel.Tests
             Assert.Equal(1, session.UndoStack.Count);
         }
 
+        [Fact]
+        public void DeviceImportsTheSelectedCameraPictures()
+        {
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera");
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            Pictures(folder, Color.Red, Color.Green, Color.Blue);
+            IUsbCameraManager cameras = _provider.GetApp("tests").UsbCameraManager;
+            cameras.OnAppInit();
+            IUsbCamera camera = Assert.Single(cameras.UsbCameras);
+            var view = new DeviceView();
+            var device = new DeviceViewModel(_events, new RegionManager(), _container, view, _container.Resolve<IAppModel>(), _provider);
+            device.MyContext = _shell;
+            device.CurrentDevice = camera;
+            Assert.Equal(3, device.CurrentPictures.Count);
+
+            device.UpdateSelectionCommand.Execute(device.CurrentPictures.Take(2).ToList());
+            device.ImportAlbumName = "From camera";
+            var switched = Receive<SwitchToAlbumEvent, AlsarelUINewAlbumEventArgs>(() => device.ImportPicturesCommand.Execute(null));
+
+            IAlbum album = Assert.IsAssignableFrom<IAlbum>(switched.Payload);
+            Assert.Equal("From camera", album.Name);
+            Assert.Contains(album, _library.Albums);
+            PumpUntil(() => album.Pictures.Count == 2 && camera.State == NGUsbCameraState.NGUsbCameraStateNormal, () => { });
+            Assert.Equal(2, _library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count);
+            Assert.True(view.Cleared);
+            Assert.Null(device.ImportAlbumName);
+        }
+
         private static IEnumerable<string> Ids(IEnumerable<IPicture> pictures)
         {
             return pictures.Select(p => p.Id).OrderBy(id => id);
@@ -208,8 +239,18 @@ namespace Alsarel.Tests
 
         private List<IPicture> ImportPictures(params Color[] colors)
         {
-            string dir = Directory.CreateDirectory(Path.Combine(_root, "Source")).FullName;
-            string[] files = colors.Select(color =>
+            string[] files = Pictures(Path.Combine(_root, "Source"), colors);
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(_library, files, _album));
+            return _album.Pictures.ToList();
+        }
+
+        /// <summary>
+        /// One tiny picture of each colour, in the folder.
+        /// </summary>
+        private static string[] Pictures(string dir, params Color[] colors)
+        {
+            Directory.CreateDirectory(dir);
+            return colors.Select(color =>
             {
                 string path = Path.Combine(dir, color.Name + ".jpg");
                 using (var bitmap = new Bitmap(8, 6))
@@ -222,8 +263,6 @@ namespace Alsarel.Tests
                 }
                 return path;
             }).ToArray();
-            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(_library, files, _album));
-            return _album.Pictures.ToList();
         }
 
         /// <summary>
@@ -318,6 +357,18 @@ namespace Alsarel.Tests
                 vm.AlbumNameChanging = false;
             }
             public void RefreshThumbs() { }
+        }
+
+        /// <summary>
+        /// The camera's grid, with the field where the user types the album to import into.
+        /// </summary>
+        private class DeviceView : IDeviceView
+        {
+            public bool Cleared;
+            public IDeviceViewModel ViewModel { get; set; }
+            public void SelectAll() { }
+            public void UnSelectAll() { }
+            public void ClearAlbumField() { Cleared = true; }
         }
 
         /// <summary>

@@ -3,6 +3,11 @@
 
 namespace System.Windows
 {
+    public class Application
+    {
+        public static Application Current { get; }
+    }
+
     public class FrameworkElement
     {
         public object Tag { get; set; }
