@@ -2128,6 +2128,8 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 			ExportCalibrationDataCommand.RaiseCanExecuteChanged();
             ExportXRawCommand.RaiseCanExecuteChanged();
             ExportAdjustableXRawCommand.RaiseCanExecuteChanged();
+            ExportTimelapseCommand.RaiseCanExecuteChanged();
+            ExportLenticularCommand.RaiseCanExecuteChanged();
 
 			RemoveCustomDepthMapCommand.RaiseCanExecuteChanged();
 			RatingsCommand.RaiseCanExecuteChanged();

@@ -426,12 +426,10 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             }
         }
 
-        /// <summary>
-        /// ExportTimelapseCommand is not refreshed here.
-        /// </summary>
         private void UpdateCommands()
         {
             PostAlbumCommand.RaiseCanExecuteChanged();
+            ExportTimelapseCommand.RaiseCanExecuteChanged();
             DeleteAlbumCommand.RaiseCanExecuteChanged();
             RenameAlbumCommand.RaiseCanExecuteChanged();
             OpenAlbumWindowCommand.RaiseCanExecuteChanged();

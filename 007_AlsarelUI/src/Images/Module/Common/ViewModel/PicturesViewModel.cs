@@ -821,6 +821,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             ExportCalibrationDataCommand.RaiseCanExecuteChanged();
             ExportXRawCommand.RaiseCanExecuteChanged();
             ExportAdjustableXRawCommand.RaiseCanExecuteChanged();
+            ExportTimelapseCommand.RaiseCanExecuteChanged();
+            ExportLenticularCommand.RaiseCanExecuteChanged();
+            CopyAdjustmentsCommand.RaiseCanExecuteChanged();
             RemoveCustomDepthMapCommand.RaiseCanExecuteChanged();
             RatingsCommand.RaiseCanExecuteChanged();
             SharePicsCommand.RaiseCanExecuteChanged();
