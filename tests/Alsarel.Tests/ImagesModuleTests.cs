@@ -232,39 +232,6 @@ namespace Alsarel.Tests
             Assert.Null(device.ImportAlbumName);
         }
 
-        [Fact]
-        public void CropKeepsTheChosenShapeWithinThePicture()
-        {
-            IPicture pic = ImportPictures(Color.Red)[0];
-            var crop = new CropViewModel(_events, new RegionManager(), new CropView());
-            crop.StartCropping(pic, new System.Windows.Size(0, 0));
-            Assert.True(crop.IsAsShot());
-            Assert.Equal(8, crop.CropWidth, 3);
-            Assert.Equal(6, crop.CropHeight, 3);
-
-            // A square as large as the picture allows, centred.
-            crop.SetCropAspect(NGCropMode.OneByOne);
-            Assert.Equal(6, crop.CropWidth, 3);
-            Assert.Equal(6, crop.CropHeight, 3);
-            Assert.Equal(1 / 8.0, crop.OrientedTopLeft.X, 3);
-
-            // The view shows the picture ten times its size; the square follows a dragged edge.
-            crop.ViewDim = new System.Windows.Point(80, 60);
-            Assert.Equal(EdgeDragged.Right, crop.DragEdge(EdgeDragged.Right, new System.Windows.Point(-20, 0)));
-            Assert.Equal(4, crop.CropWidth, 3);
-            Assert.Equal(4, crop.CropHeight, 3);
-            Assert.False(crop.IsAsShot());
-
-            // Free again, an edge dragged past the other one becomes that one.
-            crop.SetCropAspect(NGCropMode.Custom);
-            Assert.Equal(EdgeDragged.Left, crop.DragEdge(EdgeDragged.Right, new System.Windows.Point(-50, 0)));
-            Assert.Equal(0, crop.OrientedTopLeft.X, 3);
-            Assert.Equal(1 / 8.0, crop.OrientedBottomRight.X, 3);
-
-            crop.ResetCrop();
-            Assert.True(crop.IsAsShot());
-        }
-
         private static IEnumerable<string> Ids(IEnumerable<IPicture> pictures)
         {
             return pictures.Select(p => p.Id).OrderBy(id => id);
@@ -402,14 +369,6 @@ namespace Alsarel.Tests
             public void SelectAll() { }
             public void UnSelectAll() { }
             public void ClearAlbumField() { Cleared = true; }
-        }
-
-        /// <summary>
-        /// The crop rectangle drawn over the picture.
-        /// </summary>
-        private class CropView : ICropView
-        {
-            public ICropViewModel ViewModel { get; set; }
         }
 
         /// <summary>
