@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Threading;
 using Alsarel.UI;
+using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
@@ -123,8 +124,9 @@ namespace Alsarel.Tests
             var view = new LibraryView();
             var library = new LibraryViewModel(_events, new RegionManager(), _container, view, null);
             library.MyContext = _shell;
-            var alert = new Alert();
-            _container.RegisterInstance<IAlertViewModel>(alert);
+            var alert = new AlertView();
+            _container.RegisterInstance<IAlertView>(alert);
+            _container.RegisterType<IAlertViewModel, AlertViewModel>();
 
             library.AddNewAlbumCommand.Execute(null);
             IAlbum album = library.CurrentAlbum;
@@ -139,7 +141,7 @@ namespace Alsarel.Tests
 
             alert.Answer = false;
             library.DeleteAlbumCommand.Execute(null);
-            Assert.Equal(AlertButton.YesNo, alert.AlertButtons);
+            Assert.Equal(AlertButton.YesNo, alert.ViewModel.AlertButtons);
             Assert.Contains(album, _library.Albums);
 
             alert.Answer = true;
@@ -539,26 +541,18 @@ namespace Alsarel.Tests
         /// <summary>
         /// The alert dialog, answered with Answer.
         /// </summary>
-        private class Alert : IAlertViewModel
+        private class AlertView : IAlertView
         {
             public bool Answer;
-            public object MyContext { get; set; }
-            public string Caption { get; set; }
-            public string Message { get; set; }
-            public string SubMessage { get; set; }
-            public string Link { get; set; }
-            public string LinkText { get; set; }
-            public AlertButton AlertButtons { get; set; }
-            public bool SelectResult { get; set; }
-            public string ActionText { get; set; }
-            public object ActionToPublish { get; set; }
-            public AlsarelUIEventArgs ActionArgs { get; set; }
-            public string AlternateActionText { get; set; }
-            public object AlternateActionToPublish { get; set; }
-            public AlsarelUIEventArgs AlternateActionArgs { get; set; }
-            public void ShowAlert() { SelectResult = Answer; }
-            public void ShowAlert(bool useLargeDialog) { SelectResult = Answer; }
-            public void ShowAlert(INotification notification) { SelectResult = Answer; }
+            public IAlertViewModel ViewModel { get; set; }
+            public void CloseView() { }
+            public bool ShowView(object context) { return ShowView(context, false); }
+            public bool ShowView(object context, bool useLargeDialog)
+            {
+                var vm = (AlertViewModel)ViewModel;
+                (Answer ? vm.OKCommand : vm.CancelCommand).Execute(null);
+                return true;
+            }
         }
     }
 }
