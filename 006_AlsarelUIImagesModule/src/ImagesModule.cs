@@ -34,6 +34,7 @@ namespace Alsarel.UI.Images.Module
             Container.RegisterType<IImageInsOverlayView, ImageInsOverlayView>();
             Container.RegisterType<IDepthEditorViewModel, DepthEditorViewModel>();
             Container.RegisterType<IDepthEditorView, DepthEditorView>();
+            Container.RegisterType<ICropViewModel, CropViewModel>();
             Container.RegisterType<ICropView, CropView>();
             Container.RegisterType<IFullscreen3DViewModel, Fullscreen3DViewModel>();
             Container.RegisterType<IFullscreen3DView, Fullscreen3DView>();
