@@ -300,7 +300,7 @@ namespace Alsarel.Tests
 
         private ILibrary NewLibrary(string name)
         {
-            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name + ".lytrolibrary"));
+            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name));
             library.CreateAlbum("Trip");
             return library;
         }

@@ -56,7 +56,7 @@ namespace Alsarel.Tests
             _provider = _container.Resolve<ILibraryProvider>();
             IApp app = _provider.GetApp("tests");
             Directory.CreateDirectory(_root);
-            _library = app.LibraryManager.CreateNewLibrary(Path.Combine(_root, "ModePanel.lytrolibrary"));
+            _library = app.LibraryManager.CreateNewLibrary(Path.Combine(_root, "ModePanel"));
             _library.CreateAlbum("Trip");
             _shell.CurrentLibrary = _library;
         }
