@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -12,9 +13,11 @@ using Strings = Alsarel.Resources.Common.Properties.Resources;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.App.Module.Common.View.Import;
+using Alsarel.UI.App.Module.Common.View.Share;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Common.ViewModel.Export;
 using Alsarel.UI.App.Module.Common.ViewModel.Import;
+using Alsarel.UI.App.Module.Common.ViewModel.Share;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Provider;
@@ -39,20 +42,32 @@ namespace Alsarel.Tests
     public class AppModuleTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelAppModuleTests", Guid.NewGuid().ToString("N"));
+        private readonly string _user = Guid.NewGuid().ToString("N") + "@example.com";
         private IUnityContainer _container;
         private IEventAggregator _events;
         private ILibraryProvider _provider;
         private IAppModel _appModel;
         private IApp _app;
 
+        /// <summary>
+        /// The web service stand-in keeps the account's albums in the folder App.config names.
+        /// </summary>
+        private string AccountFolder
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["WebServiceFolder"], _user); }
+        }
+
         public void Dispose()
         {
-            try
+            foreach (string folder in new[] { _root, AccountFolder })
             {
-                Directory.Delete(_root, true);
-            }
-            catch (IOException)
-            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException)
+                {
+                }
             }
         }
 
@@ -106,6 +121,57 @@ namespace Alsarel.Tests
 
             Assert.False(couldExport);
             Assert.False(exportVM.ExportImages);
+        }
+
+        [Fact]
+        public void SigningInNeedsAPasswordAndClosesTheDialog()
+        {
+            Start();
+            Connect();
+            var login = (LoginViewModel)_container.Resolve<ILoginViewModel>();
+            login.ShowLogin();
+            login.EmailAddress = _user;
+            login.ValidateTextChangeCommand.Execute(null);
+            login.Password = string.Empty;
+            Assert.False(login.SignInCommand.CanExecute(null));
+
+            login.Password = "password1";
+            login.SignInCommand.Execute(null);
+            PumpUntil(() => !login.ShowView);
+
+            Assert.True(_appModel.ServerLibrary.LoggedIn);
+            Assert.False(login.LoggingIn);
+            Assert.Equal(string.Empty, login.Password);
+        }
+
+        [Fact]
+        public void SharingTwoPicturesPostsThemToANewWebAlbum()
+        {
+            Start();
+            IList<IPicture> pics = ImportedAlbum("Share").Pictures.ToList();
+            foreach (IPicture pic in pics)
+            {
+                pic.Caption = pic.Name;
+            }
+            Connect();
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+            bool closed = false;
+            View<IShareAlsarelViewModel>.Closed = () => closed = true;
+            var share = (ShareAlsarelViewModel)_container.Resolve<IShareAlsarelViewModel>();
+            share.MyContext = this;
+
+            share.Share(pics);
+            share.Description = "Two pictures";
+            Assert.True(share.ShareCommand.CanExecute(null));
+            share.ShareCommand.Execute(null);
+            PumpUntil(() => closed);
+
+            Assert.False(share.IsUploading);
+            Connect();
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+            ISimpleWebAlbum album = _appModel.ServerLibrary.WebAlbums.Single(a => a.Description == "Two pictures");
+            string folder = Path.Combine(AccountFolder, album.Id);
+            Assert.Equal(pics.Select(p => Path.GetFileName(p.Path)).OrderBy(n => n), Directory.GetFiles(folder, "*.jpg").Select(Path.GetFileName).OrderBy(n => n));
         }
 
         [Fact]
@@ -234,6 +300,7 @@ namespace Alsarel.Tests
             View<IExportImageViewModel>.User = null;
             View<IImportImageViewModel>.User = null;
             View<IPictureMetadataViewModel>.User = null;
+            View<IShareAlsarelViewModel>.Closed = null;
             _container = new UnityContainer();
             _container.RegisterInstance<IEventAggregator>(new EventAggregator());
             _container.RegisterType<IRegionManager, RegionManager>();
@@ -248,6 +315,8 @@ namespace Alsarel.Tests
             _container.RegisterType<IExportWarningViewModel, ExportWarningViewModel>();
             _container.RegisterType<IImportImageViewModel, ImportImageViewModel>();
             _container.RegisterType<IPictureMetadataViewModel, PictureMetadataViewModel>();
+            _container.RegisterType<ILoginViewModel, LoginViewModel>();
+            _container.RegisterType<IShareAlsarelViewModel, ShareAlsarelViewModel>();
             _container.RegisterType<IAlertView, AlertView>();
             _container.RegisterType<IActivityView, ActivityView>();
             _container.RegisterType<INotificationsView, NotificationsView>();
@@ -255,6 +324,8 @@ namespace Alsarel.Tests
             _container.RegisterType<IExportWarningView, ExportWarningView>();
             _container.RegisterType<IImportImageView, ImportView>();
             _container.RegisterType<IPictureMetadataView, MetadataView>();
+            _container.RegisterType<ILoginView, LoginView>();
+            _container.RegisterType<IShareAlsarelView, ShareView>();
 
             _events = _container.Resolve<IEventAggregator>();
             _provider = _container.Resolve<ILibraryProvider>();
@@ -262,6 +333,15 @@ namespace Alsarel.Tests
             _appModel = _container.Resolve<IAppModel>();
             _appModel.CurrentAppInstance = _app;
             Directory.CreateDirectory(_root);
+        }
+
+        /// <summary>
+        /// Connects to the web service's endpoint as App does at start, keeping the connection in
+        /// the app model.
+        /// </summary>
+        private void Connect()
+        {
+            _appModel.ServerLibrary = Receive<ServerConnectionEvent, IServerLibrary>(() => _provider.GetServerConnection("production"));
         }
 
         /// <summary>
@@ -341,6 +421,7 @@ namespace Alsarel.Tests
         private class View<TViewModel>
         {
             public static Action<TViewModel> User;
+            public static Action Closed;
 
             public TViewModel ViewModel { get; set; }
 
@@ -360,6 +441,10 @@ namespace Alsarel.Tests
 
             public void CloseView()
             {
+                if (Closed != null)
+                {
+                    Closed();
+                }
             }
         }
 
@@ -370,6 +455,17 @@ namespace Alsarel.Tests
         private class ExportWarningView : View<IExportWarningViewModel>, IExportWarningView { }
         private class ImportView : View<IImportImageViewModel>, IImportImageView { }
         private class MetadataView : View<IPictureMetadataViewModel>, IPictureMetadataView { }
+
+        private class LoginView : View<ILoginViewModel>, ILoginView
+        {
+            public bool LoginFacebook(string facebookLoginUri) { return false; }
+        }
+
+        private class ShareView : View<IShareAlsarelViewModel>, IShareAlsarelView
+        {
+            public void UpdateHelpText(bool bShouldShow) { }
+            public string GetNewWebStoryName() { return "Trip story"; }
+        }
 
         private class ShellView : IShellView
         {
