@@ -7,6 +7,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Threading;
 using System.Windows.Threading;
 using Strings = Alsarel.Resources.Common.Properties.Resources;
@@ -175,6 +177,52 @@ namespace Alsarel.Tests
         }
 
         [Fact]
+        public void SharingTo500pxHoldsToTheAccountsUploadLimit()
+        {
+            Start();
+            IList<IPicture> pics = ImportedAlbum("500px").Pictures.ToList();
+            foreach (IPicture pic in pics)
+            {
+                pic.Caption = pic.Name;
+            }
+            Connect();
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+            _appModel.Token500px = "token";
+            _appModel.TokenSecret500px = "secret";
+            string authorization = null;
+            // The 500px user API as App.config points the dialog at it: one upload left.
+            using (var api = new HttpListener())
+            {
+                api.Prefixes.Add(new Uri(ConfigurationManager.AppSettings["500pxUserLimitUrl"]).GetLeftPart(UriPartial.Authority) + "/");
+                api.Start();
+                api.BeginGetContext(result =>
+                {
+                    HttpListenerContext call = api.EndGetContext(result);
+                    authorization = call.Request.Headers["Authorization"];
+                    byte[] body = Encoding.UTF8.GetBytes("{\"user\":{\"id\":7,\"username\":\"ann\",\"upload_limit\":1,\"upgrade_status\":0}}");
+                    call.Response.OutputStream.Write(body, 0, body.Length);
+                    call.Response.Close();
+                }, null);
+                var share = (Share500pxViewModel)_container.Resolve<IShare500pxViewModel>();
+                share.MyContext = this;
+
+                share.Share(pics);
+                PumpUntil(() => share.LimitMode != UploadLimitMode.none);
+
+                Assert.Equal(UploadLimitMode.exceed, share.LimitMode);
+                Assert.Equal(1, share.OverLimit);
+                Assert.True(share.IsFreeAccount);
+                Assert.False(share.ShareCommand.CanExecute(null));
+                Assert.StartsWith("OAuth ", authorization);
+                Assert.Contains("oauth_token=\"token\"", authorization);
+                Assert.Contains("oauth_signature=", authorization);
+                share.RemoveCommand.Execute(pics[0]);
+                Assert.Equal(UploadLimitMode.none, share.LimitMode);
+                Assert.True(share.ShareCommand.CanExecute(null));
+            }
+        }
+
+        [Fact]
         public void CancelingAPausedOperationEndsIt()
         {
             Start();
@@ -317,6 +365,7 @@ namespace Alsarel.Tests
             _container.RegisterType<IPictureMetadataViewModel, PictureMetadataViewModel>();
             _container.RegisterType<ILoginViewModel, LoginViewModel>();
             _container.RegisterType<IShareAlsarelViewModel, ShareAlsarelViewModel>();
+            _container.RegisterType<IShare500pxViewModel, Share500pxViewModel>();
             _container.RegisterType<IAlertView, AlertView>();
             _container.RegisterType<IActivityView, ActivityView>();
             _container.RegisterType<INotificationsView, NotificationsView>();
@@ -326,6 +375,7 @@ namespace Alsarel.Tests
             _container.RegisterType<IPictureMetadataView, MetadataView>();
             _container.RegisterType<ILoginView, LoginView>();
             _container.RegisterType<IShareAlsarelView, ShareView>();
+            _container.RegisterType<IShare500pxView, Share500pxView>();
 
             _events = _container.Resolve<IEventAggregator>();
             _provider = _container.Resolve<ILibraryProvider>();
@@ -460,6 +510,8 @@ namespace Alsarel.Tests
         {
             public bool LoginFacebook(string facebookLoginUri) { return false; }
         }
+
+        private class Share500pxView : View<IShare500pxViewModel>, IShare500pxView { }
 
         private class ShareView : View<IShareAlsarelViewModel>, IShareAlsarelView
         {
