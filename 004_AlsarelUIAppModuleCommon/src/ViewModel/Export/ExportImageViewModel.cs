@@ -769,9 +769,9 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                     {
                         exportWarning.ShowWarning(collisions);
                     
-                        // Any option other than CancelExport lets the export continue. Overwrite
-                        // keeps the names unchanged.
-                        proceedWithExport = (exportWarning.SelectedOption != ExportWarningOption.CancelExport);
+                        // A chosen option other than CancelExport lets the export continue; closing
+                        // the warning without a choice cancels it. Overwrite keeps the names unchanged.
+                        proceedWithExport = (exportWarning.SelectedOption != ExportWarningOption.CancelExport) && (exportWarning.SelectedOption != ExportWarningOption.NoSelection);
 
                         RenamingOption = exportWarning.SelectedOption;
 
