@@ -8,7 +8,7 @@ namespace System.Windows
         public static Application Current { get; }
     }
 
-    public class FrameworkElement
+    public class FrameworkElement : DependencyObject
     {
         public object Tag { get; set; }
     }
@@ -18,6 +18,18 @@ namespace System.Windows
 
 namespace System.Windows.Controls
 {
-    public class Image { }
+    public class Image : FrameworkElement { }
+
     public class ListBoxItem : FrameworkElement { }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public class DragCompletedEventArgs { }
+
+    public delegate void DragCompletedEventHandler(object sender, DragCompletedEventArgs e);
+
+    public class DragStartedEventArgs { }
+
+    public delegate void DragStartedEventHandler(object sender, DragStartedEventArgs e);
 }
