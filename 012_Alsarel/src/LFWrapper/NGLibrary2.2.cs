@@ -70,6 +70,15 @@ namespace LFWrapper
             return System.IO.Path.Combine(m_picturesRoot, id);
         }
 
+        /// <summary>
+        /// A path as the library file keeps it: relative to the library folder when inside it.
+        /// </summary>
+        internal string RelativePath(string fullPath)
+        {
+            string root = System.IO.Path.GetFullPath(Path).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+            return fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase) ? fullPath.Substring(root.Length) : fullPath;
+        }
+
         internal IList<NGPicture> AllPictures()
         {
             lock (m_sync)
@@ -247,7 +256,7 @@ namespace LFWrapper
             }
             if (record.DepthMapFile != null)
             {
-                record.DepthMapFile = System.IO.Path.Combine(PicturesFolder, record.Id, System.IO.Path.GetFileName(record.DepthMapFile));
+                record.DepthMapFile = RelativePath(System.IO.Path.Combine(folder, System.IO.Path.GetFileName(record.DepthMapFile)));
             }
             NGPicture copy = new NGPicture(this, record);
             lock (m_sync)

@@ -17,6 +17,7 @@ namespace LFWrapper
         readonly string m_id = NGLibrary2.NewId();
         readonly ObservableNativeCollection<ILibrary> m_libraries = new ObservableNativeCollection<ILibrary>();
         readonly List<string> m_serverEndpoints = new List<string> { "production" };
+        readonly Dictionary<string, IServerLibrary> m_serverLibraries = new Dictionary<string, IServerLibrary>();
 
         internal NGLibraryManager(NGApp app)
         {
@@ -51,11 +52,20 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// The web service account of the endpoint; null for an endpoint the engine does not know.
+        /// The web service account of the endpoint, the same one on every call; null for an
+        /// endpoint the engine does not know.
         /// </summary>
         public virtual IServerLibrary GetServerLibrary(string endpointName)
         {
-            return m_serverEndpoints.Contains(endpointName) ? new NullServerLibrary() : null;
+            lock (m_serverLibraries)
+            {
+                IServerLibrary serverLibrary;
+                if (!m_serverLibraries.TryGetValue(endpointName ?? string.Empty, out serverLibrary) && m_serverEndpoints.Contains(endpointName))
+                {
+                    serverLibrary = m_serverLibraries[endpointName] = new NullServerLibrary();
+                }
+                return serverLibrary;
+            }
         }
 
         public virtual void AddLibrary(ILibrary item)

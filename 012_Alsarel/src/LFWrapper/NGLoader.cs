@@ -237,9 +237,9 @@ namespace LFWrapper
             Run(NGOperationDescriptionType.ImportDepthMap, new[] { picture }, p => p, p =>
             {
                 NGPicture target = (NGPicture)p;
-                string file = Path.Combine(NGLibrary2.PicturesFolder, target.Id, "depthmap" + Path.GetExtension(depthMapPath));
-                File.Copy(depthMapPath, Path.Combine(target.m_library.Path, file), true);
-                Set(target, r => r.DepthMapFile = file, "HasCustomDepthMap", "DepthMap");
+                string file = Path.Combine(target.Folder, "depthmap" + Path.GetExtension(depthMapPath));
+                File.Copy(depthMapPath, file, true);
+                Set(target, r => r.DepthMapFile = target.m_library.RelativePath(file), "HasCustomDepthMap", "DepthMap");
             });
         }
 

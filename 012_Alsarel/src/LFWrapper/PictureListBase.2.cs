@@ -166,7 +166,7 @@ namespace LFWrapper
         internal override IEnumerable<NGPicture> Members()
         {
             IEnumerable<NGPicture> pictures = m_source == null ? m_library.AllPictures() : Sort(m_source.Members(), m_source.SortOrder);
-            DateTime lastImport = m_library.AllPictures().Select(p => p.m_record.ImportDate).DefaultIfEmpty().Max();
+            DateTime lastImport = Filter == NGPictureListFilter.LastImported ? m_library.AllPictures().Select(p => p.m_record.ImportDate).DefaultIfEmpty().Max() : DateTime.MinValue;
             pictures = pictures.Where(p => Passes(p, Filter, lastImport) && (m_test == null || m_test(p))).ToList();
             if (Filter == NGPictureListFilter.NGPictureListFilterOriginalsFirst)
             {
