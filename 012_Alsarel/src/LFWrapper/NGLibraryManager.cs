@@ -17,7 +17,6 @@ namespace LFWrapper
         readonly string m_id = NGLibrary2.NewId();
         readonly ObservableNativeCollection<ILibrary> m_libraries = new ObservableNativeCollection<ILibrary>();
         readonly List<string> m_serverEndpoints = new List<string> { "production" };
-        readonly Dictionary<string, IServerLibrary> m_serverLibraries = new Dictionary<string, IServerLibrary>();
 
         internal NGLibraryManager(NGApp app)
         {
@@ -52,20 +51,11 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// The web service account of the endpoint, the same one on every call; null for an
-        /// endpoint the engine does not know.
+        /// The web service account of the endpoint; null for an endpoint the engine does not know.
         /// </summary>
         public virtual IServerLibrary GetServerLibrary(string endpointName)
         {
-            lock (m_serverLibraries)
-            {
-                IServerLibrary serverLibrary;
-                if (!m_serverLibraries.TryGetValue(endpointName ?? string.Empty, out serverLibrary) && m_serverEndpoints.Contains(endpointName))
-                {
-                    serverLibrary = m_serverLibraries[endpointName] = new NullServerLibrary();
-                }
-                return serverLibrary;
-            }
+            return m_serverEndpoints.Contains(endpointName) ? new NGServerLibrary(endpointName) : null;
         }
 
         public virtual void AddLibrary(ILibrary item)

@@ -1,2 +1,30 @@
 // Load-only facade of PresentationFramework for the tests under Mono, which lacks WPF: empty shells of the WPF types
 // that stand in the fields and signatures of the classes the tests load. No behaviour; nothing in it is tested.
+
+namespace System.Windows
+{
+    public class FrameworkElement : DependencyObject
+    {
+        public object Tag { get; set; }
+    }
+
+    public class Window { }
+}
+
+namespace System.Windows.Controls
+{
+    public class Image : FrameworkElement { }
+
+    public class ListBoxItem : FrameworkElement { }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public class DragCompletedEventArgs { }
+
+    public delegate void DragCompletedEventHandler(object sender, DragCompletedEventArgs e);
+
+    public class DragStartedEventArgs { }
+
+    public delegate void DragStartedEventHandler(object sender, DragStartedEventArgs e);
+}

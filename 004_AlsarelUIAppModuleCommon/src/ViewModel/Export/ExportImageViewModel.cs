@@ -705,7 +705,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
 
                 foreach (var p in PicsToExport)
                 {
-                    if ((_ShowSingleFile == false) && (_SelectedPrefixOption == PrefixOption.UsePictureName))
+                    if ((_ShowSingleFile == false) && (_SelectedPrefixOption == PrefixOption.UseOriginal))
                     {
                         // Picture-name mode uses each picture's own base name, so two pictures
                         // with the same name produce duplicates that the loop below resolves.
@@ -842,9 +842,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
         {
             if (ValidateNames())
             {
-                // GetDirectoryName stores the parent of the chosen folder, not the folder itself.
-                // For example, choosing C:\Out\Pics stores C:\Out.
-                _appModel.LastExportFolder = Path.GetDirectoryName(FileLocation);
+                // The chosen folder itself, which the next export starts in.
+                _appModel.LastExportFolder = FileLocation;
                 _appModel.LastExportType = ExportParams;
 
                 ExportImages = true;

@@ -14,7 +14,6 @@ using Alsarel.UI.Common;
 using Alsarel.UI.Common.Behaviors;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Common.Controls;
-using Alsarel.UI.Images.Module.Common.Layout;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;
@@ -2217,6 +2216,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
 		private void InsertPicsInAlbum(object[] pics, IPicture targetPicture, IAlbum currentAlbum)
 		{
+			// The dropped pictures go in before the picture they were dropped on.
+			IList<IPicture> picList = ToPicList(pics);
+			currentAlbum.InsertPictures(currentAlbum.Pictures.GetIndexOf(targetPicture), picList);
 		}
 
 		private void AddPicsToAlbum(object[] pics, IAlbum currentAlbum)

@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Controls.Ink;
 using Alsarel.UI.Common.Events;
-using Alsarel.UI.Images.Module.Common.Constants;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Models;
@@ -19,27 +18,6 @@ using Microsoft.Practices.Prism.Regions;
 
 namespace Alsarel.UI.Images.Module.Common.ViewModel
 {
-    public interface IDepthEditorViewModel
-    {
-        object MyContext { get; set; }
-
-        void Save();
-
-        bool AutoContrastOn { get; set; }
-
-        void TogglePicker(bool isOn);
-
-        double Opacity { get; set; }
-
-        void ExitMode();
-
-        void UpdateStrokes(int undoCount, int redoCount);
-
-        void GetCompositeHistogramData(WriteableBitmap nWB, ref float innerMin, ref float innerSpread);
-
-        void UpdateHistogramSpread(Byte newcolor, ref float colorMin, ref float colorMax);
-    }
-
     public class DepthEditorViewModel : ViewModelBase, IDepthEditorViewModel
     {
         private ILibraryProvider _libraryProvider;
