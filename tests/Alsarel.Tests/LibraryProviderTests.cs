@@ -25,7 +25,7 @@ namespace Alsarel.Tests
     /// event it publishes back on the calling (UI) thread.
     /// </summary>
     [Collection("Engine")]
-    public class LibraryProviderTests : IDisposable
+    public partial class LibraryProviderTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelProviderTests", Guid.NewGuid().ToString("N"));
         private readonly object _context = new object();
@@ -177,7 +177,7 @@ namespace Alsarel.Tests
             TPayload payload = default(TPayload);
             _events.GetEvent<TEvent>().Subscribe(p => { received = true; payload = p; frame.Continue = false; }, ThreadOption.UIThread, true);
             Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
-            using (new Timer(s => dispatcher.BeginInvoke(new Action(() => frame.Continue = false)), null, 60000, Timeout.Infinite))
+            using (new Timer(s => dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false)), null, 60000, Timeout.Infinite))
             {
                 job();
                 if (!received)
