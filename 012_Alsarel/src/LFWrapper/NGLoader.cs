@@ -139,13 +139,15 @@ namespace LFWrapper
                     failed++;
                     operation.Fail(NGOperationError.None);
                 }
-            }, NGOperationDataKey.SourcePath, sourcePath, operation);
-            target.Save();
-            if (album != null)
+            }, NGOperationDataKey.SourcePath, sourcePath, operation, () =>
             {
-                album.AddPictures(imported);
-            }
-            target.RefreshLists();
+                target.Save();
+                if (album != null)
+                {
+                    album.AddPictures(imported);
+                }
+                target.RefreshLists();
+            });
             if (failed > 0)
             {
                 Notify(NGNotificationTypeId.PictureImportFailure, NGNotificationDataKey.Count, failed.ToString());
@@ -438,10 +440,11 @@ namespace LFWrapper
 
         /// <summary>
         /// Runs work on each item as one operation: listed while it runs, stopping before the next
-        /// item once canceled, waiting while paused, and Done at the end. The picture of each item
-        /// (if any) lists the operation among its Operations meanwhile.
+        /// item once canceled, waiting while paused, then running completing (if given), and Done at
+        /// the end. The picture of each item (if any) lists the operation among its Operations
+        /// meanwhile.
         /// </summary>
-        internal static NGOperation Run<T>(NGOperationDescriptionType descriptionType, IList<T> items, Func<T, IPicture> pictureOf, Action<T> work, NGOperationDataKey dataKey = NGOperationDataKey.PictureID, string data = null, NGOperation operation = null)
+        internal static NGOperation Run<T>(NGOperationDescriptionType descriptionType, IList<T> items, Func<T, IPicture> pictureOf, Action<T> work, NGOperationDataKey dataKey = NGOperationDataKey.PictureID, string data = null, NGOperation operation = null, Action completing = null)
         {
             operation = operation ?? new NGOperation(descriptionType, true, true);
             if (data != null)
@@ -469,6 +472,10 @@ namespace LFWrapper
                     }
                     work(items[i]);
                     operation.Step(i + 1, items.Count);
+                }
+                if (completing != null)
+                {
+                    completing();
                 }
             }
             finally
