@@ -50,9 +50,12 @@ namespace LFWrapper
             }
             if (File.Exists(path))
             {
-                File.Delete(path);
+                File.Replace(temporary, path, null);
             }
-            File.Move(temporary, path);
+            else
+            {
+                File.Move(temporary, path);
+            }
         }
 
         internal static T Clone<T>(T value)
