@@ -192,6 +192,18 @@ namespace Alsarel.UI.ModePanel.Module
             e.Handled = true;
         }
 
+        private void presetsList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            // A double click edits the selected preset's name; ending the edit renames the preset
+            // through the view model's PresetNameChanging.
+            var lbi = presetsList.ItemContainerGenerator.ContainerFromItem(presetsList.SelectedItem) as ListBoxItem;
+            var etb = Utilities.FindVisualChild<EditableTextBlock>(lbi);
+            if (etb != null)
+            {
+                etb.OnEditNameCommand(null);
+            }
+        }
+
         private void presetsList_MouseMove(object sender, MouseEventArgs e)
         {
             // The list can hold mouse capture after a press; releasing it on the next move lets

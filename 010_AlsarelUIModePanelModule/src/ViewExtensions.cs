@@ -1,0 +1,29 @@
+using System.Reflection;
+using System.Windows;
+
+namespace Alsarel.UI.ModePanel.Module
+{
+    /// <summary>
+    /// Shared by the preset dialogs of this module.
+    /// </summary>
+    internal static class ViewExtensions
+    {
+        /// <summary>
+        /// Makes the window of the calling view model's context (the shell or an album window)
+        /// the owner, so the dialog stays over it: the context's public "View" property is read,
+        /// and a view that is no window gives the window that holds it. Without one the dialog
+        /// opens unowned.
+        /// </summary>
+        internal static void SetOwnerFrom(this Window window, object vmContext)
+        {
+            PropertyInfo pinfo = (vmContext != null) ? vmContext.GetType().GetProperty("View") : null;
+            object view = (pinfo != null) ? pinfo.GetValue(vmContext, null) : null;
+            Window owner = (view as Window) ?? ((view is DependencyObject) ? Window.GetWindow((DependencyObject)view) : null);
+            // Only a window that has been shown can own another.
+            if (owner != null && owner != window && owner.IsLoaded)
+            {
+                window.Owner = owner;
+            }
+        }
+    }
+}
