@@ -2,19 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Threading;
 using System.Windows.Threading;
 using Strings = Alsarel.Resources.Common.Properties.Resources;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.App.Module.Common.View.Import;
+using Alsarel.UI.App.Module.Common.View.Share;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Common.ViewModel.Export;
 using Alsarel.UI.App.Module.Common.ViewModel.Import;
+using Alsarel.UI.App.Module.Common.ViewModel.Share;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Provider;
@@ -39,20 +44,32 @@ namespace Alsarel.Tests
     public class AppModuleTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelAppModuleTests", Guid.NewGuid().ToString("N"));
+        private readonly string _user = Guid.NewGuid().ToString("N") + "@example.com";
         private IUnityContainer _container;
         private IEventAggregator _events;
         private ILibraryProvider _provider;
         private IAppModel _appModel;
         private IApp _app;
 
+        /// <summary>
+        /// The web service stand-in keeps the account's albums in the folder App.config names.
+        /// </summary>
+        private string AccountFolder
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["WebServiceFolder"], _user); }
+        }
+
         public void Dispose()
         {
-            try
+            foreach (string folder in new[] { _root, AccountFolder })
             {
-                Directory.Delete(_root, true);
-            }
-            catch (IOException)
-            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException)
+                {
+                }
             }
         }
 
@@ -106,6 +123,103 @@ namespace Alsarel.Tests
 
             Assert.False(couldExport);
             Assert.False(exportVM.ExportImages);
+        }
+
+        [Fact]
+        public void SigningInNeedsAPasswordAndClosesTheDialog()
+        {
+            Start();
+            Connect();
+            var login = (LoginViewModel)_container.Resolve<ILoginViewModel>();
+            login.ShowLogin();
+            login.EmailAddress = _user;
+            login.ValidateTextChangeCommand.Execute(null);
+            login.Password = string.Empty;
+            Assert.False(login.SignInCommand.CanExecute(null));
+
+            login.Password = "password1";
+            login.SignInCommand.Execute(null);
+            PumpUntil(() => !login.ShowView);
+
+            Assert.True(_appModel.ServerLibrary.LoggedIn);
+            Assert.False(login.LoggingIn);
+            Assert.Equal(string.Empty, login.Password);
+        }
+
+        [Fact]
+        public void SharingTwoPicturesPostsThemToANewWebAlbum()
+        {
+            Start();
+            IList<IPicture> pics = ImportedAlbum("Share").Pictures.ToList();
+            foreach (IPicture pic in pics)
+            {
+                pic.Caption = pic.Name;
+            }
+            Connect();
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+            bool closed = false;
+            View<IShareAlsarelViewModel>.Closed = () => closed = true;
+            var share = (ShareAlsarelViewModel)_container.Resolve<IShareAlsarelViewModel>();
+            share.MyContext = this;
+
+            share.Share(pics);
+            share.Description = "Two pictures";
+            Assert.True(share.ShareCommand.CanExecute(null));
+            share.ShareCommand.Execute(null);
+            PumpUntil(() => closed);
+
+            Assert.False(share.IsUploading);
+            Connect();
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+            ISimpleWebAlbum album = _appModel.ServerLibrary.WebAlbums.Single(a => a.Description == "Two pictures");
+            string folder = Path.Combine(AccountFolder, album.Id);
+            Assert.Equal(pics.Select(p => Path.GetFileName(p.Path)).OrderBy(n => n), Directory.GetFiles(folder, "*.jpg").Select(Path.GetFileName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void SharingTo500pxHoldsToTheAccountsUploadLimit()
+        {
+            Start();
+            IList<IPicture> pics = ImportedAlbum("500px").Pictures.ToList();
+            foreach (IPicture pic in pics)
+            {
+                pic.Caption = pic.Name;
+            }
+            Connect();
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+            _appModel.Token500px = "token";
+            _appModel.TokenSecret500px = "secret";
+            string authorization = null;
+            // The 500px user API as App.config points the dialog at it: one upload left.
+            using (var api = new HttpListener())
+            {
+                api.Prefixes.Add(new Uri(ConfigurationManager.AppSettings["500pxUserLimitUrl"]).GetLeftPart(UriPartial.Authority) + "/");
+                api.Start();
+                api.BeginGetContext(result =>
+                {
+                    HttpListenerContext call = api.EndGetContext(result);
+                    authorization = call.Request.Headers["Authorization"];
+                    byte[] body = Encoding.UTF8.GetBytes("{\"user\":{\"id\":7,\"username\":\"ann\",\"upload_limit\":1,\"upgrade_status\":0}}");
+                    call.Response.OutputStream.Write(body, 0, body.Length);
+                    call.Response.Close();
+                }, null);
+                var share = (Share500pxViewModel)_container.Resolve<IShare500pxViewModel>();
+                share.MyContext = this;
+
+                share.Share(pics);
+                PumpUntil(() => share.LimitMode != UploadLimitMode.none);
+
+                Assert.Equal(UploadLimitMode.exceed, share.LimitMode);
+                Assert.Equal(1, share.OverLimit);
+                Assert.True(share.IsFreeAccount);
+                Assert.False(share.ShareCommand.CanExecute(null));
+                Assert.StartsWith("OAuth ", authorization);
+                Assert.Contains("oauth_token=\"token\"", authorization);
+                Assert.Contains("oauth_signature=", authorization);
+                share.RemoveCommand.Execute(pics[0]);
+                Assert.Equal(UploadLimitMode.none, share.LimitMode);
+                Assert.True(share.ShareCommand.CanExecute(null));
+            }
         }
 
         [Fact]
@@ -234,6 +348,7 @@ namespace Alsarel.Tests
             View<IExportImageViewModel>.User = null;
             View<IImportImageViewModel>.User = null;
             View<IPictureMetadataViewModel>.User = null;
+            View<IShareAlsarelViewModel>.Closed = null;
             _container = new UnityContainer();
             _container.RegisterInstance<IEventAggregator>(new EventAggregator());
             _container.RegisterType<IRegionManager, RegionManager>();
@@ -248,6 +363,9 @@ namespace Alsarel.Tests
             _container.RegisterType<IExportWarningViewModel, ExportWarningViewModel>();
             _container.RegisterType<IImportImageViewModel, ImportImageViewModel>();
             _container.RegisterType<IPictureMetadataViewModel, PictureMetadataViewModel>();
+            _container.RegisterType<ILoginViewModel, LoginViewModel>();
+            _container.RegisterType<IShareAlsarelViewModel, ShareAlsarelViewModel>();
+            _container.RegisterType<IShare500pxViewModel, Share500pxViewModel>();
             _container.RegisterType<IAlertView, AlertView>();
             _container.RegisterType<IActivityView, ActivityView>();
             _container.RegisterType<INotificationsView, NotificationsView>();
@@ -255,6 +373,9 @@ namespace Alsarel.Tests
             _container.RegisterType<IExportWarningView, ExportWarningView>();
             _container.RegisterType<IImportImageView, ImportView>();
             _container.RegisterType<IPictureMetadataView, MetadataView>();
+            _container.RegisterType<ILoginView, LoginView>();
+            _container.RegisterType<IShareAlsarelView, ShareView>();
+            _container.RegisterType<IShare500pxView, Share500pxView>();
 
             _events = _container.Resolve<IEventAggregator>();
             _provider = _container.Resolve<ILibraryProvider>();
@@ -262,6 +383,15 @@ namespace Alsarel.Tests
             _appModel = _container.Resolve<IAppModel>();
             _appModel.CurrentAppInstance = _app;
             Directory.CreateDirectory(_root);
+        }
+
+        /// <summary>
+        /// Connects to the web service's endpoint as App does at start, keeping the connection in
+        /// the app model.
+        /// </summary>
+        private void Connect()
+        {
+            _appModel.ServerLibrary = Receive<ServerConnectionEvent, IServerLibrary>(() => _provider.GetServerConnection("production"));
         }
 
         /// <summary>
@@ -300,7 +430,7 @@ namespace Alsarel.Tests
 
         private ILibrary NewLibrary(string name)
         {
-            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name + ".lytrolibrary"));
+            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name));
             library.CreateAlbum("Trip");
             return library;
         }
@@ -341,6 +471,7 @@ namespace Alsarel.Tests
         private class View<TViewModel>
         {
             public static Action<TViewModel> User;
+            public static Action Closed;
 
             public TViewModel ViewModel { get; set; }
 
@@ -360,6 +491,10 @@ namespace Alsarel.Tests
 
             public void CloseView()
             {
+                if (Closed != null)
+                {
+                    Closed();
+                }
             }
         }
 
@@ -370,6 +505,19 @@ namespace Alsarel.Tests
         private class ExportWarningView : View<IExportWarningViewModel>, IExportWarningView { }
         private class ImportView : View<IImportImageViewModel>, IImportImageView { }
         private class MetadataView : View<IPictureMetadataViewModel>, IPictureMetadataView { }
+
+        private class LoginView : View<ILoginViewModel>, ILoginView
+        {
+            public bool LoginFacebook(string facebookLoginUri) { return false; }
+        }
+
+        private class Share500pxView : View<IShare500pxViewModel>, IShare500pxView { }
+
+        private class ShareView : View<IShareAlsarelViewModel>, IShareAlsarelView
+        {
+            public void UpdateHelpText(bool bShouldShow) { }
+            public string GetNewWebStoryName() { return "Trip story"; }
+        }
 
         private class ShellView : IShellView
         {
