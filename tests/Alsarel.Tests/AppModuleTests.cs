@@ -151,10 +151,6 @@ namespace Alsarel.Tests
         {
             Start();
             IList<IPicture> pics = ImportedAlbum("Share").Pictures.ToList();
-            foreach (IPicture pic in pics)
-            {
-                pic.Caption = pic.Name;
-            }
             Connect();
             Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
             bool closed = false;
@@ -181,10 +177,6 @@ namespace Alsarel.Tests
         {
             Start();
             IList<IPicture> pics = ImportedAlbum("500px").Pictures.ToList();
-            foreach (IPicture pic in pics)
-            {
-                pic.Caption = pic.Name;
-            }
             Connect();
             Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
             _appModel.Token500px = "token";

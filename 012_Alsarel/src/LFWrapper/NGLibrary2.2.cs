@@ -158,6 +158,7 @@ namespace LFWrapper
                 Id = id,
                 Name = System.IO.Path.GetFileNameWithoutExtension(file),
                 OriginalName = fileName,
+                Caption = string.Empty,
                 File = m_persistent ? System.IO.Path.Combine(PicturesFolder, id, fileName) : System.IO.Path.GetFullPath(file),
                 CaptureDate = File.GetLastWriteTime(file),
                 ImportDate = importDate,
