@@ -179,7 +179,12 @@ namespace Alsarel.Tests
             IPicture pic = ImportPictures(Color.Red)[0];
             IDepthFXSession session = new DepthFXSessionInfo().LoadSession(pic, _events);
             FilterContainer container = session.CreateContainer();
+            // A new container, and a mask added to it, start enabled, editable and at full blend.
+            FilterMask mask = container.CreateMask(0, FilterMaskType.Shape2D);
+            Assert.True(container.IsEnabled && container.CanEdit && mask.IsEnabled && mask.CanEdit);
+            Assert.Equal(100, mask.Mask2DRadial.Blend);
             int before = container.Blend;
+            Assert.Equal(100, before);
 
             container.Blend = 40;
             Assert.Equal(0.4f, container.Container.GetFloatProperty("colorCombineBlend"), 3);

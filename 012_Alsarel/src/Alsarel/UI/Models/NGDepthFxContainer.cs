@@ -4,12 +4,16 @@ using System.Windows.Media.Imaging;
 namespace Alsarel.UI.Models
 {
     /// <summary>
-    /// A depth-effect container: named properties and the ordered filters added to it. A property
-    /// never set reads as 0, false or null.
+    /// A depth-effect container: named properties and the ordered filters added to it. A new one is
+    /// enabled, at full blend in the plain blend mode (the defaults of the UI's FilterContainer); a
+    /// property never set reads as 0, false or null.
     /// </summary>
     public class NGDepthFxContainer : IDepthFxContainer
     {
-        private readonly Dictionary<string, object> m_properties = new Dictionary<string, object>();
+        private readonly Dictionary<string, object> m_properties = new Dictionary<string, object>
+        {
+            { "enable", true }, { "colorCombineBlend", 1f }, { "colorCombineMode", "on" }
+        };
         private IList<IDepthFxData> m_filters = new List<IDepthFxData>();
 
         public bool GetBoolProperty(string name) { return NGDepthFxData.Get<bool>(m_properties, name); }
@@ -51,12 +55,38 @@ namespace Alsarel.UI.Models
     /// </summary>
     public class NGDepthFxData : IDepthFxData
     {
+        /// <summary>
+        /// What a new filter of each type starts with besides being enabled, in the engine's units
+        /// (blend, scale and colours as 0..1), after the UI models' own defaults: masks at full
+        /// blend, combined in and centred with radius 0.1, depth ranges over the whole depth;
+        /// colour white, contrast pivot 0.5, colorize black-grey-white at mid 0.5, an inserted
+        /// image centred at scale 1.
+        /// </summary>
+        private static readonly Dictionary<string, object[]> s_defaults = new Dictionary<string, object[]>
+        {
+            { "FxMaskZdData", new object[] { "blend", 1f, "combineMode", "on", "rangemapFar", 1f } },
+            { "FxMask2dData", new object[] { "blend", 1f, "combineMode", "on", "cx", 0.5f, "cy", 0.5f, "radius", 0.1f } },
+            { "FxMask3dData", new object[] { "blend", 1f, "combineMode", "on", "cx", 0.5f, "cy", 0.5f, "radius", 0.1f, "rangemapFar", 1f } },
+            { "FxColorData", new object[] { "r", 1f, "g", 1f, "b", 1f } },
+            { "FxContrastData", new object[] { "pivot", 0.5f } },
+            { "FxColorizeData", new object[] { "whiteClrR", 1f, "whiteClrG", 1f, "whiteClrB", 1f, "midClrR", 128 / 255f, "midClrG", 128 / 255f, "midClrB", 128 / 255f, "mid", 0.5f } },
+            { "FxImageData", new object[] { "positionX", 0.5f, "positionY", 0.5f, "scale", 1f } }
+        };
+
         private readonly string m_type;
-        private readonly Dictionary<string, object> m_properties = new Dictionary<string, object>();
+        private readonly Dictionary<string, object> m_properties = new Dictionary<string, object> { { "enable", true } };
 
         public NGDepthFxData(string type)
         {
             m_type = type;
+            object[] defaults;
+            if (type != null && s_defaults.TryGetValue(type, out defaults))
+            {
+                for (int i = 0; i < defaults.Length; i += 2)
+                {
+                    m_properties[(string)defaults[i]] = defaults[i + 1];
+                }
+            }
         }
 
         public string Type
