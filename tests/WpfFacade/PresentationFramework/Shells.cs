@@ -5,7 +5,7 @@ namespace System.Windows
 {
     public class Application
     {
-        public static Application Current { get { return null; } }
+        public static Application Current { get; }
     }
 
     public class FrameworkElement : DependencyObject
