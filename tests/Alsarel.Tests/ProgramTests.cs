@@ -10,6 +10,7 @@ using System.Threading;
 using System.Windows.Threading;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.ViewModel;
+using Alsarel.UI.App.Module.Common.ViewModel.Help;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
@@ -82,6 +83,31 @@ namespace Alsarel.Tests
             }
             catch (IOException)
             {
+            }
+        }
+
+        /// <summary>
+        /// The bootstrapper's start as App runs it, with the program's configuration file: its
+        /// registrations and those of the modules App.config lists. The shell itself is not made,
+        /// since it is a window.
+        /// </summary>
+        [Fact]
+        public void StartRegistersEveryTypeAppAndTheShellResolve()
+        {
+            AppDomain program = AppDomain.CreateDomain("Alsarel", null, new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Alsarel.exe.config")
+            });
+            try
+            {
+                var start = (Start)program.CreateInstanceAndUnwrap(typeof(Start).Assembly.FullName, typeof(Start).FullName);
+//M
+                Assert.Empty(start.Unregistered());
+            }
+            finally
+            {
+                AppDomain.Unload(program);
             }
         }
 
@@ -212,6 +238,87 @@ namespace Alsarel.Tests
                 Thread.Sleep(10);
             }
             Assert.True(done(), "The job did not finish.");
+        }
+
+        /// <summary>
+        /// Runs the start in the program's application domain.
+        /// </summary>
+        private class Start : MarshalByRefObject
+        {
+            private readonly Bootstrapper _bootstrapper = new Bootstrapper();
+
+            public string[] Modules()
+            {
+                return _bootstrapper.ModuleNames();
+            }
+
+            public string[] Unregistered()
+            {
+                IUnityContainer container = _bootstrapper.Configure();
+                var resolved = new[]
+                {
+                    typeof(IShellViewModel), typeof(IShellView), typeof(IEventAggregator), typeof(IRegionManager), typeof(ILibraryProvider),
+                    typeof(ILibraryService), typeof(IAppModel), typeof(IAppSettings), typeof(IAlbumWindowViewModel), typeof(IAlbumWindowView),
+                    typeof(IAboutViewModel), typeof(IAboutView), typeof(IImagePanelController), typeof(IAppViewModel), typeof(IActivityViewModel),
+                    typeof(INotificationsViewModel), typeof(IAlertViewModel), typeof(IHelpViewModel), typeof(UI.App.Module.Common.View.Help.ICalibrationHelp),
+                    typeof(ISettingsViewModel), typeof(UI.App.Module.Common.ViewModel.Import.IImportImageViewModel), typeof(UI.App.Module.Common.ViewModel.Export.IEditCopyViewModel),
+                    typeof(UI.App.Module.Common.ViewModel.Export.IExportImageViewModel), typeof(UI.App.Module.Common.ViewModel.Export.IExportCalibrationViewModel),
+                    typeof(UI.App.Module.Common.ViewModel.Export.IExportTimelapseViewModel), typeof(IFTUViewModel), typeof(ISelectOldLibraryViewModel),
+                    typeof(IPictureMetadataViewModel), typeof(ISavePresetViewModel), typeof(UI.App.Module.Common.ViewModel.Share.IShare500pxViewModel),
+                    typeof(UI.App.Module.Common.ViewModel.Share.IShareFacebookViewModel), typeof(UI.App.Module.Common.ViewModel.Share.IShareAlsarelViewModel)
+                };
+                // What Unity builds for each: the mapped type's longest constructor, whose
+                // interface parameters must be registered in turn. Views are made from XAML with
+                // no parameters.
+                var missing = new List<string>();
+                var seen = new HashSet<Type>();
+                var pending = new Queue<Type>(resolved);
+                while (pending.Count > 0)
+                {
+                    Type type = pending.Dequeue();
+                    if (!seen.Add(type))
+                    {
+                        continue;
+                    }
+                    var registration = container.Registrations.FirstOrDefault(r => r.RegisteredType == type && r.Name == null);
+                    if (registration == null)
+                    {
+                        missing.Add(type.Name);
+                        continue;
+                    }
+                    if (type.Name.EndsWith("View") || (type.Namespace + ".").Contains(".View."))
+                    {
+                        continue;
+                    }
+                    ConstructorInfo constructor = registration.MappedToType.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
+                    foreach (ParameterInfo parameter in constructor == null ? new ParameterInfo[0] : constructor.GetParameters())
+                    {
+                        if (parameter.ParameterType.IsInterface)
+                        {
+                            pending.Enqueue(parameter.ParameterType);
+                        }
+                    }
+                }
+                return missing.ToArray();
+            }
+        }
+
+        private class Bootstrapper : AppBootstrapper
+        {
+            public string[] ModuleNames()
+            {
+                return CreateModuleCatalog().Modules.Select(module => module.ModuleName).ToArray();
+            }
+
+            public IUnityContainer Configure()
+            {
+                Logger = CreateLogger();
+                ModuleCatalog = CreateModuleCatalog();
+                Container = CreateContainer();
+                ConfigureContainer();
+                InitializeModules();
+                return Container;
+            }
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ namespace System.Windows
     public class Application
     {
         public static Application Current { get; }
+        public void Shutdown() { }
     }
 
     public class FrameworkElement : DependencyObject
@@ -25,6 +26,8 @@ namespace System.Windows.Controls
     public class Image : FrameworkElement { }
 
     public class ListBoxItem : FrameworkElement { }
+
+    public class UserControl : FrameworkElement { }
 }
 
 namespace System.Windows.Controls.Primitives
@@ -36,4 +39,12 @@ namespace System.Windows.Controls.Primitives
     public class DragStartedEventArgs { }
 
     public delegate void DragStartedEventHandler(object sender, DragStartedEventArgs e);
+}
+
+namespace System.Windows.Markup
+{
+    public interface IStyleConnector
+    {
+        void Connect(int connectionId, object target);
+    }
 }
