@@ -46,11 +46,29 @@ namespace Alsarel
         private const string MyPicturesUrl = "https://pictures.vendor.example/";
         private const string MyAccountUrl = "https://pictures.vendor.example/account";
 
+        private INotificationsViewModel _notificationsViewModel;
+
+        /// <summary>
+        /// The app's notifications (one for the app), shown in the window's notifications popup.
+        /// </summary>
+        public INotificationsViewModel NotificationsViewModel
+        {
+            get { return _notificationsViewModel; }
+            set
+            {
+                if (_notificationsViewModel != value)
+                {
+                    _notificationsViewModel = value;
+                    OnPropertyChanged("NotificationsViewModel");
+                }
+            }
+        }
+
         #region window and library
 
         /// <summary>
-        /// Shows the library in this window. The main content (the app view and the activity
-        /// view) is made on first use, with this shell as its context.
+        /// Shows the library in this window. The main content (the app view, the activity view and
+        /// the notifications) is made on first use, with this shell as its context.
         /// </summary>
         public void LoadLibrary(ILibrary library)
         {
@@ -81,6 +99,10 @@ namespace Alsarel
                 ActivityViewModel = _container.Resolve<IActivityViewModel>();
                 ActivityViewModel.MyContext = this;
                 ((INotifyPropertyChanged)ActivityViewModel).PropertyChanged += ActivityViewModel_PropertyChanged;
+            }
+            if (NotificationsViewModel == null)
+            {
+                NotificationsViewModel = _container.Resolve<INotificationsViewModel>();
             }
         }
 

@@ -61,6 +61,8 @@ namespace Alsarel.Tests
             _container.RegisterType<IShellView, ShellView>();
             _container.RegisterType<IAppViewModel, AppContent>();
             _container.RegisterType<IActivityViewModel, Activities>();
+            _container.RegisterType<INotificationsViewModel, NotificationsViewModel>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<INotificationsView, NotificationsView>();
             _container.RegisterType<IAlbumViewModel, AlbumViewModel>();
             _container.RegisterType<IAlbumView, AlbumView>();
             _container.RegisterType<ISavePresetViewModel, SavePresetViewModel>();
@@ -350,6 +352,11 @@ namespace Alsarel.Tests
             public bool HasActivity { get; set; }
             public object MyContext { get; set; }
             public void Close() { }
+        }
+
+        private class NotificationsView : INotificationsView
+        {
+            public INotificationsViewModel ViewModel { get; set; }
         }
 
         private class AlbumView : IAlbumView
