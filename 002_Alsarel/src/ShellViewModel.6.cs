@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Shell;
-using Alsarel.UI;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Common.ViewModel.Export;
 using Alsarel.UI.App.Module.Common.ViewModel.Help;
