@@ -538,7 +538,7 @@ namespace Alsarel.UI.Models
             // The cast truncates, so 0.755 loads as 75, not 76.
             _Blend = (int)(_container.GetFloatProperty("colorCombineBlend") * 100.0f);
             // If the engine string is not a BlendMode name, TryParse writes the enum's default
-            // value, replacing the SourceOver initializer.
+            // value, replacing the field's initial value.
             Enum.TryParse(_container.GetStringProperty("colorCombineMode"), out _BlendingMode);
             _InvertMask = _container.GetBoolProperty("maskCombineInvert");
         }
