@@ -2128,6 +2128,8 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 			ExportCalibrationDataCommand.RaiseCanExecuteChanged();
             ExportXRawCommand.RaiseCanExecuteChanged();
             ExportAdjustableXRawCommand.RaiseCanExecuteChanged();
+            ExportTimelapseCommand.RaiseCanExecuteChanged();
+            ExportLenticularCommand.RaiseCanExecuteChanged();
 
 			RemoveCustomDepthMapCommand.RaiseCanExecuteChanged();
 			RatingsCommand.RaiseCanExecuteChanged();
@@ -2216,6 +2218,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
 		private void InsertPicsInAlbum(object[] pics, IPicture targetPicture, IAlbum currentAlbum)
 		{
+			// The dropped pictures go in before the picture they were dropped on.
+			IList<IPicture> picList = ToPicList(pics);
+			currentAlbum.InsertPictures(currentAlbum.Pictures.GetIndexOf(targetPicture), picList);
 		}
 
 		private void AddPicsToAlbum(object[] pics, IAlbum currentAlbum)
