@@ -32,7 +32,7 @@ namespace LFWrapper
 
         /// <summary>
         /// Looks again, now that the program is up: the camera is listed while its folder holds
-        /// pictures.
+        /// pictures, and shows them as they are now.
         /// </summary>
         public void OnAppInit()
         {
@@ -42,14 +42,16 @@ namespace LFWrapper
         void Refresh()
         {
             string folder = GetCameraFolder();
-            bool connected = folder != null && Directory.GetFiles(folder).Any(NGLibrary2.IsPictureFile);
-            if (connected && m_usbCameras.Count == 0)
-            {
-                m_usbCameras.Add(new NGUsbCamera(folder));
-            }
-            else if (!connected && m_usbCameras.Count > 0)
+            string[] pictures = folder == null ? new string[0] : Directory.GetFiles(folder).Where(NGLibrary2.IsPictureFile).ToArray();
+            NGUsbCamera camera = m_usbCameras.Count == 0 ? null : (NGUsbCamera)m_usbCameras[0];
+            if (camera != null && (pictures.Length == 0 || !camera.Shows(pictures)))
             {
                 m_usbCameras.Clear();
+                camera = null;
+            }
+            if (camera == null && pictures.Length > 0)
+            {
+                m_usbCameras.Add(new NGUsbCamera(folder));
             }
         }
 
@@ -63,7 +65,7 @@ namespace LFWrapper
             {
                 return null;
             }
-            folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
+            folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder));
             return Directory.Exists(folder) ? folder : null;
         }
     }
@@ -206,6 +208,17 @@ namespace LFWrapper
                     File.Delete(picture.Path);
                     picture.RemoveFromLibrary();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Whether the camera shows these picture files (or has not read its folder yet).
+        /// </summary>
+        internal bool Shows(IList<string> files)
+        {
+            lock (m_operations)
+            {
+                return m_library == null || new HashSet<string>(m_library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Select(picture => picture.Path)).SetEquals(files);
             }
         }
 

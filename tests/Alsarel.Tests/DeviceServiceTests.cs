@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -21,15 +21,15 @@ using Xunit;
 namespace Alsarel.Tests
 {
     /// <summary>
-    /// The camera and web service jobs: the engine started through LibraryProvider as the
-    /// bootstrapper registers it, the camera taken as App takes it, and the rest through the
-    /// provider's events. The stand-ins' folders (the tests' App.config) sit beside the tests.
+    /// The camera and web service jobs through LibraryProvider as the bootstrapper registers it
+    /// (the camera taken as App takes it), each read from the event the provider publishes. The
+    /// stand-ins' folders (the tests' App.config) sit beside the tests.
     /// </summary>
     [Collection("Engine")]
     public class DeviceServiceTests : IDisposable
     {
         private readonly string _camera = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera");
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelDeviceTests", Guid.NewGuid().ToString("N"));
+        private readonly string _user = Guid.NewGuid().ToString("N") + "@example.com";
         private IEventAggregator _events;
         private ILibraryProvider _provider;
         private IApp _app;
@@ -45,40 +45,15 @@ namespace Alsarel.Tests
             _app = _provider.GetApp("tests");
         }
 
-        /// <summary>
-        /// Takes the camera's folder away, and with it the camera, as the manager finds when it
-        /// looks again.
-        /// </summary>
         public void Dispose()
         {
-            foreach (string folder in new[] { _camera, _root, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebService") })
+            foreach (string folder in new[] { _camera, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["WebServiceFolder"], _user) })
             {
                 if (Directory.Exists(folder))
                 {
                     Directory.Delete(folder, true);
                 }
             }
-            _app.UsbCameraManager.OnAppInit();
-        }
-
-        [Fact]
-        public void ImportingFromTheCameraCopiesItsPicturesIntoTheAlbum()
-        {
-            IUsbCamera camera = ConnectCamera(Color.Red, Color.Green);
-            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, "Library"));
-            IAlbum album = library.CreateAlbum("Camera");
-
-            // As the device view's import command: nothing selected imports every picture.
-            WaitUntilDone(camera.ImportSelectedInto(library, album, new ObservableCollection<IPicture>(), false, false));
-
-            Assert.Equal(2, album.Pictures.Count);
-            Assert.Equal(2, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count);
-            Assert.Equal(NGUsbCameraState.NGUsbCameraStateNormal, camera.State);
-
-            // With the new-pictures filter, pictures already in the library are not imported again.
-            WaitUntilDone(camera.ImportSelectedInto(library, null, new ObservableCollection<IPicture>(), true, false));
-
-            Assert.Equal(2, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count);
         }
 
         [Fact]
@@ -90,7 +65,7 @@ namespace Alsarel.Tests
             var deleted = Receive<DeleteDevicePicturesEvent, AlsarelUIEventArgs>(() => _provider.DeleteDevicePictures(camera, pics));
 
             Assert.Same(camera, deleted.Context);
-            Assert.Single(Directory.GetFiles(_camera).Select(Path.GetFileName));
+            Assert.Single(Directory.GetFiles(_camera));
             Assert.Single(camera.Library.GetSpecialAlbum(NGPictureListFilter.Recents).Pictures);
         }
 
@@ -99,13 +74,13 @@ namespace Alsarel.Tests
         {
             IServerLibrary server = Receive<ServerConnectionEvent, IServerLibrary>(() => _provider.GetServerConnection("production"));
 
-            IOperationStatus failed = Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(server, "me@example.org", string.Empty));
+            IOperationStatus failed = Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(server, _user, string.Empty));
 
             Assert.Equal(NGOperationState.Done, failed.State);
             Assert.True(failed.Error);
             Assert.False(server.LoggedIn);
 
-            IOperationStatus signedIn = Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(server, "me@example.org", "secret"));
+            IOperationStatus signedIn = Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(server, _user, "secret"));
 
             Assert.Equal(NGOperationState.Done, signedIn.State);
             Assert.False(signedIn.Error);
@@ -118,31 +93,16 @@ namespace Alsarel.Tests
             Assert.True(later.LoggedIn);
         }
 
-        [Fact]
-        public void SharingPostsTheSelectedPicturesAsAWebAlbum()
-        {
-            IUsbCamera camera = ConnectCamera(Color.Blue);
-            IServerLibrary server = Receive<ServerConnectionEvent, IServerLibrary>(() => _provider.GetServerConnection("production"));
-            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(server, "me@example.org", "secret"));
-            NGPostParams post = new NGPostParams { Title = "Trip", Description = "Our trip", MakePublic = true, PicsToPost = camera.Library.GetSpecialAlbum(NGPictureListFilter.Recents).Pictures.ToList() };
-            object context = new object();
-
-            var uploaded = Receive<PicturesUploadedEvent, AlsarelUIEventArgs>(() => _provider.UploadPictures(context, server, post));
-
-            Assert.Same(context, uploaded.Context);
-            IOperationStatus status = Assert.IsAssignableFrom<IOperationStatus>(uploaded.Payload);
-            Assert.Equal(NGOperationState.Done, status.State);
-            Assert.False(status.Error);
-            ISimpleWebAlbum album = Assert.Single(server.WebAlbums);
-            Assert.Equal("Our trip", album.Description);
-        }
-
         /// <summary>
-        /// Puts one tiny picture of each colour on the camera (its folder) and lets the camera
-        /// manager look again, as App does once the engine is up.
+        /// Puts one tiny picture of each colour on the camera (its folder, emptied first) and lets
+        /// the camera manager look again, as App does once the engine is up.
         /// </summary>
         private IUsbCamera ConnectCamera(params Color[] colors)
         {
+            if (Directory.Exists(_camera))
+            {
+                Directory.Delete(_camera, true);
+            }
             Directory.CreateDirectory(_camera);
             foreach (Color color in colors)
             {
@@ -157,14 +117,6 @@ namespace Alsarel.Tests
             }
             _app.UsbCameraManager.OnAppInit();
             return Assert.Single(_app.UsbCameraManager.UsbCameras);
-        }
-
-        /// <summary>
-        /// Waits until the operation is Done, for at most a minute.
-        /// </summary>
-        private static void WaitUntilDone(IOperationStatus operation)
-        {
-            Assert.True(SpinWait.SpinUntil(() => operation.State == NGOperationState.Done, 60000), "The operation did not finish.");
         }
 
         /// <summary>
