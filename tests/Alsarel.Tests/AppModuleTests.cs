@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Configuration;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
-using System.Windows.Threading;
 using Strings = Alsarel.Resources.Common.Properties.Resources;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.View.Export;
@@ -22,16 +18,11 @@ using Alsarel.UI.App.Module.Common.ViewModel.Import;
 using Alsarel.UI.App.Module.Common.ViewModel.Share;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
-using Alsarel.UI.Images.Provider;
-using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
 using LFWrapper;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Regions;
-using NG.Player;
 using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace Alsarel.Tests
@@ -41,15 +32,36 @@ namespace Alsarel.Tests
     /// it. The views are played by stand-ins whose ShowView does what the user does in the dialog.
     /// </summary>
     [Collection("Engine")]
-    public class AppModuleTests : IDisposable
+    public class AppModuleTests : TestHost
     {
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelAppModuleTests", Guid.NewGuid().ToString("N"));
         private readonly string _user = Guid.NewGuid().ToString("N") + "@example.com";
-        private IUnityContainer _container;
-        private IEventAggregator _events;
-        private ILibraryProvider _provider;
-        private IAppModel _appModel;
-        private IApp _app;
+
+        /// <summary>
+        /// The view models as the app module registers them, and the main window's view as the
+        /// bootstrapper does; the dialogs a test drives are registered again by it with what its
+        /// user does.
+        /// </summary>
+        public AppModuleTests()
+        {
+            _container.RegisterType<IShellView, ShellView>();
+            _container.RegisterType<IAlertViewModel, AlertViewModel>();
+            _container.RegisterType<IActivityViewModel, ActivityViewModel>();
+            _container.RegisterType<INotificationsViewModel, NotificationsViewModel>();
+            _container.RegisterType<IExportImageViewModel, ExportImageViewModel>();
+            _container.RegisterType<IExportWarningViewModel, ExportWarningViewModel>();
+            _container.RegisterType<IImportImageViewModel, ImportImageViewModel>();
+            _container.RegisterType<IPictureMetadataViewModel, PictureMetadataViewModel>();
+            _container.RegisterType<ILoginViewModel, LoginViewModel>();
+            _container.RegisterType<IShareAlsarelViewModel, ShareAlsarelViewModel>();
+            _container.RegisterType<IShare500pxViewModel, Share500pxViewModel>();
+            _container.RegisterType<IAlertView, AlertView>();
+            _container.RegisterType<IActivityView, ActivityView>();
+            _container.RegisterType<INotificationsView, NotificationsView>();
+            _container.RegisterType<IExportWarningView, ExportWarningView>();
+            _container.RegisterType<ILoginView, LoginView>();
+            _container.RegisterType<IShareAlsarelView, ShareView>();
+            _container.RegisterType<IShare500pxView, Share500pxView>();
+        }
 
         /// <summary>
         /// The web service stand-in keeps the account's albums in the folder App.config names.
@@ -59,38 +71,35 @@ namespace Alsarel.Tests
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["WebServiceFolder"], _user); }
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            foreach (string folder in new[] { _root, AccountFolder })
+            base.Dispose();
+            if (Directory.Exists(AccountFolder))
             {
-                try
-                {
-                    Directory.Delete(folder, true);
-                }
-                catch (IOException)
-                {
-                }
+                Directory.Delete(AccountFolder, true);
             }
         }
 
         [Fact]
         public void ExportingTwoPicturesWritesTheChosenFiles()
         {
-            Start();
-            IList<IPicture> pics = ImportedAlbum("Export").Pictures.ToList();
+            IList<IPicture> pics = ImportedLibrary("Export").Albums.First().Pictures.ToList();
             string output = Directory.CreateDirectory(Path.Combine(_root, "Exported")).FullName;
-            View<IExportImageViewModel>.User = vm =>
+            _container.RegisterInstance<IExportImageView>(new ExportView
             {
-                var dialog = (ExportImageViewModel)vm;
-                dialog.SelectedExportType = dialog.ExportTypes[0];
-                dialog.FileLocation = output;
-                dialog.SelectedPrefixOption = PrefixOption.UsePrefix;
-                dialog.FilePrefix = "Trip";
-                dialog.OkCommand.Execute(null);
-            };
+                User = vm =>
+                {
+                    var dialog = (ExportImageViewModel)vm;
+                    dialog.SelectedExportType = dialog.ExportTypes[0];
+                    dialog.FileLocation = output;
+                    dialog.SelectedPrefixOption = PrefixOption.UsePrefix;
+                    dialog.FilePrefix = "Trip";
+                    dialog.OkCommand.Execute(null);
+                }
+            });
 
             IExportImageViewModel exportVM = _container.Resolve<IExportImageViewModel>();
-            exportVM.MyContext = new WindowModel();
+            exportVM.MyContext = new TestShell();
             exportVM.Export(pics);
 
             Assert.True(exportVM.ExportImages);
@@ -105,56 +114,84 @@ namespace Alsarel.Tests
         [Fact]
         public void ExportNeedsAFolder()
         {
-            Start();
-            IList<IPicture> pics = ImportedAlbum("NoFolder").Pictures.ToList();
+            IList<IPicture> pics = ImportedLibrary("NoFolder").Albums.First().Pictures.ToList();
             bool couldExport = true;
-            View<IExportImageViewModel>.User = vm =>
+            _container.RegisterInstance<IExportImageView>(new ExportView
             {
-                var dialog = (ExportImageViewModel)vm;
-                dialog.FileLocation = string.Empty;
-                dialog.FilePrefix = "Trip";
-                couldExport = dialog.OkCommand.CanExecute(null);
-                dialog.CancelCommand.Execute(null);
-            };
+                User = vm =>
+                {
+                    var dialog = (ExportImageViewModel)vm;
+                    dialog.FileLocation = string.Empty;
+                    dialog.FilePrefix = "Trip";
+                    couldExport = dialog.OkCommand.CanExecute(null);
+                    dialog.CancelCommand.Execute(null);
+                }
+            });
 
             IExportImageViewModel exportVM = _container.Resolve<IExportImageViewModel>();
-            exportVM.MyContext = new WindowModel();
+            exportVM.MyContext = new TestShell();
             exportVM.Export(pics);
 
             Assert.False(couldExport);
             Assert.False(exportVM.ExportImages);
         }
 
+        /// <summary>
+        /// Log in from the main window's menu through the login dialog, and out again. The web
+        /// service refuses an empty password as the dialog does.
+        /// </summary>
         [Fact]
-        public void SigningInNeedsAPasswordAndClosesTheDialog()
+        public void SigningInNeedsAPasswordAndSigningOutForgetsTheAccount()
         {
-            Start();
             Connect();
+            var shell = _container.Resolve<ShellViewModel>();
             var login = (LoginViewModel)_container.Resolve<ILoginViewModel>();
-            login.ShowLogin();
+            login.MyContext = shell;
+            shell.LoginCommand.Execute(null);
+            Assert.True(login.ShowView);
             login.EmailAddress = _user;
             login.ValidateTextChangeCommand.Execute(null);
             login.Password = string.Empty;
             Assert.False(login.SignInCommand.CanExecute(null));
+            IOperationStatus failed = Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, string.Empty));
+            Assert.Equal(NGOperationState.Done, failed.State);
+            Assert.True(failed.Error);
+            Assert.False(_appModel.ServerLibrary.LoggedIn);
 
             login.Password = "password1";
-            login.SignInCommand.Execute(null);
+            IOperationStatus signedIn = Receive<LoggingInEvent, IOperationStatus>(() => login.SignInCommand.Execute(null));
             PumpUntil(() => !login.ShowView);
 
+            Assert.Equal(NGOperationState.Done, signedIn.State);
+            Assert.False(signedIn.Error);
             Assert.True(_appModel.ServerLibrary.LoggedIn);
             Assert.False(login.LoggingIn);
             Assert.Equal(string.Empty, login.Password);
+
+            // App keeps the finished sign-in in the app model, and signs in with its token when
+            // it next connects.
+            _appModel.AuthenticationToken = _appModel.ServerLibrary.AuthenticationToken;
+            _appModel.LoggedIn = _appModel.ServerLibrary.LoggedIn;
+            IServerLibrary later = Receive<ServerConnectionEvent, IServerLibrary>(() => _provider.GetServerConnection("production"));
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithAuthenticationToken(later, _appModel.AuthenticationToken));
+            Assert.True(later.LoggedIn);
+
+            Assert.True(shell.SignOutCommand.CanExecute(null));
+            IServerLibrary signedOut = Receive<ServerConnectionEvent, IServerLibrary>(() => shell.SignOutCommand.Execute(null));
+            Assert.False(signedOut.LoggedIn);
+            Assert.False(_appModel.LoggedIn);
+            Assert.Equal(string.Empty, _appModel.AuthenticationToken);
+            Assert.True(shell.LoginCommand.CanExecute(null));
         }
 
         [Fact]
         public void SharingTwoPicturesPostsThemToANewWebAlbum()
         {
-            Start();
-            IList<IPicture> pics = ImportedAlbum("Share").Pictures.ToList();
+            IList<IPicture> pics = ImportedLibrary("Share").Albums.First().Pictures.ToList();
             Connect();
             Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
             bool closed = false;
-            View<IShareAlsarelViewModel>.Closed = () => closed = true;
+            _container.RegisterInstance<IShareAlsarelView>(new ShareView { Closed = () => closed = true });
             var share = (ShareAlsarelViewModel)_container.Resolve<IShareAlsarelViewModel>();
             share.MyContext = this;
 
@@ -175,8 +212,7 @@ namespace Alsarel.Tests
         [Fact]
         public void SharingTo500pxHoldsToTheAccountsUploadLimit()
         {
-            Start();
-            IList<IPicture> pics = ImportedAlbum("500px").Pictures.ToList();
+            IList<IPicture> pics = ImportedLibrary("500px").Albums.First().Pictures.ToList();
             Connect();
             Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
             _appModel.Token500px = "token";
@@ -217,8 +253,7 @@ namespace Alsarel.Tests
         [Fact]
         public void CancelingAPausedOperationEndsIt()
         {
-            Start();
-            IList<IPicture> pics = ImportedAlbum("Cancel").Pictures.ToList();
+            IList<IPicture> pics = ImportedLibrary("Cancel").Albums.First().Pictures.ToList();
             string output = Directory.CreateDirectory(Path.Combine(_root, "Canceled")).FullName;
             var activity = (ActivityViewModel)_container.Resolve<IActivityViewModel>();
             IOperationStatus operation = null;
@@ -248,20 +283,11 @@ namespace Alsarel.Tests
         [Fact]
         public void ANewNotificationRaisesItsAlert()
         {
-            Start();
-            var shellView = new ShellView();
-            _appModel.ActiveWindow = shellView;
+            // The main window answers the alerts raised for it.
+            var shell = _container.Resolve<ShellViewModel>();
+            _appModel.ActiveWindow = shell.View;
             var shown = new List<string>();
-            View<IAlertViewModel>.User = vm => shown.Add(vm.Caption + "|" + vm.Message);
-            // As the shell answers ShowAlertEvent for itself.
-            _events.GetEvent<ShowAlertEvent>().Subscribe(args =>
-            {
-                if (args.Context == shellView.ViewModel)
-                {
-                    IAlertViewModel alert = _container.Resolve<IAlertViewModel>();
-                    alert.ShowAlert(args.Payload as INotification);
-                }
-            }, ThreadOption.UIThread, true);
+            _container.RegisterInstance<IAlertView>(new AlertView { User = vm => shown.Add(vm.Caption + "|" + vm.Message) });
             var notifications = (NotificationsViewModel)_container.Resolve<INotificationsViewModel>();
             _events.GetEvent<AppUpdatedEvent>().Publish(null);
             PumpUntil(() => notifications.CurrentApp == _app);
@@ -282,21 +308,19 @@ namespace Alsarel.Tests
         [Fact]
         public void ImportingTheChosenFilesFillsANewAlbum()
         {
-            Start();
             ILibrary library = NewLibrary("ImportFiles");
-            string[] files = Pictures("Chosen", Color.Red, Color.Green).Select(f =>
+            string[] files = LightFieldPictures("Chosen", Color.Red, Color.Green);
+            _container.RegisterInstance<IImportImageView>(new ImportView
             {
-                File.Move(f, Path.ChangeExtension(f, ".lfp"));
-                return Path.ChangeExtension(f, ".lfp");
-            }).ToArray();
-            View<IImportImageViewModel>.User = vm =>
-            {
-                // What the file picker leaves behind for "Import files".
-                vm.ImportParams = UIImportType.Files;
-                vm.Files = files.ToList();
-                vm.InputDirectory = Path.GetDirectoryName(files[0]);
-                ((ImportImageViewModel)vm).OkCommand.Execute(null);
-            };
+                User = vm =>
+                {
+                    // What the file picker leaves behind for "Import files".
+                    vm.ImportParams = UIImportType.Files;
+                    vm.Files = files.ToList();
+                    vm.InputDirectory = Path.GetDirectoryName(files[0]);
+                    ((ImportImageViewModel)vm).OkCommand.Execute(null);
+                }
+            });
 
             IImportImageViewModel importVM = _container.Resolve<IImportImageViewModel>();
             importVM.MyContext = this;
@@ -314,12 +338,11 @@ namespace Alsarel.Tests
         [Fact]
         public void PictureMetadataShowsAndCopiesThePicturesData()
         {
-            Start();
-            IPicture pic = ImportedAlbum("Meta").Pictures.First();
+            IPicture pic = ImportedLibrary("Meta").Albums.First().Pictures.First();
             string profile = Path.Combine(_root, "Profiles", "sRGB.icc");
-            var metadata = (PictureMetadataViewModel)_container.Resolve<IPictureMetadataViewModel>();
             int shown = 0;
-            View<IPictureMetadataViewModel>.User = vm => shown++;
+            _container.RegisterInstance<IPictureMetadataView>(new MetadataView { User = vm => shown++ });
+            var metadata = (PictureMetadataViewModel)_container.Resolve<IPictureMetadataViewModel>();
 
             metadata.ShowMeta(pic, profile);
             metadata.CopyToClipboardCommand.Execute(null);
@@ -331,53 +354,6 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
-        /// Builds the provider and the view models as the bootstrapper and the app module register
-        /// them, on this thread, which plays the UI thread.
-        /// </summary>
-        private void Start()
-        {
-            View<IAlertViewModel>.User = null;
-            View<IExportImageViewModel>.User = null;
-            View<IImportImageViewModel>.User = null;
-            View<IPictureMetadataViewModel>.User = null;
-            View<IShareAlsarelViewModel>.Closed = null;
-            _container = new UnityContainer();
-            _container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            _container.RegisterType<IRegionManager, RegionManager>();
-            _container.RegisterType<ILibraryProvider, LibraryProvider>(new ContainerControlledLifetimeManager());
-            _container.RegisterType<ILibraryService, LibraryService>(new ContainerControlledLifetimeManager());
-            _container.RegisterInstance<IAppSettings>(new Settings());
-            _container.RegisterType<IAppModel, AppModel>(new ContainerControlledLifetimeManager());
-            _container.RegisterType<IAlertViewModel, AlertViewModel>();
-            _container.RegisterType<IActivityViewModel, ActivityViewModel>();
-            _container.RegisterType<INotificationsViewModel, NotificationsViewModel>();
-            _container.RegisterType<IExportImageViewModel, ExportImageViewModel>();
-            _container.RegisterType<IExportWarningViewModel, ExportWarningViewModel>();
-            _container.RegisterType<IImportImageViewModel, ImportImageViewModel>();
-            _container.RegisterType<IPictureMetadataViewModel, PictureMetadataViewModel>();
-            _container.RegisterType<ILoginViewModel, LoginViewModel>();
-            _container.RegisterType<IShareAlsarelViewModel, ShareAlsarelViewModel>();
-            _container.RegisterType<IShare500pxViewModel, Share500pxViewModel>();
-            _container.RegisterType<IAlertView, AlertView>();
-            _container.RegisterType<IActivityView, ActivityView>();
-            _container.RegisterType<INotificationsView, NotificationsView>();
-            _container.RegisterType<IExportImageView, ExportView>();
-            _container.RegisterType<IExportWarningView, ExportWarningView>();
-            _container.RegisterType<IImportImageView, ImportView>();
-            _container.RegisterType<IPictureMetadataView, MetadataView>();
-            _container.RegisterType<ILoginView, LoginView>();
-            _container.RegisterType<IShareAlsarelView, ShareView>();
-            _container.RegisterType<IShare500pxView, Share500pxView>();
-
-            _events = _container.Resolve<IEventAggregator>();
-            _provider = _container.Resolve<ILibraryProvider>();
-            _app = _provider.GetApp("tests");
-            _appModel = _container.Resolve<IAppModel>();
-            _appModel.CurrentAppInstance = _app;
-            Directory.CreateDirectory(_root);
-        }
-
-        /// <summary>
         /// Connects to the web service's endpoint as App does at start, keeping the connection in
         /// the app model.
         /// </summary>
@@ -386,191 +362,23 @@ namespace Alsarel.Tests
             _appModel.ServerLibrary = Receive<ServerConnectionEvent, IServerLibrary>(() => _provider.GetServerConnection("production"));
         }
 
-        /// <summary>
-        /// Runs the job and pumps the dispatcher until TEvent comes, for at most a minute.
-        /// </summary>
-        private TPayload Receive<TEvent, TPayload>(Action job) where TEvent : CompositePresentationEvent<TPayload>, new()
-        {
-            bool received = false;
-            TPayload payload = default(TPayload);
-            _events.GetEvent<TEvent>().Subscribe(p => { received = true; payload = p; }, ThreadOption.UIThread, true);
-            job();
-            PumpUntil(() => received);
-            return payload;
-        }
+        private class ActivityView : DialogView<IActivityViewModel>, IActivityView { }
+        private class ExportView : DialogView<IExportImageViewModel>, IExportImageView { }
+        private class ExportWarningView : DialogView<IExportWarningViewModel>, IExportWarningView { }
+        private class ImportView : DialogView<IImportImageViewModel>, IImportImageView { }
+        private class MetadataView : DialogView<IPictureMetadataViewModel>, IPictureMetadataView { }
 
-        private static void PumpUntil(Func<bool> done)
-        {
-            DateTime end = DateTime.UtcNow.AddMinutes(1);
-            while (!done() && DateTime.UtcNow < end)
-            {
-                Pump();
-                Thread.Sleep(10);
-            }
-            Assert.True(done());
-        }
-
-        /// <summary>
-        /// Runs what is queued on this thread's dispatcher.
-        /// </summary>
-        private static void Pump()
-        {
-            var frame = new DispatcherFrame();
-            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
-            Dispatcher.PushFrame(frame);
-        }
-
-        private ILibrary NewLibrary(string name)
-        {
-            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name));
-            library.CreateAlbum("Trip");
-            return library;
-        }
-
-        /// <summary>
-        /// The album "Trip" of a new library, with a red and a green picture imported.
-        /// </summary>
-        private IAlbum ImportedAlbum(string name)
-        {
-            ILibrary library = NewLibrary(name);
-            string[] files = Pictures(name, Color.Red, Color.Green);
-            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files, library.Albums.First()));
-            return library.Albums.First();
-        }
-
-        private string[] Pictures(string folder, params Color[] colors)
-        {
-            string dir = Directory.CreateDirectory(Path.Combine(_root, "Source", folder)).FullName;
-            return colors.Select(color =>
-            {
-                string path = Path.Combine(dir, color.Name + ".jpg");
-                using (var bitmap = new Bitmap(8, 6))
-                {
-                    using (Graphics g = Graphics.FromImage(bitmap))
-                    {
-                        g.Clear(color);
-                    }
-                    bitmap.Save(path, ImageFormat.Jpeg);
-                }
-                return path;
-            }).ToArray();
-        }
-
-        /// <summary>
-        /// A dialog view: showing it runs what the test's user does in it; every view of a kind
-        /// shares that user.
-        /// </summary>
-        private class View<TViewModel>
-        {
-            public static Action<TViewModel> User;
-            public static Action Closed;
-
-            public TViewModel ViewModel { get; set; }
-
-            public bool ShowView(object context)
-            {
-                if (User != null)
-                {
-                    User(ViewModel);
-                }
-                return true;
-            }
-
-            public bool ShowView(object context, bool useLargeDialog)
-            {
-                return ShowView(context);
-            }
-
-            public void CloseView()
-            {
-                if (Closed != null)
-                {
-                    Closed();
-                }
-            }
-        }
-
-        private class AlertView : View<IAlertViewModel>, IAlertView { }
-        private class ActivityView : View<IActivityViewModel>, IActivityView { }
-        private class NotificationsView : View<INotificationsViewModel>, INotificationsView { }
-        private class ExportView : View<IExportImageViewModel>, IExportImageView { }
-        private class ExportWarningView : View<IExportWarningViewModel>, IExportWarningView { }
-        private class ImportView : View<IImportImageViewModel>, IImportImageView { }
-        private class MetadataView : View<IPictureMetadataViewModel>, IPictureMetadataView { }
-
-        private class LoginView : View<ILoginViewModel>, ILoginView
+        private class LoginView : DialogView<ILoginViewModel>, ILoginView
         {
             public bool LoginFacebook(string facebookLoginUri) { return false; }
         }
 
-        private class Share500pxView : View<IShare500pxViewModel>, IShare500pxView { }
+        private class Share500pxView : DialogView<IShare500pxViewModel>, IShare500pxView { }
 
-        private class ShareView : View<IShareAlsarelViewModel>, IShareAlsarelView
+        private class ShareView : DialogView<IShareAlsarelViewModel>, IShareAlsarelView
         {
             public void UpdateHelpText(bool bShouldShow) { }
             public string GetNewWebStoryName() { return "Trip story"; }
-        }
-
-        private class ShellView : IShellView
-        {
-            public IShellViewModel ViewModel { get; set; }
-            public void CloseView() { }
-            public void ShowView() { }
-            public void ShowLink(string url) { }
-        }
-
-        /// <summary>
-        /// The window an export dialog works for (an album window in the program).
-        /// </summary>
-        private class WindowModel : IWindowModel
-        {
-            public object CurrentContext { get; set; }
-            public ILibrary CurrentLibrary { get; set; }
-            public IObservableNativeCollection<IPicture> Pictures { get; set; }
-            public bool ShowingRatings { get; set; }
-            public bool ShowingDepthScore { get; set; }
-            public bool ShowingPSIcons { get; set; }
-            public string ColorProfile { get; set; }
-            public bool IsInternalBuild { get; set; }
-            public AppMode SelectedAppMode { get; set; }
-        }
-
-        /// <summary>
-        /// The user settings store, in memory.
-        /// </summary>
-        private class Settings : IAppSettings
-        {
-            public string LastLibraryPath { get; set; }
-            public string AuthToken { get; set; }
-            public bool MakePostPublic { get; set; }
-            public bool ShareToFacebook { get; set; }
-            public ObservableCollection<string> RecentLibraries { get; set; }
-            public byte[] AvatarData { get; set; }
-            public NGPictureListSortOrder FilteredAlbumSortOrder { get; set; }
-            public NGPictureListSortOrder AllAlbumsSortOrder { get; set; }
-            public bool IsNewFilterOn { get; set; }
-            public bool DeletePicturesAfterImport { get; set; }
-            public bool ProcessPicturesAfterImport { get; set; }
-            public bool AutoCheckForSoftwareUpdate { get; set; }
-            public bool AutoCheckForCameraUpdate { get; set; }
-            public bool IsFTU { get; set; }
-            public string LastImportFolder { get; set; }
-            public string LastOpenLibraryFolder { get; set; }
-            public string LastExportFolder { get; set; }
-            public int AlbumThumbZoom { get; set; }
-            public List<string> FirmwareSkipList { get; set; }
-            public bool InitiallyShowEDOF { get; set; }
-            public bool ShowingRatings { get; set; }
-            public bool ShowingDepthScore { get; set; }
-            public bool ShowingPSIcons { get; set; }
-            public string WebAlbumsSortField { get; set; }
-            public bool WebAlbumsSortAscending { get; set; }
-            public bool EnableGPUProcessing { get; set; }
-            public NGPlayerQuality PictureQuality { get; set; }
-            public AdjustmentsSaved AdjustmentSelections { get; set; }
-            public bool LenticularAntiAliasImages { get; set; }
-            public int LenticularNumberOfFrames { get; set; }
-            public UIExportType LastExportType { get; set; }
         }
     }
 }

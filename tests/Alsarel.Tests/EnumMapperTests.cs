@@ -4,12 +4,13 @@ using Xunit;
 namespace Alsarel.Tests
 {
     /// <summary>
-    /// EnumMapper pairs the names shown in the depth-effect pickers with the engine values.
+    /// EnumMapper pairs the names shown in the depth-effect pickers, and the names the depth-effect
+    /// data is stored under, with the engine values.
     /// </summary>
     public class EnumMapperTests
     {
         [Fact]
-        public void PickerNamesMapToTheirValuesAndBack()
+        public void PickerAndDepthFxDataNamesMapToTheirValuesAndBack()
         {
             Assert.Equal(BlendMode.on, EnumMapper.MappedBlendMode(EnumMapper.BlendModes[0]));
             Assert.Equal(BlendMode.vividLight, EnumMapper.MappedBlendMode(EnumMapper.BlendModes[10]));
@@ -20,11 +21,8 @@ namespace Alsarel.Tests
             Assert.Equal(FilterEffectType.Hue, EnumMapper.MappedFilterEffectType(EnumMapper.FilterEffectTypes[4]));
             Assert.Equal(InputChannelOption.Green, EnumMapper.MappedInputChannelOption(EnumMapper.InputChannelOptions[2]));
             Assert.Equal(EnumMapper.FilterMaskTypes[2], EnumMapper.MapFilterMaskType(FilterMaskType.Shape3D));
-        }
 
-        [Fact]
-        public void DepthFxDataNamesAreTheInverseOfTheTypes()
-        {
+            // The data names are the inverse of the types, and tell masks from effects.
             foreach (FilterMaskType mask in new[] { FilterMaskType.Depth, FilterMaskType.Shape2D, FilterMaskType.Shape3D })
             {
                 string name = EnumMapper.TypedDepthFxData(mask);

@@ -1,26 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Configuration;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Windows.Threading;
+using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Common.Interfaces;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Module.Common.ViewModel;
-using Alsarel.UI.Images.Provider;
-using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
-using LFWrapper;
-using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace Alsarel.Tests
@@ -31,44 +25,31 @@ namespace Alsarel.Tests
     /// stand-ins that act as the user would.
     /// </summary>
     [Collection("Engine")]
-    public class ImagesModuleTests : IDisposable
+    public class ImagesModuleTests : TestHost
     {
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelImagesTests", Guid.NewGuid().ToString("N"));
-        private readonly IUnityContainer _container = new UnityContainer();
-        private readonly Shell _shell = new Shell();
-        private readonly IEventAggregator _events = new EventAggregator();
-        private readonly ILibraryProvider _provider;
+        private readonly string _camera = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["UsbCameraFolder"]);
+        private readonly TestShell _shell = new TestShell();
         private readonly ILibrary _library;
         private readonly IAlbum _album;
 
         public ImagesModuleTests()
         {
-            _container.RegisterInstance<IEventAggregator>(_events);
-            _container.RegisterType<IRegionManager, RegionManager>();
-            _container.RegisterType<ILibraryProvider, LibraryProvider>(new ContainerControlledLifetimeManager());
-            _container.RegisterType<ILibraryService, LibraryService>(new ContainerControlledLifetimeManager());
-            _container.RegisterInstance<IAppSettings>(new Settings());
-            _container.RegisterType<IAppModel, AppModel>(new ContainerControlledLifetimeManager());
             _container.RegisterType<IAlbumViewModel, AlbumViewModel>();
             _container.RegisterType<IPicturesViewModel, PicturesViewModel>();
             _container.RegisterType<IAlbumView, GridView>();
             _container.RegisterType<IPicturesView, GridView>();
-            _provider = _container.Resolve<ILibraryProvider>();
-            IApp app = _provider.GetApp("tests");
-            Directory.CreateDirectory(_root);
-            _library = app.LibraryManager.CreateNewLibrary(Path.Combine(_root, "Images"));
-            _album = _library.CreateAlbum("Trip");
+            _container.RegisterType<IAlertViewModel, AlertViewModel>();
+            _library = NewLibrary("Images");
+            _album = _library.Albums.First();
             _shell.CurrentLibrary = _library;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            try
+            base.Dispose();
+            if (Directory.Exists(_camera))
             {
-                Directory.Delete(_root, true);
-            }
-            catch (IOException)
-            {
+                Directory.Delete(_camera, true);
             }
         }
 
@@ -82,7 +63,7 @@ namespace Alsarel.Tests
             panel.MyContext = _shell;
 
             Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _events.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = "All" }));
-            PumpUntil(() => _shell.Pictures != null && _shell.Pictures.Count == 2, () => { });
+            PumpUntil(() => _shell.Pictures != null && _shell.Pictures.Count == 2);
             var list = Assert.IsAssignableFrom<IPicturesViewModel>(_shell.CurrentContext);
             Assert.Same(list.View, panel.CurrentImagesPanelView);
 
@@ -92,7 +73,7 @@ namespace Alsarel.Tests
             Assert.Equal(new[] { pics[0] }, _shell.Pictures);
 
             Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _events.GetEvent<GoBackEvent>().Publish(new AlsarelUIEventArgs { Context = _shell }));
-            PumpUntil(() => _shell.Pictures.Count == 2, () => { });
+            PumpUntil(() => _shell.Pictures.Count == 2);
             Assert.Same(list, _shell.CurrentContext);
             Assert.Same(list.View, panel.CurrentImagesPanelView);
             Assert.Equal("All", list.CurrentFilter);
@@ -146,9 +127,9 @@ namespace Alsarel.Tests
         {
             IAlbum second = _library.CreateAlbum("Second");
             var view = new EventsView();
-            var alert = new Alert();
-            _container.RegisterInstance<IAlertViewModel>(alert);
-            var events = new EventsViewModel(_events, new RegionManager(), _container, view, _container.Resolve<IAppModel>(), _provider);
+            var alert = new AlertView();
+            _container.RegisterInstance<IAlertView>(alert);
+            var events = new EventsViewModel(_events, new RegionManager(), _container, view, _appModel, _provider);
             events.MyContext = _shell;
             var cover = new AlbumCover { CurrentAlbum = second };
             events.CurrentAlbumCover = cover;
@@ -162,12 +143,12 @@ namespace Alsarel.Tests
             Assert.StartsWith("Trip", second.Name);
             Assert.Equal(1, _library.Albums.Count(a => a.Name == "Trip"));
 
-            alert.Answer = false;
+            alert.Answer(false);
             events.DeleteAlbumCommand.Execute(null);
-            Assert.Equal(AlertButton.YesNo, alert.AlertButtons);
+            Assert.Equal(AlertButton.YesNo, alert.ViewModel.AlertButtons);
             Assert.Contains(second, _library.Albums);
 
-            alert.Answer = true;
+            alert.Answer(true);
             Receive<AlbumRemovedEvent, ObservableCollection<IAlbum>>(() => events.DeleteAlbumCommand.Execute(null));
             Assert.DoesNotContain(second, _library.Albums);
             Assert.Contains(_album, _library.Albums);
@@ -209,17 +190,9 @@ namespace Alsarel.Tests
         [Fact]
         public void DeviceImportsTheSelectedCameraPictures()
         {
-            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera");
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-            Pictures(folder, Color.Red, Color.Green, Color.Blue);
-            IUsbCameraManager cameras = _provider.GetApp("tests").UsbCameraManager;
-            cameras.OnAppInit();
-            IUsbCamera camera = Assert.Single(cameras.UsbCameras);
+            IUsbCamera camera = ConnectCamera(Color.Red, Color.Green, Color.Blue);
             var view = new DeviceView();
-            var device = new DeviceViewModel(_events, new RegionManager(), _container, view, _container.Resolve<IAppModel>(), _provider);
+            var device = new DeviceViewModel(_events, new RegionManager(), _container, view, _appModel, _provider);
             device.MyContext = _shell;
             device.CurrentDevice = camera;
             Assert.Equal(3, device.CurrentPictures.Count);
@@ -231,10 +204,30 @@ namespace Alsarel.Tests
             IAlbum album = Assert.IsAssignableFrom<IAlbum>(switched.Payload);
             Assert.Equal("From camera", album.Name);
             Assert.Contains(album, _library.Albums);
-            PumpUntil(() => album.Pictures.Count == 2 && camera.State == NGUsbCameraState.NGUsbCameraStateNormal, () => { });
+            PumpUntil(() => album.Pictures.Count == 2 && camera.State == NGUsbCameraState.NGUsbCameraStateNormal);
             Assert.Equal(2, _library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count);
             Assert.True(view.Cleared);
             Assert.Null(device.ImportAlbumName);
+        }
+
+        [Fact]
+        public void DeviceDeletesTheSelectedCameraPicturesWhenConfirmed()
+        {
+            IUsbCamera camera = ConnectCamera(Color.Red, Color.Green);
+            var alert = new AlertView();
+            alert.Answer(true);
+            _container.RegisterInstance<IAlertView>(alert);
+            var device = new DeviceViewModel(_events, new RegionManager(), _container, new DeviceView(), _appModel, _provider);
+            device.MyContext = _shell;
+            device.CurrentDevice = camera;
+            device.UpdateSelectionCommand.Execute(device.CurrentPictures.Take(1).ToList());
+
+            var deleted = Receive<DeleteDevicePicturesEvent, AlsarelUIEventArgs>(() => device.DeleteCommand.Execute(null));
+
+            Assert.Equal(AlertButton.YesNo, alert.ViewModel.AlertButtons);
+            Assert.Same(camera, deleted.Context);
+            Assert.Single(Directory.GetFiles(_camera));
+            Assert.Single(camera.Library.GetSpecialAlbum(NGPictureListFilter.Recents).Pictures);
         }
 
         private static IEnumerable<string> Ids(IEnumerable<IPicture> pictures)
@@ -244,105 +237,22 @@ namespace Alsarel.Tests
 
         private List<IPicture> ImportPictures(params Color[] colors)
         {
-            string[] files = Pictures(Path.Combine(_root, "Source"), colors);
-            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(_library, files, _album));
-            return _album.Pictures.ToList();
+            return Import(_library, _album, Pictures("Images", colors));
         }
 
         /// <summary>
-        /// One tiny picture of each colour, in the folder.
+        /// Puts one tiny picture of each colour on the camera (the folder App.config names, emptied
+        /// first) and lets the camera manager look again, as App does once the engine is up.
         /// </summary>
-        private static string[] Pictures(string dir, params Color[] colors)
+        private IUsbCamera ConnectCamera(params Color[] colors)
         {
-            Directory.CreateDirectory(dir);
-            return colors.Select(color =>
+            if (Directory.Exists(_camera))
             {
-                string path = Path.Combine(dir, color.Name + ".jpg");
-                using (var bitmap = new Bitmap(8, 6))
-                {
-                    using (Graphics g = Graphics.FromImage(bitmap))
-                    {
-                        g.Clear(color);
-                    }
-                    bitmap.Save(path, ImageFormat.Jpeg);
-                }
-                return path;
-            }).ToArray();
-        }
-
-        /// <summary>
-        /// Runs the job and pumps the dispatcher until TEvent comes, for at most a minute.
-        /// </summary>
-        private TPayload Receive<TEvent, TPayload>(Action job) where TEvent : CompositePresentationEvent<TPayload>, new()
-        {
-            bool received = false;
-            TPayload payload = default(TPayload);
-            _events.GetEvent<TEvent>().Subscribe(p => { received = true; payload = p; }, ThreadOption.UIThread, true);
-            PumpUntil(() => received, job);
-            return payload;
-        }
-
-        private static void PumpUntil(Func<bool> done, Action job)
-        {
-            DateTime end = DateTime.Now.AddMinutes(1);
-            job();
-            while (!done() && DateTime.Now < end)
-            {
-                var frame = new DispatcherFrame();
-                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
-                Dispatcher.PushFrame(frame);
-                Thread.Sleep(10);
+                Directory.Delete(_camera, true);
             }
-            Assert.True(done(), "The job did not finish.");
-        }
-
-        /// <summary>
-        /// The window the panels work for: its library, picture list, selection and current view.
-        /// </summary>
-        private class Shell : IShellViewModel, IWindowModel
-        {
-            public IShellView View { get; set; }
-            public ObservableCollection<IPicture> SelectedPics { get; set; }
-            public ObservableCollection<IAlbum> SelectedAlbums { get; set; }
-            public IObservableNativeCollection<IPicture> Pictures { get; set; }
-            public IList<ModelBase> SelectedFxData { get; set; }
-            public bool CanUndo { get; set; }
-            public bool CanRedo { get; set; }
-            public bool CanUndoDfx { get; set; }
-            public bool CanRedoDfx { get; set; }
-            public object CurrentContext { get; set; }
-            public ILibrary CurrentLibrary { get; set; }
-            public bool AppInitializing { get; set; }
-            public bool LibraryLoadFailed { get; set; }
-            public bool ShowingRatings { get; set; }
-            public bool ShowingDepthScore { get; set; }
-            public bool ShowingPSIcons { get; set; }
-            public string ColorProfile { get; set; }
-            public bool IsInternalBuild { get; set; }
-            public AppMode SelectedAppMode { get; set; }
-            public void LoadLibrary(ILibrary library) { }
-            public void CloseAlbumView(IAlbumWindowViewModel albumWindowViewModel) { }
-            public void SelectAll() { }
-            public void SetActiveWindow() { }
-            public void MigrateDB(string migrationPath) { }
-            public bool HandlePicker(bool isOn) { return false; }
-            public bool CanHandlePicker() { return false; }
-            public bool IsDepthEditorContext() { return false; }
-            public bool IsCropContext() { return false; }
-            public bool IsDepthFXContext() { return false; }
-        }
-
-        /// <summary>
-        /// A thumbnail grid of an album or of a smart list.
-        /// </summary>
-        private class GridView : IAlbumView, IPicturesView
-        {
-            public IAlbumViewModel ViewModel { get; set; }
-            IPicturesViewModel IPicturesView.ViewModel { get; set; }
-            public void SelectAll() { }
-            public void UnSelectAll() { }
-            public void ShowPicture(IPicture currentPicture) { }
-            public void UpdateThumbs() { }
+            Pictures(_camera, colors);
+            _app.UsbCameraManager.OnAppInit();
+            return Assert.Single(_app.UsbCameraManager.UsbCameras);
         }
 
         /// <summary>
@@ -374,69 +284,6 @@ namespace Alsarel.Tests
             public void SelectAll() { }
             public void UnSelectAll() { }
             public void ClearAlbumField() { Cleared = true; }
-        }
-
-        /// <summary>
-        /// The alert dialog, answered with Answer.
-        /// </summary>
-        private class Alert : IAlertViewModel
-        {
-            public bool Answer;
-            public object MyContext { get; set; }
-            public string Caption { get; set; }
-            public string Message { get; set; }
-            public string SubMessage { get; set; }
-            public string Link { get; set; }
-            public string LinkText { get; set; }
-            public AlertButton AlertButtons { get; set; }
-            public bool SelectResult { get; set; }
-            public string ActionText { get; set; }
-            public object ActionToPublish { get; set; }
-            public AlsarelUIEventArgs ActionArgs { get; set; }
-            public string AlternateActionText { get; set; }
-            public object AlternateActionToPublish { get; set; }
-            public AlsarelUIEventArgs AlternateActionArgs { get; set; }
-            public void ShowAlert() { SelectResult = Answer; }
-            public void ShowAlert(bool useLargeDialog) { SelectResult = Answer; }
-            public void ShowAlert(INotification notification) { SelectResult = Answer; }
-        }
-
-        /// <summary>
-        /// The user settings store App hands the app model, kept in memory.
-        /// </summary>
-        private class Settings : IAppSettings
-        {
-            public string LastLibraryPath { get; set; }
-            public string AuthToken { get; set; }
-            public bool MakePostPublic { get; set; }
-            public bool ShareToFacebook { get; set; }
-            public ObservableCollection<string> RecentLibraries { get; set; }
-            public byte[] AvatarData { get; set; }
-            public NGPictureListSortOrder FilteredAlbumSortOrder { get; set; }
-            public NGPictureListSortOrder AllAlbumsSortOrder { get; set; }
-            public bool IsNewFilterOn { get; set; }
-            public bool DeletePicturesAfterImport { get; set; }
-            public bool ProcessPicturesAfterImport { get; set; }
-            public bool AutoCheckForSoftwareUpdate { get; set; }
-            public bool AutoCheckForCameraUpdate { get; set; }
-            public bool IsFTU { get; set; }
-            public string LastImportFolder { get; set; }
-            public string LastOpenLibraryFolder { get; set; }
-            public string LastExportFolder { get; set; }
-            public int AlbumThumbZoom { get; set; }
-            public List<string> FirmwareSkipList { get; set; }
-            public bool InitiallyShowEDOF { get; set; }
-            public bool ShowingRatings { get; set; }
-            public bool ShowingDepthScore { get; set; }
-            public bool ShowingPSIcons { get; set; }
-            public string WebAlbumsSortField { get; set; }
-            public bool WebAlbumsSortAscending { get; set; }
-            public bool EnableGPUProcessing { get; set; }
-            public NG.Player.NGPlayerQuality PictureQuality { get; set; }
-            public AdjustmentsSaved AdjustmentSelections { get; set; }
-            public bool LenticularAntiAliasImages { get; set; }
-            public int LenticularNumberOfFrames { get; set; }
-            public UIExportType LastExportType { get; set; }
         }
     }
 }

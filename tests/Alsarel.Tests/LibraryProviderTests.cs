@@ -1,70 +1,43 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Windows.Threading;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Provider;
-using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
-using LFWrapper;
-using Microsoft.Practices.Prism.Events;
-using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace Alsarel.Tests
 {
     /// <summary>
     /// The library jobs through LibraryProvider as the bootstrapper registers it, each read from the
-    /// event it publishes back on the calling (UI) thread.
+    /// event it publishes back on the calling (UI) thread; then albums, pictures and lists through
+    /// the library it hands out, as the view models use them.
     /// </summary>
     [Collection("Engine")]
-    public partial class LibraryProviderTests : IDisposable
+    public class LibraryProviderTests : TestHost
     {
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelProviderTests", Guid.NewGuid().ToString("N"));
         private readonly object _context = new object();
-        private IEventAggregator _events;
-        private ILibraryProvider _provider;
-        private IApp _app;
-        private Exception _appException;
-        private DispatcherFrame _frame;
-
-        public void Dispose()
-        {
-            try
-            {
-                Directory.Delete(_root, true);
-            }
-            catch (IOException)
-            {
-            }
-        }
 
         [Fact]
-        public void OpeningALibraryPublishesItForTheCaller()
+        public void FirstStartOpensTheEmptyDefaultFolderAsALibrary()
         {
-            Start();
-            string path = NewLibrary("Open").Path;
+            string path = Directory.CreateDirectory(Path.Combine(_root, "Default")).FullName;
 
-            var opened = Receive<LibraryOpenedEvent, AlsarelUIEventArgs>(() => _provider.OpenLibrary(_context, path));
+            IApp app = Receive<AppInitializedEvent, IApp>(() => _provider.InitializeApp(path, "tests"));
 
-            Assert.Same(_context, opened.Context);
-            ILibrary library = Assert.IsAssignableFrom<ILibrary>(opened.Payload);
-            Assert.Equal(path, library.Path);
-            Assert.Contains(library.Albums, a => a.Name == "Trip");
+            Assert.Contains(app.LibraryManager.Libraries, l => l.Path == path);
+            Assert.True(app.LibraryManager.LibraryExists(path));
+            Assert.Equal(NGVersionCompatibility.kLibCompatible, app.LibraryManager.GetVersionState(path));
         }
 
         [Fact]
         public void CreatingALibraryPublishesItOrTheFailure()
         {
-            Start();
-
             var created = Receive<LibraryCreatedEvent, AlsarelUIEventArgs>(() => _provider.CreateLibrary(_context, Path.Combine(_root, "New")));
 
             Assert.Same(_context, created.Context);
@@ -79,9 +52,61 @@ namespace Alsarel.Tests
         }
 
         [Fact]
+        public void ALibraryReopensWithItsAlbumsPicturesAndMarks()
+        {
+            ILibrary library = ImportedLibrary("Reopen");
+            IAlbum album = library.Albums.First();
+            album.Name = "Summer";
+            IPicture red = album.Pictures.First(p => p.Name == "Red");
+            IPicture green = album.Pictures.First(p => p.Name == "Green");
+            red.Rating = -1;
+            green.Rating = 4;
+            green.FlagStatus = true;
+            IViewParameters view = green.ViewParameters;
+            view.exposure = 1.5f;
+            green.ViewParameters = view;
+
+            _provider.Shutdown();
+            Start();
+            var opened = Receive<LibraryOpenedEvent, AlsarelUIEventArgs>(() => _provider.OpenLibrary(_context, library.Path));
+
+            Assert.Same(_context, opened.Context);
+            ILibrary reopened = Assert.IsAssignableFrom<ILibrary>(opened.Payload);
+            Assert.NotSame(library, reopened);
+            Assert.Equal(library.Path, reopened.Path);
+            IAlbum summer = Assert.Single(reopened.Albums);
+            Assert.Equal("Summer", summer.Name);
+            Assert.Equal(new[] { "Red", "Green" }, summer.Pictures.Select(p => p.Name));
+            Assert.Equal(-1, summer.Pictures[0].Rating);
+            Assert.Equal(4, summer.Pictures[1].Rating);
+            Assert.True(summer.Pictures[1].FlagStatus);
+            Assert.False(summer.Pictures[0].FlagStatus);
+            Assert.Equal(1.5f, summer.Pictures[1].ViewParameters.exposure);
+        }
+
+        [Fact]
+        public void AlbumNamesStayUniqueThroughCreateRenameAndRemove()
+        {
+            ILibrary library = NewLibrary("Albums");
+
+            IAlbum second = library.CreateAlbum("Trip");
+            IAlbum third = library.CreateAlbum("trip");
+            Assert.Equal(new[] { "Trip", "Trip-copy", "trip-copy2" }, library.Albums.Select(a => a.Name));
+
+            // Renaming to a name in use: the album view asks the library for a unique one.
+            third.Name = "Trip";
+            library.GetUniqueName(third);
+            Assert.Equal("Trip-copy2", third.Name);
+
+            var removed = Receive<AlbumRemovedEvent, ObservableCollection<IAlbum>>(() => _provider.RemoveAlbums(library, new ObservableCollection<IAlbum> { second }));
+            Assert.Same(second, removed.Single());
+            Assert.Equal(new[] { "Trip", "Trip-copy2" }, library.Albums.Select(a => a.Name));
+            Assert.Equal("Trip-copy", library.GetUniqueAlbumName("Trip"));
+        }
+
+        [Fact]
         public void ImportingPicturesFillsTheAlbum()
         {
-            Start();
             ILibrary library = NewLibrary("Import");
             IAlbum album = library.Albums.First();
             IAlbum folderAlbum = library.CreateAlbum("Folder");
@@ -97,22 +122,65 @@ namespace Alsarel.Tests
         }
 
         [Fact]
-        public void LoadingAListPublishesItsPicturesForTheCaller()
+        public void AlbumPicturesAreAddedMovedAndRemovedInOrder()
         {
-            Start();
-            ILibrary library = ImportedLibrary("Load");
+            ILibrary library = NewLibrary("Order");
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, Pictures("Order", Color.Red, Color.Green, Color.Blue), null));
+            IList<IPicture> all = library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.OrderBy(p => p.Name).ToList();
+            IAlbum album = library.CreateAlbum("Ordered");
+            var service = new LibraryService();
 
-            // "All" is what the shell's show-all command asks for.
-            var loaded = Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _provider.GetPictures(_context, library, "All"));
+            service.AddPictures(album, all);
+            service.AddPictures(album, all.Take(1).ToList());
+            Assert.Equal(new[] { "Blue", "Green", "Red" }, album.Pictures.Select(p => p.Name));
 
-            Assert.Same(_context, loaded.Context);
-            Assert.Equal(2, Assert.IsAssignableFrom<IPictureList>(loaded.Payload).Pictures.Count);
+            service.MovePictures(album, all.Skip(2).ToList(), 0);
+            Assert.Equal(new[] { "Red", "Blue", "Green" }, album.Pictures.Select(p => p.Name));
+
+            Receive<AlbumPictureRemovedEvent, IAlbum>(() => _provider.RemoveAlbumPicture(album, all[0]));
+            Assert.Equal(new[] { "Red", "Green" }, album.Pictures.Select(p => p.Name));
+            Assert.Equal(3, library.GetSpecialAlbum(NGPictureListFilter.All).PictureCount);
+        }
+
+        /// <summary>
+        /// Each list as the provider loads it for the caller ("All" is what the shell's show-all
+        /// command asks for).
+        /// </summary>
+        [Fact]
+        public void EachSmartListHoldsWhatItsFilterSays()
+        {
+            ILibrary library = NewLibrary("Lists");
+            string[] files = Pictures("Lists", Color.Red, Color.Green, Color.Blue);
+            File.SetLastWriteTime(files[2], DateTime.Now.AddMonths(-2));
+            string broken = Path.Combine(Path.GetDirectoryName(files[0]), "Broken.lfp");
+            File.WriteAllBytes(broken, new byte[] { 1, 2, 3 });
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files.Concat(new[] { broken }).ToArray(), null));
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, Pictures("Later", Color.Black), null));
+            Func<string, IPicture> picture = name => library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Single(p => p.Name == name);
+            picture("Red").Rating = -1;
+            picture("Green").FlagStatus = true;
+            Receive<ImagesShiftedEvent, IList<IPicture>>(() => _provider.ProcessForParallax(new[] { picture("Blue") }));
+
+            Func<string, string[]> list = filter =>
+            {
+                var loaded = Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _provider.GetPictures(_context, library, filter));
+                Assert.Same(_context, loaded.Context);
+                return Assert.IsAssignableFrom<IPictureList>(loaded.Payload).Pictures.Select(p => p.Name).OrderBy(n => n).ToArray();
+            };
+            Assert.Equal(new[] { "Black", "Blue", "Broken", "Green", "Red" }, list("All"));
+            Assert.Equal(new[] { "Red" }, list("Rejected"));
+            Assert.Equal(new[] { "Green" }, list("Flagged"));
+            Assert.Equal(new[] { "Blue" }, list("PerspectiveShiftExists"));
+            Assert.Equal(new[] { "Black" }, list("LastImported"));
+            Assert.Equal(new[] { "Black", "Broken", "Green", "Red" }, list("LastWeek"));
+            Assert.Equal(new[] { "Black", "Broken", "Green", "Red" }, list("LastMonth"));
+            Assert.Equal(new[] { "Broken" }, list("Unprocessed"));
+            Assert.DoesNotContain("Red", library.GetSpecialAlbum(NGPictureListFilter.All).FilterBy(NGPictureListFilter.Approved).Pictures.Select(p => p.Name));
         }
 
         [Fact]
         public void DeletingPicturesRemovesThemFromTheLibrary()
         {
-            Start();
             ILibrary library = ImportedLibrary("Delete");
             IAlbum album = library.Albums.First();
             List<IPicture> pics = album.Pictures.Take(1).ToList();
@@ -126,106 +194,35 @@ namespace Alsarel.Tests
         }
 
         [Fact]
-        public void ExportingPicturesWritesOneFilePerName()
+        public void BackupCopiesTheLibraryFileAndRestoresItWhenItBreaks()
         {
+            ILibrary library = ImportedLibrary("Backup");
+            string file = Path.Combine(library.Path, "library.json");
+
+            _provider.BackupLibrary(library.Path, true);
+            string backup = Assert.Single(Directory.GetFiles(Path.Combine(library.Path, "Backups")));
+            Assert.Equal(File.ReadAllText(file), File.ReadAllText(backup));
+
+            _provider.Shutdown();
+            File.WriteAllText(file, "{ broken");
             Start();
-            ILibrary library = ImportedLibrary("Export");
-            List<IPicture> pics = library.Albums.First().Pictures.ToList();
-            string output = Directory.CreateDirectory(Path.Combine(_root, "Exported")).FullName;
-
-            Receive<PicturesExportedEvent, object>(() => _provider.ExportPictures(pics, output, "Trip", NGExportType.RefocusedJpeg, ExportWarningOption.OverwriteExistingFiles, new List<string> { "Trip", "Trip-1" }));
-
-            Assert.Equal(new[] { "Trip", "Trip-1" }, Directory.GetFiles(output).Select(Path.GetFileNameWithoutExtension).OrderBy(n => n));
+            Assert.Equal(NGVersionCompatibility.kLibRecoverable, _app.LibraryManager.GetVersionState(library.Path));
+            ILibrary restored = (ILibrary)Receive<LibraryOpenedEvent, AlsarelUIEventArgs>(() => _provider.OpenLibrary(_context, library.Path)).Payload;
+            Assert.Equal(2, restored.Albums.Single().PictureCount);
         }
 
-        /// <summary>
-        /// Builds the provider as the bootstrapper's container does, on this thread, which then plays
-        /// the UI thread: the aggregator delivers UIThread events through its dispatcher.
-        /// </summary>
-        private void Start()
+        [Fact]
+        public void AFolderOfOtherFilesIsNoLibraryAndALibraryIsNotMadeTwice()
         {
-            IUnityContainer container = new UnityContainer();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterType<ILibraryProvider, LibraryProvider>(new ContainerControlledLifetimeManager());
-            container.RegisterType<ILibraryService, LibraryService>(new ContainerControlledLifetimeManager());
-            _events = container.Resolve<IEventAggregator>();
-            _provider = container.Resolve<ILibraryProvider>();
-            _events.GetEvent<AppExceptionEvent>().Subscribe(OnAppException, ThreadOption.UIThread, true);
-            _app = _provider.GetApp("tests");
-            Assert.True(_appException == null, "The engine does not start: " + _appException);
-            Directory.CreateDirectory(_root);
-        }
+            string folder = Directory.CreateDirectory(Path.Combine(_root, "Documents")).FullName;
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "notes");
+            string library = NewLibrary("Twice").Path;
 
-        private void OnAppException(Exception e)
-        {
-            _appException = e;
-            if (_frame != null)
-            {
-                _frame.Continue = false;
-            }
-        }
-
-        /// <summary>
-        /// Runs the job and pumps the dispatcher until TEvent comes, or AppExceptionEvent, for at
-        /// most a minute.
-        /// </summary>
-        private TPayload Receive<TEvent, TPayload>(Action job) where TEvent : CompositePresentationEvent<TPayload>, new()
-        {
-            var frame = _frame = new DispatcherFrame();
-            _appException = null;
-            bool received = false;
-            TPayload payload = default(TPayload);
-            _events.GetEvent<TEvent>().Subscribe(p => { received = true; payload = p; frame.Continue = false; }, ThreadOption.UIThread, true);
-            Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
-            using (new Timer(s => dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false)), null, 60000, Timeout.Infinite))
-            {
-                job();
-                if (!received)
-                {
-                    Dispatcher.PushFrame(frame);
-                }
-            }
-            Assert.True(received, typeof(TEvent).Name + " was not published. " + _appException);
-            return payload;
-        }
-
-        /// <summary>
-        /// A library made by the engine, with the album "Trip".
-        /// </summary>
-        private ILibrary NewLibrary(string name)
-        {
-            ILibrary library = _app.LibraryManager.CreateNewLibrary(Path.Combine(_root, name));
-            library.CreateAlbum("Trip");
-            return library;
-        }
-
-        private ILibrary ImportedLibrary(string name)
-        {
-            ILibrary library = NewLibrary(name);
-            string[] files = Pictures(name, Color.Red, Color.Green);
-            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files, library.Albums.First()));
-            return library;
-        }
-
-        /// <summary>
-        /// One tiny picture of each colour, in a folder of its own.
-        /// </summary>
-        private string[] Pictures(string folder, params Color[] colors)
-        {
-            string dir = Directory.CreateDirectory(Path.Combine(_root, "Source", folder)).FullName;
-            return colors.Select(color =>
-            {
-                string path = Path.Combine(dir, color.Name + ".jpg");
-                using (var bitmap = new Bitmap(8, 6))
-                {
-                    using (Graphics g = Graphics.FromImage(bitmap))
-                    {
-                        g.Clear(color);
-                    }
-                    bitmap.Save(path, ImageFormat.Jpeg);
-                }
-                return path;
-            }).ToArray();
+            Assert.Equal(NGVersionCompatibility.kLibNotALibrary, _app.LibraryManager.GetVersionState(folder));
+            Assert.False(_app.LibraryManager.LibraryExists(folder));
+            Assert.ThrowsAny<IOException>(() => _app.LibraryManager.CreateNewLibrary(library));
+            Assert.Equal(folder, Receive<LibraryOpenedFailureEvent, AlsarelUIEventArgs>(() => _provider.OpenLibrary(_context, folder)).Payload);
+            Assert.True(File.Exists(Path.Combine(folder, "notes.txt")));
         }
     }
 }

@@ -1,32 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Windows.Threading;
 using Alsarel.UI;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Module.Common.ViewModel;
-using Alsarel.UI.Images.Provider;
-using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.ModePanel.Module.Common.Presets;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
 using Alsarel.UI.Models;
-using LFWrapper;
-using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using NG.Player;
 using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace Alsarel.Tests
@@ -37,39 +27,15 @@ namespace Alsarel.Tests
     /// the user would.
     /// </summary>
     [Collection("Engine")]
-    public class ModePanelTests : IDisposable
+    public class ModePanelTests : TestHost
     {
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelModePanelTests", Guid.NewGuid().ToString("N"));
-        private readonly IUnityContainer _container = new UnityContainer();
         private readonly TestShell _shell = new TestShell();
-        private IEventAggregator _events;
-        private ILibraryProvider _provider;
-        private ILibrary _library;
+        private readonly ILibrary _library;
 
         public ModePanelTests()
         {
-            _events = new EventAggregator();
-            _container.RegisterInstance<IEventAggregator>(_events);
-            _container.RegisterType<IRegionManager, RegionManager>();
-            _container.RegisterType<ILibraryProvider, LibraryProvider>(new ContainerControlledLifetimeManager());
-            _container.RegisterType<ILibraryService, LibraryService>(new ContainerControlledLifetimeManager());
-            _provider = _container.Resolve<ILibraryProvider>();
-            IApp app = _provider.GetApp("tests");
-            Directory.CreateDirectory(_root);
-            _library = app.LibraryManager.CreateNewLibrary(Path.Combine(_root, "ModePanel"));
-            _library.CreateAlbum("Trip");
+            _library = NewLibrary("ModePanel");
             _shell.CurrentLibrary = _library;
-        }
-
-        public void Dispose()
-        {
-            try
-            {
-                Directory.Delete(_root, true);
-            }
-            catch (IOException)
-            {
-            }
         }
 
         [Fact]
@@ -81,10 +47,31 @@ namespace Alsarel.Tests
             vp.contrast = 20;
             pics[0].ViewParameters = vp;
 
-            var saveView = new SavePresetView();
-            var selectView = new SelectPresetView();
-            _container.RegisterInstance<ISavePresetView>(saveView);
-            _container.RegisterInstance<ISelectPresetView>(selectView);
+            string title = string.Empty;
+            List<string> listed = null;
+            // The save dialog: the user types the title, ticks every adjustment and saves when the
+            // dialog lets him, else cancels.
+            _container.RegisterInstance<ISavePresetView>(new SavePresetView
+            {
+                User = vm =>
+                {
+                    var save = (SavePresetViewModel)vm;
+                    save.Title = title;
+                    save.ToggleSelectAllCommand.Execute(null);
+                    (save.SaveCommand.CanExecute(null) ? save.SaveCommand : save.CancelCommand).Execute(null);
+                }
+            });
+            // The select dialog: the user picks the preset named title from the list.
+            _container.RegisterInstance<ISelectPresetView>(new SelectPresetView
+            {
+                User = vm =>
+                {
+                    var select = (SelectPresetViewModel)vm;
+                    listed = select.Presets.Select(p => p.Name).ToList();
+                    select.SelectedPreset = select.Presets.First(p => p.Name == title);
+                    select.SelectCommand.Execute(null);
+                }
+            });
             _container.RegisterType<ISavePresetViewModel, SavePresetViewModel>();
             _container.RegisterType<ISelectPresetViewModel, SelectPresetViewModel>();
             _container.RegisterInstance<IAdjustmentsView>(new AdjustmentsView());
@@ -95,25 +82,22 @@ namespace Alsarel.Tests
             adjustments.SetContext(_shell);
 
             // An empty name cannot be saved; the user can only cancel.
-            saveView.Title = string.Empty;
             adjustments.SavePresetCommand.Execute(null);
             Assert.DoesNotContain(AdjustmentPresets.Presets, p => p.Name == string.Empty);
 
-            string name = "Bright " + Guid.NewGuid().ToString("N");
-            saveView.Title = name;
+            string name = title = "Bright " + Guid.NewGuid().ToString("N");
             adjustments.SavePresetCommand.Execute(null);
             // A name that is taken replaces the earlier preset.
             adjustments.SavePresetCommand.Execute(null);
             Assert.Single(AdjustmentPresets.Presets, p => p.Name == name);
 
             Select(pics[1]);
-            selectView.Choose = name;
             // The provider redraws the picture with its new adjustments.
             bool redrawn = false;
             pics[1].PropertyChanged += (s, e) => redrawn |= e.PropertyName == "ThumbName";
             PumpUntil(() => redrawn, () => adjustments.LoadPresetCommand.Execute(null));
 
-            Assert.Contains(name, selectView.Listed);
+            Assert.Contains(name, listed);
             Assert.Equal(1.5f, pics[1].ViewParameters.exposure);
             Assert.Equal(20, pics[1].ViewParameters.contrast);
         }
@@ -139,12 +123,12 @@ namespace Alsarel.Tests
             Assert.StartsWith("Trip", album.Name);
             Assert.Equal(1, _library.Albums.Count(a => a.Name == "Trip"));
 
-            alert.Answer = false;
+            alert.Answer(false);
             library.DeleteAlbumCommand.Execute(null);
             Assert.Equal(AlertButton.YesNo, alert.ViewModel.AlertButtons);
             Assert.Contains(album, _library.Albums);
 
-            alert.Answer = true;
+            alert.Answer(true);
             Receive<AlbumRemovedEvent, ObservableCollection<IAlbum>>(() => library.DeleteAlbumCommand.Execute(null));
             Assert.DoesNotContain(album, _library.Albums);
             Assert.True(view.AllAlbumsSelected);
@@ -229,12 +213,10 @@ namespace Alsarel.Tests
         /// </summary>
         private ImagePanelController StartImagePanel()
         {
-            _container.RegisterInstance<IAppModel>(new AppModel(new Settings()));
-            _container.RegisterInstance<IPicturesView>(new PicturesView());
+            _container.RegisterType<IPicturesView, GridView>();
             _container.RegisterType<IPicturesViewModel, PicturesViewModel>();
             _container.RegisterInstance<IPictureView>(new PictureView());
             _container.RegisterType<IPictureViewModel, PictureViewModel>();
-            _container.RegisterType<IDepthFXSessionInfo, DepthFXSessionInfo>(new ContainerControlledLifetimeManager());
             var panel = _container.Resolve<ImagePanelController>();
             panel.MyContext = _shell;
             return panel;
@@ -254,180 +236,14 @@ namespace Alsarel.Tests
 
         private List<IPicture> ImportPictures(params Color[] colors)
         {
-            string dir = Directory.CreateDirectory(Path.Combine(_root, "Source")).FullName;
-            string[] files = colors.Select(color =>
-            {
-                // A light-field file carrying a JPEG preview, so the picture can be adjusted.
-                string path = Path.Combine(dir, color.Name + ".lfp");
-                using (var bitmap = new Bitmap(8, 6))
-                {
-                    using (Graphics g = Graphics.FromImage(bitmap))
-                    {
-                        g.Clear(color);
-                    }
-                    bitmap.Save(path, ImageFormat.Jpeg);
-                }
-                return path;
-            }).ToArray();
-            IAlbum album = _library.Albums.First();
-            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(_library, files, album));
-            return album.Pictures.ToList();
+            return Import(_library, _library.Albums.First(), LightFieldPictures("ModePanel", colors));
         }
 
-        /// <summary>
-        /// Runs the job and pumps the dispatcher until TEvent comes, for at most a minute.
-        /// </summary>
-        private TPayload Receive<TEvent, TPayload>(Action job) where TEvent : CompositePresentationEvent<TPayload>, new()
-        {
-            bool received = false;
-            TPayload payload = default(TPayload);
-            _events.GetEvent<TEvent>().Subscribe(p => { received = true; payload = p; }, ThreadOption.UIThread, true);
-            PumpUntil(() => received, job);
-            return payload;
-        }
-
-        private static void PumpUntil(Func<bool> done, Action job)
-        {
-            DateTime end = DateTime.Now.AddMinutes(1);
-            job();
-            while (!done() && DateTime.Now < end)
-            {
-                var frame = new DispatcherFrame();
-                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
-                Dispatcher.PushFrame(frame);
-                Thread.Sleep(10);
-            }
-            Assert.True(done(), "The job did not finish.");
-        }
-
-        /// <summary>
-        /// The window the panels work for: its selection and current context.
-        /// </summary>
-        private class TestShell : IShellViewModel, IWindowModel, INotifyPropertyChanged
-        {
-            public event PropertyChangedEventHandler PropertyChanged;
-            public IShellView View { get; set; }
-            public ObservableCollection<IPicture> SelectedPics { get; set; } = new ObservableCollection<IPicture>();
-            public ObservableCollection<IAlbum> SelectedAlbums { get; set; }
-            public IObservableNativeCollection<IPicture> Pictures { get; set; }
-            public IList<ModelBase> SelectedFxData { get; set; }
-            public bool CanUndo { get; set; }
-            public bool CanRedo { get; set; }
-            public bool CanUndoDfx { get; set; }
-            public bool CanRedoDfx { get; set; }
-            public object CurrentContext { get; set; }
-            public ILibrary CurrentLibrary { get; set; }
-            public bool AppInitializing { get; set; }
-            public bool LibraryLoadFailed { get; set; }
-            public bool ShowingRatings { get; set; }
-            public bool ShowingDepthScore { get; set; }
-            public bool ShowingPSIcons { get; set; }
-            public string ColorProfile { get; set; }
-            public bool IsInternalBuild { get; set; }
-            public AppMode SelectedAppMode { get; set; }
-            public void LoadLibrary(ILibrary library) { }
-            public void CloseAlbumView(IAlbumWindowViewModel albumWindowViewModel) { }
-            public void SelectAll() { }
-            public void SetActiveWindow() { }
-            public void MigrateDB(string migrationPath) { }
-            public bool HandlePicker(bool isOn) { return false; }
-            public bool CanHandlePicker() { return false; }
-            public bool IsDepthEditorContext() { return false; }
-            public bool IsCropContext() { return false; }
-            public bool IsDepthFXContext() { return false; }
-        }
-
-        /// <summary>
-        /// The save dialog: the user types Title, ticks every adjustment and saves when the
-        /// dialog lets him, else cancels.
-        /// </summary>
-        private class SavePresetView : ISavePresetView
-        {
-            public string Title;
-            public ISavePresetViewModel ViewModel { get; set; }
-            public void CloseView() { }
-            public bool ShowView(object context)
-            {
-                var vm = (SavePresetViewModel)ViewModel;
-                vm.Title = Title;
-                vm.ToggleSelectAllCommand.Execute(null);
-                if (vm.SaveCommand.CanExecute(null))
-                    vm.SaveCommand.Execute(null);
-                else
-                    vm.CancelCommand.Execute(null);
-                return true;
-            }
-        }
-
-        /// <summary>
-        /// The select dialog: the user picks the preset named Choose from the list.
-        /// </summary>
-        private class SelectPresetView : ISelectPresetView
-        {
-            public string Choose;
-            public List<string> Listed;
-            public ISelectPresetViewModel ViewModel { get; set; }
-            public void CloseView() { }
-            public bool ShowView(object context)
-            {
-                var vm = (SelectPresetViewModel)ViewModel;
-                Listed = vm.Presets.Select(p => p.Name).ToList();
-                vm.SelectedPreset = vm.Presets.First(p => p.Name == Choose);
-                vm.SelectCommand.Execute(null);
-                return true;
-            }
-        }
-
-        private class PicturesView : IPicturesView
-        {
-            public IPicturesViewModel ViewModel { get; set; }
-            public void SelectAll() { }
-            public void UnSelectAll() { }
-            public void ShowPicture(IPicture currentPicture) { }
-            public void UpdateThumbs() { }
-        }
+        private class SelectPresetView : DialogView<ISelectPresetViewModel>, ISelectPresetView { }
 
         private class FiltersView : IFiltersView
         {
             public IFiltersViewModel ViewModel { get; set; }
-        }
-
-        /// <summary>
-        /// The user settings, kept in memory.
-        /// </summary>
-        private class Settings : IAppSettings
-        {
-            public string LastLibraryPath { get; set; }
-            public string AuthToken { get; set; }
-            public bool MakePostPublic { get; set; }
-            public bool ShareToFacebook { get; set; }
-            public ObservableCollection<string> RecentLibraries { get; set; }
-            public byte[] AvatarData { get; set; }
-            public NGPictureListSortOrder FilteredAlbumSortOrder { get; set; }
-            public NGPictureListSortOrder AllAlbumsSortOrder { get; set; }
-            public bool IsNewFilterOn { get; set; }
-            public bool DeletePicturesAfterImport { get; set; }
-            public bool ProcessPicturesAfterImport { get; set; }
-            public bool AutoCheckForSoftwareUpdate { get; set; }
-            public bool AutoCheckForCameraUpdate { get; set; }
-            public bool IsFTU { get; set; }
-            public string LastImportFolder { get; set; }
-            public string LastOpenLibraryFolder { get; set; }
-            public string LastExportFolder { get; set; }
-            public int AlbumThumbZoom { get; set; }
-            public List<string> FirmwareSkipList { get; set; }
-            public bool InitiallyShowEDOF { get; set; }
-            public bool ShowingRatings { get; set; }
-            public bool ShowingDepthScore { get; set; }
-            public bool ShowingPSIcons { get; set; }
-            public string WebAlbumsSortField { get; set; }
-            public bool WebAlbumsSortAscending { get; set; }
-            public bool EnableGPUProcessing { get; set; }
-            public NGPlayerQuality PictureQuality { get; set; }
-            public AdjustmentsSaved AdjustmentSelections { get; set; }
-            public bool LenticularAntiAliasImages { get; set; }
-            public int LenticularNumberOfFrames { get; set; }
-            public UIExportType LastExportType { get; set; }
         }
 
         private class PictureView : IPictureView
@@ -536,23 +352,6 @@ namespace Alsarel.Tests
             }
             public void InitiateWebAlbumRename(IWebAlbum album) { }
             public void ShowAlbum(IAlbum album) { Shown = album; }
-        }
-
-        /// <summary>
-        /// The alert dialog, answered with Answer.
-        /// </summary>
-        private class AlertView : IAlertView
-        {
-            public bool Answer;
-            public IAlertViewModel ViewModel { get; set; }
-            public void CloseView() { }
-            public bool ShowView(object context) { return ShowView(context, false); }
-            public bool ShowView(object context, bool useLargeDialog)
-            {
-                var vm = (AlertViewModel)ViewModel;
-                (Answer ? vm.OKCommand : vm.CancelCommand).Execute(null);
-                return true;
-            }
         }
     }
 }

@@ -2,26 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Windows.Threading;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Common.ViewModel.Help;
-using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Module.Common.ViewModel;
-using Alsarel.UI.Images.Provider;
 using Alsarel.UI.Images.Provider.Common;
-using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
 using Alsarel.UI.Models;
-using LFWrapper;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
@@ -36,13 +30,8 @@ namespace Alsarel.Tests
     /// plays the UI thread; the views are stand-ins that act as the user would.
     /// </summary>
     [Collection("Engine")]
-    public class ProgramTests : IDisposable
+    public class ProgramTests : TestHost
     {
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "AlsarelProgramTests", Guid.NewGuid().ToString("N"));
-        private readonly IUnityContainer _container = new UnityContainer();
-        private readonly IEventAggregator _events = new EventAggregator();
-        private readonly IAppModel _appModel;
-        private readonly ILibraryProvider _provider;
         private readonly ShellViewModel _shell;
 
         /// <summary>
@@ -51,12 +40,6 @@ namespace Alsarel.Tests
         /// </summary>
         public ProgramTests()
         {
-            _container.RegisterInstance<IEventAggregator>(_events);
-            _container.RegisterType<IRegionManager, RegionManager>();
-            _container.RegisterType<ILibraryProvider, LibraryProvider>(new ContainerControlledLifetimeManager());
-            _container.RegisterType<ILibraryService, LibraryService>(new ContainerControlledLifetimeManager());
-            _container.RegisterType<IAppModel, AppModel>(new ContainerControlledLifetimeManager());
-            _container.RegisterInstance<IAppSettings>(new App.AppSettings());
             _container.RegisterType<IShellViewModel, ShellViewModel>();
             _container.RegisterType<IShellView, ShellView>();
             _container.RegisterType<IAppViewModel, AppContent>();
@@ -64,28 +47,12 @@ namespace Alsarel.Tests
             _container.RegisterType<INotificationsViewModel, NotificationsViewModel>(new ContainerControlledLifetimeManager());
             _container.RegisterType<INotificationsView, NotificationsView>();
             _container.RegisterType<IAlbumViewModel, AlbumViewModel>();
-            _container.RegisterType<IAlbumView, AlbumView>();
+            _container.RegisterType<IAlbumView, GridView>();
             _container.RegisterType<ISavePresetViewModel, SavePresetViewModel>();
-            _container.RegisterType<ISavePresetView, SavePresetView>();
-            _provider = _container.Resolve<ILibraryProvider>();
-            _appModel = _container.Resolve<IAppModel>();
             // As App.StartupContainer keeps them, for the library checks App makes for the shell.
             typeof(App).GetField("_container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, _container);
             typeof(App).GetField("_appModel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, _appModel);
-            _appModel.CurrentAppInstance = _provider.GetApp("tests");
             _shell = (ShellViewModel)_container.Resolve<IShellViewModel>();
-            Directory.CreateDirectory(_root);
-        }
-
-        public void Dispose()
-        {
-            try
-            {
-                Directory.Delete(_root, true);
-            }
-            catch (IOException)
-            {
-            }
         }
 
         /// <summary>
@@ -104,7 +71,7 @@ namespace Alsarel.Tests
             try
             {
                 var start = (Start)program.CreateInstanceAndUnwrap(typeof(Start).Assembly.FullName, typeof(Start).FullName);
-//M
+                Assert.Equal(new[] { "ImagesModule", "ModePanelModule", "AppModule" }, start.Modules());
                 Assert.Empty(start.Unregistered());
             }
             finally
@@ -116,7 +83,7 @@ namespace Alsarel.Tests
         [Fact]
         public void RecentLibraryOpensInTheWindowAndComesFirstInTheRecentList()
         {
-            string path = _appModel.CurrentAppInstance.LibraryManager.CreateNewLibrary(Path.Combine(_root, "Recent")).Path;
+            string path = NewLibrary("Recent").Path;
             string other = Path.Combine(_root, "Other");
             _appModel.RecentLibraries = new ObservableCollection<string> { other, path };
             // The start found no library to show, so the one opened replaces it in this window.
@@ -139,10 +106,10 @@ namespace Alsarel.Tests
         [Fact]
         public void CopiedPicturesArePastedIntoAnotherAlbumAndDuplicatedInTheirOwn()
         {
-            ILibrary library = NewLibrary("Paste");
-            IAlbum trip = library.CreateAlbum("Trip");
+            ILibrary library = _shell.CurrentLibrary = NewLibrary("Paste");
+            IAlbum trip = library.Albums.First();
             IAlbum other = library.CreateAlbum("Other");
-            List<IPicture> pics = Import(library, trip, Color.Red, Color.Green);
+            List<IPicture> pics = Import(library, trip, Pictures("Paste", Color.Red, Color.Green));
 
             Select(Album(trip), pics);
             _shell.CopySelectionsCommand.Execute(null);
@@ -162,13 +129,23 @@ namespace Alsarel.Tests
         [Fact]
         public void CopiedAdjustmentsArePastedOntoTheSelectedPictures()
         {
-            ILibrary library = NewLibrary("Adjust");
-            IAlbum trip = library.CreateAlbum("Trip");
-            List<IPicture> pics = Import(library, trip, Color.Red, Color.Blue);
+            ILibrary library = _shell.CurrentLibrary = NewLibrary("Adjust");
+            IAlbum trip = library.Albums.First();
+            List<IPicture> pics = Import(library, trip, Pictures("Adjust", Color.Red, Color.Blue));
             IViewParameters vp = pics[0].ViewParameters;
             vp.exposure = 1.5f;
             vp.contrast = 20;
             pics[0].ViewParameters = vp;
+
+            // The copy-adjustments dialog: the user keeps every adjustment and confirms.
+            _container.RegisterInstance<ISavePresetView>(new SavePresetView
+            {
+                User = vm =>
+                {
+                    ((SavePresetViewModel)vm).ToggleSelectAllCommand.Execute(null);
+                    ((SavePresetViewModel)vm).SaveCommand.Execute(null);
+                }
+            });
 
             IAlbumViewModel album = Album(trip);
             Select(album, pics.Take(1));
@@ -187,13 +164,6 @@ namespace Alsarel.Tests
             Assert.Equal(20, pics[1].ViewParameters.contrast);
         }
 
-        private ILibrary NewLibrary(string name)
-        {
-            ILibrary library = _appModel.CurrentAppInstance.LibraryManager.CreateNewLibrary(Path.Combine(_root, name));
-            _shell.CurrentLibrary = library;
-            return library;
-        }
-
         private IAlbumViewModel Album(IAlbum album)
         {
             IAlbumViewModel albumVm = _container.Resolve<IAlbumViewModel>();
@@ -206,40 +176,6 @@ namespace Alsarel.Tests
         {
             _shell.CurrentContext = album;
             _events.GetEvent<SelectedPicsChangedEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = new ObservableCollection<IPicture>(pics) });
-        }
-
-        private List<IPicture> Import(ILibrary library, IAlbum album, params Color[] colors)
-        {
-            string dir = Directory.CreateDirectory(Path.Combine(_root, "Source", album.Name)).FullName;
-            string[] files = colors.Select(color =>
-            {
-                string file = Path.Combine(dir, color.Name + ".jpg");
-                using (var bitmap = new Bitmap(8, 6))
-                {
-                    using (Graphics g = Graphics.FromImage(bitmap))
-                    {
-                        g.Clear(color);
-                    }
-                    bitmap.Save(file, ImageFormat.Jpeg);
-                }
-                return file;
-            }).ToArray();
-            PumpUntil(() => album.Pictures.Count == colors.Length, () => _provider.ImportLFPs(library, files, album));
-            return album.Pictures.ToList();
-        }
-
-        private static void PumpUntil(Func<bool> done, Action job)
-        {
-            DateTime end = DateTime.Now.AddMinutes(1);
-            job();
-            while (!done() && DateTime.Now < end)
-            {
-                var frame = new DispatcherFrame();
-                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
-                Dispatcher.PushFrame(frame);
-                Thread.Sleep(10);
-            }
-            Assert.True(done(), "The job did not finish.");
         }
 
         /// <summary>
@@ -324,17 +260,6 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
-        /// The main window.
-        /// </summary>
-        private class ShellView : IShellView
-        {
-            public IShellViewModel ViewModel { get; set; }
-            public void CloseView() { }
-            public void ShowView() { }
-            public void ShowLink(string url) { }
-        }
-
-        /// <summary>
         /// The window's content as the app module makes it.
         /// </summary>
         private class AppContent : IAppViewModel
@@ -352,36 +277,6 @@ namespace Alsarel.Tests
             public bool HasActivity { get; set; }
             public object MyContext { get; set; }
             public void Close() { }
-        }
-
-        private class NotificationsView : INotificationsView
-        {
-            public INotificationsViewModel ViewModel { get; set; }
-        }
-
-        private class AlbumView : IAlbumView
-        {
-            public IAlbumViewModel ViewModel { get; set; }
-            public void SelectAll() { }
-            public void UnSelectAll() { }
-            public void ShowPicture(IPicture currentPicture) { }
-            public void UpdateThumbs() { }
-        }
-
-        /// <summary>
-        /// The copy-adjustments dialog: the user keeps every adjustment and confirms.
-        /// </summary>
-        private class SavePresetView : ISavePresetView
-        {
-            public ISavePresetViewModel ViewModel { get; set; }
-            public void CloseView() { }
-            public bool ShowView(object context)
-            {
-                var vm = (SavePresetViewModel)ViewModel;
-                vm.ToggleSelectAllCommand.Execute(null);
-                vm.SaveCommand.Execute(null);
-                return true;
-            }
         }
     }
 }
