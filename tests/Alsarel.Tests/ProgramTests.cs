@@ -35,8 +35,8 @@ namespace Alsarel.Tests
         private readonly ShellViewModel _shell;
 
         /// <summary>
-        /// The registrations of the bootstrapper that the shell uses (its views and the app
-        /// module's content views are stand-ins), and the app model App sets up at the start.
+        /// The registrations of the bootstrapper and the app module that the shell uses (its view
+        /// and the window's content are stand-ins), and App's own container and app model.
         /// </summary>
         public ProgramTests()
         {
