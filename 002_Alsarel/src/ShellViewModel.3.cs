@@ -526,7 +526,7 @@ namespace Alsarel
 
         /// <summary>
         /// Subscribed through _opStateChangedHandler in OnLibraryMigratedEvent. It reacts only once
-        /// State reaches Complete, then detaches itself and clears _migratingOp so a finished
+        /// State reaches Done, then detaches itself and clears _migratingOp so a finished
         /// operation cannot fire this handler again.
         /// </summary>
         private void op_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

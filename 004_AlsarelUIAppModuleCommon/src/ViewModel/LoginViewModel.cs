@@ -373,7 +373,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 
     /// <summary>
     /// An operation that is already complete closes the view at once. Otherwise the handler waits
-    /// for State to change to Complete. A null operation only clears the busy flag.
+    /// for State to change to Done. A null operation only clears the busy flag.
     /// </summary>
     void OnLoggingIn(IOperationStatus op)
     {
