@@ -30,6 +30,7 @@ using Alsarel.UI.Models;
 using Alsarel.Resources.Common.Properties;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Common.ViewModel.Export;
+using Alsarel.UI.App.Module.Common.ViewModel.Share;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Common.ViewModel.Help;
 using Alsarel.UI.App.Module.Common.View.Help;
@@ -338,6 +339,14 @@ namespace Alsarel
       EventAggregator.GetEvent<CopyAdjustmentsEvent>().Subscribe(OnCopyAdjustmentsEvent, ThreadOption.UIThread);
       EventAggregator.GetEvent<ExportPicturesEvent>().Subscribe(OnExportPicturesEvent, ThreadOption.UIThread);
       EventAggregator.GetEvent<ExportCalibrationDataEvent>().Subscribe(OnExportCalibrationDataEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<ExportMoviesEvent>().Subscribe(OnExportMoviesEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<ExportLightFieldEvent>().Subscribe(OnExportLightFieldEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<ExportLenticularEvent>().Subscribe(OnExportLenticularEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<ExportDepthMapEvent>().Subscribe(OnExportDepthMapEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<ExportLivingPictureEvent>().Subscribe(OnExportLivingPictureEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<ExportTimelapseEvent>().Subscribe(OnExportTimelapseEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<SharePicsEvent>().Subscribe(OnSharePicsEvent, ThreadOption.UIThread);
+      EventAggregator.GetEvent<PasteAdjustmentsEvent>().Subscribe(OnPasteAdjustmentsEvent, ThreadOption.UIThread);
       EventAggregator.GetEvent<ImportDepthMapEvent>().Subscribe(OnImportDepthMapEvent, ThreadOption.UIThread);
       EventAggregator.GetEvent<RemoveCustomDepthMapEvent>().Subscribe(OnRemoveCustomDepthMapEvent, ThreadOption.UIThread);
       EventAggregator.GetEvent<ShowCalibrationHelpEvent>().Subscribe(OnShowCalibrationHelpEvent, ThreadOption.UIThread);
@@ -413,6 +422,145 @@ namespace Alsarel
       if (eventArgs.Context == this)
       {
         OnExportCalibrationDataCommand(null);
+      }
+    }
+
+    private void OnExportMoviesEvent(AlsarelUIEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        // The movie dialog names one file; further pictures take that name with "-1", "-2" and so on.
+        IList<IPicture> pics = eventArgs.Payload as IList<IPicture>;
+        IExportMovieViewModel movieVM = _container.Resolve<IExportMovieViewModel>();
+        movieVM.MyContext = this;
+        movieVM.Export(pics);
+        if (movieVM.ExportMovies)
+        {
+          string name = Path.GetFileNameWithoutExtension(movieVM.FileLocation);
+          _libraryProvider.ExportMovies(pics, Path.GetDirectoryName(movieVM.FileLocation), name, movieVM.MovieParams, ExportWarningOption.OverwriteExistingFiles, pics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
+        }
+      }
+    }
+
+    /// <summary>
+    /// The payload holds only the light-field type; the pictures are this window's selection, saved
+    /// under the chosen name and, for further pictures, that name with "-1", "-2" and so on.
+    /// </summary>
+    private void OnExportLightFieldEvent(AlsarelUIEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        IList<NGExportType> expTypes = new List<NGExportType>();
+        SaveFileDialog saveDialog = new SaveFileDialog();
+        saveDialog.Filter = GetLightFieldSaveAsFilterString((NGExportType)eventArgs.Payload, ref expTypes);
+        saveDialog.FileName = SelectedPics.Count == 1 ? SelectedPics[0].Name : Alsarel.Resources.Common.Properties.Resources.MultiplePictures;
+        saveDialog.InitialDirectory = _appModel.LastExportFolder;
+        if (saveDialog.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
+        {
+          string name = Path.GetFileNameWithoutExtension(saveDialog.FileName);
+          _appModel.LastExportFolder = Path.GetDirectoryName(saveDialog.FileName);
+          _libraryProvider.ExportPictures(SelectedPics, _appModel.LastExportFolder, name, expTypes[0], ExportWarningOption.OverwriteExistingFiles, SelectedPics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
+        }
+      }
+    }
+
+    private void OnExportLenticularEvent(AlsarelUIEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        // The dialog's folder is already in its parameters' output directory.
+        IExportLenticularViewModel lenticularVM = _container.Resolve<IExportLenticularViewModel>();
+        lenticularVM.MyContext = this;
+        lenticularVM.Export(eventArgs.Payload as IList<IPicture>);
+        if (lenticularVM.ExportImages)
+        {
+          _libraryProvider.ExportLenticular(lenticularVM.PicsToExport, lenticularVM.ExportParams);
+        }
+      }
+    }
+
+    private void OnExportDepthMapEvent(AlsarelUIEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.DepthMap);
+      }
+    }
+
+    private void OnExportLivingPictureEvent(AlsarelUIEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        // The export dialog lists the editable living picture as the exploded TIFF stack folder.
+        ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.ExplodedTiffStackFolder);
+      }
+    }
+
+    private void OnExportTimelapseEvent(AlsarelUIEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        // As in the shell: one frame per picture, in the dialog's order, in a folder named after
+        // the movie.
+        IExportTimelapseViewModel timelapseVM = _container.Resolve<IExportTimelapseViewModel>();
+        timelapseVM.MyContext = this;
+        timelapseVM.Export(eventArgs.Payload as IList<IPicture>);
+        if (timelapseVM.ExportMovie)
+        {
+          string name = Path.GetFileNameWithoutExtension(timelapseVM.FileLocation);
+          string folder = Path.Combine(Path.GetDirectoryName(timelapseVM.FileLocation), name);
+          IList<string> frameNames = timelapseVM.PicsToExport.Select((pic, index) => string.Format("{0}_{1:D4}", name, index)).ToList();
+          _libraryProvider.ExportPictures(timelapseVM.PicsToExport, folder, name, timelapseVM.ExportType, ExportWarningOption.OverwriteExistingFiles, frameNames);
+        }
+      }
+    }
+
+    /// <summary>
+    /// As in the shell, only the three services resolve a view model; the payload is an album or
+    /// a picture list.
+    /// </summary>
+    private void OnSharePicsEvent(AlsarelUIShareEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        IShareUI shareVM = null;
+        if (eventArgs.ShareMethod == ShareType.Share500Px)
+          shareVM = _container.Resolve<IShare500pxViewModel>();
+        else if (eventArgs.ShareMethod == ShareType.ShareFacebook)
+          shareVM = _container.Resolve<IShareFacebookViewModel>();
+        else if (eventArgs.ShareMethod == ShareType.ShareAlsarel)
+          shareVM = _container.Resolve<IShareAlsarelViewModel>();
+
+        if (shareVM != null)
+        {
+          shareVM.MyContext = this;
+          if (eventArgs.Payload is IAlbum)
+            shareVM.ShareAlbum(eventArgs.Payload as IAlbum);
+          else if (eventArgs.Payload is IList<IPicture>)
+            shareVM.Share(eventArgs.Payload as IList<IPicture>);
+        }
+      }
+    }
+
+    /// <summary>
+    /// The grids publish this, so as in the shell's grid path the copied preset goes onto every
+    /// selected picture: those it changed are reprocessed, the others get ApplyAdjustments.
+    /// </summary>
+    private void OnPasteAdjustmentsEvent(AlsarelUIEventArgs eventArgs)
+    {
+      if (eventArgs.Context == this)
+      {
+        IList<IPicture> dirtyList = new List<IPicture>();
+        foreach (IPicture pic in SelectedPics)
+        {
+          IViewParameters parameters = pic.ViewParameters;
+          if (_appModel.CopiedPreset.ApplyPreset(pic, ref parameters))
+            dirtyList.Add(pic);
+          pic.ViewParameters = parameters;
+        }
+        _libraryProvider.ApplyAdjustments(SelectedPics.Except(dirtyList).ToList());
+        if (dirtyList.Count > 0)
+          _libraryProvider.ReprocessPictures(dirtyList);
       }
     }
 
@@ -586,6 +734,21 @@ namespace Alsarel
     private bool CanExportCalibrationDataCommand(object param)
     {
       return true;
+    }
+
+    /// <summary>
+    /// Depth maps and living pictures take no file name: each picture's files go into the chosen
+    /// folder under the picture's name.
+    /// </summary>
+    private void ExportToFolder(IList<IPicture> pics, NGExportType exportType)
+    {
+      FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+      folderDialog.SelectedPath = _appModel.LastExportFolder;
+      if (folderDialog.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
+      {
+        _appModel.LastExportFolder = folderDialog.SelectedPath;
+        _libraryProvider.ExportPictures(pics, folderDialog.SelectedPath, string.Empty, exportType, ExportWarningOption.OverwriteExistingFiles, null);
+      }
     }
 
     private void OnShowEDOFCommand(object arg)
@@ -1116,7 +1279,7 @@ namespace Alsarel
     /// Adds one filter entry and its export type, keeping the two in step. The ref list and the
     /// filter index must stay aligned.
     /// </summary>
-    private string GetLightFieldSaveAsFilterString(NGExportType nGExportType, ref IList<NGExportType> expTypes)
+    internal static string GetLightFieldSaveAsFilterString(NGExportType nGExportType, ref IList<NGExportType> expTypes)
     {
       StringBuilder filter = new StringBuilder();
       if (nGExportType == NGExportType.XRawLfp)

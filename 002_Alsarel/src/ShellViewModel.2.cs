@@ -254,6 +254,11 @@ namespace Alsarel
             EventAggregator.GetEvent<ExportPicturesEvent>().Subscribe(OnExportPicturesEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<ExportCalibrationDataEvent>().Subscribe(OnExportCalibrationDataEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<ExportTimelapseEvent>().Subscribe(OnExportTimelapseEvent, ThreadOption.UIThread);
+            EventAggregator.GetEvent<ExportMoviesEvent>().Subscribe(OnExportMoviesEvent, ThreadOption.UIThread);
+            EventAggregator.GetEvent<ExportLightFieldEvent>().Subscribe(OnExportLightFieldEvent, ThreadOption.UIThread);
+            EventAggregator.GetEvent<ExportLenticularEvent>().Subscribe(OnExportLenticularEvent, ThreadOption.UIThread);
+            EventAggregator.GetEvent<ExportDepthMapEvent>().Subscribe(OnExportDepthMapEvent, ThreadOption.UIThread);
+            EventAggregator.GetEvent<ExportLivingPictureEvent>().Subscribe(OnExportLivingPictureEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<ImportDepthMapEvent>().Subscribe(OnImportDepthMapEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<RemoveCustomDepthMapEvent>().Subscribe(OnRemoveCustomDepthMapEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<UpdateCameraFirmwareEvent>().Subscribe(OnUpdateCameraFirmwareEvent, ThreadOption.UIThread);

@@ -658,6 +658,89 @@ namespace Alsarel
             return SelectedPics != null && SelectedPics.Count > 0;
         }
 
+        /// <summary>
+        /// The grids' export menu items, as the album window hands them on: movies and lenticular
+        /// assets through their own dialogs, light fields under a chosen name (further pictures
+        /// with "-1", "-2" and so on), depth maps and living pictures into a chosen folder.
+        /// </summary>
+        private void OnExportMoviesEvent(AlsarelUIEventArgs eventArgs)
+        {
+            if (eventArgs.Context == this)
+            {
+                IList<IPicture> pics = eventArgs.Payload as IList<IPicture>;
+                IExportMovieViewModel movieVm = _container.Resolve<IExportMovieViewModel>();
+                movieVm.MyContext = this;
+                movieVm.Export(pics);
+                if (movieVm.ExportMovies)
+                {
+                    string name = Path.GetFileNameWithoutExtension(movieVm.FileLocation);
+                    _libraryProvider.ExportMovies(pics, Path.GetDirectoryName(movieVm.FileLocation), name, movieVm.MovieParams, ExportWarningOption.OverwriteExistingFiles, pics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
+                }
+            }
+        }
+
+        private void OnExportLightFieldEvent(AlsarelUIEventArgs eventArgs)
+        {
+            if (eventArgs.Context == this)
+            {
+                IList<NGExportType> expTypes = new List<NGExportType>();
+                SaveFileDialog saveDialog = new SaveFileDialog();
+                saveDialog.Filter = AlbumWindowViewModel.GetLightFieldSaveAsFilterString((NGExportType)eventArgs.Payload, ref expTypes);
+                saveDialog.FileName = SelectedPics.Count == 1 ? SelectedPics[0].Name : CommonResources.MultiplePictures;
+                saveDialog.InitialDirectory = _appModel.LastExportFolder;
+                if (saveDialog.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
+                {
+                    string name = Path.GetFileNameWithoutExtension(saveDialog.FileName);
+                    _appModel.LastExportFolder = Path.GetDirectoryName(saveDialog.FileName);
+                    _libraryProvider.ExportPictures(SelectedPics, _appModel.LastExportFolder, name, expTypes[0], ExportWarningOption.OverwriteExistingFiles, SelectedPics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
+                }
+            }
+        }
+
+        private void OnExportLenticularEvent(AlsarelUIEventArgs eventArgs)
+        {
+            if (eventArgs.Context == this)
+            {
+                IExportLenticularViewModel lenticularVm = _container.Resolve<IExportLenticularViewModel>();
+                lenticularVm.MyContext = this;
+                lenticularVm.Export(eventArgs.Payload as IList<IPicture>);
+                if (lenticularVm.ExportImages)
+                {
+                    _libraryProvider.ExportLenticular(lenticularVm.PicsToExport, lenticularVm.ExportParams);
+                }
+            }
+        }
+
+        private void OnExportDepthMapEvent(AlsarelUIEventArgs eventArgs)
+        {
+            if (eventArgs.Context == this)
+            {
+                ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.DepthMap);
+            }
+        }
+
+        /// <summary>
+        /// The export dialog lists the editable living picture as the exploded TIFF stack folder.
+        /// </summary>
+        private void OnExportLivingPictureEvent(AlsarelUIEventArgs eventArgs)
+        {
+            if (eventArgs.Context == this)
+            {
+                ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.ExplodedTiffStackFolder);
+            }
+        }
+
+        private void ExportToFolder(IList<IPicture> pics, NGExportType exportType)
+        {
+            FolderBrowserDialog dlg = new FolderBrowserDialog();
+            dlg.SelectedPath = _appModel.LastExportFolder;
+            if (dlg.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
+            {
+                _appModel.LastExportFolder = dlg.SelectedPath;
+                _libraryProvider.ExportPictures(pics, dlg.SelectedPath, string.Empty, exportType, ExportWarningOption.OverwriteExistingFiles, null);
+            }
+        }
+
         #endregion
 
         #region view commands

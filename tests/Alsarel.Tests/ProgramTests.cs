@@ -9,7 +9,9 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Threading;
 using Alsarel.UI.App.Module.Common.View;
+using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.App.Module.Common.ViewModel;
+using Alsarel.UI.App.Module.Common.ViewModel.Export;
 using Alsarel.UI.App.Module.Common.ViewModel.Help;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
@@ -187,6 +189,29 @@ namespace Alsarel.Tests
             Assert.Equal(20, pics[1].ViewParameters.contrast);
         }
 
+        /// <summary>
+        /// The grid's lenticular export item reaches the shell, its dialog and the provider. (The
+        /// depth map, living picture and light-field items open WinForms folder and file dialogs,
+        /// which no stand-in can answer.)
+        /// </summary>
+        [Fact]
+        public void LenticularExportFromTheGridWritesEachPicturesViewpoints()
+        {
+            _container.RegisterType<IExportLenticularViewModel, ExportLenticularViewModel>();
+            _container.RegisterType<IExportLenticularView, LenticularView>();
+            ILibrary library = NewLibrary("Lenticular");
+            IAlbum trip = library.CreateAlbum("Trip");
+            List<IPicture> pics = Import(library, trip, Color.Red, Color.Blue);
+            var album = (AlbumViewModel)Album(trip);
+            album.SelectedPics = new ObservableCollection<IPicture>(pics);
+            _appModel.LastExportFolder = Path.Combine(_root, "Prints");
+
+            // One image per viewpoint, in a folder named after each picture.
+            PumpUntil(() => pics.All(p => p.Operations.OperationStatuses.Count == 0 && Directory.Exists(Path.Combine(_appModel.LastExportFolder, p.Name))
+                && Directory.GetFiles(Path.Combine(_appModel.LastExportFolder, p.Name), "*.png").Length == _appModel.LenticularNumberOfFrames),
+                () => album.ExportLenticularCommand.Execute(null));
+        }
+
         private ILibrary NewLibrary(string name)
         {
             ILibrary library = _appModel.CurrentAppInstance.LibraryManager.CreateNewLibrary(Path.Combine(_root, name));
@@ -357,6 +382,22 @@ namespace Alsarel.Tests
         private class NotificationsView : INotificationsView
         {
             public INotificationsViewModel ViewModel { get; set; }
+        }
+
+        /// <summary>
+        /// The lenticular dialog: the user keeps the last export folder and confirms.
+        /// </summary>
+        private class LenticularView : IExportLenticularView
+        {
+            public IExportLenticularViewModel ViewModel { get; set; }
+            public void CloseView() { }
+            public bool ShowView(object context)
+            {
+                var vm = (ExportLenticularViewModel)ViewModel;
+                vm.FileLocation = vm.CurrentApp.LastExportFolder;
+                vm.OkCommand.Execute(null);
+                return true;
+            }
         }
 
         private class AlbumView : IAlbumView
