@@ -7,7 +7,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Alsarel.UI.App.Module.Common.View;
+using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.App.Module.Common.ViewModel;
+using Alsarel.UI.App.Module.Common.ViewModel.Export;
 using Alsarel.UI.App.Module.Common.ViewModel.Help;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
@@ -164,6 +166,38 @@ namespace Alsarel.Tests
             Assert.Equal(20, pics[1].ViewParameters.contrast);
         }
 
+        /// <summary>
+        /// The grid's lenticular export item reaches the shell, its dialog and the provider. (The
+        /// depth map, living picture and light-field items open WinForms folder and file dialogs,
+        /// which no stand-in can answer.)
+        /// </summary>
+        [Fact]
+        public void LenticularExportFromTheGridWritesEachPicturesViewpoints()
+        {
+            _container.RegisterType<IExportLenticularViewModel, ExportLenticularViewModel>();
+            // The lenticular dialog: the user keeps the last export folder and confirms.
+            _container.RegisterInstance<IExportLenticularView>(new LenticularView
+            {
+                User = vm =>
+                {
+                    var dialog = (ExportLenticularViewModel)vm;
+                    dialog.FileLocation = dialog.CurrentApp.LastExportFolder;
+                    dialog.OkCommand.Execute(null);
+                }
+            });
+            ILibrary library = _shell.CurrentLibrary = NewLibrary("Lenticular");
+            IAlbum trip = library.Albums.First();
+            List<IPicture> pics = Import(library, trip, Pictures("Lenticular", Color.Red, Color.Blue));
+            var album = (AlbumViewModel)Album(trip);
+            album.SelectedPics = new ObservableCollection<IPicture>(pics);
+            _appModel.LastExportFolder = Path.Combine(_root, "Prints");
+
+            // One image per viewpoint, in a folder named after each picture.
+            PumpUntil(() => pics.All(p => p.Operations.OperationStatuses.Count == 0 && Directory.Exists(Path.Combine(_appModel.LastExportFolder, p.Name))
+                && Directory.GetFiles(Path.Combine(_appModel.LastExportFolder, p.Name), "*.png").Length == _appModel.LenticularNumberOfFrames),
+                () => album.ExportLenticularCommand.Execute(null));
+        }
+
         private IAlbumViewModel Album(IAlbum album)
         {
             IAlbumViewModel albumVm = _container.Resolve<IAlbumViewModel>();
@@ -278,5 +312,7 @@ namespace Alsarel.Tests
             public object MyContext { get; set; }
             public void Close() { }
         }
+
+        private class LenticularView : DialogView<IExportLenticularViewModel>, IExportLenticularView { }
     }
 }
