@@ -21,7 +21,6 @@ using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
 using LFWrapper;
-using Microsoft.Practices.Prism.Events;
 using Unity;
 using Xunit;
 
