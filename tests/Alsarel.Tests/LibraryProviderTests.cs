@@ -87,6 +87,7 @@ namespace Alsarel.Tests
             IAlbum folderAlbum = library.CreateAlbum("Folder");
             string[] files = Pictures("Files", Color.Red, Color.Green);
             string folder = Path.GetDirectoryName(Pictures("Folder", Color.Blue)[0]);
+            var cover = new AlbumCover { CurrentAlbum = folderAlbum };
 
             Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files, album));
             Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, folder, folderAlbum));
@@ -94,6 +95,8 @@ namespace Alsarel.Tests
             Assert.Equal(2, album.Pictures.Count);
             Assert.Equal(1, folderAlbum.Pictures.Count);
             Assert.Equal(3, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count);
+            // The cover of the album that was empty shows its first picture.
+            Assert.Same(folderAlbum.Pictures[0], cover.CurrentPicture);
         }
 
         [Fact]
@@ -116,12 +119,16 @@ namespace Alsarel.Tests
             ILibrary library = ImportedLibrary("Delete");
             IAlbum album = library.Albums.First();
             List<IPicture> pics = album.Pictures.Take(1).ToList();
+            var cover = new AlbumCover { CurrentAlbum = album };
+            Assert.Same(pics[0], cover.CurrentPicture);
 
             var deleted = Receive<DeletePicturesEvent, AlsarelUIEventArgs>(() => _provider.DeletePictures(_context, pics));
 
             Assert.Same(_context, deleted.Context);
             Assert.Same(pics, deleted.Payload);
             Assert.Equal(1, album.Pictures.Count);
+            // The album's cover moves on from the deleted picture.
+            Assert.Same(album.Pictures[0], cover.CurrentPicture);
             Assert.Equal(1, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count);
         }
 

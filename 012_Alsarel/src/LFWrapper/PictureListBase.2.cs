@@ -32,7 +32,9 @@ namespace LFWrapper
 
         /// <summary>
         /// Brings Pictures up to date with the library; the first call (at the end of a subclass's
-        /// constructor) makes the library refresh the list from then on.
+        /// constructor) makes the library refresh the list from then on. Pictures that leave or
+        /// join the list are reported one by one (album covers follow those); a change of order
+        /// alone is one Reset.
         /// </summary>
         internal void Refresh()
         {
@@ -42,7 +44,24 @@ namespace LFWrapper
                 m_library.AddList(this);
             }
             int count = m_sorted.Count;
-            m_sorted.Reset(Sort(Members(), SortOrder).Cast<IPicture>());
+            List<IPicture> pictures = Sort(Members(), SortOrder).Cast<IPicture>().ToList();
+            EngineThread.Run(() =>
+            {
+                HashSet<IPicture> kept = new HashSet<IPicture>(pictures);
+                foreach (IPicture gone in m_sorted.Where(p => !kept.Contains(p)).ToList())
+                {
+                    m_sorted.Remove(gone);
+                }
+                HashSet<IPicture> present = new HashSet<IPicture>(m_sorted);
+                for (int i = 0; i < pictures.Count; i++)
+                {
+                    if (!present.Contains(pictures[i]))
+                    {
+                        m_sorted.Insert(i, pictures[i]);
+                    }
+                }
+                m_sorted.Reset(pictures);
+            });
             if (count != m_sorted.Count)
             {
                 this.Raise("PictureCount");
