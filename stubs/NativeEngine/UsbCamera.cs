@@ -164,19 +164,16 @@ namespace LFWrapper
         public virtual IOperationStatus ImportSelectedInto(ILibrary library, IAlbum album, IList<IPicture> pictures, bool applyFilter, bool deleteAfterImport)
         {
             List<IPicture> selected = new List<IPicture>(pictures != null && pictures.Count > 0 ? pictures : GetPicturesToImport(library, applyFilter));
-            NGOperation operation = new NGOperation(NGOperationDescriptionType.ImportFromCamera, false, false);
+            NGOperation operation = new NGOperation(NGOperationDescriptionType.ImportFromCamera, true, true);
             m_operations.OperationStatuses.Add(operation);
             SetState(NGUsbCameraState.NGUsbCameraStateTransfer);
             Task.Run(() =>
             {
                 try
                 {
-                    NGOperation import = NGLoader.Import(selected.Select(picture => picture.Path).ToList(), library, album, NGOperationDescriptionType.ImportFromCamera, m_folder);
-                    if (import.Error)
-                    {
-                        operation.Fail(import.ErrorCode);
-                    }
-                    else if (deleteAfterImport)
+                    // The engine's import runs as this operation, so the camera shows its progress.
+                    NGLoader.Import(selected.Select(picture => picture.Path).ToList(), library, album, NGOperationDescriptionType.ImportFromCamera, m_folder, operation);
+                    if (!operation.Error && deleteAfterImport)
                     {
                         DeletePictures(selected);
                     }

@@ -88,6 +88,9 @@ namespace Alsarel.Tests
             string[] files = Pictures("Files", Color.Red, Color.Green);
             string folder = Path.GetDirectoryName(Pictures("Folder", Color.Blue)[0]);
             var cover = new AlbumCover { CurrentAlbum = folderAlbum };
+            var listedIndeterminate = new List<bool>();
+            _app.OperationStatusCollection.OperationStatuses.CollectionChanged += (s, e) =>
+                listedIndeterminate.AddRange((e.NewItems ?? new object[0]).Cast<IOperationStatus>().Select(op => op.IsIndeterminate));
 
             Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files, album));
             Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, folder, folderAlbum));
@@ -97,6 +100,9 @@ namespace Alsarel.Tests
             Assert.Equal(3, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count);
             // The cover of the album that was empty shows its first picture.
             Assert.Same(folderAlbum.Pictures[0], cover.CurrentPicture);
+            // An import is listed with its length known, which the picture view's progress bar asks.
+            Assert.NotEmpty(listedIndeterminate);
+            Assert.DoesNotContain(true, listedIndeterminate);
         }
 
         [Fact]

@@ -118,16 +118,17 @@ namespace LFWrapper
 
         /// <summary>
         /// Copies the files into the library (and the album, if one is given), as one operation of
-        /// all the files. Files that cannot be read are left out and reported as a
-        /// PictureImportFailure notification; the pictures that came in, as PictureImportComplete.
+        /// all the files (the one given, else a new one). Files that cannot be read are left out
+        /// and reported as a PictureImportFailure notification; the pictures that came in, as
+        /// PictureImportComplete.
         /// </summary>
-        internal static NGOperation Import(IList<string> files, ILibrary library, IAlbum album, NGOperationDescriptionType descriptionType, string sourcePath)
+        internal static NGOperation Import(IList<string> files, ILibrary library, IAlbum album, NGOperationDescriptionType descriptionType, string sourcePath, NGOperation operation = null)
         {
             NGLibrary2 target = (NGLibrary2)library;
             DateTime importDate = DateTime.Now;
             List<IPicture> imported = new List<IPicture>();
             int failed = 0;
-            NGOperation operation = new NGOperation(descriptionType, true, true);
+            operation = operation ?? new NGOperation(descriptionType, true, true);
             Run(descriptionType, files, file => null, file =>
             {
                 try
@@ -439,14 +440,15 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// Runs work on each item as one operation: listed while it runs, stopping before the next
-        /// item once canceled, waiting while paused, then running completing (if given), and Done at
-        /// the end. The picture of each item (if any) lists the operation among its Operations
-        /// meanwhile.
+        /// Runs work on each item as one operation: listed while it runs, with its length (the
+        /// number of items) known from the start, stopping before the next item once canceled,
+        /// waiting while paused, then running completing (if given), and Done at the end. The
+        /// picture of each item (if any) lists the operation among its Operations meanwhile.
         /// </summary>
         internal static NGOperation Run<T>(NGOperationDescriptionType descriptionType, IList<T> items, Func<T, IPicture> pictureOf, Action<T> work, NGOperationDataKey dataKey = NGOperationDataKey.PictureID, string data = null, NGOperation operation = null, Action completing = null)
         {
             operation = operation ?? new NGOperation(descriptionType, true, true);
+            operation.Step(0, items.Count);
             if (data != null)
             {
                 operation.SetDescriptionData(dataKey, data);
