@@ -134,7 +134,9 @@ namespace Alsarel.UI.Common.Controls
                 }
                 if (thumb == null && !_scrolling)
                 {
-                    thumb = GetThumb(picture.ThumbName, ThumbSize);
+                    // As the thumbnail converters do: a thumbnail not drawn yet, or a placeholder
+                    // picture's pack URI, shows the missing thumbnail.
+                    thumb = GetThumb(picture.ThumbName, ThumbSize) ?? new BitmapImage(new Uri("pack://application:,,,/Images/missingthumbnail.png"));
                 }
             }
             Source = thumb;
