@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Navigation;
 using Alsarel.UI.Models;
+using Alsarel.UI.Common.Extension;
 
 namespace Alsarel.UI.App.Module
 {

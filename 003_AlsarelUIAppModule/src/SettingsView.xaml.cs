@@ -1,6 +1,7 @@
 using System.Windows;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.ViewModel;
+using Alsarel.UI.Common.Extension;
 
 namespace Alsarel.UI.App.Module
 {

@@ -3,6 +3,7 @@ using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Share;
 using Alsarel.UI.Models;
+using Alsarel.UI.Common.Extension;
 
 namespace Alsarel.UI.App.Module
 {

@@ -1,6 +1,7 @@
 using System.Windows;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
+using Alsarel.UI.Common.Extension;
 
 namespace Alsarel.UI.ModePanel.Module
 {

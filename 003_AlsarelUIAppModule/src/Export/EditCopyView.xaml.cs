@@ -1,6 +1,7 @@
 using System.Windows;
 using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.App.Module.Common.ViewModel.Export;
+using Alsarel.UI.Common.Extension;
 
 namespace Alsarel.UI.App.Module.Export
 {

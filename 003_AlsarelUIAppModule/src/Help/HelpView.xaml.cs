@@ -1,6 +1,7 @@
 using System.Windows;
 using Alsarel.UI.App.Module.Common.View.Help;
 using Alsarel.UI.App.Module.Common.ViewModel.Help;
+using Alsarel.UI.Common.Extension;
 
 namespace Alsarel.UI.App.Module.Help
 {
