@@ -429,38 +429,18 @@ namespace Alsarel
     {
       if (eventArgs.Context == this)
       {
-        // The movie dialog names one file; further pictures take that name with "-1", "-2" and so on.
-        IList<IPicture> pics = eventArgs.Payload as IList<IPicture>;
-        IExportMovieViewModel movieVM = _container.Resolve<IExportMovieViewModel>();
-        movieVM.MyContext = this;
-        movieVM.Export(pics);
-        if (movieVM.ExportMovies)
-        {
-          string name = Path.GetFileNameWithoutExtension(movieVM.FileLocation);
-          _libraryProvider.ExportMovies(pics, Path.GetDirectoryName(movieVM.FileLocation), name, movieVM.MovieParams, ExportWarningOption.OverwriteExistingFiles, pics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
-        }
+        GridExports.Movies(_container, _libraryProvider, this, eventArgs.Payload as IList<IPicture>);
       }
     }
 
     /// <summary>
-    /// The payload holds only the light-field type; the pictures are this window's selection, saved
-    /// under the chosen name and, for further pictures, that name with "-1", "-2" and so on.
+    /// The payload holds only the light-field type; the pictures are this window's selection.
     /// </summary>
     private void OnExportLightFieldEvent(AlsarelUIEventArgs eventArgs)
     {
       if (eventArgs.Context == this)
       {
-        IList<NGExportType> expTypes = new List<NGExportType>();
-        SaveFileDialog saveDialog = new SaveFileDialog();
-        saveDialog.Filter = GetLightFieldSaveAsFilterString((NGExportType)eventArgs.Payload, ref expTypes);
-        saveDialog.FileName = SelectedPics.Count == 1 ? SelectedPics[0].Name : Alsarel.Resources.Common.Properties.Resources.MultiplePictures;
-        saveDialog.InitialDirectory = _appModel.LastExportFolder;
-        if (saveDialog.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
-        {
-          string name = Path.GetFileNameWithoutExtension(saveDialog.FileName);
-          _appModel.LastExportFolder = Path.GetDirectoryName(saveDialog.FileName);
-          _libraryProvider.ExportPictures(SelectedPics, _appModel.LastExportFolder, name, expTypes[0], ExportWarningOption.OverwriteExistingFiles, SelectedPics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
-        }
+        GridExports.LightField(_libraryProvider, _appModel, View as Window, SelectedPics, (NGExportType)eventArgs.Payload);
       }
     }
 
@@ -468,14 +448,7 @@ namespace Alsarel
     {
       if (eventArgs.Context == this)
       {
-        // The dialog's folder is already in its parameters' output directory.
-        IExportLenticularViewModel lenticularVM = _container.Resolve<IExportLenticularViewModel>();
-        lenticularVM.MyContext = this;
-        lenticularVM.Export(eventArgs.Payload as IList<IPicture>);
-        if (lenticularVM.ExportImages)
-        {
-          _libraryProvider.ExportLenticular(lenticularVM.PicsToExport, lenticularVM.ExportParams);
-        }
+        GridExports.Lenticular(_container, _libraryProvider, this, eventArgs.Payload as IList<IPicture>);
       }
     }
 
@@ -483,7 +456,7 @@ namespace Alsarel
     {
       if (eventArgs.Context == this)
       {
-        ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.DepthMap);
+        GridExports.ToFolder(_libraryProvider, _appModel, View as Window, eventArgs.Payload as IList<IPicture>, NGExportType.DepthMap);
       }
     }
 
@@ -491,8 +464,7 @@ namespace Alsarel
     {
       if (eventArgs.Context == this)
       {
-        // The export dialog lists the editable living picture as the exploded TIFF stack folder.
-        ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.ExplodedTiffStackFolder);
+        GridExports.ToFolder(_libraryProvider, _appModel, View as Window, eventArgs.Payload as IList<IPicture>, NGExportType.ExplodedTiffStackFolder);
       }
     }
 
@@ -500,18 +472,7 @@ namespace Alsarel
     {
       if (eventArgs.Context == this)
       {
-        // As in the shell: one frame per picture, in the dialog's order, in a folder named after
-        // the movie.
-        IExportTimelapseViewModel timelapseVM = _container.Resolve<IExportTimelapseViewModel>();
-        timelapseVM.MyContext = this;
-        timelapseVM.Export(eventArgs.Payload as IList<IPicture>);
-        if (timelapseVM.ExportMovie)
-        {
-          string name = Path.GetFileNameWithoutExtension(timelapseVM.FileLocation);
-          string folder = Path.Combine(Path.GetDirectoryName(timelapseVM.FileLocation), name);
-          IList<string> frameNames = timelapseVM.PicsToExport.Select((pic, index) => string.Format("{0}_{1:D4}", name, index)).ToList();
-          _libraryProvider.ExportPictures(timelapseVM.PicsToExport, folder, name, timelapseVM.ExportType, ExportWarningOption.OverwriteExistingFiles, frameNames);
-        }
+        GridExports.Timelapse(_container, _libraryProvider, this, eventArgs.Payload as IList<IPicture>);
       }
     }
 
@@ -740,17 +701,6 @@ namespace Alsarel
     /// Depth maps and living pictures take no file name: each picture's files go into the chosen
     /// folder under the picture's name.
     /// </summary>
-    private void ExportToFolder(IList<IPicture> pics, NGExportType exportType)
-    {
-      FolderBrowserDialog folderDialog = new FolderBrowserDialog();
-      folderDialog.SelectedPath = _appModel.LastExportFolder;
-      if (folderDialog.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
-      {
-        _appModel.LastExportFolder = folderDialog.SelectedPath;
-        _libraryProvider.ExportPictures(pics, folderDialog.SelectedPath, string.Empty, exportType, ExportWarningOption.OverwriteExistingFiles, null);
-      }
-    }
-
     private void OnShowEDOFCommand(object arg)
     {
       EventAggregator.GetEvent<ShowEDOFEvent>().Publish(new AlsarelUIEventArgs { Context = this });

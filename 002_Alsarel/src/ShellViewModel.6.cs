@@ -641,16 +641,7 @@ namespace Alsarel
         /// </summary>
         private void OnExportTimelapseCommand(object arg)
         {
-            IExportTimelapseViewModel timelapseVm = _container.Resolve<IExportTimelapseViewModel>();
-            timelapseVm.MyContext = this;
-            timelapseVm.Export((arg as IList<IPicture>) ?? SelectedPics);
-            if (timelapseVm.ExportMovie)
-            {
-                string name = Path.GetFileNameWithoutExtension(timelapseVm.FileLocation);
-                string folder = Path.Combine(Path.GetDirectoryName(timelapseVm.FileLocation), name);
-                IList<string> frameNames = timelapseVm.PicsToExport.Select((pic, index) => string.Format("{0}_{1:D4}", name, index)).ToList();
-                _libraryProvider.ExportPictures(timelapseVm.PicsToExport, folder, name, timelapseVm.ExportType, ExportWarningOption.OverwriteExistingFiles, frameNames);
-            }
+            GridExports.Timelapse(_container, _libraryProvider, this, (arg as IList<IPicture>) ?? SelectedPics);
         }
 
         private bool CanExportTimelapseCommand(object arg)
@@ -659,23 +650,13 @@ namespace Alsarel
         }
 
         /// <summary>
-        /// The grids' export menu items, as the album window hands them on: movies and lenticular
-        /// assets through their own dialogs, light fields under a chosen name (further pictures
-        /// with "-1", "-2" and so on), depth maps and living pictures into a chosen folder.
+        /// The grids' export menu items, handed on as the album window does (GridExports).
         /// </summary>
         private void OnExportMoviesEvent(AlsarelUIEventArgs eventArgs)
         {
             if (eventArgs.Context == this)
             {
-                IList<IPicture> pics = eventArgs.Payload as IList<IPicture>;
-                IExportMovieViewModel movieVm = _container.Resolve<IExportMovieViewModel>();
-                movieVm.MyContext = this;
-                movieVm.Export(pics);
-                if (movieVm.ExportMovies)
-                {
-                    string name = Path.GetFileNameWithoutExtension(movieVm.FileLocation);
-                    _libraryProvider.ExportMovies(pics, Path.GetDirectoryName(movieVm.FileLocation), name, movieVm.MovieParams, ExportWarningOption.OverwriteExistingFiles, pics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
-                }
+                GridExports.Movies(_container, _libraryProvider, this, eventArgs.Payload as IList<IPicture>);
             }
         }
 
@@ -683,17 +664,7 @@ namespace Alsarel
         {
             if (eventArgs.Context == this)
             {
-                IList<NGExportType> expTypes = new List<NGExportType>();
-                SaveFileDialog saveDialog = new SaveFileDialog();
-                saveDialog.Filter = AlbumWindowViewModel.GetLightFieldSaveAsFilterString((NGExportType)eventArgs.Payload, ref expTypes);
-                saveDialog.FileName = SelectedPics.Count == 1 ? SelectedPics[0].Name : CommonResources.MultiplePictures;
-                saveDialog.InitialDirectory = _appModel.LastExportFolder;
-                if (saveDialog.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
-                {
-                    string name = Path.GetFileNameWithoutExtension(saveDialog.FileName);
-                    _appModel.LastExportFolder = Path.GetDirectoryName(saveDialog.FileName);
-                    _libraryProvider.ExportPictures(SelectedPics, _appModel.LastExportFolder, name, expTypes[0], ExportWarningOption.OverwriteExistingFiles, SelectedPics.Select((p, i) => i == 0 ? name : string.Format("{0}-{1}", name, i)).ToList());
-                }
+                GridExports.LightField(_libraryProvider, _appModel, View as Window, SelectedPics, (NGExportType)eventArgs.Payload);
             }
         }
 
@@ -701,13 +672,7 @@ namespace Alsarel
         {
             if (eventArgs.Context == this)
             {
-                IExportLenticularViewModel lenticularVm = _container.Resolve<IExportLenticularViewModel>();
-                lenticularVm.MyContext = this;
-                lenticularVm.Export(eventArgs.Payload as IList<IPicture>);
-                if (lenticularVm.ExportImages)
-                {
-                    _libraryProvider.ExportLenticular(lenticularVm.PicsToExport, lenticularVm.ExportParams);
-                }
+                GridExports.Lenticular(_container, _libraryProvider, this, eventArgs.Payload as IList<IPicture>);
             }
         }
 
@@ -715,29 +680,15 @@ namespace Alsarel
         {
             if (eventArgs.Context == this)
             {
-                ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.DepthMap);
+                GridExports.ToFolder(_libraryProvider, _appModel, View as Window, eventArgs.Payload as IList<IPicture>, NGExportType.DepthMap);
             }
         }
 
-        /// <summary>
-        /// The export dialog lists the editable living picture as the exploded TIFF stack folder.
-        /// </summary>
         private void OnExportLivingPictureEvent(AlsarelUIEventArgs eventArgs)
         {
             if (eventArgs.Context == this)
             {
-                ExportToFolder(eventArgs.Payload as IList<IPicture>, NGExportType.ExplodedTiffStackFolder);
-            }
-        }
-
-        private void ExportToFolder(IList<IPicture> pics, NGExportType exportType)
-        {
-            FolderBrowserDialog dlg = new FolderBrowserDialog();
-            dlg.SelectedPath = _appModel.LastExportFolder;
-            if (dlg.ShowDialog((View as Window).AsWin32Window()) == DialogResult.OK)
-            {
-                _appModel.LastExportFolder = dlg.SelectedPath;
-                _libraryProvider.ExportPictures(pics, dlg.SelectedPath, string.Empty, exportType, ExportWarningOption.OverwriteExistingFiles, null);
+                GridExports.ToFolder(_libraryProvider, _appModel, View as Window, eventArgs.Payload as IList<IPicture>, NGExportType.ExplodedTiffStackFolder);
             }
         }
 
