@@ -230,6 +230,29 @@ namespace Alsarel.Tests
             Assert.Single(camera.Library.GetSpecialAlbum(NGPictureListFilter.Recents).Pictures);
         }
 
+        [Fact]
+        public void DraggingPicturesWithinAnAlbumReordersThem()
+        {
+            List<IPicture> pics = ImportPictures(Color.Red, Color.Green, Color.Blue, Color.Yellow);
+            AlbumViewModel album = ShowAlbum();
+
+            // As the album grid's drop target calls it: dropped on the last picture, the second
+            // stands before it; dropped on the free space, the first goes to the end.
+            album.Insert(album, pics[3], new object[] { pics[1] }, false, album);
+            PumpUntil(() => album.CurrentPictures.SequenceEqual(new[] { pics[0], pics[2], pics[1], pics[3] }));
+            album.AddNew(album, album, new object[] { pics[0] }, false, album);
+            PumpUntil(() => album.CurrentPictures.SequenceEqual(new[] { pics[2], pics[1], pics[3], pics[0] }));
+        }
+
+        private AlbumViewModel ShowAlbum()
+        {
+            var album = (AlbumViewModel)_container.Resolve<IAlbumViewModel>();
+            album.MyContext = _shell;
+            album.CurrentAlbum = _album;
+            _shell.CurrentContext = album;
+            return album;
+        }
+
         private static IEnumerable<string> Ids(IEnumerable<IPicture> pictures)
         {
             return pictures.Select(p => p.Id).OrderBy(id => id);

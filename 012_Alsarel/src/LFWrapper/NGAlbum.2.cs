@@ -88,13 +88,13 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// Moves the pictures, in the order given, to stand before the picture now shown at index
-        /// (to the end for an index past the last).
+        /// Moves the pictures, in the order given, to stand at index of the list shown with them
+        /// taken out (to the end for an index past the last).
         /// </summary>
         public virtual void MovePictures(IList<IPicture> pictures, int index)
         {
             HashSet<string> moving = new HashSet<string>(pictures.Select(p => p.Id));
-            string anchor = Pictures.Skip(Math.Max(index, 0)).Select(p => p.Id).FirstOrDefault(id => !moving.Contains(id));
+            string anchor = Pictures.Select(p => p.Id).Where(id => !moving.Contains(id)).Skip(Math.Max(index, 0)).FirstOrDefault();
             lock (m_library.m_sync)
             {
                 List<string> ids = pictures.Select(p => p.Id).Where(m_record.PictureIds.Contains).Distinct().ToList();
