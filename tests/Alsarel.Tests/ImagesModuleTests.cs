@@ -244,6 +244,38 @@ namespace Alsarel.Tests
             PumpUntil(() => album.CurrentPictures.SequenceEqual(new[] { pics[2], pics[1], pics[3], pics[0] }));
         }
 
+        [Fact]
+        public void ANewSortOrderReachesTheGrid()
+        {
+            List<IPicture> pics = ImportPictures(Color.Red, Color.Green, Color.Blue);
+            pics[0].Rating = 1;
+            pics[1].Rating = 3;
+            pics[2].Rating = 2;
+            AlbumViewModel album = ShowAlbum();
+
+            album.SortField = "Rating";
+            Assert.Equal(new[] { pics[0], pics[2], pics[1] }, album.CurrentPictures);
+            album.ToggleSortDirectionCommand.Execute(null);
+            Assert.Equal(new[] { pics[1], pics[2], pics[0] }, album.CurrentPictures);
+        }
+
+        [Fact]
+        public void ImportedCameraPicturesLeaveTheOnlyNewList()
+        {
+            IUsbCamera camera = ConnectCamera(Color.Red, Color.Green);
+            _appModel.IsNewFilterOn = true;
+            var device = new DeviceViewModel(_events, new RegionManager(), _container, new DeviceView(), _appModel, _provider);
+            device.MyContext = _shell;
+            device.CurrentDevice = camera;
+            Assert.Equal(2, device.CurrentPictures.Count);
+
+            Receive<SwitchToAlbumEvent, AlsarelUINewAlbumEventArgs>(() => device.ImportPicturesCommand.Execute(null));
+            PumpUntil(() => _library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Count == 2 && camera.State == NGUsbCameraState.NGUsbCameraStateNormal);
+
+            Assert.Empty(device.CurrentPictures);
+            Assert.False(device.ImportPicturesCommand.CanExecute(null));
+        }
+
         private AlbumViewModel ShowAlbum()
         {
             var album = (AlbumViewModel)_container.Resolve<IAlbumViewModel>();

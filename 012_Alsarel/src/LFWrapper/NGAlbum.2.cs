@@ -46,7 +46,7 @@ namespace LFWrapper
                 base.SortOrder = value;
                 m_record.SortOrder = value;
                 Changed("SortOrder");
-                Refresh();
+                m_library.RefreshLists();
             }
         }
 

@@ -149,8 +149,9 @@ namespace LFWrapper
             {
                 return null;
             }
-            HashSet<string> present = new HashSet<string>(destination.AllPictures().Select(p => p.Sha1), StringComparer.OrdinalIgnoreCase);
-            return new NGFilteredPictureList(m_library, this, NGPictureListFilter.All, p => !present.Contains(p.Sha1));
+            NGFilteredPictureList list = new NGFilteredPictureList(m_library, this, NGPictureListFilter.All, p => !destination.AllPictures().Any(d => string.Equals(d.Sha1, p.Sha1, StringComparison.OrdinalIgnoreCase)));
+            destination.AddList(list);
+            return list;
         }
     }
 
@@ -175,7 +176,7 @@ namespace LFWrapper
         public override NGPictureListSortOrder SortOrder
         {
             get { return base.SortOrder; }
-            set { base.SortOrder = value; this.Raise("SortOrder"); Refresh(); }
+            set { base.SortOrder = value; this.Raise("SortOrder"); m_library.RefreshLists(); }
         }
 
         public override DateTime StartDate { get { return FirstCaptureDate(); } }
