@@ -275,7 +275,7 @@ namespace Alsarel.UI.Images.Provider
 
         public object ExportPictures(IList<IPicture> selections, string outputPath, string filePrefix, NGExportType expType, Alsarel.UI.Common.ExportWarningOption exportWarningOption, IList<string> exportNames)
         {
-            NGLoader.ExportPictures( selections, outputPath, filePrefix, expType, exportNames );
+            NGLoader.ExportPictures( selections, filePrefix, outputPath, expType, exportNames );
             return null;
         }
 

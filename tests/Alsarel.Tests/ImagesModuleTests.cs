@@ -13,6 +13,7 @@ using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Module.Common.ViewModel;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
+using LFWrapper;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
 using Xunit;
@@ -257,6 +258,17 @@ namespace Alsarel.Tests
             Assert.Equal(new[] { pics[0], pics[2], pics[1] }, album.CurrentPictures);
             album.ToggleSortDirectionCommand.Execute(null);
             Assert.Equal(new[] { pics[1], pics[2], pics[0] }, album.CurrentPictures);
+        }
+
+        [Fact]
+        public void ExportWritesPrefixedFilesIntoTheFolder()
+        {
+            List<IPicture> pics = ImportPictures(Color.Red, Color.Green);
+            string output = Path.Combine(_root, "Exported");
+
+            Receive<PicturesExportedEvent, object>(() => _provider.ExportPictures(pics, output, "Trip-", NGExportType.RefocusedJpeg, ExportWarningOption.OverwriteExistingFiles, null));
+
+            Assert.Equal(new[] { "Trip-Green.jpg", "Trip-Red.jpg" }, Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(n => n));
         }
 
         [Fact]

@@ -262,7 +262,7 @@ namespace LFWrapper
         /// picture's file; image types draw the picture with its view parameters; DepthMap writes
         /// the depth map as PNG; Bundle and ExplodedTiffStackFolder write a folder.
         /// </summary>
-        public static void ExportPictures(IList<IPicture> pictures, string outputPath, string filePrefix, NGExportType exportType, IList<string> exportNames)
+        public static void ExportPictures(IList<IPicture> pictures, string filePrefix, string outputPath, NGExportType exportType, IList<string> exportNames)
         {
             Directory.CreateDirectory(outputPath);
             NGOperationDescriptionType descriptionType = exportType == NGExportType.DepthMap ? NGOperationDescriptionType.ExportDepthMap
