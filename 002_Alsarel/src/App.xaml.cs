@@ -1885,6 +1885,7 @@ namespace Alsarel
                             _appModel.AuthenticationToken = _appModel.ServerLibrary.AuthenticationToken;
                             _appModel.AvatarURL = _appModel.ServerLibrary.AvatarUrl;
                             _appModel.LoggedIn = _appModel.ServerLibrary.LoggedIn;
+                            _appModel.WebAlbums = new ObservableCollection<IWebAlbum>(_appModel.ServerLibrary.WebAlbums.OfType<IWebAlbum>());
                             // The download runs on the thread pool, and the await resumes on the
                             // UI thread. A failed download yields null, which replaces the
                             // previously stored avatar.
@@ -1916,6 +1917,7 @@ namespace Alsarel
                         App._appModel.AuthenticationToken = App._appModel.ServerLibrary.AuthenticationToken;
                         App._appModel.AvatarURL = App._appModel.ServerLibrary.AvatarUrl;
                         App._appModel.LoggedIn = App._appModel.ServerLibrary.LoggedIn;
+                        App._appModel.WebAlbums = new ObservableCollection<IWebAlbum>(App._appModel.ServerLibrary.WebAlbums.OfType<IWebAlbum>());
                         App._appModel.AvatarData = await Task.Factory.StartNew(() => { return GetAvatarData(_appModel.ServerLibrary.AvatarUrl); });
                     }
                 }    

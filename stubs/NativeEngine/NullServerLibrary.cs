@@ -1,6 +1,7 @@
 // Stands in for the web service's offline account (LFWrapper.NullServerLibrary): used while no
 // server connection exists, it is never signed in and holds no web albums or linked accounts;
-// signing in and uploading report a failed operation.
+// signing in and uploading report a failed operation. Its Facebook sign-in page is the web
+// service stand-in's, on this machine.
 using System;
 using System.Collections.Generic;
 using Alsarel.UI.Models;
@@ -25,7 +26,7 @@ namespace LFWrapper
 
         public string GenerateFacebookLoginUri(string redirectUri)
         {
-            return "http://localhost/login/facebook?redirect_uri=" + Uri.EscapeDataString(redirectUri ?? string.Empty);
+            return new NGServerLibrary(null).GenerateFacebookLoginUri(redirectUri);
         }
 
         public string Generate500pxLoginUri()

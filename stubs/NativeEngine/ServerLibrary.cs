@@ -3,12 +3,15 @@
 // signing in with user credentials, an authentication token or a Facebook token succeeds for
 // non-empty values and fails otherwise. Each account keeps its web albums, with the pictures
 // uploaded into them, in a folder under the one the App.config setting "WebServiceFolder" names
-// (relative to the program's folder): a folder per album, holding album.json and the pictures.
+// (relative to the program's folder): a folder per album, holding album.json (title, description,
+// public) and the pictures. The Facebook and 500px sign-in pages are on this machine and carry the
+// tokens made here (the 500px page and API are stubs/Api500px's, at App.config's "500pxUserLimitUrl").
 // Every call reports through an operation that is Done when it returns.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Security.Cryptography;
@@ -19,7 +22,7 @@ namespace LFWrapper
 {
     public class NGServerLibrary : IServerLibrary
     {
-        const string AlbumFileName = "album.json";
+        internal const string AlbumFileName = "album.json";
         const string FacebookFileName = "facebook.txt";
 
         readonly string m_endpointName;
@@ -53,24 +56,34 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// No 500px account is linked through this service.
+        /// The signed-in account's 500px tokens: its name and the name's SHA-1, in hex (the 500px
+        /// stand-in reads the account from the token).
         /// </summary>
-        public string Token500px { get { return null; } }
-        public string TokenSecret500px { get { return null; } }
+        public string Token500px { get { return LoggedIn ? Hex(Encoding.UTF8.GetBytes(m_user)) : null; } }
+        public string TokenSecret500px { get { return LoggedIn ? Hex(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(m_user))) : null; } }
 
         public IObservableNativeCollection<ISimpleWebAlbum> WebAlbums
         {
             get { return m_webAlbums; }
         }
 
+        /// <summary>
+        /// A page on this machine, written here, whose address carries the callback's access_token
+        /// for this machine's user; the login window closes on it.
+        /// </summary>
         public string GenerateFacebookLoginUri(string redirectUri)
         {
-            return "http://localhost/" + Uri.EscapeDataString(m_endpointName) + "/login/facebook?redirect_uri=" + Uri.EscapeDataString(redirectUri ?? string.Empty);
+            string page = Path.Combine(Path.GetTempPath(), "login_success.html");
+            File.WriteAllText(page, "<html><body>Signed in.</body></html>");
+            return new Uri(page).AbsoluteUri + "#access_token=" + Hex(Encoding.UTF8.GetBytes(Environment.UserName));
         }
 
+        /// <summary>
+        /// The 500px stand-in's sign-in page, with the account's tokens as the callback carries them.
+        /// </summary>
         public string Generate500pxLoginUri()
         {
-            return "http://localhost/" + Uri.EscapeDataString(m_endpointName) + "/login/500px";
+            return new Uri(new Uri(ConfigurationManager.AppSettings["500pxUserLimitUrl"]), "oauth/authorize").AbsoluteUri + "?oauth_token=" + Token500px + "&oauth_token_secret=" + TokenSecret500px;
         }
 
         /// <summary>
@@ -135,13 +148,11 @@ namespace LFWrapper
             }
             else
             {
-                NGSimpleWebAlbum album = new NGSimpleWebAlbum { m_id = Guid.NewGuid().ToString("N"), Title = title, Description = description, IsPublic = makePublic, FacebookPostType = facebookPostType.ToString(), FiveHundredPxPostType = fiveHundredPxPostType.ToString() };
-                string folder = Directory.CreateDirectory(Path.Combine(account, album.m_id)).FullName;
-                using (FileStream stream = File.Create(Path.Combine(folder, AlbumFileName)))
-                {
-                    new DataContractJsonSerializer(typeof(NGSimpleWebAlbum)).WriteObject(stream, album);
-                }
+                string folder = Directory.CreateDirectory(Path.Combine(account, Guid.NewGuid().ToString("N"))).FullName;
+                NGSimpleWebAlbum album = new NGSimpleWebAlbum { m_title = title, m_description = description, m_isPublic = makePublic, FacebookPostType = facebookPostType.ToString(), FiveHundredPxPostType = fiveHundredPxPostType.ToString() };
+                album.Open(folder).Save();
                 CopyPictures(pictures, folder, operation);
+                album.ListPictures();
                 m_webAlbums.Add(album);
             }
             operation.Finish();
@@ -162,6 +173,7 @@ namespace LFWrapper
             else
             {
                 CopyPictures(pictures, folder, operation);
+                m_webAlbums.OfType<NGSimpleWebAlbum>().Single(a => a.Id == webAlbumId).ListPictures();
             }
             operation.Finish();
             return operation;
@@ -189,9 +201,7 @@ namespace LFWrapper
                     {
                         using (FileStream stream = File.OpenRead(file))
                         {
-                            NGSimpleWebAlbum album = (NGSimpleWebAlbum)new DataContractJsonSerializer(typeof(NGSimpleWebAlbum)).ReadObject(stream);
-                            album.m_id = Path.GetFileName(folder);
-                            m_webAlbums.Add(album);
+                            m_webAlbums.Add(((NGSimpleWebAlbum)new DataContractJsonSerializer(typeof(NGSimpleWebAlbum)).ReadObject(stream)).Open(folder));
                         }
                     }
                 }
@@ -220,6 +230,11 @@ namespace LFWrapper
             }
         }
 
+        static string Hex(byte[] bytes)
+        {
+            return BitConverter.ToString(bytes).Replace("-", string.Empty);
+        }
+
         /// <summary>
         /// The signed-in account's folder, made when missing; null without the setting.
         /// </summary>
@@ -240,18 +255,100 @@ namespace LFWrapper
     }
 
     /// <summary>
-    /// A web album as album.json holds it; its id is its folder's name.
+    /// A web album as album.json holds it, in its own folder (its id is the folder's name); its
+    /// pictures are the other files there.
     /// </summary>
     [DataContract]
-    internal class NGSimpleWebAlbum : ISimpleWebAlbum
+    internal class NGSimpleWebAlbum : ISimpleWebAlbum, IWebAlbum
     {
-        internal string m_id;
+        string m_folder;
+        ObservableNativeCollection<IWebPicture> m_webPictures;
+        [DataMember(Name = "Title")] internal string m_title;
+        [DataMember(Name = "Description")] internal string m_description;
+        [DataMember(Name = "IsPublic")] internal bool m_isPublic;
 
-        public string Id { get { return m_id; } }
-        [DataMember] public string Title { get; set; }
-        [DataMember] public string Description { get; set; }
-        [DataMember] public bool IsPublic { get; set; }
+        public string Id { get { return Path.GetFileName(m_folder); } }
+        int IWebAlbum.Id { get { return Id.GetHashCode(); } }
+        public string Title { get { return m_title; } set { m_title = value; Save(); } }
+        public string Description { get { return m_description; } set { m_description = value; Save(); } }
+        public bool IsPublic { get { return m_isPublic; } }
+        public bool Public { get { return m_isPublic; } set { m_isPublic = value; Save(); } }
         [DataMember] public string FacebookPostType { get; set; }
         [DataMember] public string FiveHundredPxPostType { get; set; }
+        public DateTime CreationDate { get { return Directory.GetCreationTime(m_folder); } }
+        public string WebAlbumUrl { get { return new Uri(m_folder).AbsoluteUri; } }
+        public int WebPictureCount { get { return m_webPictures.Count; } }
+        public IObservableNativeCollection<IWebPicture> WebPictures { get { return m_webPictures; } }
+
+        public IEnumerator<IWebPicture> GetWebPicturesEnumerator()
+        {
+            return m_webPictures.GetEnumerator();
+        }
+
+        public IOperationStatus UploadPictures(IList<IPicture> pictures, bool uploadPicturesToFacebook, IServerLibrary serverLibrary, ILibraryManager libraryManager)
+        {
+            return serverLibrary.UploadPictures(pictures, Id, uploadPicturesToFacebook ? NGFacebookContentType.Ngfbct_album : NGFacebookContentType.None, m_isPublic, libraryManager);
+        }
+
+        /// <summary>
+        /// Deletes the pictures' files.
+        /// </summary>
+        public IOperationStatus RemoveWebPictures(IList<IWebPicture> webPictures)
+        {
+            NGOperation operation = new NGOperation(NGOperationDescriptionType.None, false, false);
+            foreach (NGWebPicture picture in webPictures)
+            {
+                File.Delete(picture.m_path);
+                m_webPictures.Remove(picture);
+            }
+            operation.Finish();
+            return operation;
+        }
+
+        internal NGSimpleWebAlbum Open(string folder)
+        {
+            m_folder = folder;
+            m_webPictures = new ObservableNativeCollection<IWebPicture>();
+            ListPictures();
+            return this;
+        }
+
+        /// <summary>
+        /// Lists the files of the album's folder that are not listed yet.
+        /// </summary>
+        internal void ListPictures()
+        {
+            foreach (string file in Directory.GetFiles(m_folder).Where(f => Path.GetFileName(f) != NGServerLibrary.AlbumFileName && !m_webPictures.OfType<NGWebPicture>().Any(p => p.m_path == f)))
+            {
+                m_webPictures.Add(new NGWebPicture { m_path = file, m_album = this, Caption = Path.GetFileNameWithoutExtension(file) });
+            }
+        }
+
+        internal void Save()
+        {
+            using (FileStream stream = File.Create(Path.Combine(m_folder, NGServerLibrary.AlbumFileName)))
+            {
+                new DataContractJsonSerializer(typeof(NGSimpleWebAlbum)).WriteObject(stream, this);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A web album's picture: a file in the album's folder, which no one has viewed or liked.
+    /// </summary>
+    internal class NGWebPicture : IWebPicture
+    {
+        internal string m_path;
+        internal NGSimpleWebAlbum m_album;
+
+        public int Id { get { return m_path.GetHashCode(); } }
+        public string Caption { get; set; }
+        public bool Public { get { return m_album.Public; } }
+        public DateTime UploadedDate { get { return File.GetCreationTime(m_path); } }
+        public int LikesCount { get { return 0; } }
+        public int ViewsCount { get { return 0; } }
+        public string ThumbnailUrl { get { return WebPictureUrl; } }
+        public string WebPictureUrl { get { return new Uri(m_path).AbsoluteUri; } }
+        public bool SelfLiked { get { return false; } }
     }
 }

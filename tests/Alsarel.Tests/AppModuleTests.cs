@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
+using System.Net.Sockets;
+using System.Reflection;
 using Strings = Alsarel.Resources.Common.Properties.Resources;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.View.Export;
@@ -21,6 +22,7 @@ using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Provider.Common.Events;
 using Alsarel.UI.Models;
 using LFWrapper;
+using Microsoft.Practices.Prism.Events;
 using Unity;
 using Xunit;
 
@@ -183,12 +185,35 @@ namespace Alsarel.Tests
             Assert.True(shell.LoginCommand.CanExecute(null));
         }
 
+        /// <summary>
+        /// Sign in with Facebook from the login dialog: the login window lands on the sign-in
+        /// page, whose token signs in to an account linked to Facebook.
+        /// </summary>
+        [Fact]
+        public void SigningInWithFacebookLinksTheAccount()
+        {
+            Connect();
+            var login = (LoginViewModel)_container.Resolve<ILoginViewModel>();
+            IOperationStatus signedIn = Receive<LoggingInEvent, IOperationStatus>(() => login.FacebookLoginCommand.Execute(null));
+
+            Assert.False(signedIn.Error);
+            Assert.True(_appModel.ServerLibrary.LoggedIn);
+            Assert.True(_appModel.ServerLibrary.ConnectedToFacebook);
+        }
+
+        /// <summary>
+        /// The new web album is listed by App once signed in; renaming it and removing a picture
+        /// (as the web album view does) hold at the next sign-in, and signing out empties the list.
+        /// </summary>
         [Fact]
         public void SharingTwoPicturesPostsThemToANewWebAlbum()
         {
             IList<IPicture> pics = ImportedLibrary("Share").Albums.First().Pictures.ToList();
-            Connect();
-            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+            // As App's start subscribes its sign-in handler, which works on its app model.
+            typeof(App).GetField("_appModel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, _appModel);
+            _events.GetEvent<LoggingInEvent>().Subscribe((Action<IOperationStatus>)Delegate.CreateDelegate(typeof(Action<IOperationStatus>),
+                typeof(App).GetMethod("OnLoggingIn", BindingFlags.NonPublic | BindingFlags.Static)), ThreadOption.UIThread, true);
+            SignIn();
             bool closed = false;
             _container.RegisterInstance<IShareAlsarelView>(new ShareView { Closed = () => closed = true });
             var share = (ShareAlsarelViewModel)_container.Resolve<IShareAlsarelViewModel>();
@@ -201,35 +226,43 @@ namespace Alsarel.Tests
             PumpUntil(() => closed);
 
             Assert.False(share.IsUploading);
-            Connect();
-            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
-            ISimpleWebAlbum album = _appModel.ServerLibrary.WebAlbums.Single(a => a.Description == "Two pictures");
-            string folder = Path.Combine(AccountFolder, album.Id);
+            SignIn();
+            IWebAlbum album = _appModel.WebAlbums.Single(a => a.Description == "Two pictures");
+            string folder = Path.Combine(AccountFolder, ((ISimpleWebAlbum)album).Id);
             Assert.Equal(pics.Select(p => Path.GetFileName(p.Path)).OrderBy(n => n), Directory.GetFiles(folder, "*.jpg").Select(Path.GetFileName).OrderBy(n => n));
+
+            album.Title = "Renamed";
+            album.RemoveWebPictures(new List<IWebPicture> { album.WebPictures[0] });
+            SignIn();
+            album = _appModel.WebAlbums.Single();
+            Assert.Equal("Renamed", album.Title);
+            Assert.Equal(Directory.GetFiles(folder, "*.jpg").Select(f => new Uri(f).AbsoluteUri), album.WebPictures.Select(p => p.WebPictureUrl));
+            Assert.Equal(1, album.WebPictureCount);
+            Receive<ServerConnectionEvent, IServerLibrary>(() => _container.Resolve<ShellViewModel>().SignOutCommand.Execute(null));
+            Assert.Empty(_appModel.WebAlbums);
         }
 
+        /// <summary>
+        /// The 500px login window lands on the sign-in page with the account's tokens, and the
+        /// dialog asks the 500px stand-in for the account's upload limit (one upload left).
+        /// </summary>
         [Fact]
         public void SharingTo500pxHoldsToTheAccountsUploadLimit()
         {
             IList<IPicture> pics = ImportedLibrary("500px").Albums.First().Pictures.ToList();
-            Connect();
-            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
-            _appModel.Token500px = "token";
-            _appModel.TokenSecret500px = "secret";
-            string authorization = null;
-            // The 500px user API as App.config points the dialog at it: one upload left.
-            using (var api = new HttpListener())
+            SignIn();
+            var login = new Login500pxViewModel();
+            Assert.True(login.ParseResponse(new Uri(_appModel.ServerLibrary.Generate500pxLoginUri())) && login.LoginResult);
+            Assert.Equal(_appModel.ServerLibrary.Token500px, login.AccessToken);
+            Assert.Equal(_appModel.ServerLibrary.TokenSecret500px, login.AccessTokenSecret);
+            string users = Path.Combine(_root, "users.json");
+            File.WriteAllText(users, "{\"" + _user + "\": {\"id\": 7, \"username\": \"ann\", \"upload_limit\": 1, \"upgrade_status\": 0}}");
+            int port = new Uri(ConfigurationManager.AppSettings["500pxUserLimitUrl"]).Port;
+            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "Api500px", "api500px.py");
+            Process api = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" {1} \"{2}\"", script, port, users)) { UseShellExecute = false });
+            try
             {
-                api.Prefixes.Add(new Uri(ConfigurationManager.AppSettings["500pxUserLimitUrl"]).GetLeftPart(UriPartial.Authority) + "/");
-                api.Start();
-                api.BeginGetContext(result =>
-                {
-                    HttpListenerContext call = api.EndGetContext(result);
-                    authorization = call.Request.Headers["Authorization"];
-                    byte[] body = Encoding.UTF8.GetBytes("{\"user\":{\"id\":7,\"username\":\"ann\",\"upload_limit\":1,\"upgrade_status\":0}}");
-                    call.Response.OutputStream.Write(body, 0, body.Length);
-                    call.Response.Close();
-                }, null);
+                PumpUntil(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; } });
                 var share = (Share500pxViewModel)_container.Resolve<IShare500pxViewModel>();
                 share.MyContext = this;
 
@@ -240,12 +273,13 @@ namespace Alsarel.Tests
                 Assert.Equal(1, share.OverLimit);
                 Assert.True(share.IsFreeAccount);
                 Assert.False(share.ShareCommand.CanExecute(null));
-                Assert.StartsWith("OAuth ", authorization);
-                Assert.Contains("oauth_token=\"token\"", authorization);
-                Assert.Contains("oauth_signature=", authorization);
                 share.RemoveCommand.Execute(pics[0]);
                 Assert.Equal(UploadLimitMode.none, share.LimitMode);
                 Assert.True(share.ShareCommand.CanExecute(null));
+            }
+            finally
+            {
+                api.Kill();
             }
         }
 
@@ -361,6 +395,12 @@ namespace Alsarel.Tests
             _appModel.ServerLibrary = Receive<ServerConnectionEvent, IServerLibrary>(() => _provider.GetServerConnection("production"));
         }
 
+        private void SignIn()
+        {
+            Connect();
+            Receive<LoggingInEvent, IOperationStatus>(() => _provider.LoginWithUserCredentials(_appModel.ServerLibrary, _user, "password1"));
+        }
+
         private class ActivityView : DialogView<IActivityViewModel>, IActivityView { }
         private class ExportView : DialogView<IExportImageViewModel>, IExportImageView { }
         private class ExportWarningView : DialogView<IExportWarningViewModel>, IExportWarningView { }
@@ -369,7 +409,16 @@ namespace Alsarel.Tests
 
         private class LoginView : DialogView<ILoginViewModel>, ILoginView
         {
-            public bool LoginFacebook(string facebookLoginUri) { return false; }
+            /// <summary>
+            /// As the login window: it opens the login page and reads the address it lands on.
+            /// </summary>
+            public bool LoginFacebook(string facebookLoginUri)
+            {
+                var window = new LoginFacebookViewModel();
+                window.ParseResponse(new Uri(facebookLoginUri));
+                ((IFacebookLoginViewModel)ViewModel).FacebookToken = window.AccessToken;
+                return window.LoginResult;
+            }
         }
 
         private class Share500pxView : DialogView<IShare500pxViewModel>, IShare500pxView { }
