@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -138,6 +139,14 @@ namespace Alsarel.UI.Images.Module
         private void UpdateStrokes()
         {
             this.ViewModel.UpdateStrokes(this.inkCanvas.Strokes.Count, this._redoStrokes.Count);
+        }
+
+        /// <summary>
+        /// The blur brush blurs the picture the editor shows, so it takes each new one.
+        /// </summary>
+        private void depthImage_TargetUpdated(object sender, DataTransferEventArgs e)
+        {
+            this.inkCanvas.UpdateCompositeBrush(this.inkCanvas.GetImageBrush(this.depthImage.Source));
         }
 
         private void inkCanvas_StrokeCollected(object sender, InkCanvasStrokeCollectedEventArgs e)

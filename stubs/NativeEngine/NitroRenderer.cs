@@ -8,6 +8,7 @@
 // native player's: here those settings are kept and have no effect on the flat image.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows;
@@ -296,6 +297,7 @@ namespace NG.Player
 		{
 			Module1.delete(m);
 			m = null;
+			SetPicture(null);
 			SetImage(null);
 			if (m_histogramCollection != null)
 			{
@@ -408,7 +410,7 @@ namespace NG.Player
 		public virtual void LoadPicture(IPicture picture)
 		{
 			SetBusy(true);
-			m_picture = picture;
+			SetPicture(picture);
 			SetImage(picture == null ? null : ImageIO.ReadPreview(picture.Path));
 			m_currentAnimationTime = 0;
 			m_isPlayingAnimation = false;
@@ -423,7 +425,7 @@ namespace NG.Player
 
 		public virtual void OnDisplayedPictureClose()
 		{
-			m_picture = null;
+			SetPicture(null);
 			SetImage(null);
 			m_isPlayingAnimation = false;
 			SetReadyToBeAdjusted(false);
@@ -454,7 +456,8 @@ namespace NG.Player
 		}
 
 		/// <summary>
-		/// Shows the picture as taken: every setting at its default but the orientation.
+		/// Shows the picture as taken: every setting at its default but the orientation and the
+		/// version (kept as the library's revert keeps it).
 		/// </summary>
 		public virtual void RevertToOriginal()
 		{
@@ -462,9 +465,10 @@ namespace NG.Player
 			if (m_viewParameters != null)
 			{
 				original.orientation = m_viewParameters.orientation;
+				original.version = m_viewParameters.version;
 			}
 			m_zoom = original.zoom;
-			ViewParameters = original;
+			SetPictureViewParameters(original);
 		}
 
 		public virtual void ComputeCrop()
@@ -483,7 +487,7 @@ namespace NG.Player
 				m_viewParameters.tiltY = m_viewParameters.tiltYDefault;
 				m_viewParameters.tiltRotation = m_viewParameters.tiltRotationDefault;
 				m_viewParameters.tiltAngle = m_viewParameters.tiltAngleDefault;
-				ViewParameters = m_viewParameters;
+				SetPictureViewParameters(m_viewParameters);
 			}
 		}
 
@@ -513,7 +517,7 @@ namespace NG.Player
 			{
 				float exposure = m_viewParameters.exposure + (float)Math.Log(0.5 * count / sum, 2);
 				m_viewParameters.exposure = Math.Max(m_viewParameters.exposureMin, Math.Min(m_viewParameters.exposureMax, exposure));
-				ViewParameters = m_viewParameters;
+				SetPictureViewParameters(m_viewParameters);
 			}
 		}
 
@@ -722,6 +726,44 @@ namespace NG.Player
 		{
 			m_dfxOutputMode = mode;
 			m_dirty = true;
+		}
+
+		/// <summary>
+		/// The picture shown; while it is, a turn of the picture turns the view.
+		/// </summary>
+		void SetPicture(IPicture picture)
+		{
+			if (m_picture != null)
+			{
+				m_picture.PropertyChanged -= Picture_PropertyChanged;
+			}
+			m_picture = picture;
+			if (picture != null)
+			{
+				picture.PropertyChanged += Picture_PropertyChanged;
+			}
+		}
+
+		void Picture_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "ViewParameters" && m_viewParameters != null)
+			{
+				m_viewParameters.orientation = m_picture.ViewParameters.orientation;
+				m_dirty = true;
+			}
+		}
+
+		/// <summary>
+		/// The result of the player's own edits (revert, auto tilt, auto tone) is the picture's,
+		/// as the native player's is, so the sliders and what is saved follow it.
+		/// </summary>
+		void SetPictureViewParameters(IViewParameters viewParameters)
+		{
+			ViewParameters = viewParameters;
+			if (m_picture != null)
+			{
+				m_picture.ViewParameters = viewParameters;
+			}
 		}
 
 		void SetImage(Bitmap image)

@@ -14,6 +14,7 @@ using Alsarel.UI.ModePanel.Module.Common.Presets;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
 using Alsarel.UI.Models;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using NG.Player;
 using Unity;
@@ -209,6 +210,87 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
+        /// Auto tilt and revert (and auto tone, which reads the histogram of a frame drawn, which
+        /// needs PresentationCore) are the renderer's edits.
+        /// </summary>
+        [Fact]
+        public void AutoTiltAndRevertInThePictureViewAreThePictures()
+        {
+            IPicture picture = ImportPictures(Color.Red)[0];
+            IViewParameters vp = picture.ViewParameters;
+            vp.exposure = 1.5f;
+            vp.tiltAngle = 10;
+            picture.ViewParameters = vp;
+            ImagePanelController panel = StartImagePanel();
+            OpenPicture(picture);
+            var alert = new AlertView();
+            alert.Answer(true);
+            _container.RegisterInstance<IAlertView>(alert);
+            _container.RegisterType<IAlertViewModel, AlertViewModel>();
+            _container.RegisterInstance<IAdjustmentsView>(new AdjustmentsView());
+            _container.RegisterInstance<IDepthEditorToolbarViewModel>(new DepthEditorToolbar());
+            var adjustments = _container.Resolve<AdjustmentsViewModel>();
+            adjustments.SetContext(_shell);
+
+            adjustments.AutoTiltCommand.Execute("OffAddPerspective");
+            Assert.Equal(0f, picture.ViewParameters.tiltAngle);
+            Assert.Equal(0f, adjustments.TiltValue);
+            Assert.Equal(1.5f, picture.ViewParameters.exposure);
+
+            adjustments.RevertCommand.Execute(null);
+            Assert.Equal(0f, picture.ViewParameters.exposure);
+            Assert.Equal(0f, adjustments.ExposureValue);
+            GC.KeepAlive(panel);
+        }
+
+        [Fact]
+        public void RotateInThePictureViewTurnsThePictureShown()
+        {
+            IPicture picture = ImportPictures(Color.Red)[0];
+            ImagePanelController panel = StartImagePanel();
+            PictureViewModel pictureView = OpenPicture(picture);
+            // The window turns the pictures the picture view names, as the shell does.
+            _events.GetEvent<RotatePicturesEvent>().Subscribe(e => _provider.RotatePictures((IList<IPicture>)e.Payload, true), ThreadOption.UIThread, true);
+            int shown = pictureView.View.Renderer.ViewParameters.orientation;
+            // The engine draws the turned thumbnail last.
+            bool turned = false;
+            picture.PropertyChanged += (s, e) => turned |= e.PropertyName == "ThumbName";
+
+            PumpUntil(() => turned, () => pictureView.RotateCommand.Execute(null));
+            Assert.NotEqual(shown, picture.ViewParameters.orientation);
+            Assert.Equal(picture.ViewParameters.orientation, pictureView.View.Renderer.ViewParameters.orientation);
+            GC.KeepAlive(panel);
+        }
+
+        [Fact]
+        public void FullscreenRejectsAndDeletesThePictureShown()
+        {
+            List<IPicture> pics = ImportPictures(Color.Red, Color.Green, Color.Blue);
+            ImagePanelController panel = StartImagePanel();
+            PictureViewModel pictureView = OpenPicture(pics[0]);
+            var alert = new AlertView();
+            _container.RegisterInstance<IAlertView>(alert);
+            _container.RegisterType<IAlertViewModel, AlertViewModel>();
+            _container.RegisterType<IFullscreen3DView, FullscreenView>();
+            // As the picture view opens it (on the first screen).
+            var fullscreen = _container.Resolve<Fullscreen3DViewModel>();
+            fullscreen.MyContext = _shell;
+            fullscreen.Show3DView(NGStereoMode.kOff, pictureView, 0, 0);
+
+            fullscreen.RejectCommand.Execute(null);
+            Assert.Equal(-1, pics[0].Rating);
+            Assert.NotSame(pics[0], fullscreen.CurrentPicture);
+
+            IPicture deleted = fullscreen.CurrentPicture;
+            alert.Answer(true);
+            Receive<DeletePicturesEvent, AlsarelUIEventArgs>(() => fullscreen.DeleteSelectionsCommand.Execute(null));
+            Assert.Equal(AlertButton.YesNo, alert.ViewModel.AlertButtons);
+            Assert.DoesNotContain(deleted, _library.GetSpecialAlbum(NGPictureListFilter.All).Pictures);
+            Assert.NotSame(deleted, fullscreen.CurrentPicture);
+            GC.KeepAlive(panel);
+        }
+
+        /// <summary>
         /// The image panel of the window, with the pictures and picture views it switches to.
         /// </summary>
         private ImagePanelController StartImagePanel()
@@ -226,6 +308,17 @@ namespace Alsarel.Tests
         {
             Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _events.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = "All" }));
             return Assert.IsAssignableFrom<PicturesViewModel>(_shell.CurrentContext);
+        }
+
+        /// <summary>
+        /// The picture opened from the grid, in the picture view.
+        /// </summary>
+        private PictureViewModel OpenPicture(IPicture picture)
+        {
+            PicturesViewModel pictures = ShowAllPictures();
+            pictures.CurrentPicture = picture;
+            pictures.OpenPictureCommand.Execute(null);
+            return Assert.IsType<PictureViewModel>(_shell.CurrentContext);
         }
 
         private void Select(IPicture picture)
@@ -272,12 +365,35 @@ namespace Alsarel.Tests
             public void UpdateViewProperty(SetViewParameterPropertyDelegate setPropertyOnViewParameters) { }
             public void SaveViewProperties(IList<SetViewParameterPropertyDelegate> props) { }
             public void ReloadAnimation() { }
-            public void RevertToOriginal() { }
+            public void RevertToOriginal() { _renderer.RevertToOriginal(); }
             public void RefreshColorPicker() { }
             public void ColorPicking(bool isColorPicking) { }
             public void ZoomPicking(bool isZoomPicking) { }
             public void DepthPicking(bool isDepthPicking) { }
             public void SetColorProfile(string profileFileName) { }
+        }
+
+        private class FullscreenView : IFullscreen3DView
+        {
+            public IFullscreen3DViewModel ViewModel { get; set; }
+            public INitroRenderer Renderer { get; set; }
+            public void CloseView() { }
+            public bool ShowView(object MyContext, int screen) { return true; }
+            public void LoadPicture(IPicture picture) { Renderer.LoadPicture(picture); }
+            public void SetViewMode(NGStereoMode PlayerMode) { }
+            public void IncrementStereoBaseline() { }
+            public void DecrementStereoBaseline() { }
+            public void AutoPlay(bool autoPlaying) { }
+            public void PlayerMouseUp(double normX, double normY) { }
+            public void PlayerMouseDown(double normX, double normY) { }
+            public void PlayerMouseMove(double normX, double normY) { }
+            public void PlayerMouseDrag(double normX, double normY) { }
+            public void PlayerMouseWheel(double normX, double normY, double delta) { }
+            public void PlayerMousePan(double normX, double normY) { }
+            public void ShowEDOF() { }
+            public void ShowPicInFilmstrip(IPicture picture) { }
+            public void EnterPreviewMode() { }
+            public void ExitPreviewMode() { }
         }
 
         private class AnimationView : IAnimationView

@@ -10,14 +10,18 @@ using Microsoft.Practices.Prism.Regions;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
+using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.Models;
 using NG.Player;
 using NGAnalyticsSession= LFWrapper.NGAnalyticsSession;
 using LFWrapper;
 using System.Collections.ObjectModel;
+using Unity;
 
 namespace Alsarel.UI.Images.Module.Common.ViewModel
 {
+	using Alsarel.Resources.Common.Properties;
+
 	public class Fullscreen3DViewModel : ViewModelBase, IFullscreen3DViewModel
 	{
 		public IFullscreen3DView View { get; set; }
@@ -97,6 +101,8 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		IPictureViewModel _pictureViewModel;
 		private bool _bSyncMode;
 		private IAppModel _appModel;
+		private IUnityContainer _container;
+		private ILibraryProvider _libraryProvider;
 
 		private bool _openFilmstrip = false;
 		public bool OpenFilmstrip
@@ -150,12 +156,14 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		private bool _bSlideshowSetting;
 
 		public Fullscreen3DViewModel(IEventAggregator eventAggr, IRegionManager regMgr, IFullscreen3DView view,
-			IAppModel appModel)
+			IAppModel appModel, IUnityContainer container, ILibraryProvider libraryProvider)
 			: base(eventAggr, regMgr)
 		{
 			_playbackTimer = new DispatcherTimer();
 
 			_appModel = appModel;
+			_container = container;
+			_libraryProvider = libraryProvider;
 			View = view;
 			View.ViewModel = this;
 			_appModel.PropertyChanged += _appModel_PropertyChanged;
@@ -451,12 +459,36 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 			EventAggregator.GetEvent<PrevPictureEvent>().Publish(new AlsarelUIEventArgs(){Context=MyContext});
 		}
 
+		/// <summary>
+		/// As the picture view's delete: once confirmed, the picture shown leaves the library, and
+		/// the picture view moves on from it first.
+		/// </summary>
 		private void OnDeleteSelectionsCommand(object arg)
 		{
+			if (_currentPicture != null && _currentPicture.Operations.OperationStatuses.Count == 0)
+			{
+				IAlertViewModel alert = _container.Resolve<IAlertViewModel>();
+				alert.MyContext = MyContext;
+				alert.AlertButtons = AlertButton.YesNo;
+				alert.Caption = Resources.DeleteCaption;
+				alert.Message = string.Format(Resources.DeletePictureMessage, Resources.SinglePicture);
+				alert.ShowAlert();
+				if (alert.SelectResult)
+				{
+					IList<IPicture> pics = new List<IPicture> { _currentPicture };
+					EventAggregator.GetEvent<PictureDeletedEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = pics });
+					_libraryProvider.DeletePictures(MyContext, pics);
+				}
+			}
 		}
 
+		/// <summary>
+		/// As the window's reject in the picture view: the picture view rejects its picture and
+		/// moves on.
+		/// </summary>
 		private void OnRejectCommand(object arg)
 		{
+			EventAggregator.GetEvent<RejectPicturesEvent>().Publish(new AlsarelUIEventArgs { Context = MyContext, Payload = _pictureViewModel });
 		}
 
 		/// <summary>
