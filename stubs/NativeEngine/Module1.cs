@@ -2,9 +2,13 @@
 // operator new and delete, the model destructors (wke ... wkk), the NitroCore settings
 // (ahgq ... ahgw), the Photoshop check (ahhc), histogram data copy and release (aeut, aewa), the
 // white-balance check (ahdi), the release of marshalled buffers (agih) and the WinSparkle updater
-// calls (no update is ever available). Native memory is taken from the process heap here and given back here.
+// calls (the check compares the program's version with the one the update feed on this machine
+// offers). Native memory is taken from the process heap here and given back here.
 using System;
+using System.Configuration;
+using System.IO;
 using System.Runtime.InteropServices;
+using Alsarel.UI.Models;
 using Microsoft.Win32;
 
 internal unsafe partial class Module1
@@ -127,12 +131,29 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The updater's check with its window: no update is offered here, so it tells the user that
-    /// the version running is the latest.
+    /// The updater's check with its window: compares the running program's version with the one
+    /// the update feed offers (the file App.config's "UpdateFeed" names, relative to the program's
+    /// folder, holding a version) and says what it found, in a window where a user can see it. A
+    /// newer version is also posted as the engine's SoftwareUpdateAvailable notification.
     /// </summary>
     internal static void win_sparkle_check_update_with_ui()
     {
         System.Reflection.AssemblyName program = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Module1).Assembly).GetName();
-        System.Windows.Forms.MessageBox.Show(string.Format("{0} {1} is up to date: no update is available.", program.Name, program.Version), program.Name);
+        string feed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["UpdateFeed"] ?? string.Empty);
+        Version offered = File.Exists(feed) ? new Version(File.ReadAllText(feed).Trim()) : null;
+        string message = string.Format("{0} {1} is up to date: no update is available.", program.Name, program.Version);
+        if (offered == null)
+        {
+            message = string.Format("No update information: the update feed {0} was not found.", feed);
+        }
+        else if (offered > program.Version)
+        {
+            message = string.Format("{0} {1} is available: you have {2}.", program.Name, offered, program.Version);
+            LFWrapper.NGLoader.Notify(NGNotificationTypeId.SoftwareUpdateAvailable, NGNotificationDataKey.WebUrl, feed);
+        }
+        if (Environment.UserInteractive)
+        {
+            System.Windows.Forms.MessageBox.Show(message, program.Name);
+        }
     }
 }

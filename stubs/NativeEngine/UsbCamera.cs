@@ -3,8 +3,10 @@
 // "UsbCameraFolder" names a folder (relative to the program's folder) that holds pictures. The
 // camera's library shows the pictures of that folder where they are; importing copies the chosen
 // ones into a library or album through the engine, in the background as a camera transfer;
-// deleting removes them from the folder. Its firmware is always current. Its calibration data are
-// the .tar files of the folder (Calibration.cs).
+// deleting removes them from the folder. Its firmware version is the one firmware.txt in the
+// folder holds, the version offered the one in its Update folder's firmware.txt; installing copies
+// the offered one over the camera's. Its calibration data are the .tar files of the folder
+// (Calibration.cs).
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -76,6 +78,7 @@ namespace LFWrapper
         readonly NGOperationStatusCollection m_operations = new NGOperationStatusCollection();
         NGLibrary m_library;
         NGUsbCameraState m_state = NGUsbCameraState.NGUsbCameraStateNormal;
+        string m_firmwareUpdateVersion = string.Empty;
 
         internal NGUsbCamera(string folder)
         {
@@ -119,20 +122,23 @@ namespace LFWrapper
         /// The transfers running now.
         /// </summary>
         public virtual IOperationStatusCollection Operations { get { return m_operations; } }
-        public virtual bool FirmwareUpdateAvailable { get { return false; } }
+        public virtual bool FirmwareUpdateAvailable { get { return m_firmwareUpdateVersion.Length > 0; } }
 
         /// <summary>
-        /// No newer firmware is offered.
+        /// The newer firmware version the last check found offered; empty when none.
         /// </summary>
-        public virtual string FirmwareUpdateVersion { get { return string.Empty; } }
+        public virtual string FirmwareUpdateVersion { get { return m_firmwareUpdateVersion; } }
 
         /// <summary>
-        /// Finds the firmware current. The check is Done once the caller has the status: on the
-        /// caller's thread after it, as a check that asks elsewhere would be.
+        /// Compares the camera's firmware version with the one offered. The check is Done once the
+        /// caller has the status: on the caller's thread after it, as a check that asks elsewhere
+        /// would be.
         /// </summary>
         public virtual IOperationStatus CheckForFirmwareUpdate()
         {
             NGOperation operation = new NGOperation(NGOperationDescriptionType.None, false, false);
+            Version offered = ReadFirmwareVersion(Path.Combine(m_folder, "Update"));
+            SetFirmwareUpdateVersion(offered > ReadFirmwareVersion(m_folder) ? offered.ToString() : string.Empty);
             SynchronizationContext context = SynchronizationContext.Current;
             if (context == null)
             {
@@ -146,11 +152,17 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// There is no newer firmware to install.
+        /// Makes the camera's firmware version the one offered, where one is.
         /// </summary>
         public virtual IOperationStatus DownloadAndInstallFirmwareUpdate()
         {
             NGOperation operation = new NGOperation(NGOperationDescriptionType.UpgradeCamera, false, false);
+            string offered = Path.Combine(m_folder, "Update", FirmwareFile);
+            if (File.Exists(offered))
+            {
+                File.Copy(offered, Path.Combine(m_folder, FirmwareFile), true);
+            }
+            SetFirmwareUpdateVersion(string.Empty);
             operation.Finish();
             return operation;
         }
@@ -230,6 +242,24 @@ namespace LFWrapper
         {
             m_state = state;
             this.Raise("State");
+        }
+
+        const string FirmwareFile = "firmware.txt";
+
+        /// <summary>
+        /// The version firmware.txt in the folder holds; 0.0 where there is none.
+        /// </summary>
+        static Version ReadFirmwareVersion(string folder)
+        {
+            string file = Path.Combine(folder, FirmwareFile);
+            return File.Exists(file) ? new Version(File.ReadAllText(file).Trim()) : new Version(0, 0);
+        }
+
+        void SetFirmwareUpdateVersion(string version)
+        {
+            m_firmwareUpdateVersion = version;
+            this.Raise("FirmwareUpdateVersion");
+            this.Raise("FirmwareUpdateAvailable");
         }
     }
 }

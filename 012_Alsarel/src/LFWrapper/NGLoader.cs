@@ -340,6 +340,9 @@ namespace LFWrapper
                         File.Copy(file, Path.Combine(target, Path.GetFileName(file)), true);
                     }
                     break;
+                case NGExportType.PNGMovie:
+                    ImageIO.WriteView(picture.Path, picture.ViewParameters, target + ".png", 0);
+                    break;
                 default:
                     ImageIO.WriteView(picture.Path, picture.ViewParameters, target + ".jpg", 0);
                     break;
