@@ -78,9 +78,11 @@ namespace Alsarel
                 if (ShellAppView == null)
                 {
                     ShellAppView = AppVM.View;
-                    EventAggregator.GetEvent<ShowEventsEvent>().Publish(new AlsarelUIEventArgs { Context = this });
-                    EventAggregator.GetEvent<ShowLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = this });
                 }
+                // The events and library views take the library from this window when shown, so
+                // each library loaded here is shown to them anew.
+                EventAggregator.GetEvent<ShowEventsEvent>().Publish(new AlsarelUIEventArgs { Context = this });
+                EventAggregator.GetEvent<ShowLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = this });
             }
             UpdateMenuCanExecute();
         }
