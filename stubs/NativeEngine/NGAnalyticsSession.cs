@@ -1,7 +1,9 @@
 // Stands in for the analytics sender (LFWrapper.NGAnalyticsSession): the events of the session are
-// kept in memory and nothing is sent.
+// kept in memory and nothing is sent; the user's answer to the opt-in question is kept between runs
+// in a file of the local application data, on this machine.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Alsarel.UI.Models;
 
 namespace LFWrapper
@@ -49,7 +51,20 @@ namespace LFWrapper
             return Guid.NewGuid().ToString();
         }
 
-        public PreferenceSetting ClientPolicy { get; set; }
+        static string PolicyFile
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Alsarel", "AnalyticsPolicy"); }
+        }
+
+        public PreferenceSetting ClientPolicy
+        {
+            get { return File.Exists(PolicyFile) ? (PreferenceSetting)Enum.Parse(typeof(PreferenceSetting), File.ReadAllText(PolicyFile)) : PreferenceSetting.AnalyticsPolicyUnspecd; }
+            set
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(PolicyFile));
+                File.WriteAllText(PolicyFile, value.ToString());
+            }
+        }
 
         public void AddEvent(EventType type, bool success, long count = 1)
         {
