@@ -28,6 +28,7 @@ namespace Alsarel
             InitializeComponent();
             // Marks this window as a drop window for DragDropHelper.
             this.SetValue(DragDropHelper.IsDropWindowProperty, true);
+            Alsarel.UI.Common.Behaviors.Utilities.LetTextBoxesType(this, ContainingBorder);
         }
 
         public IAlbumWindowViewModel ViewModel

@@ -26,6 +26,7 @@ namespace Alsarel
             // marked the key event handled.
             this.AddHandler(Keyboard.KeyUpEvent, new KeyEventHandler(HandleKeyUp), true);
             this.AddHandler(Keyboard.KeyDownEvent, new KeyEventHandler(HandleKeyDown), true);
+            Utilities.LetTextBoxesType(this, ContainingBorder);
         }
 
         public IShellViewModel ViewModel { get { return DataContext as IShellViewModel; } set { DataContext = value; } }
