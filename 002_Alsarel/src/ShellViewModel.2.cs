@@ -264,6 +264,7 @@ namespace Alsarel
             EventAggregator.GetEvent<UpdateCameraFirmwareEvent>().Subscribe(OnUpdateCameraFirmwareEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<UpdateCameraFirmwareSkipEvent>().Subscribe(OnUpdateCameraFirmwareSkipEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<ShowActivitiesEvent>().Subscribe(OnShowActivitiesEvent, ThreadOption.UIThread);
+            EventAggregator.GetEvent<ShowNotificationsEvent>().Subscribe(OnShowNotificationsEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<Show3DPicFullscreenEvent>().Subscribe(OnShow3DPicFullscreenEvent, ThreadOption.UIThread);
             EventAggregator.GetEvent<LoadingMessageEvent>().Subscribe(OnLoadingMessageEvent, ThreadOption.UIThread);
             

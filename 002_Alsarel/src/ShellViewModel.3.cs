@@ -188,6 +188,14 @@ namespace Alsarel
             }
         }
 
+        private void OnShowNotificationsEvent(AlsarelUIEventArgs eventArgs)
+        {
+            if (eventArgs.Context == this && eventArgs.Payload != null)
+            {
+                ShowNotificationView = (bool)eventArgs.Payload;
+            }
+        }
+
         private void OnShow3DPicFullscreenEvent(AlsarelUIEventArgs eventArgs)
         {
             if (eventArgs.Context == this)

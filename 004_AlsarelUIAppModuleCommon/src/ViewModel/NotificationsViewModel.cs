@@ -229,12 +229,19 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
       _appInstance.NotificationManager.Notifications.CollectionChanged += _noticesAddedHandler;
     }
 
+    /// <summary>
+    /// Closes the notifications popup of the active shell window, the one it is used from (the view
+    /// model is one for the app).
+    /// </summary>
     void OnCloseCommand(object param)
     {
+      EventAggregator.GetEvent<ShowNotificationsEvent>().Publish(new AlsarelUIEventArgs()
+      {Context = (_appModel.ActiveWindow as IShellView).ViewModel, Payload = false});
     }
 
     void OnCancelCommand(object param)
     {
+      OnCloseCommand(param);
     }
 
     void OnClearCommand(object param)
