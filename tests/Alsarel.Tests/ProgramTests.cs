@@ -11,6 +11,7 @@ using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.App.Module.Common.ViewModel.Export;
 using Alsarel.UI.App.Module.Common.ViewModel.Help;
+using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
 using Alsarel.UI.Images.Module.Common.ViewModel;
@@ -18,6 +19,7 @@ using Alsarel.UI.Images.Provider.Common;
 using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
 using Alsarel.UI.Models;
+using LFWrapper;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
@@ -198,6 +200,74 @@ namespace Alsarel.Tests
                 () => album.ExportLenticularCommand.Execute(null));
         }
 
+        /// <summary>
+        /// The start shows the window's content at the thumbnail message, before the window has
+        /// its library; each library the window then loads reaches the events view and the
+        /// library panel.
+        /// </summary>
+        [Fact]
+        public void EachLibraryLoadedReachesTheEventsViewAndTheLibraryPanel()
+        {
+            var events = new Events();
+            _container.RegisterInstance<IEventsViewModel>(events);
+            var panel = _container.Resolve<ImagePanelController>();
+            panel.MyContext = _shell;
+            var libraryShown = new List<ILibrary>();
+            _events.GetEvent<ShowLibraryEvent>().Subscribe(e => libraryShown.Add(((IShellViewModel)e.Context).CurrentLibrary), ThreadOption.UIThread, true);
+
+            _shell.WindowLoadedCommand.Execute(null);
+            _events.GetEvent<LoadingMessageEvent>().Publish(Resources.Common.Properties.Resources.LoadingMessageFetchingThumbnails);
+            foreach (ILibrary library in new[] { NewLibrary("First"), NewLibrary("Second") })
+            {
+                _shell.CurrentLibrary = library;
+                Assert.Same(library, events.CurrentLibrary);
+                Assert.Same(library, libraryShown.Last());
+            }
+        }
+
+        /// <summary>
+        /// The start asks whether analytics may be sent while no answer is kept; the answer is
+        /// kept on this machine (the local application data, here the test's folder) for the next
+        /// run, an application domain of its own.
+        /// </summary>
+        [Fact]
+        public void AnalyticsAnswerIsKeptForTheNextRun()
+        {
+            string data = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _root);
+            AppDomain next = AppDomain.CreateDomain("Next run", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                var alert = new AlertView();
+                alert.Answer(true);
+                _container.RegisterInstance<IAlertView>(alert);
+                _container.RegisterType<IAlertViewModel, AlertViewModel>();
+                typeof(App).GetMethod("CheckAnalyticsOptIn", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+                var run = (NextRun)next.CreateInstanceAndUnwrap(typeof(NextRun).Assembly.FullName, typeof(NextRun).FullName);
+                Assert.Equal(NGAnalyticsSession.PreferenceSetting.AnalyticsPolicyOptIn, run.AnalyticsPolicy());
+            }
+            finally
+            {
+                AppDomain.Unload(next);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            }
+        }
+
+        [Fact]
+        public void NotificationsCloseButtonAndEscapeCloseThePopup()
+        {
+            _shell.WindowLoadedCommand.Execute(null);
+            _shell.SetActiveWindow();
+            var notices = (NotificationsViewModel)_shell.NotificationsViewModel;
+            foreach (AppCommand<object> command in new[] { notices.CloseCommand, notices.CancelCommand })
+            {
+                _shell.ShowNotificationView = true;
+                command.Execute(null);
+                Assert.False(_shell.ShowNotificationView);
+            }
+        }
+
         private IAlbumViewModel Album(IAlbum album)
         {
             IAlbumViewModel albumVm = _container.Resolve<IAlbumViewModel>();
@@ -294,11 +364,22 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
+        /// The next run's engine, as it reads what this run kept.
+        /// </summary>
+        private class NextRun : MarshalByRefObject
+        {
+            public NGAnalyticsSession.PreferenceSetting AnalyticsPolicy()
+            {
+                return NGAnalyticsSession.GetInstance().ClientPolicy;
+            }
+        }
+
+        /// <summary>
         /// The window's content as the app module makes it.
         /// </summary>
         private class AppContent : IAppViewModel
         {
-            public IAppView View { get; set; }
+            public IAppView View { get; set; } = new AppView();
             public object MyContext { get; set; }
             public AppMode SelectedMode { get; set; }
             public void UpdateContext(object newContext) { MyContext = newContext; }
@@ -314,5 +395,22 @@ namespace Alsarel.Tests
         }
 
         private class LenticularView : DialogView<IExportLenticularViewModel>, IExportLenticularView { }
+
+        private class AppView : IAppView
+        {
+            public IAppViewModel ViewModel { get; set; }
+        }
+
+        /// <summary>
+        /// The events view's model, as far as it takes the window's library. (The module's own
+        /// lists the library's albums through WPF's CollectionViewSource.)
+        /// </summary>
+        private class Events : IEventsViewModel
+        {
+            public IEventsView View { get; set; }
+            public ILibrary CurrentLibrary { get; set; }
+            public object MyContext { get; set; }
+            public void UpdateMenuContext(UI.Common.Interfaces.IAlbumCover menuContext) { }
+        }
     }
 }
