@@ -68,6 +68,11 @@ internal static partial class ImageIO
         {
             return null;
         }
+        catch (OutOfMemoryException)
+        {
+            // GDI+ reports data it cannot decode this way.
+            return null;
+        }
     }
 
     static PropertyItem Find(Image image, int id)

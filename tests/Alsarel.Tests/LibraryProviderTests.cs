@@ -161,9 +161,7 @@ namespace Alsarel.Tests
             ILibrary library = NewLibrary("Lists");
             string[] files = Pictures("Lists", Color.Red, Color.Green, Color.Blue);
             File.SetLastWriteTime(files[2], DateTime.Now.AddMonths(-2));
-            string broken = Path.Combine(Path.GetDirectoryName(files[0]), "Broken.lfp");
-            File.WriteAllBytes(broken, new byte[] { 1, 2, 3 });
-            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files.Concat(new[] { broken }).ToArray(), null));
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files, null));
             Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, Pictures("Later", Color.Black), null));
             Func<string, IPicture> picture = name => library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Single(p => p.Name == name);
             picture("Red").Rating = -1;
@@ -176,14 +174,14 @@ namespace Alsarel.Tests
                 Assert.Same(_context, loaded.Context);
                 return Assert.IsAssignableFrom<IPictureList>(loaded.Payload).Pictures.Select(p => p.Name).OrderBy(n => n).ToArray();
             };
-            Assert.Equal(new[] { "Black", "Blue", "Broken", "Green", "Red" }, list("All"));
+            Assert.Equal(new[] { "Black", "Blue", "Green", "Red" }, list("All"));
             Assert.Equal(new[] { "Red" }, list("Rejected"));
             Assert.Equal(new[] { "Green" }, list("Flagged"));
             Assert.Equal(new[] { "Blue" }, list("PerspectiveShiftExists"));
             Assert.Equal(new[] { "Black" }, list("LastImported"));
-            Assert.Equal(new[] { "Black", "Broken", "Green", "Red" }, list("LastWeek"));
-            Assert.Equal(new[] { "Black", "Broken", "Green", "Red" }, list("LastMonth"));
-            Assert.Equal(new[] { "Broken" }, list("Unprocessed"));
+            Assert.Equal(new[] { "Black", "Green", "Red" }, list("LastWeek"));
+            Assert.Equal(new[] { "Black", "Green", "Red" }, list("LastMonth"));
+            Assert.Empty(list("Unprocessed"));
             Assert.DoesNotContain("Red", library.GetSpecialAlbum(NGPictureListFilter.All).FilterBy(NGPictureListFilter.Approved).Pictures.Select(p => p.Name));
         }
 
@@ -236,6 +234,22 @@ namespace Alsarel.Tests
             Assert.ThrowsAny<IOException>(() => _app.LibraryManager.CreateNewLibrary(library));
             Assert.Equal(folder, Receive<LibraryOpenedFailureEvent, AlsarelUIEventArgs>(() => _provider.OpenLibrary(_context, folder)).Payload);
             Assert.True(File.Exists(Path.Combine(folder, "notes.txt")));
+        }
+
+        [Fact]
+        public void AFileTheEngineCannotReadStaysOutAndIsReported()
+        {
+            ILibrary library = NewLibrary("Unreadable");
+            string[] files = Pictures("Unreadable", Color.Red, Color.Green);
+            string notes = Path.Combine(Path.GetDirectoryName(files[0]), "notes.txt");
+            File.WriteAllText(notes, "notes");
+
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files.Concat(new[] { notes }).ToArray(), library.Albums.First()));
+
+            Assert.Equal(new[] { "Green", "Red" }, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Select(p => p.Name).OrderBy(n => n));
+            Assert.Equal(2, Directory.GetDirectories(Path.Combine(library.Path, "Pictures")).Length);
+            INotification failure = Assert.Single(_app.NotificationManager.Notifications, n => n.TypeId == NGNotificationTypeId.PictureImportFailure);
+            Assert.Equal("1", failure.GetData(NGNotificationDataKey.Count));
         }
     }
 }

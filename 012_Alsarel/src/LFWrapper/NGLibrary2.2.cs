@@ -147,7 +147,8 @@ namespace LFWrapper
 
         /// <summary>
         /// Adds a picture for the file: a library copies the file into the picture's folder, a
-        /// library made by ForFolder uses it where it is. The picture is then processed.
+        /// library made by ForFolder uses it where it is. The picture is then processed; a file the
+        /// engine cannot read leaves nothing behind and throws an IOException.
         /// </summary>
         internal NGPicture AddPicture(string file, DateTime importDate)
         {
@@ -172,6 +173,11 @@ namespace LFWrapper
             }
             NGPicture picture = new NGPicture(this, record);
             Process(picture);
+            if (!record.Processed)
+            {
+                Directory.Delete(PictureFolder(id), true);
+                throw new IOException("The engine cannot read " + file);
+            }
             lock (m_sync)
             {
                 m_pictures.Add(picture);
@@ -433,7 +439,14 @@ namespace LFWrapper
             DateTime now = DateTime.Now;
             foreach (string path in Directory.GetFiles(folder).Where(IsPictureFile).OrderBy(path => path))
             {
-                library.AddPicture(path, now);
+                try
+                {
+                    library.AddPicture(path, now);
+                }
+                catch (IOException)
+                {
+                    // A file the engine cannot read is not shown.
+                }
             }
             return library;
         }
