@@ -62,7 +62,8 @@ internal static partial class ImageIO
         }
         try
         {
-            return Image.FromStream(new MemoryStream(bytes, start, bytes.Length - start));
+            // libgdiplus (Mono) reads the EXIF data only of an image loaded from its file.
+            return start == 0 ? Image.FromFile(path) : Image.FromStream(new MemoryStream(bytes, start, bytes.Length - start));
         }
         catch (ArgumentException)
         {

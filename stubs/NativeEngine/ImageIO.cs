@@ -80,16 +80,22 @@ internal static partial class ImageIO
     }
 
     /// <summary>
-    /// A copy turned as the orientation code says: 3 half a turn, 6 a quarter turn clockwise,
-    /// 8 a quarter turn counterclockwise; other codes leave it as it is.
+    /// A copy made upright as the EXIF orientation code says: 2 mirrored left to right, 3 half a
+    /// turn, 4 mirrored top to bottom, 5 mirrored along the diagonal, 6 a quarter turn clockwise,
+    /// 7 mirrored along the other diagonal, 8 a quarter turn counterclockwise; 1 (upright) and
+    /// other codes leave it as it is.
     /// </summary>
     internal static Bitmap Orient(Bitmap image, int orientation)
     {
         Bitmap copy = new Bitmap(image);
         switch (orientation)
         {
+            case 2: copy.RotateFlip(RotateFlipType.RotateNoneFlipX); break;
             case 3: copy.RotateFlip(RotateFlipType.Rotate180FlipNone); break;
+            case 4: copy.RotateFlip(RotateFlipType.RotateNoneFlipY); break;
+            case 5: copy.RotateFlip(RotateFlipType.Rotate90FlipX); break;
             case 6: copy.RotateFlip(RotateFlipType.Rotate90FlipNone); break;
+            case 7: copy.RotateFlip(RotateFlipType.Rotate270FlipX); break;
             case 8: copy.RotateFlip(RotateFlipType.Rotate270FlipNone); break;
         }
         return copy;

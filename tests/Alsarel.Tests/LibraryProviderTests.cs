@@ -251,5 +251,43 @@ namespace Alsarel.Tests
             INotification failure = Assert.Single(_app.NotificationManager.Notifications, n => n.TypeId == NGNotificationTypeId.PictureImportFailure);
             Assert.Equal("1", failure.GetData(NGNotificationDataKey.Count));
         }
+
+        /// <summary>
+        /// A landscape JPEG, red on the left and blue on the right, whose EXIF data says it was
+        /// taken with the camera turned a quarter clockwise (orientation 6): upright, red is on top.
+        /// </summary>
+        [Fact]
+        public void APictureStartsAtItsFilesOrientationAndIsDrawnUpright()
+        {
+            ILibrary library = NewLibrary("Turned");
+            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "Source", "Turned")).FullName, "Portrait.jpg");
+            using (var bitmap = new Bitmap(40, 30))
+            using (var stream = new MemoryStream())
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.Blue);
+                    g.FillRectangle(Brushes.Red, 0, 0, 20, 30);
+                }
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                byte[] jpeg = stream.ToArray();
+                // APP1 with EXIF data whose first IFD holds one entry: Orientation (0x0112), SHORT, 6.
+                byte[] exif = { 0xFF, 0xE1, 0, 34, (byte)'E', (byte)'x', (byte)'i', (byte)'f', 0, 0, (byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0,
+                    1, 0, 0x12, 0x01, 3, 0, 1, 0, 0, 0, 6, 0, 0, 0, 0, 0, 0, 0 };
+                File.WriteAllBytes(file, jpeg.Take(2).Concat(exif).Concat(jpeg.Skip(2)).ToArray());
+            }
+
+            IPicture picture = Import(library, library.Albums.First(), new[] { file }).Single();
+
+            Assert.Equal(6, picture.CameraOrientation);
+            Assert.Equal(6, picture.ViewParameters.orientation);
+            Assert.Equal(0.75f, picture.AspectRatio);
+            using (var thumb = new Bitmap(picture.ThumbName))
+            {
+                Assert.Equal(new Size(30, 40), thumb.Size);
+                Assert.True(thumb.GetPixel(15, 5).R > 200 && thumb.GetPixel(15, 5).B < 60);
+                Assert.True(thumb.GetPixel(15, 35).B > 200 && thumb.GetPixel(15, 35).R < 60);
+            }
+        }
     }
 }

@@ -187,8 +187,9 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// Reads what the picture's file says about it and draws its preview and thumbnail; the
-        /// picture counts as processed when both could be drawn.
+        /// Reads what the picture's file says about it (a new picture's view starts at the file's
+        /// orientation) and draws its preview and thumbnail; the picture counts as processed when
+        /// both could be drawn.
         /// </summary>
         internal void Process(NGPicture picture)
         {
@@ -200,7 +201,9 @@ namespace LFWrapper
             }
             if (record.ViewParameters == null)
             {
-                record.ViewParameters = ViewParameterValues.From(new NGViewParameters());
+                NGViewParameters view = new NGViewParameters();
+                view.orientation = record.Camera.Orientation;
+                record.ViewParameters = ViewParameterValues.From(view);
             }
             Directory.CreateDirectory(picture.Folder);
             record.Processed = ImageIO.WriteView(picture.Path, new NGViewParameters(), picture.EDOFPreview, PreviewSize)
