@@ -289,5 +289,18 @@ namespace Alsarel.Tests
                 Assert.True(thumb.GetPixel(15, 35).B > 200 && thumb.GetPixel(15, 35).R < 60);
             }
         }
+
+        [Fact]
+        public void AFolderOfPicturesOutsideALibraryIsReadAsAnOldLibrary()
+        {
+            string old = Path.GetDirectoryName(Path.GetDirectoryName(Pictures(Path.Combine("Old", "2014"), Color.Red)[0]));
+            ILibrary library = ImportedLibrary("Current");
+
+            Assert.True(_app.LibraryManager.IsGlycerineLibrary(old));
+            Assert.False(_app.LibraryManager.IsGlycerineLibrary(library.Path));
+            // As the shell's import of a folder recognised as an old library does.
+            Receive<LibraryMigratedEvent, AlsarelUIEventArgs>(() => _provider.MigrateLibrary(_context, library, old, false));
+            Assert.Equal(new[] { "Green", "Red", "Red" }, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Select(p => p.Name).OrderBy(n => n));
+        }
     }
 }

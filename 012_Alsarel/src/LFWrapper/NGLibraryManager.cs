@@ -204,11 +204,13 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// This engine keeps no library of an earlier kind, so no folder is one.
+        /// A folder that is no library of this engine but holds picture files (in it or its
+        /// subfolders) is read as an old library, as MigrateGlycerineDataToLibrary reads it.
         /// </summary>
         public virtual bool IsGlycerineLibrary(string libraryPath)
         {
-            return false;
+            return !LibraryExists(libraryPath) && Directory.Exists(libraryPath)
+                && Directory.EnumerateFiles(libraryPath, "*", SearchOption.AllDirectories).Any(NGLibrary2.IsPictureFile);
         }
     }
 }
