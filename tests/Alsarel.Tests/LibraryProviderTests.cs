@@ -161,9 +161,7 @@ namespace Alsarel.Tests
             ILibrary library = NewLibrary("Lists");
             string[] files = Pictures("Lists", Color.Red, Color.Green, Color.Blue);
             File.SetLastWriteTime(files[2], DateTime.Now.AddMonths(-2));
-            string broken = Path.Combine(Path.GetDirectoryName(files[0]), "Broken.lfp");
-            File.WriteAllBytes(broken, new byte[] { 1, 2, 3 });
-            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files.Concat(new[] { broken }).ToArray(), null));
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files, null));
             Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, Pictures("Later", Color.Black), null));
             Func<string, IPicture> picture = name => library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Single(p => p.Name == name);
             picture("Red").Rating = -1;
@@ -176,14 +174,14 @@ namespace Alsarel.Tests
                 Assert.Same(_context, loaded.Context);
                 return Assert.IsAssignableFrom<IPictureList>(loaded.Payload).Pictures.Select(p => p.Name).OrderBy(n => n).ToArray();
             };
-            Assert.Equal(new[] { "Black", "Blue", "Broken", "Green", "Red" }, list("All"));
+            Assert.Equal(new[] { "Black", "Blue", "Green", "Red" }, list("All"));
             Assert.Equal(new[] { "Red" }, list("Rejected"));
             Assert.Equal(new[] { "Green" }, list("Flagged"));
             Assert.Equal(new[] { "Blue" }, list("PerspectiveShiftExists"));
             Assert.Equal(new[] { "Black" }, list("LastImported"));
-            Assert.Equal(new[] { "Black", "Broken", "Green", "Red" }, list("LastWeek"));
-            Assert.Equal(new[] { "Black", "Broken", "Green", "Red" }, list("LastMonth"));
-            Assert.Equal(new[] { "Broken" }, list("Unprocessed"));
+            Assert.Equal(new[] { "Black", "Green", "Red" }, list("LastWeek"));
+            Assert.Equal(new[] { "Black", "Green", "Red" }, list("LastMonth"));
+            Assert.Empty(list("Unprocessed"));
             Assert.DoesNotContain("Red", library.GetSpecialAlbum(NGPictureListFilter.All).FilterBy(NGPictureListFilter.Approved).Pictures.Select(p => p.Name));
         }
 
@@ -236,6 +234,73 @@ namespace Alsarel.Tests
             Assert.ThrowsAny<IOException>(() => _app.LibraryManager.CreateNewLibrary(library));
             Assert.Equal(folder, Receive<LibraryOpenedFailureEvent, AlsarelUIEventArgs>(() => _provider.OpenLibrary(_context, folder)).Payload);
             Assert.True(File.Exists(Path.Combine(folder, "notes.txt")));
+        }
+
+        [Fact]
+        public void AFileTheEngineCannotReadStaysOutAndIsReported()
+        {
+            ILibrary library = NewLibrary("Unreadable");
+            string[] files = Pictures("Unreadable", Color.Red, Color.Green);
+            string notes = Path.Combine(Path.GetDirectoryName(files[0]), "notes.txt");
+            File.WriteAllText(notes, "notes");
+
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files.Concat(new[] { notes }).ToArray(), library.Albums.First()));
+
+            Assert.Equal(new[] { "Green", "Red" }, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Select(p => p.Name).OrderBy(n => n));
+            Assert.Equal(2, Directory.GetDirectories(Path.Combine(library.Path, "Pictures")).Length);
+            INotification failure = Assert.Single(_app.NotificationManager.Notifications, n => n.TypeId == NGNotificationTypeId.PictureImportFailure);
+            Assert.Equal("1", failure.GetData(NGNotificationDataKey.Count));
+        }
+
+        /// <summary>
+        /// A landscape JPEG, red on the left and blue on the right, whose EXIF data says it was
+        /// taken with the camera turned a quarter clockwise (orientation 6): upright, red is on top.
+        /// </summary>
+        [Fact]
+        public void APictureStartsAtItsFilesOrientationAndIsDrawnUpright()
+        {
+            ILibrary library = NewLibrary("Turned");
+            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "Source", "Turned")).FullName, "Portrait.jpg");
+            using (var bitmap = new Bitmap(40, 30))
+            using (var stream = new MemoryStream())
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.Blue);
+                    g.FillRectangle(Brushes.Red, 0, 0, 20, 30);
+                }
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                byte[] jpeg = stream.ToArray();
+                // APP1 with EXIF data whose first IFD holds one entry: Orientation (0x0112), SHORT, 6.
+                byte[] exif = { 0xFF, 0xE1, 0, 34, (byte)'E', (byte)'x', (byte)'i', (byte)'f', 0, 0, (byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0,
+                    1, 0, 0x12, 0x01, 3, 0, 1, 0, 0, 0, 6, 0, 0, 0, 0, 0, 0, 0 };
+                File.WriteAllBytes(file, jpeg.Take(2).Concat(exif).Concat(jpeg.Skip(2)).ToArray());
+            }
+
+            IPicture picture = Import(library, library.Albums.First(), new[] { file }).Single();
+
+            Assert.Equal(6, picture.CameraOrientation);
+            Assert.Equal(6, picture.ViewParameters.orientation);
+            Assert.Equal(0.75f, picture.AspectRatio);
+            using (var thumb = new Bitmap(picture.ThumbName))
+            {
+                Assert.Equal(new Size(30, 40), thumb.Size);
+                Assert.True(thumb.GetPixel(15, 5).R > 200 && thumb.GetPixel(15, 5).B < 60);
+                Assert.True(thumb.GetPixel(15, 35).B > 200 && thumb.GetPixel(15, 35).R < 60);
+            }
+        }
+
+        [Fact]
+        public void AFolderOfPicturesOutsideALibraryIsReadAsAnOldLibrary()
+        {
+            string old = Path.GetDirectoryName(Path.GetDirectoryName(Pictures(Path.Combine("Old", "2014"), Color.Red)[0]));
+            ILibrary library = ImportedLibrary("Current");
+
+            Assert.True(_app.LibraryManager.IsGlycerineLibrary(old));
+            Assert.False(_app.LibraryManager.IsGlycerineLibrary(library.Path));
+            // As the shell's import of a folder recognised as an old library does.
+            Receive<LibraryMigratedEvent, AlsarelUIEventArgs>(() => _provider.MigrateLibrary(_context, library, old, false));
+            Assert.Equal(new[] { "Green", "Red", "Red" }, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Select(p => p.Name).OrderBy(n => n));
         }
     }
 }
