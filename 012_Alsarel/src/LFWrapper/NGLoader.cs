@@ -207,7 +207,7 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// Puts every view parameter back to its default (keeping the version) and drops the post
+        /// Puts every view parameter back to its default (keeping the version and the orientation) and drops the post
         /// filter.
         /// </summary>
         public static void RevertAdjustmentsOnPictures(IList<IPicture> pictures)
@@ -216,6 +216,7 @@ namespace LFWrapper
             {
                 NGViewParameters defaults = new NGViewParameters();
                 defaults.version = p.ViewParameters.version;
+                defaults.orientation = p.ViewParameters.orientation;
                 p.ViewParameters = defaults;
                 Set((NGPicture)p, r => r.PostFilterName = null, "PostFilterName");
                 p.GenerateThumbnail();
