@@ -85,7 +85,8 @@ namespace Alsarel
 
         /// <summary>
         /// Depth maps, and living pictures (which the export dialog lists as the exploded TIFF
-        /// stack folder): each picture under its own name in the chosen folder.
+        /// stack folder): each picture under its own name (a depth map under its Id, which the
+        /// Import dialog matches) in the chosen folder.
         /// </summary>
         internal static void ToFolder(ILibraryProvider provider, IAppModel appModel, Window owner, IList<IPicture> pics, NGExportType exportType)
         {

@@ -260,7 +260,8 @@ namespace LFWrapper
         /// Writes one file (or folder) per picture into outputPath, named exportNames[i] where the
         /// caller gave names, else filePrefix and the picture's name. Light-field types copy the
         /// picture's file; image types draw the picture with its view parameters; DepthMap writes
-        /// the depth map as PNG; Bundle and ExplodedTiffStackFolder write a folder.
+        /// the depth map as PNG, named by the picture's Id (which the Import dialog matches) rather
+        /// than its name; Bundle and ExplodedTiffStackFolder write a folder.
         /// </summary>
         public static void ExportPictures(IList<IPicture> pictures, string outputPath, string filePrefix, NGExportType exportType, IList<string> exportNames)
         {
@@ -270,7 +271,7 @@ namespace LFWrapper
             int index = 0;
             Run(descriptionType, pictures, p => p, p =>
             {
-                string name = exportNames != null && index < exportNames.Count ? exportNames[index] : (filePrefix ?? string.Empty) + p.Name;
+                string name = exportNames != null && index < exportNames.Count ? exportNames[index] : (filePrefix ?? string.Empty) + (exportType == NGExportType.DepthMap ? p.Id : p.Name);
                 index++;
                 ExportPicture((NGPicture)p, Path.Combine(outputPath, name), exportType);
             });

@@ -29,7 +29,7 @@ namespace Alsarel.UI.Models
         public IList<IDepthFxData> Filters
         {
             get { return m_filters; }
-            set { m_filters = value; }
+            set { m_filters = new List<IDepthFxData>(value); }
         }
 
         /// <summary>

@@ -240,7 +240,8 @@ namespace Alsarel.UI.Models
     public enum NGPictureCameraModel
     {
         Unknown,
-        Firefly
+        Firefly,
+        NGPictureCameraModelOther
     }
 
     public enum NGPictureCameraMode

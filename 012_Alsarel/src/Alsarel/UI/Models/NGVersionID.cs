@@ -5,6 +5,8 @@ namespace Alsarel.UI.Models
     /// </summary>
     public enum NGVersionID
     {
+        Version5 = 5,
+        Version4 = 4,
         Version3 = 3,
         Version2 = 2, 
         Version1 = 1

@@ -1070,10 +1070,10 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
             string dstring = jss.Serialize(d);
 
-            string minMax = System.IO.Path.Combine(_CurrentPicture.Path, "stack.userdepthmap.txt");
+            string minMax = System.IO.Path.Combine(_CurrentPicture.Folder, "stack.userdepthmap.txt");
             System.IO.File.WriteAllText(minMax, dstring);
 
-            string depthMap = System.IO.Path.Combine(_CurrentPicture.Path, "stack.userdepthmap.png");
+            string depthMap = System.IO.Path.Combine(_CurrentPicture.Folder, "stack.userdepthmap.png");
             View.SavePNG(depthMap);
             _libraryProvider.ImportDepthMap(_CurrentPicture, depthMap);
         }

@@ -1355,7 +1355,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     // Only pictures whose camera model is not Other, that are writable, and that
                     // are not already at the current version are sent for upgrade. An empty result
                     // sends nothing.
-                    if (pic.CameraModel != NGPictureCameraModel.Firefly && !pic.IsReadOnly && !ModelUtilities.IsCurrentVersion(pic.ViewParameters.version))
+                    if (pic.CameraModel != NGPictureCameraModel.NGPictureCameraModelOther && !pic.IsReadOnly && !ModelUtilities.IsCurrentVersion(pic.ViewParameters.version))
                     {
                         pics.Add(pic);
                     }
