@@ -77,6 +77,8 @@ namespace Alsarel.Tests
             // As App lists the cameras in the app model.
             _appModel.Devices = _app.UsbCameraManager.UsbCameras;
             IUsbCamera camera = Assert.Single(_appModel.Devices);
+            // No test runner's context that would finish the check on another thread.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 
             IUsbCamera updated = Receive<FirmwareUpdatingEvent, IUsbCamera>(() => _shell.CheckUpdatesCommand.Execute(null));
 
