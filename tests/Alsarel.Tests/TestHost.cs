@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Threading;
+using Alsarel.UI;
 using Alsarel.UI.App.Module.Common.View;
 using Alsarel.UI.App.Module.Common.ViewModel;
 using Alsarel.UI.Common;
@@ -21,6 +22,7 @@ using Alsarel.UI.ModePanel.Module.Common.View;
 using Alsarel.UI.ModePanel.Module.Common.ViewModel;
 using Alsarel.UI.Models;
 using LFWrapper;
+using NG.Player;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Unity;
@@ -319,4 +321,52 @@ namespace Alsarel.Tests
     public class NotificationsView : DialogView<INotificationsViewModel>, INotificationsView { }
 
     public class SavePresetView : DialogView<ISavePresetViewModel>, ISavePresetView { }
+
+    public class AdjustmentsView : IAdjustmentsView
+    {
+        public IAdjustmentsViewModel ViewModel { get; set; }
+        public void UpdateHistograms(IHistogramCollection histogramCollection) { }
+    }
+
+    public class DepthEditorToolbar : IDepthEditorToolbarViewModel
+    {
+        public IDepthEditorToolbarView View { get; set; }
+        public object MyContext { get; set; }
+        public IDepthEditorViewModel DepthEditorVM { get; set; }
+        public void SetContext(object context) { MyContext = context; }
+    }
+
+    public class PictureView : IPictureView
+    {
+        private readonly INitroRenderer _renderer = new NitroRenderer();
+        public IPictureViewModel ViewModel { get; set; }
+        public INitroRenderer Renderer { get { return _renderer; } }
+        public void LoadPicture(IPicture picture) { _renderer.LoadPicture(picture); }
+        public void ClearPreviousPicture() { }
+        public void ApplyFilter(string filterName) { }
+        public void ShowPicInFilmstrip(IPicture picture) { }
+        public bool IsActive() { return true; }
+        public void ShowDepthMap(bool isVisible) { }
+        public void SetViewMode(NGStereoMode PlayerMode) { }
+        public void IncrementStereoBaseline() { }
+        public void DecrementStereoBaseline() { }
+        public void AutoPlay(bool autoPlaying) { }
+        public void ShowEDOF() { }
+        public void EnterPreviewMode() { }
+        public void ExitPreviewMode() { }
+        public void EnterCpuPreviewMode() { }
+        public void ExitCpuPreviewMode() { }
+        public void EnterVirtualCameraPreviewMode() { }
+        public void ExitVirtualCameraPreviewMode() { }
+        public void UpdateViewProperties(IViewParameters viewProps) { }
+        public void UpdateViewProperty(SetViewParameterPropertyDelegate setPropertyOnViewParameters) { }
+        public void SaveViewProperties(IList<SetViewParameterPropertyDelegate> props) { }
+        public void ReloadAnimation() { }
+        public void RevertToOriginal() { _renderer.RevertToOriginal(); }
+        public void RefreshColorPicker() { }
+        public void ColorPicking(bool isColorPicking) { }
+        public void ZoomPicking(bool isZoomPicking) { }
+        public void DepthPicking(bool isDepthPicking) { }
+        public void SetColorProfile(string profileFileName) { }
+    }
 }
