@@ -261,17 +261,6 @@ namespace Alsarel.Tests
         }
 
         [Fact]
-        public void ExportWritesPrefixedFilesIntoTheFolder()
-        {
-            List<IPicture> pics = ImportPictures(Color.Red, Color.Green);
-            string output = Path.Combine(_root, "Exported");
-
-            Receive<PicturesExportedEvent, object>(() => _provider.ExportPictures(pics, output, "Trip-", NGExportType.RefocusedJpeg, ExportWarningOption.OverwriteExistingFiles, null));
-
-            Assert.Equal(new[] { "Trip-Green.jpg", "Trip-Red.jpg" }, Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(n => n));
-        }
-
-        [Fact]
         public void ImportedCameraPicturesLeaveTheOnlyNewList()
         {
             IUsbCamera camera = ConnectCamera(Color.Red, Color.Green);

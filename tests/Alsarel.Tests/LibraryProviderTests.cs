@@ -298,6 +298,8 @@ namespace Alsarel.Tests
 
             Assert.True(_app.LibraryManager.IsGlycerineLibrary(old));
             Assert.False(_app.LibraryManager.IsGlycerineLibrary(library.Path));
+            // App.CheckLibraryVersion asks to convert it before the shell's Open branch for old libraries.
+            Assert.Equal(NGVersionCompatibility.kLibInvalidLibrary, _app.LibraryManager.GetVersionState(old));
             // As the shell's import of a folder recognised as an old library does.
             Receive<LibraryMigratedEvent, AlsarelUIEventArgs>(() => _provider.MigrateLibrary(_context, library, old, false));
             Assert.Equal(new[] { "Green", "Red", "Red" }, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Select(p => p.Name).OrderBy(n => n));

@@ -132,8 +132,8 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// This engine keeps no library of an earlier kind, so the pictures of the folder (and its
-        /// subfolders) are imported into the destination library, as one operation.
+        /// The pictures of the old library's folder (and its subfolders) are imported into the
+        /// destination library, as one operation.
         /// </summary>
         public virtual IOperationStatus MigrateGlycerineDataToLibrary(ILibrary destinationLibrary, string glycerineLibraryPath)
         {
@@ -149,7 +149,8 @@ namespace LFWrapper
         /// <summary>
         /// kLibCompatible for a library of this version and for a folder that is empty or not there
         /// (a library can be made there); kLibInvalidLibrary for an older library (it is upgraded
-        /// when opened); kLibSoftwareUpdateRequired for a newer one; kLibNotALibrary for a folder of
+        /// when opened) and an old library (IsGlycerineLibrary: it is converted with the user's
+        /// permission); kLibSoftwareUpdateRequired for a newer one; kLibNotALibrary for a folder of
         /// other files; kLibRecoverable when library.json cannot be read but a backup can;
         /// kLibCorrupt when neither can.
         /// </summary>
@@ -157,9 +158,8 @@ namespace LFWrapper
         {
             if (!LibraryExists(libraryPath))
             {
-                return Directory.Exists(libraryPath) && Directory.EnumerateFileSystemEntries(libraryPath).Any()
-                    ? NGVersionCompatibility.kLibNotALibrary
-                    : NGVersionCompatibility.kLibCompatible;
+                return !Directory.Exists(libraryPath) || !Directory.EnumerateFileSystemEntries(libraryPath).Any() ? NGVersionCompatibility.kLibCompatible
+                    : IsGlycerineLibrary(libraryPath) ? NGVersionCompatibility.kLibInvalidLibrary : NGVersionCompatibility.kLibNotALibrary;
             }
             int version = GetDatabaseVersion(libraryPath);
             if (version == 0)
