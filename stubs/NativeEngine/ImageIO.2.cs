@@ -54,11 +54,15 @@ internal static partial class ImageIO
         {
             return null;
         }
-        byte[] bytes = File.ReadAllBytes(path);
+        byte[] bytes = null;
         int start = 0;
-        while (!IsImageFile(path) && start + 2 < bytes.Length && !(bytes[start] == 0xFF && bytes[start + 1] == 0xD8 && bytes[start + 2] == 0xFF))
+        if (!IsImageFile(path))
         {
-            start++;
+            bytes = File.ReadAllBytes(path);
+            while (start + 2 < bytes.Length && !(bytes[start] == 0xFF && bytes[start + 1] == 0xD8 && bytes[start + 2] == 0xFF))
+            {
+                start++;
+            }
         }
         try
         {
