@@ -1885,7 +1885,7 @@ namespace Alsarel
                             _appModel.AuthenticationToken = _appModel.ServerLibrary.AuthenticationToken;
                             _appModel.AvatarURL = _appModel.ServerLibrary.AvatarUrl;
                             _appModel.LoggedIn = _appModel.ServerLibrary.LoggedIn;
-                            _appModel.WebAlbums = new ObservableCollection<IWebAlbum>(_appModel.ServerLibrary.WebAlbums.OfType<IWebAlbum>());
+                            FollowWebAlbums(_appModel.ServerLibrary.WebAlbums);
                             // The download runs on the thread pool, and the await resumes on the
                             // UI thread. A failed download yields null, which replaces the
                             // previously stored avatar.
@@ -1897,6 +1897,26 @@ namespace Alsarel
 
             private static void OnLoggingInFailure(Exception ex)
             {
+            }
+
+            /// <summary>
+            /// The library panel lists the signed-in service's web albums, and follows its list
+            /// (a web album made by sharing shows when the share finishes); a list of a server
+            /// library that was replaced is no longer followed.
+            /// </summary>
+            private static void FollowWebAlbums(IObservableNativeCollection<ISimpleWebAlbum> webAlbums)
+            {
+                webAlbums.CollectionChanged -= OnWebAlbumsChanged;
+                webAlbums.CollectionChanged += OnWebAlbumsChanged;
+                OnWebAlbumsChanged(webAlbums, null);
+            }
+
+            private static void OnWebAlbumsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+            {
+                if (sender == _appModel.ServerLibrary.WebAlbums)
+                {
+                    _appModel.WebAlbums = new ObservableCollection<IWebAlbum>(_appModel.ServerLibrary.WebAlbums.OfType<IWebAlbum>());
+                }
             }
             #endregion
 
@@ -1917,7 +1937,7 @@ namespace Alsarel
                         App._appModel.AuthenticationToken = App._appModel.ServerLibrary.AuthenticationToken;
                         App._appModel.AvatarURL = App._appModel.ServerLibrary.AvatarUrl;
                         App._appModel.LoggedIn = App._appModel.ServerLibrary.LoggedIn;
-                        App._appModel.WebAlbums = new ObservableCollection<IWebAlbum>(App._appModel.ServerLibrary.WebAlbums.OfType<IWebAlbum>());
+                        FollowWebAlbums(App._appModel.ServerLibrary.WebAlbums);
                         App._appModel.AvatarData = await Task.Factory.StartNew(() => { return GetAvatarData(_appModel.ServerLibrary.AvatarUrl); });
                     }
                 }    

@@ -202,8 +202,9 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
-        /// The new web album is listed by App once signed in; renaming it and removing a picture
-        /// (as the web album view does) hold at the next sign-in, and signing out empties the list.
+        /// The new web album is listed by App when the share finishes; renaming it and removing a
+        /// picture (as the web album view does) hold at the next sign-in, and signing out empties
+        /// the list.
         /// </summary>
         [Fact]
         public void SharingTwoPicturesPostsThemToANewWebAlbum()
@@ -226,7 +227,6 @@ namespace Alsarel.Tests
             PumpUntil(() => closed);
 
             Assert.False(share.IsUploading);
-            SignIn();
             IWebAlbum album = _appModel.WebAlbums.Single(a => a.Description == "Two pictures");
             string folder = Path.Combine(AccountFolder, ((ISimpleWebAlbum)album).Id);
             Assert.Equal(pics.Select(p => Path.GetFileName(p.Path)).OrderBy(n => n), Directory.GetFiles(folder, "*.jpg").Select(Path.GetFileName).OrderBy(n => n));

@@ -294,12 +294,17 @@ namespace Alsarel.Tests
         public void AFolderOfPicturesOutsideALibraryIsReadAsAnOldLibrary()
         {
             string old = Path.GetDirectoryName(Path.GetDirectoryName(Pictures(Path.Combine("Old", "2014"), Color.Red)[0]));
+            File.WriteAllText(Path.Combine(old, "library.db"), string.Empty);
+            string loose = Path.GetDirectoryName(Pictures("Loose", Color.Blue)[0]);
             ILibrary library = ImportedLibrary("Current");
 
             Assert.True(_app.LibraryManager.IsGlycerineLibrary(old));
+            Assert.False(_app.LibraryManager.IsGlycerineLibrary(loose));
             Assert.False(_app.LibraryManager.IsGlycerineLibrary(library.Path));
-            // App.CheckLibraryVersion asks to convert it before the shell's Open branch for old libraries.
+            // App.CheckLibraryVersion asks to convert an old library before the shell's Open branch
+            // for it, and refuses a folder of loose pictures.
             Assert.Equal(NGVersionCompatibility.kLibInvalidLibrary, _app.LibraryManager.GetVersionState(old));
+            Assert.Equal(NGVersionCompatibility.kLibNotALibrary, _app.LibraryManager.GetVersionState(loose));
             // As the shell's import of a folder recognised as an old library does.
             Receive<LibraryMigratedEvent, AlsarelUIEventArgs>(() => _provider.MigrateLibrary(_context, library, old, false));
             Assert.Equal(new[] { "Green", "Red", "Red" }, library.GetSpecialAlbum(NGPictureListFilter.All).Pictures.Select(p => p.Name).OrderBy(n => n));

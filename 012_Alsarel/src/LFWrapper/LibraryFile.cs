@@ -17,6 +17,8 @@ namespace LFWrapper
     internal class LibraryFile
     {
         internal const string FileName = "library.json";
+        /// <summary>The earlier program's catalogue file: a folder holding it is an old library.</summary>
+        internal const string OldLibraryFileName = "library.db";
         internal const int CurrentVersion = 1;
 
         [DataMember(Order = 0)] public int Version = CurrentVersion;

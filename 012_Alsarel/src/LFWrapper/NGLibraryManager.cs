@@ -151,8 +151,8 @@ namespace LFWrapper
         /// (a library can be made there); kLibInvalidLibrary for an older library (it is upgraded
         /// when opened) and an old library (IsGlycerineLibrary: it is converted with the user's
         /// permission); kLibSoftwareUpdateRequired for a newer one; kLibNotALibrary for a folder of
-        /// other files; kLibRecoverable when library.json cannot be read but a backup can;
-        /// kLibCorrupt when neither can.
+        /// other files or loose pictures; kLibRecoverable when library.json cannot be read but a
+        /// backup can; kLibCorrupt when neither can.
         /// </summary>
         public virtual NGVersionCompatibility GetVersionState(string libraryPath)
         {
@@ -204,13 +204,12 @@ namespace LFWrapper
         }
 
         /// <summary>
-        /// A folder that is no library of this engine but holds picture files (in it or its
-        /// subfolders) is read as an old library, as MigrateGlycerineDataToLibrary reads it.
+        /// A folder that is no library of this engine but holds the earlier program's catalogue
+        /// file is an old library; a folder of loose pictures is not.
         /// </summary>
         public virtual bool IsGlycerineLibrary(string libraryPath)
         {
-            return !LibraryExists(libraryPath) && Directory.Exists(libraryPath)
-                && Directory.EnumerateFiles(libraryPath, "*", SearchOption.AllDirectories).Any(NGLibrary2.IsPictureFile);
+            return !LibraryExists(libraryPath) && File.Exists(System.IO.Path.Combine(libraryPath, LibraryFile.OldLibraryFileName));
         }
     }
 }
