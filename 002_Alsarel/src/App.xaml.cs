@@ -1885,7 +1885,7 @@ namespace Alsarel
                             _appModel.AuthenticationToken = _appModel.ServerLibrary.AuthenticationToken;
                             _appModel.AvatarURL = _appModel.ServerLibrary.AvatarUrl;
                             _appModel.LoggedIn = _appModel.ServerLibrary.LoggedIn;
-                            FollowWebAlbums(_appModel.ServerLibrary.WebAlbums);
+                            FollowWebAlbums();
                             // The download runs on the thread pool, and the await resumes on the
                             // UI thread. A failed download yields null, which replaces the
                             // previously stored avatar.
@@ -1904,8 +1904,9 @@ namespace Alsarel
             /// (a web album made by sharing shows when the share finishes); a list of a server
             /// library that was replaced is no longer followed.
             /// </summary>
-            private static void FollowWebAlbums(IObservableNativeCollection<ISimpleWebAlbum> webAlbums)
+            private static void FollowWebAlbums()
             {
+                IObservableNativeCollection<ISimpleWebAlbum> webAlbums = _appModel.ServerLibrary.WebAlbums;
                 webAlbums.CollectionChanged -= OnWebAlbumsChanged;
                 webAlbums.CollectionChanged += OnWebAlbumsChanged;
                 OnWebAlbumsChanged(webAlbums, null);
@@ -1937,7 +1938,7 @@ namespace Alsarel
                         App._appModel.AuthenticationToken = App._appModel.ServerLibrary.AuthenticationToken;
                         App._appModel.AvatarURL = App._appModel.ServerLibrary.AvatarUrl;
                         App._appModel.LoggedIn = App._appModel.ServerLibrary.LoggedIn;
-                        FollowWebAlbums(App._appModel.ServerLibrary.WebAlbums);
+                        FollowWebAlbums();
                         App._appModel.AvatarData = await Task.Factory.StartNew(() => { return GetAvatarData(_appModel.ServerLibrary.AvatarUrl); });
                     }
                 }    
