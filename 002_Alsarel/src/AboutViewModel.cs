@@ -57,10 +57,10 @@ namespace Alsarel
         {
             string path = String.Empty;
 
-            string curDir = ".";
-            // Resolved against the process working directory, not the executable folder, so the
-            // file opens only if the app was started from its install folder.
-            path = Path.Combine(curDir, "Legal", Alsarel.Resources.Common.Properties.Resources.LegalFile);
+            string exeDir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            // Resolved against the executable folder, so the file opens whatever the working
+            // directory of the process.
+            path = Path.Combine(exeDir, "Legal", Alsarel.Resources.Common.Properties.Resources.LegalFile);
             return path;
         }
 
@@ -71,10 +71,9 @@ namespace Alsarel
         {
             string path = String.Empty;
 
-            string curDir = ".";
             string exeDir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
-            // Like the legal path, this resolves against the working directory.
-            path = Path.Combine(curDir, "Legal", Alsarel.Resources.Common.Properties.Resources.SLAFile);
+            // Like the legal path, this resolves against the executable folder.
+            path = Path.Combine(exeDir, "Legal", Alsarel.Resources.Common.Properties.Resources.SLAFile);
             return path;
         }
 
@@ -180,7 +179,7 @@ namespace Alsarel
         }
         /// <summary>
         /// Both initial values are always replaced in the constructor, because the computed paths
-        /// start with ".".
+        /// are local file paths that differ from them.
         /// </summary>
         private string _legalPath = "http://www.vendor.example";
         private string _slaPath = "http://www.vendor.example";

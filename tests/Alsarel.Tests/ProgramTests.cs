@@ -268,6 +268,32 @@ namespace Alsarel.Tests
             }
         }
 
+        /// <summary>
+        /// The About dialog's links name the same files whatever folder the program was started
+        /// from.
+        /// </summary>
+        [Fact]
+        public void AboutLinksDoNotDependOnTheWorkingDirectory()
+        {
+            string started = Environment.CurrentDirectory;
+            var links = new List<string>();
+            try
+            {
+                foreach (string folder in new[] { started, _root })
+                {
+                    Environment.CurrentDirectory = folder;
+                    var about = new AboutViewModel(_events, null, new AboutDialog());
+                    links.Add(Path.GetFullPath(about.LegalPath) + "|" + Path.GetFullPath(about.SLAPath));
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = started;
+            }
+
+            Assert.Equal(links[0], links[1]);
+        }
+
         private IAlbumViewModel Album(IAlbum album)
         {
             IAlbumViewModel albumVm = _container.Resolve<IAlbumViewModel>();
@@ -395,6 +421,8 @@ namespace Alsarel.Tests
         }
 
         private class LenticularView : DialogView<IExportLenticularViewModel>, IExportLenticularView { }
+
+        private class AboutDialog : DialogView<IAboutViewModel>, IAboutView { }
 
         private class AppView : IAppView
         {
