@@ -211,10 +211,11 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
                     _showingSidebar = value;
                     OnPropertyChanged("ShowingSidebar");
 
-                    // Opening the sidebar changes nothing else here; only closing records the
+                    // Opening the sidebar restores the remembered open width; closing records the
                     // width.
                     if (value)
                     {
+                        SidebarWidth = _openSidebarWidth;
                         return;
                     }
 
