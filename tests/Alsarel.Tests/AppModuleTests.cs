@@ -138,6 +138,25 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
+        /// The user deletes the last picture while it is on show, then plays: playback runs
+        /// through the pictures left and stops.
+        /// </summary>
+        [Fact]
+        public void PlayingAfterDeletingTheShownLastPictureRunsThroughTheRest()
+        {
+            IList<IPicture> pics = ImportedLibrary("Timelapse").Albums.First().Pictures.ToList();
+            var timelapse = new ExportTimelapseViewModel(_events, null, new TimelapseView(), _appModel);
+            timelapse.Export(pics);
+            timelapse.CurrentPicture = pics[1];
+            timelapse.UpdateSelectionCommand.Execute(new List<object> { pics[1] });
+            timelapse.DeleteSelectionsCommand.Execute(null);
+
+            PumpUntil(() => !timelapse.IsPlaying, () => timelapse.TogglePlaybackCommand.Execute(null));
+
+            Assert.Same(pics[0], timelapse.CurrentPicture);
+        }
+
+        /// <summary>
         /// Log in from the main window's menu through the login dialog, and out again. The web
         /// service refuses an empty password as the dialog does.
         /// </summary>
@@ -406,6 +425,11 @@ namespace Alsarel.Tests
         private class ExportWarningView : DialogView<IExportWarningViewModel>, IExportWarningView { }
         private class ImportView : DialogView<IImportImageViewModel>, IImportImageView { }
         private class MetadataView : DialogView<IPictureMetadataViewModel>, IPictureMetadataView { }
+
+        private class TimelapseView : DialogView<IExportTimelapseViewModel>, IExportTimelapseView
+        {
+            public void UpdatePlayhead() { }
+        }
 
         private class LoginView : DialogView<ILoginViewModel>, ILoginView
         {

@@ -633,6 +633,7 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Export
                 // Removal can empty the list, which is why OK and playback re-check whether they
                 // can run.
                 foreach (IPicture pic in _selections) { PicsToExport.Remove(pic); }
+                _currentFrame = _picsToExport.IndexOf(_currentPicture);
 
                 SelectedPics.Clear();
 
