@@ -357,6 +357,24 @@ namespace Alsarel.Tests
             Assert.Equal(new[] { Strings.PictureImportFailureCaption + "|" + Strings.PictureImportFailure }, shown);
         }
 
+        /// <summary>
+        /// As at the program's start: the app runs before the notifications view model is made,
+        /// no app-updated event has come and no window is active yet.
+        /// </summary>
+        [Fact]
+        public void NotificationsOfTheRunningAppAreCountedBeforeAnyWindowIsActive()
+        {
+            var notifications = (NotificationsViewModel)_container.Resolve<INotificationsViewModel>();
+            ILibrary library = NewLibrary("Early");
+            int before = _app.NotificationManager.NotificationCount;
+            string[] files = { Path.Combine(_root, "Gone.jpg"), Pictures("Early", Color.Red)[0] };
+
+            Receive<PicsImportedEvent, AlsarelUIEventArgs>(() => _provider.ImportLFPs(library, files, library.Albums.First()));
+            PumpUntil(() => notifications.NewNotices == before + 2);
+
+            Assert.True(notifications.HasActivity);
+        }
+
         [Fact]
         public void ImportingTheChosenFilesFillsANewAlbum()
         {

@@ -94,6 +94,10 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 
       EventAggregator.GetEvent<AppUpdatedEvent>().Subscribe(OnAppUpdated, ThreadOption.UIThread);
       _noticesAddedHandler = new NotifyCollectionChangedEventHandler(Activities_CollectionChanged);
+      if (_appInstance != null)
+      {
+        _appInstance.NotificationManager.Notifications.CollectionChanged += _noticesAddedHandler;
+      }
     }
     #endregion
 
@@ -112,10 +116,14 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
         bool requiresAlert = RequiresAlert(e.NewItems[0] as INotification);
         if(requiresAlert)
         {
-          // The alert's context is the active shell window's view model. This line fails if the
-          // active window is not an IShellView.
-          EventAggregator.GetEvent<ShowAlertEvent>().Publish(new AlsarelUIEventArgs() 
-          {Context = (_appModel.ActiveWindow as IShellView).ViewModel, Payload = e.NewItems[0]});
+          // The alert's context is the active shell window's view model. No alert is raised if
+          // the active window is not an IShellView.
+          IShellView shellView = _appModel.ActiveWindow as IShellView;
+          if (shellView != null)
+          {
+            EventAggregator.GetEvent<ShowAlertEvent>().Publish(new AlsarelUIEventArgs() 
+            {Context = shellView.ViewModel, Payload = e.NewItems[0]});
+          }
         }
       }
     }
