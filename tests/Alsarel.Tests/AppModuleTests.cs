@@ -303,6 +303,18 @@ namespace Alsarel.Tests
         }
 
         [Fact]
+        public void PicturesDroppedOntoAListedPictureInThe500pxDialogAreListedOnce()
+        {
+            IList<IPicture> pics = ImportedLibrary("Drop").Albums.First().Pictures.ToList();
+            var share = (Share500pxViewModel)_container.Resolve<IShare500pxViewModel>();
+            share.Paste(pics, null);
+
+            share.Insert(null, pics[1], new object[] { pics[0], pics[1] }, false, null);
+
+            Assert.Equal(pics, share.PicsToPost);
+        }
+
+        [Fact]
         public void CancelingAPausedOperationEndsIt()
         {
             IList<IPicture> pics = ImportedLibrary("Cancel").Albums.First().Pictures.ToList();

@@ -367,6 +367,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
                     IList<IPicture> pics = ToPicList(dragItems);
                     foreach (IPicture pic in pics)
                     {
+                        if (PictureInList(pic))
+                            continue;
                         PrepPicture(pic);
                         // Advancing the index keeps the dropped pictures in their original order
                         // ahead of the target. Example: target at 2 with three pictures puts them
@@ -635,7 +637,15 @@ namespace Alsarel.UI.App.Module.Common.ViewModel.Share
         async void GetUserLimits()
         {
             // An empty body is treated as rejected credentials and starts authorization again.
-            string responseBody = await requestApi(_500pxUserLimitUrl);
+            string responseBody;
+            try
+            {
+                responseBody = await requestApi(_500pxUserLimitUrl);
+            }
+            catch (Exception)
+            {
+                return;
+            }
             if (String.IsNullOrWhiteSpace(responseBody))
                 Auth500px();
             else
