@@ -108,7 +108,7 @@ namespace Alsarel.UI.Common.Behaviors
                 }
                 ItemsControl masksList = fe.FindName("filterContainerList") as ItemsControl;
 
-                Type myType = fe.DataContext.GetType();
+                Type myType = fe.DataContext != null ? fe.DataContext.GetType() : typeof(object);
                 // Matched by type name only, ignoring case, so a type with this name from any
                 // namespace qualifies.
                 if (myType.Name.Equals("FilterContainer", StringComparison.InvariantCultureIgnoreCase))
