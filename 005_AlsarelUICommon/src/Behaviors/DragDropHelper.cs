@@ -353,7 +353,12 @@ namespace Alsarel.UI.Common.Behaviors
 
             // Drags that begin on sliders, range sliders, editable text blocks or color canvases
             // are ignored so those controls keep their own mouse handling.
-            bool isDraggingSubControl = IsDraggingSubControl((FrameworkElement)e.OriginalSource);
+            DependencyObject originalSource = e.OriginalSource as DependencyObject;
+            while (originalSource is FrameworkContentElement)
+            {
+                originalSource = ((FrameworkContentElement)originalSource).Parent;
+            }
+            bool isDraggingSubControl = IsDraggingSubControl(originalSource as FrameworkElement);
 
             if (!isDraggingSubControl)
             {
@@ -377,7 +382,7 @@ namespace Alsarel.UI.Common.Behaviors
                             // collapse a multi-selection to one item. The snapshot is merged back
                             // only when it still holds the first selected item or a modifier key
                             // is down, so a press on an unselected item drags just that item.
-                            if (_selectedItems.Contains(_selector.SelectedItems[0]) || Utilities.ModifierKeysArePressed())
+                            if ((_selector.SelectedItems.Count > 0 && _selectedItems.Contains(_selector.SelectedItems[0])) || Utilities.ModifierKeysArePressed())
                             {
                                 // NoAutoScrollListBox gets the whole merged list in one call.
                                 // Other list boxes get the missing items added one at a time.
@@ -406,6 +411,10 @@ namespace Alsarel.UI.Common.Behaviors
                             // Re-read after the merge so the payload and both adorners use the
                             // final selection.
                             _selectedItems = _selector.SelectedItems.OfType<object>().ToArray();
+                            if (_selectedItems.Length == 0)
+                            {
+                                return;
+                            }
 
                             // The payload is the array of selected items under the helper's own
                             // format name. Drop targets read only that name, so data from other
@@ -1094,7 +1103,7 @@ namespace Alsarel.UI.Common.Behaviors
             foreach (Type type in acceptedTypes)
             {
                 // A type matches when it is an accepted type or derives from or implements one.
-                allowed = type.IsAssignableFrom(draggedType);
+                allowed = type != null && type.IsAssignableFrom(draggedType);
                 if (allowed) break;
             }
 
