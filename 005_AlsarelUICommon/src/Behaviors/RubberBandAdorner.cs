@@ -240,7 +240,7 @@ namespace Alsarel.UI.Common.Behaviors
                     {
                         if (selectionBounds.IntersectsWith(itemBounds))
                         {
-                            if (!vscrollbox.SelectedItems.Contains(item))
+                            if (!vscrollbox.SelectedItems.Contains(item) && vscrollbox.SelectionMode != SelectionMode.Single)
                             {
                                 vscrollbox.SelectedItems.Add(item);
                             }
