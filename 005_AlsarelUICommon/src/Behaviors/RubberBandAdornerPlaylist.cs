@@ -209,7 +209,7 @@ namespace Alsarel.UI.Common.Behaviors
 
                         if (isHit)
                         {
-                            if (lstSource.SelectedItems.Contains(item) == false)
+                            if (lstSource.SelectedItems.Contains(item) == false && lstSource.SelectionMode != SelectionMode.Single)
                             {
                                 lstSource.SelectedItems.Add(item);
                             }
@@ -218,7 +218,7 @@ namespace Alsarel.UI.Common.Behaviors
                         {
                             // Items selected before the drag stay selected even when the band
                             // passes off them.
-                            if (lstSource.SelectedItems.Contains(item) && !InOriginalSelections(item))
+                            if (lstSource.SelectedItems.Contains(item) && !InOriginalSelections(item) && lstSource.SelectionMode != SelectionMode.Single)
                             {
                                 lstSource.SelectedItems.Remove(item);
                             }
