@@ -8,6 +8,7 @@ namespace Alsarel.UI.Common.Behaviors
     using System.Windows.Controls;
     using System.ComponentModel;
     using System.Windows.Documents;
+    using System.Windows.Media;
     using Microsoft.Practices.Prism.Commands;
     using System.Timers;
     using Alsarel.Resources.Common.Properties;
@@ -164,6 +165,24 @@ namespace Alsarel.UI.Common.Behaviors
             // The adorner layer is looked up on Loaded rather than in OnAttached, because it is
             // found by walking up the visual tree, which the ListBox joins only once it is loaded.
             AdornerLayer layer = AdornerLayer.GetAdornerLayer(this.AssociatedObject);
+
+            // A later Loaded, e.g. after a tab switch, puts the adorner of the first Loaded back
+            // into the layer rather than making another one, whose handlers on the ListBox would
+            // react beside the old ones.
+            Adorner existing = (Adorner)_band ?? (Adorner)_playlistBand ?? _timelineBand;
+            if (existing != null)
+            {
+                AdornerLayer oldLayer = VisualTreeHelper.GetParent(existing) as AdornerLayer;
+                if (oldLayer != layer)
+                {
+                    if (oldLayer != null)
+                    {
+                        oldLayer.Remove(existing);
+                    }
+                    layer.Add(existing);
+                }
+                return;
+            }
 
             // AdornerType is read only here and matched exactly, case included. Any other value
             // attaches no adorner and IsSelecting stays false. A change made after Loaded has no
