@@ -486,8 +486,8 @@ namespace Alsarel.UI.Common.Controls.Ink
                     GradientStops
                     =
                     {
-                        new GradientStop(Color.FromArgb((byte)255, brushSettings.BrushColor, brushSettings.BrushColor, brushSettings.BrushColor), 0),
-                        new GradientStop(Color.FromArgb((byte)255, brushSettings.BrushColor, brushSettings.BrushColor, brushSettings.BrushColor), stop),
+                        new GradientStop(Color.FromArgb((byte)(fadeLevel * 255), brushSettings.BrushColor, brushSettings.BrushColor, brushSettings.BrushColor), 0),
+                        new GradientStop(Color.FromArgb((byte)(fadeLevel * 255), brushSettings.BrushColor, brushSettings.BrushColor, brushSettings.BrushColor), stop),
                         new GradientStop(Color.FromArgb((byte)(alpha), brushSettings.BrushColor, brushSettings.BrushColor, brushSettings.BrushColor), stop),
                         new GradientStop(Color.FromArgb((byte)0, brushSettings.BrushColor, brushSettings.BrushColor, brushSettings.BrushColor), 1),
                     }
