@@ -113,10 +113,11 @@ namespace Alsarel.UI.Common.Controls.Ink
                 _origImageBrush = GetImageBrush(imageSource);
                 _revertRenderer.OriginalImageBrush = _origImageBrush;
                 // Existing strokes are rebased on the new original image too, so reverting them
-                // shows the new picture. This assumes every stroke in the collection implements
-                // IAlsarelStroke.
-                foreach (IAlsarelStroke stroke in Strokes)
+                // shows the new picture. Strokes that do not implement IAlsarelStroke are
+                // skipped.
+                foreach (Stroke collectedStroke in Strokes)
                 {
+                    IAlsarelStroke stroke = collectedStroke as IAlsarelStroke;
                     if (stroke != null)
                     {
                         stroke.UpdateImageBrush(_origImageBrush);
