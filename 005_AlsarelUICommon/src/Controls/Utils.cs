@@ -250,7 +250,10 @@ namespace Alsarel.UI.Common.Controls
                 inputKey == Key.D8 ||
                 inputKey == Key.D9)
             {
-                isSpecialKey = true;
+                // The live keyboard state decides the character, so a digit key that gives a
+                // symbol, such as Shift+2 giving '@' on a US layout, is rejected.
+                char digit = Utils.GetCharFromKey(inputKey);
+                isSpecialKey = digit >= '0' && digit <= '9';
             }
             else if ((allowNegative == true) && (inputKey == Key.OemMinus))
             {
