@@ -72,9 +72,8 @@ namespace Alsarel.UI.Common.Converters
 
                 if (formatBits.Count() == 3)
                 {
-                    // Import and Process match only with a trailing space, so "Import" without it
-                    // gets no prefix.
-                    if (formatBits[2].Equals("Import ", StringComparison.InvariantCultureIgnoreCase))
+                    // Import and Process match with or without surrounding spaces.
+                    if (formatBits[2].Trim().Equals("Import", StringComparison.InvariantCultureIgnoreCase))
                     {
                         prefix = Resources.ImportPrefix;
                         // Import and Process swap in a resource format, which receives the same
@@ -85,7 +84,7 @@ namespace Alsarel.UI.Common.Converters
                     {
                         suffix = Resources.SelectedPostfix;
                     }
-                    else if (formatBits[2].Equals("Process ", StringComparison.InvariantCultureIgnoreCase))
+                    else if (formatBits[2].Trim().Equals("Process", StringComparison.InvariantCultureIgnoreCase))
                     {
                         prefix = Resources.ProcessPrefix;
                         format = Resources.ImportButtonFormat;
