@@ -33,10 +33,10 @@ namespace Alsarel.UI.Common.Converters
             var actualViewSizeY    = (double)values[5];
 
             var displayRect = new Rect();
-            // A crop end left of or above the start gives a negative size, and Rect throws on a
-            // negative Width or Height.
-            displayRect.Width  = (cropEnd.X - cropStart.X) * scaleX;
-            displayRect.Height = (cropEnd.Y - cropStart.Y) * scaleY;
+            // A crop end left of or above the start gives a negative difference, so the absolute
+            // value is taken because Rect throws on a negative Width or Height.
+            displayRect.Width  = Math.Abs((cropEnd.X - cropStart.X) * scaleX);
+            displayRect.Height = Math.Abs((cropEnd.Y - cropStart.Y) * scaleY);
             // Centring example: view 800 wide, frame 300 wide gives X = 400 - 150 = 250.
             displayRect.X = (actualViewSizeX / 2) - (displayRect.Width / 2);
             displayRect.Y = (actualViewSizeY / 2) - (displayRect.Height / 2);
