@@ -25,6 +25,10 @@ namespace Alsarel.UI.Common.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            if (value is bool && !(bool)value)
+            {
+                return Binding.DoNothing;
+            }
             NG.Player.NGDepthMapMode mode;
             if (Enum.TryParse<NG.Player.NGDepthMapMode>((string)parameter, out mode))
             {
