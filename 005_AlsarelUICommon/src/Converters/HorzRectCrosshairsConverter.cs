@@ -66,7 +66,7 @@ namespace Alsarel.UI.Common.Converters
             if (scale > 0.0)
             {
                 updatedRect.Location = startPoint;
-                updatedRect.Size = new Size((scale - 2.0), 2.0);
+                updatedRect.Size = new Size(Math.Max(0.0, scale - 2.0), 2.0);
             }
 
             return updatedRect;
