@@ -15,15 +15,14 @@ namespace Alsarel.UI.Common.Converters
         static string[] _files;
         static int _fileCount = 0;
         /// <summary>
-        /// Runs once per process. It throws if the folder is missing, which makes the type
-        /// unusable.
+        /// Runs once per process. If the folder is missing, the file list is left empty.
         /// </summary>
         static NameToThumbPathConverter2()
         {
             String filter = "*.png;*.jpg;*.bmp";
             // Directory.GetFiles takes only one pattern, so the filter list is split and the
             // results joined.
-            _files = filter.Split(';')
+            _files = !Directory.Exists("C:\\Temp\\pics_thumbs") ? new string[0] : filter.Split(';')
                 .SelectMany(f => Directory.GetFiles("C:\\Temp\\pics_thumbs", f))
                 .ToArray();
 
@@ -34,17 +33,21 @@ namespace Alsarel.UI.Common.Converters
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var albums = values[1] as IEnumerable<object>;
+            if (_fileCount == 0)
+            {
+                return null;
+            }
             if (albums == null)
             {
                 return new Uri(_files[0]);
             }
             for (int i = 0; i < albums.Count(); i++)
             {
-                // Album i gets file i, so there must be at least as many files as albums. An album
+                // Album i gets file i; an album past the last file gets the first file. An album
                 // not in the list gets the first file.
                 if (albums.ElementAt(i) == values[0])
                 {
-                    return new Uri(_files[i]);
+                    return new Uri(_files[i < _fileCount ? i : 0]);
                 }
             }
             return new Uri(_files[0]);
