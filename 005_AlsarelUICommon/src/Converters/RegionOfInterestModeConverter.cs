@@ -27,6 +27,11 @@ namespace Alsarel.UI.Common.Converters
         {
             NG.Player.NGPlayerRegionOfInterestMode valueSet;
 
+            if (value is bool && !(bool)value)
+            {
+                return Binding.DoNothing;
+            }
+
             // An unparsable parameter falls back to Auto.
             if (Enum.TryParse((string)parameter, out valueSet))
             {
