@@ -687,6 +687,9 @@ namespace Alsarel.UI.Images.Module
         /// </summary>
         private void Cleanup()
         {
+            this._autoPlayTimer.Stop();
+            this._autoPlaying = false;
+
             if (this._renderer != null)
             {
                 this._renderer.SetFullScreenMode(false);
@@ -765,8 +768,8 @@ namespace Alsarel.UI.Images.Module
         }
 
         /// <summary>
-        /// The image is disposed before the renderer, which supplied its device. Nothing is
-        /// released unless the renderer is IDisposable.
+        /// The image is disposed before the renderer, which supplied its device. The renderer is
+        /// released only when it is IDisposable.
         /// </summary>
         public virtual void Dispose(bool disposing)
         {
@@ -777,10 +780,10 @@ namespace Alsarel.UI.Images.Module
 
             if (disposing)
             {
+                this.directXImage.Dispose();
                 var disposableRenderer = this._renderer as IDisposable;
                 if (disposableRenderer != null)
                 {
-                    this.directXImage.Dispose();
                     disposableRenderer.Dispose();
                     this._renderer = null;
                     this.ViewModel = null;
