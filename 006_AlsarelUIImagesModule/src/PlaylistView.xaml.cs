@@ -250,7 +250,7 @@ namespace Alsarel.UI.Images.Module
                             // Keeps the selection made before the press when the click landed
                             // inside it or a modifier is held, so a multi-item drag is not reduced
                             // to the clicked item.
-                            if (this._selectedItems.Contains(this._selector.SelectedItems[0]) ||
+                            if ((this._selector.SelectedItems.Count > 0 && this._selectedItems.Contains(this._selector.SelectedItems[0])) ||
                                 Utilities.ModifierKeysArePressed())
                             {
                                 if (_selector is NoAutoScrollListBox)
@@ -282,14 +282,14 @@ namespace Alsarel.UI.Images.Module
 
                             // A leading transition is dropped, because a transition travels with
                             // the picture before it.
-                            if (ordered[0].Item is TimelineTransition)
+                            if (ordered.Count > 0 && ordered[0].Item is TimelineTransition)
                             {
                                 ordered.RemoveAt(0);
                             }
 
                             // When the block ends in a picture followed by a transition, that
                             // transition is added so it moves with its picture.
-                            if (ordered[ordered.Count - 1].Item is TimelinePicture)
+                            if (ordered.Count > 0 && ordered[ordered.Count - 1].Item is TimelinePicture)
                             {
                                 int ind = ordered[ordered.Count - 1].ItemPos;
                                 if (ind != -1 && ind != ViewModel.CurrentPlaylist.PlaylistItems.Count - 1 &&
@@ -301,8 +301,11 @@ namespace Alsarel.UI.Images.Module
 
                             list = ordered.Select(p => p.Item).ToList();
 
-                            (_selector as NoAutoScrollListBox).UpdateSelections(null);
-                            (_selector as NoAutoScrollListBox).UpdateSelections(list);
+                            if (_selector is NoAutoScrollListBox)
+                            {
+                                (_selector as NoAutoScrollListBox).UpdateSelections(null);
+                                (_selector as NoAutoScrollListBox).UpdateSelections(list);
+                            }
 
                             // The list is re-read after UpdateSelections so the drag carries the
                             // selection the list box actually holds.
