@@ -489,9 +489,10 @@ namespace Alsarel.UI.Images.Module
 		private void MaskContainer_MouseWheel(object sender, global::System.Windows.Input.MouseWheelEventArgs e)
 		{
 			global::System.Windows.Point mousePos = e.GetPosition(this);
-			_renderer.MouseWheel(mousePos.X, mousePos.Y, 0, e.Delta);
+			if (_renderer != null)
+				_renderer.MouseWheel(mousePos.X, mousePos.Y, 0, e.Delta);
 
-			if (_pvm.ShowingFullscreen)
+			if (_pvm != null && _pvm.ShowingFullscreen)
 			{
 				_pvm.MouseWheel(mousePos.X / _imgSize.Width, mousePos.Y / _imgSize.Height, e.Delta);
 			}
