@@ -50,7 +50,21 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         public ObservableCollection<FilterContainer> FilterContainers
         {
             get { return _FilterContainers; }
-            set { if (_FilterContainers != value) { _FilterContainers = value; OnPropertyChanged("FilterContainers"); } }
+            set
+            {
+                if (_FilterContainers != value)
+                {
+                    if (_FilterContainers != null)
+                        _FilterContainers.CollectionChanged -= FilterContainers_CollectionChanged;
+                    _FilterContainers = value;
+                    if (_FilterContainers != null)
+                    {
+                        _FilterContainers.CollectionChanged += FilterContainers_CollectionChanged;
+                        BuildList();
+                    }
+                    OnPropertyChanged("FilterContainers");
+                }
+            }
         }
 
         private bool _IsUndoing = false;
