@@ -277,6 +277,34 @@ namespace Alsarel.Tests
             Assert.False(device.ImportPicturesCommand.CanExecute(null));
         }
 
+        [Fact]
+        public void DeviceNewPicturesFilterTogglesWithNoCamera()
+        {
+            var device = new DeviceViewModel(_events, new RegionManager(), _container, new DeviceView(), _appModel, _provider);
+            device.MyContext = _shell;
+
+            device.IsNewFilterOn = !device.IsNewFilterOn;
+
+            Assert.Null(device.CurrentPictures);
+            Assert.False(device.ImportPicturesCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void FirmwareUpdateIsUnavailableWhileTheCameraTransfers()
+        {
+            IUsbCamera camera = ConnectCamera(Color.Red);
+            var device = new DeviceViewModel(_events, new RegionManager(), _container, new DeviceView(), _appModel, _provider);
+            device.MyContext = _shell;
+            device.CurrentDevice = camera;
+            var canUpdate = new List<bool>();
+            device.UpdateFirmwareCommand.CanExecuteChanged += (sender, e) => canUpdate.Add(device.UpdateFirmwareCommand.CanExecute(null));
+
+            Receive<SwitchToAlbumEvent, AlsarelUINewAlbumEventArgs>(() => device.ImportPicturesCommand.Execute(null));
+            PumpUntil(() => canUpdate.Count == 2 && camera.State == NGUsbCameraState.NGUsbCameraStateNormal);
+
+            Assert.Equal(new[] { false, true }, canUpdate);
+        }
+
         private AlbumViewModel ShowAlbum()
         {
             var album = (AlbumViewModel)_container.Resolve<IAlbumViewModel>();

@@ -416,6 +416,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (e.PropertyName.Equals("State", StringComparison.InvariantCultureIgnoreCase))
             {
+                UpdateFirmwareCommand.RaiseCanExecuteChanged();
                 // When the camera returns to its normal state, its contents may have changed. The
                 // date range and import availability are therefore recomputed.
                 if (CurrentDevice.State == NGUsbCameraState.NGUsbCameraStateNormal)
@@ -500,6 +501,11 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             // With the filter on, only pictures whose SHA-1 is not already in the shell's current
             // library are shown. A null diff result falls back to the full list.
+            if (_pictureList == null)
+            {
+                CurrentPictures = null;
+                return;
+            }
             if (IsNewFilterOn)
             {
                 // get all the picture shashs from a library (there will be none if it is null)
