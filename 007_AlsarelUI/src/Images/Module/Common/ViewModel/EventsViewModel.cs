@@ -112,7 +112,7 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         /// </summary>
         private async void GetAlbumCovers()
         {
-            if (SortedAlbums != null && _currentLibrary.Albums.Count > 0)
+            if (SortedAlbums != null && _currentLibrary != null && _currentLibrary.Albums.Count > 0)
             {
                 var albCovers = new ObservableCollection<IAlbumCover>();
                 await Task.Factory.StartNew(() =>
@@ -895,9 +895,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                 if (_CurrentAlbumCover == null)
                 {
                 var _shell = MyContext as IShellViewModel;
-				if (_shell.CurrentLibrary.Albums.Count > 0)
+				if (_shell.CurrentLibrary.Albums.Count > 0 && _AlbumCovers.Count > 0)
                     {
-						// This assumes _AlbumCovers is already filled once Albums is non-empty.
+						// The covers are built asynchronously, so they may still be empty here.
 						CurrentAlbumCover = _AlbumCovers[0];
 						EventAggregator.GetEvent<ShowAlbumEvent>().Publish(new AlsarelUIEventArgs() { Context = MyContext, Payload = CurrentAlbumCover.CurrentAlbum});
                     }
