@@ -305,6 +305,20 @@ namespace Alsarel.Tests
             Assert.Equal(new[] { false, true }, canUpdate);
         }
 
+        [Fact]
+        public void GoingBackFromTheFirstViewKeepsIt()
+        {
+            var panel = _container.Resolve<ImagePanelController>();
+            panel.MyContext = _shell;
+            Receive<PicturesLoadedEvent, AlsarelUIEventArgs>(() => _events.GetEvent<ShowPictureLibraryEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = "All" }));
+            var list = Assert.IsAssignableFrom<IPicturesViewModel>(_shell.CurrentContext);
+
+            _events.GetEvent<GoBackEvent>().Publish(new AlsarelUIEventArgs { Context = _shell });
+
+            Assert.Same(list, _shell.CurrentContext);
+            Assert.Same(list.View, panel.CurrentImagesPanelView);
+        }
+
         private AlbumViewModel ShowAlbum()
         {
             var album = (AlbumViewModel)_container.Resolve<IAlbumViewModel>();

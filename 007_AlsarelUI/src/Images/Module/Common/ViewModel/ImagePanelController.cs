@@ -638,12 +638,16 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                         }
 
                         //close the picture in the picture view before moving to the parent context
+                        if (_contextStack.Count == 0)
+                            return;
                         pvm.ClosePicture();
                     }
 
                     // The stack must hold a prior context here; going back from the first view
-                    // shown throws, since SaveContext only ever pushes non-null items and nothing
+                    // shown does nothing, since SaveContext only ever pushes non-null items and nothing
                     // else fills the stack.
+                    if (_contextStack.Count == 0)
+                        return;
                     _currentContext = _contextStack.Pop();
                     // A popped context with no view is dropped without being shown, so
                     // _currentContext then points to it while the panel keeps its old view.
