@@ -1146,6 +1146,8 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
             {
                 // Renderer and app-model handlers are detached before the view is disposed, so no
                 // handler runs against a disposed view.
+                _playbackTimer.Stop();
+                _updateThumbTimer.Stop();
                 View.Renderer.PropertyChanged -= Renderer_PropertyChanged;
                 _appModel.PropertyChanged -= _appModel_PropertyChanged;
                 RemoveListeners();
