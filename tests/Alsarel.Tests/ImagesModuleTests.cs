@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Configuration;
 using System.Drawing;
 using System.IO;
@@ -319,6 +320,19 @@ namespace Alsarel.Tests
             Assert.Same(list.View, panel.CurrentImagesPanelView);
         }
 
+        [Fact]
+        public void WebAlbumKeepsTheSavedDescendingSort()
+        {
+            _appModel.WebAlbumsSortField = "ViewsCount";
+            _appModel.WebAlbumsSortAscending = false;
+
+            var webAlbum = new WebAlbumViewModel(_events, new RegionManager(), _container, new WebAlbumView(), _provider, _appModel);
+
+            Assert.Equal("ViewsCount", webAlbum.SortField);
+            Assert.Equal(ListSortDirection.Descending, webAlbum.SortDirection);
+            Assert.False(_appModel.WebAlbumsSortAscending);
+        }
+
         private AlbumViewModel ShowAlbum()
         {
             var album = (AlbumViewModel)_container.Resolve<IAlbumViewModel>();
@@ -370,6 +384,14 @@ namespace Alsarel.Tests
                 vm.AlbumNameChanging = false;
             }
             public void RefreshThumbs() { }
+        }
+
+        /// <summary>
+        /// The web album's grid, which only binds to its view model.
+        /// </summary>
+        private class WebAlbumView : IWebAlbumView
+        {
+            public IWebAlbumViewModel ViewModel { get; set; }
         }
 
         /// <summary>

@@ -86,10 +86,11 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
             // Restoring the saved sort runs SetSort before any album is loaded, so only the app
             // model is written back; the view is sorted later when CurrentWebAlbum is set.
+            bool sortAscending = _appModel.WebAlbumsSortAscending;
             SortField = _appModel.WebAlbumsSortField;
             // The field's default value is Ascending, so restoring an ascending preference leaves
             // it unchanged and skips SetSort.
-            SortDirection = _appModel.WebAlbumsSortAscending ? ListSortDirection.Ascending : ListSortDirection.Descending;
+            SortDirection = sortAscending ? ListSortDirection.Ascending : ListSortDirection.Descending;
 
             // wire up the view
             this.View = view;
