@@ -77,6 +77,22 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
+        /// Masks created at the end or in the middle of the mask list take the same order among
+        /// the container's filters in the engine.
+        /// </summary>
+        [Fact]
+        public void CreatedMasksKeepTheirListOrderInTheEngine()
+        {
+            IDepthFXSession session = new DepthFXSessionInfo().LoadSession(ImportPictures(Color.Red)[0], _events);
+            FilterContainer container = session.CreateContainer();
+
+            container.CreateMask(0, FilterMaskType.Shape2D);
+            container.CreateMask(1, FilterMaskType.Shape2D);
+            container.CreateMask(1, FilterMaskType.Shape3D);
+            Assert.Equal(container.Masks.Select(m => m.DfxData), container.Container.Filters);
+        }
+
+        /// <summary>
         /// The score spreads with the depths of the map the engine makes from the picture's
         /// brightness: one depth scores low, half near and half far excellent.
         /// </summary>

@@ -190,7 +190,7 @@ namespace Alsarel.UI.Models
         {
             IsReadOnly = false;
             CanMove = true;
-            // With no backing container, InitCollections enumerates a null Container.Filters.
+            // With no backing container, InitCollections leaves the collections empty.
             InitCollections();
             InitCommands();            
         }
@@ -509,6 +509,7 @@ namespace Alsarel.UI.Models
             Masks = new ObservableCollection<FilterMask>();
             Effects = new ObservableCollection<FilterEffect>();
             _origData = new ObservableCollection<IDepthFxData>();
+            if (_container == null) return;
             int nFilter = 0;
             // Copies the engine order as is. Each filter is classified once, so Masks and Effects
             // keep their relative engine order.
@@ -563,10 +564,10 @@ namespace Alsarel.UI.Models
         }
         /// <summary>
         /// Master index at which a mask inserted at targetIndex is placed. Index 0 goes to the
-        /// start of the master order. The last index goes to _origData.Count - 1, which is counted
-        /// before the insert. Otherwise it takes the master index of the mask just before it.
+        /// start of the master order. The last index goes to _origData.Count, which is counted
+        /// before the insert. Otherwise it goes just after the master index of the mask before it.
         /// Example: master [M0,E0,M1] with Masks [M0,X,M1] after inserting X at 1 gives master
-        /// index 0.
+        /// index 1.
         /// </summary>
         private int FindMaskOriginalPosition(int targetIndex, FilterMask newFM)
         {
@@ -575,7 +576,7 @@ namespace Alsarel.UI.Models
             if (targetIndex == 0)
                 pos = 0;
             else if (targetIndex == Masks.Count - 1)
-                pos = _origData.Count - 1;
+                pos = _origData.Count;
             else
             {
                 FilterMask prevFM = null;
@@ -595,7 +596,7 @@ namespace Alsarel.UI.Models
                 }
                 else
                 {
-                    pos = _origData.IndexOf(prevFM.DfxData);
+                    pos = _origData.IndexOf(prevFM.DfxData) + 1;
                 }
 
             }
@@ -610,7 +611,7 @@ namespace Alsarel.UI.Models
             if (targetIndex == 0)
                 pos = 0;
             else if (targetIndex == Effects.Count - 1)
-                pos = _origData.Count - 1;
+                pos = _origData.Count;
             else
             {
                 FilterEffect prevFE = null;
@@ -628,7 +629,7 @@ namespace Alsarel.UI.Models
                 }
                 else
                 {
-                    pos = _origData.IndexOf(prevFE.DfxData);
+                    pos = _origData.IndexOf(prevFE.DfxData) + 1;
                 }
 
             }
