@@ -708,11 +708,12 @@ namespace Alsarel.UI.Models
                     _PositionX = value;
                     OnPropertyChanged("PositionX");
 
-                    // Only cx is sent here. Cy is still written whenever rotation or aspect
+                    // Both cx and cy are sent here. Cy is still written whenever rotation or aspect
                     // change, through InitPosition.
                     var positionMap = ToRotatedPosition(new System.Windows.Point(_PositionX, _PositionY));
 
                     _dfxData.SetFloatProperty("cx", (float)positionMap.X);
+                    _dfxData.SetFloatProperty("cy", (float)positionMap.Y);
                     _Position = new System.Windows.Point(_PositionX, _PositionY);
 
                     OnPropertyChanged("Position");
@@ -737,6 +738,7 @@ namespace Alsarel.UI.Models
                     OnPropertyChanged("PositionY");
 
                     var positionMap = ToRotatedPosition(new System.Windows.Point(_PositionX, _PositionY));
+                    _dfxData.SetFloatProperty("cx", (float)positionMap.X);
                     _dfxData.SetFloatProperty("cy", (float)positionMap.Y);
                     _Position = new System.Windows.Point(_PositionX, _PositionY);
 
