@@ -93,6 +93,46 @@ namespace Alsarel.Tests
         }
 
         /// <summary>
+        /// On a picture whose crop is turned, moving a shape mask along one axis stores the same
+        /// turned centre, on both axes, as placing it at that point.
+        /// </summary>
+        [Fact]
+        public void ShapeMaskMovedOnATurnedCropStoresItsWholeCentre()
+        {
+            IPicture pic = ImportPictures(Color.Red)[0];
+            IViewParameters vp = pic.ViewParameters;
+            vp.cropLeft = 0.25f;
+            vp.cropRight = 0.75f;
+            vp.cropAng = 30;
+            pic.ViewParameters = vp;
+            IDepthFXSession session = new DepthFXSessionInfo().LoadSession(pic, _events);
+            FilterContainer container = session.CreateContainer();
+
+            foreach (FilterMaskType type in new[] { FilterMaskType.Shape2D, FilterMaskType.Shape3D })
+            {
+                FilterMask moved = container.CreateMask(0, type), placed = container.CreateMask(0, type);
+                IFxRadialData shape = Shape(moved);
+                shape.PositionX = 0.4f;
+                Shape(placed).Position = new System.Windows.Point(0.4f, 0.5f);
+                AssertSameCentre(placed, moved);
+                shape.PositionY = 0.6f;
+                Shape(placed).Position = new System.Windows.Point(0.4f, 0.6f);
+                AssertSameCentre(placed, moved);
+            }
+        }
+
+        private static IFxRadialData Shape(FilterMask mask)
+        {
+            return mask.MaskType == FilterMaskType.Shape2D ? (IFxRadialData)mask.Mask2DRadial : mask.Mask3DRadial;
+        }
+
+        private static void AssertSameCentre(FilterMask expected, FilterMask actual)
+        {
+            Assert.Equal(expected.DfxData.GetFloatProperty("cx"), actual.DfxData.GetFloatProperty("cx"));
+            Assert.Equal(expected.DfxData.GetFloatProperty("cy"), actual.DfxData.GetFloatProperty("cy"));
+        }
+
+        /// <summary>
         /// The score spreads with the depths of the map the engine makes from the picture's
         /// brightness: one depth scores low, half near and half far excellent.
         /// </summary>

@@ -108,10 +108,11 @@ namespace Alsarel.UI.Models
                     _PositionX = value;
                     OnPropertyChanged("PositionX");
 
-                    // Only cx is written here, taken from the rotated point built from the new X
-                    // and the current Y.
+                    // Both cx and cy are written here, taken from the rotated point built from the
+                    // new X and the current Y.
                     Point p = ToRotatedPosition(new Point(_PositionX, _PositionY));
                     _dfxData.SetFloatProperty("cx", (float)p.X);
+                    _dfxData.SetFloatProperty("cy", (float)p.Y);
 
                     _Position = new Point(_PositionX, _PositionY);
                     OnPropertyChanged("Position");
@@ -133,6 +134,7 @@ namespace Alsarel.UI.Models
                     OnPropertyChanged("PositionY");
 
                     Point p = ToRotatedPosition(new Point(_PositionX, _PositionY));
+                    _dfxData.SetFloatProperty("cx", (float)p.X);
                     _dfxData.SetFloatProperty("cy", (float)p.Y);
 
                     _Position = new Point(_PositionX, _PositionY);
@@ -227,7 +229,7 @@ namespace Alsarel.UI.Models
                         AspectRatio = -(1 - _AspectRatioWidth);
                         OnPropertyChanged("AspectRatioHeight");
                     }
-                    else if (_AspectRatioHeight < 1)
+                    else
                     {
                         AspectRatio = 1 - _AspectRatioHeight;
                     }
