@@ -74,6 +74,8 @@ namespace Alsarel.UI.Models
                 {
                     _overlap = value;
                     OnPropertyChanged("Overlap");
+                    OnPropertyChanged("OverlapLength");
+                    OnPropertyChanged("TransitionStart");
                 }
             }
         }

@@ -34,6 +34,17 @@ namespace Alsarel.Tests
         }
 
         [Fact]
+        public void OverlapChangeAnnouncesTheValuesComputedFromIt()
+        {
+            var transition = new TimelineTransition();
+            var changed = new List<string>();
+            transition.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            transition.Overlap = 30;
+            Assert.Equal(new[] { "Overlap", "OverlapLength", "TransitionStart" }, changed);
+        }
+
+        [Fact]
         public void PresetSelectionsSurviveTheSettingsFile()
         {
             var saved = new AdjustmentsSaved();
