@@ -69,6 +69,10 @@ namespace Alsarel.UI.ModePanel.Module
                 // ContainerFromItem returns null when the group has no generated container yet,
                 // for example while it is virtualized or off screen.
                 var lbi = (ListBoxItem)filterContainerList.ItemContainerGenerator.ContainerFromItem(parentFC);
+                if (lbi == null)
+                {
+                    return;
+                }
                 var uc = Utilities.FindVisualChild<UserControl>(lbi);
                 ListBox lb = null;
                 if (fxItem is FilterMask)
@@ -94,6 +98,10 @@ namespace Alsarel.UI.ModePanel.Module
             if (parentFC != null)
             {
                 var lbi = (ListBoxItem)filterContainerList.ItemContainerGenerator.ContainerFromItem(parentFC);
+                if (lbi == null)
+                {
+                    return;
+                }
                 var uc = Utilities.FindVisualChild<UserControl>(lbi);
                 ListBox lb = null;
                 if (fxItem is FilterMask)
