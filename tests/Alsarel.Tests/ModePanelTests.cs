@@ -104,6 +104,32 @@ namespace Alsarel.Tests
         }
 
         [Fact]
+        public void PerspectiveSlidersShowTheSelectedPicturesValues()
+        {
+            List<IPicture> pics = ImportPictures(Color.Red, Color.Blue);
+            IViewParameters vp = pics[1].ViewParameters;
+            vp.perspectiveV = 0.5f;
+            vp.perspectiveU = -0.25f;
+            pics[1].ViewParameters = vp;
+            _container.RegisterInstance<IAdjustmentsView>(new AdjustmentsView());
+            _container.RegisterInstance<IDepthEditorToolbarViewModel>(new DepthEditorToolbar());
+            var adjustments = _container.Resolve<AdjustmentsViewModel>();
+            _shell.CurrentContext = _library;
+            Select(pics[0]);
+            adjustments.SetContext(_shell);
+
+            Select(pics[1]);
+            Assert.Equal(0.5f, adjustments.VerticalValue);
+            Assert.Equal(-0.25f, adjustments.HorizontalValue);
+            Select(pics[0]);
+            Assert.Equal(0f, adjustments.VerticalValue);
+            Assert.Equal(0f, adjustments.HorizontalValue);
+            // Loading the sliders leaves the pictures as they were.
+            Assert.Equal(0.5f, pics[1].ViewParameters.perspectiveV);
+            Assert.False(adjustments.CanUndo);
+        }
+
+        [Fact]
         public void AlbumIsCreatedRenamedAndDeletedOnlyWhenConfirmed()
         {
             var view = new LibraryView();

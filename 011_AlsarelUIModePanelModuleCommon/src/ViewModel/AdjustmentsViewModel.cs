@@ -2804,6 +2804,8 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
             VibranceValue = nGViewParameters.vibrance;
             TiltValue = nGViewParameters.tiltAngle;
             RotationValue = nGViewParameters.tiltRotation;
+            VerticalValue = nGViewParameters.perspectiveV;
+            HorizontalValue = nGViewParameters.perspectiveU;
             UseReduceFlare = nGViewParameters.useReduceFlare;
             // The mode is selected before temperature and tint are set. Setting them afterwards
             // lets each mode decide where its values come from.
