@@ -553,13 +553,13 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
         /// </summary>
         private void UpdateView()
         {
-            this.ShowingEffects = _svm.CurrentContext is IPictureViewModel || !(_svm.CurrentContext is IPictureViewModel);
+            this.ShowingEffects = _svm == null || _svm.CurrentContext is IPictureViewModel || !(_svm.CurrentContext is IPictureViewModel);
         
             this.ShowingTransitions = false;
             
             // Effects can be applied only while the shell shows a picture view model. Transitions
             // stay disabled and hidden here whatever the context.
-            this.CanDoEffects = _svm.CurrentContext is IPictureViewModel;
+            this.CanDoEffects = _svm != null && _svm.CurrentContext is IPictureViewModel;
             
             this.CanDoTransitions = false; 
 
