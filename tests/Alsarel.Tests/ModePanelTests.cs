@@ -209,6 +209,39 @@ namespace Alsarel.Tests
         }
 
         [Fact]
+        public void InfoPanelOpenedBeforeAnyViewTakesASelectionChange()
+        {
+            IPicture picture = ImportPictures(Color.Green)[0];
+            _container.RegisterInstance<IInfoView>(new InfoView());
+            _container.RegisterType<IInfoViewModel, InfoViewModel>();
+            var modePanel = new ModePanelViewModel(_events, new RegionManager(), _container, new ModePanelView());
+            modePanel.MyContext = _shell;
+
+            // No view is shown yet, so the panel has no info view of its own for it.
+            _events.GetEvent<ShowInfoEvent>().Publish(new AlsarelUIEventArgs { Context = _shell });
+            Select(picture);
+            Assert.IsType<InfoView>(modePanel.CurrentModePanelView);
+        }
+
+        [Fact]
+        public void CopyWithAContainerSelectedPutsACopyOfTheContainerOnTheClipboard()
+        {
+            IPicture picture = ImportPictures(Color.Red)[0];
+            _container.RegisterInstance<IDepthFXToolbarView>(new DepthFXToolbarView());
+            var depthFx = _container.Resolve<DepthFXToolbarViewModel>();
+            depthFx.MyContext = _shell;
+            depthFx.CurrentSession = new DepthFXSessionInfo().LoadSession(picture, _events);
+            FilterContainer container = depthFx.CurrentSession.CreateContainer();
+            container.CreateMask(0, FilterMaskType.Shape2D);
+
+            // As the shell's copy shortcut passes on the selection.
+            _events.GetEvent<CopyFxDataEvent>().Publish(new AlsarelUIEventArgs { Context = _shell, Payload = new List<ModelBase> { container } });
+            var copied = Assert.IsType<FilterContainer>(Assert.Single(_appModel.CopiedFxData));
+            Assert.NotSame(container, copied);
+            Assert.Single(copied.Masks);
+        }
+
+        [Fact]
         public void EffectPickedInTheAnimationPanelIsStoredWithThePicture()
         {
             IPicture picture = ImportPictures(Color.Green)[0];
@@ -386,6 +419,15 @@ namespace Alsarel.Tests
             public void ShowPicInFilmstrip(IPicture picture) { }
             public void EnterPreviewMode() { }
             public void ExitPreviewMode() { }
+        }
+
+        private class DepthFXToolbarView : IDepthFXToolbarView
+        {
+            public IDepthFXToolbarViewModel ViewModel { get; set; }
+            public void InitiateRename(FilterContainer fc) { }
+            public void ClearSelection(FilterContainer parentFC, ModelBase modelBase) { }
+            public void MakeSelection(FilterContainer parentFC, ModelBase modelBase) { }
+            public void MakeSelection(FilterContainer filtercontainer) { }
         }
 
         private class AnimationView : IAnimationView

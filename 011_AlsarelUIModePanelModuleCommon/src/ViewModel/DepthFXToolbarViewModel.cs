@@ -1402,7 +1402,10 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 var selectedData = eventArgs.Payload as IList<ModelBase>;
                 if ((selectedData != null) && selectedData.Count > 0)
                 {
-                    OnCopyFxDataCommand(selectedData[0]);
+                    if (selectedData[0] is FilterContainer)
+                        OnCopyContainerCommand(selectedData[0]);
+                    else
+                        OnCopyFxDataCommand(selectedData[0]);
                 }
             }
         }
