@@ -215,9 +215,9 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
                 var selectedPics = eventArgs.Payload as IList<IPicture>;
                 // These names must match the ones set in GetViewForContext. Only those two views
                 // take a sub-view.
-                if (InfoViewName.Equals("AlbumInfoView", StringComparison.InvariantCultureIgnoreCase)
+                if (string.Equals(InfoViewName, "AlbumInfoView", StringComparison.InvariantCultureIgnoreCase)
                     ||
-                    InfoViewName.Equals("AllPicturesInfoView", StringComparison.InvariantCultureIgnoreCase))
+                    string.Equals(InfoViewName, "AllPicturesInfoView", StringComparison.InvariantCultureIgnoreCase))
                 {
                     // With one selected picture a sub-view is built. With zero or two, the null
                     // SubView is passed on, which removes any earlier sub-view.
