@@ -44,6 +44,7 @@ namespace LFWrapper
             // Native cleanup through Module1.wkg runs before the memory is freed, and nothing
             // happens when no record is attached.
             NativeRecord16J* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 Module1.wkg((boost.CameraBase*)impl);
                 Module1.delete((void*)impl);
