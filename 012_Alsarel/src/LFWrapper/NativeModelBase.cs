@@ -52,6 +52,7 @@ namespace LFWrapper
             if (impl != null) {
                 Module1.wke((boost.SceneBase*)impl);
                 Module1.delete((void*)impl);
+                m_impl = null;
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)
