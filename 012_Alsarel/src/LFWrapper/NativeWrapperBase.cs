@@ -43,6 +43,7 @@ namespace LFWrapper
             // would hand freed memory to native code.
             NativeRecord16D* impl = m_impl;
             if (impl != null) {
+                m_impl = null;
                 Module1.wkf((boost.ImageBase*)impl);
                 Module1.delete((void*)impl);
             }
@@ -68,8 +69,8 @@ namespace LFWrapper
         }
         public void Dispose()
         {
-            // Dispose is not guarded against repeat calls, and ReleaseNative does not clear
-            // m_impl, so a second Dispose frees the same record again.
+            // Dispose is not guarded against repeat calls, but ReleaseNative clears
+            // m_impl, so a second Dispose does not free the same record again.
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
