@@ -76,10 +76,12 @@ namespace msclr.interop
 			if (disposing)
 			{
 				Module1.agih((void*)this._ptr);
+				this._ptr = null;
 				return;
 			}
 
 			this.ReleaseBuffer();
+			this._ptr = null;
 		}
 
 		public void Dispose()
@@ -114,9 +116,9 @@ namespace msclr.interop
 			// A zero handle is skipped so a null source string is never freed.
 			if (this._ip != IntPtr.Zero)
 			{
-				// _ip is not reset after freeing, so a second dispose passes the same handle to
-				// FreeHGlobal again.
+				// _ip is reset after freeing, so a second dispose skips the release.
 				Marshal.FreeHGlobal(this._ip);
+				this._ip = IntPtr.Zero;
 			}
 		}
 
