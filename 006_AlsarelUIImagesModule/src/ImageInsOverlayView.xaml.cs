@@ -258,9 +258,12 @@ namespace Alsarel.UI.Images.Module
             private void ImageContainer_MouseWheel(object sender, MouseWheelEventArgs e)
             {
                 var pos = e.GetPosition(this);
-                _renderer.MouseWheel(pos.X, pos.Y, 0, e.Delta);
+                if (_renderer != null)
+                {
+                    _renderer.MouseWheel(pos.X, pos.Y, 0, e.Delta);
+                }
 
-                if (_pvm.ShowingFullscreen)
+                if (_pvm != null && _pvm.ShowingFullscreen)
                 {
                     _pvm.MouseWheel(pos.X / _imgSize.Width, pos.Y / _imgSize.Height, e.Delta);
                 }
