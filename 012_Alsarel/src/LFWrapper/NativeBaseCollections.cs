@@ -95,6 +95,7 @@ namespace LFWrapper
         void ReleaseNative()
         {
             NativeRecord16P* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 Module1.delete((void*)impl);
             }
@@ -114,6 +115,7 @@ namespace LFWrapper
         void ReleaseNative()
         {
             NativeRecord16W* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 Module1.delete((void*)impl);
             }

@@ -48,6 +48,7 @@ namespace LFWrapper
             // Module1.wki runs before the memory is freed; when no record is held, neither call is
             // made.
             NativeRecord16O* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 Module1.wki((boost.SensorBase*)impl);
                 Module1.delete((void*)impl);

@@ -49,6 +49,7 @@ namespace LFWrapper
             // Native teardown through Module1.wkh must come before the delete; a null record is
             // skipped.
             NativeRecord16Y* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 Module1.wkh((boost.LensBase*)impl);
                 Module1.delete((void*)impl);

@@ -45,6 +45,7 @@ namespace LFWrapper
             // Module1.wkk tears down the record before its memory is freed; nothing happens when
             // no record is attached.
             NativeRecord16M* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 Module1.wkk((boost.StreamBase*)impl);
                 Module1.delete((void*)impl);

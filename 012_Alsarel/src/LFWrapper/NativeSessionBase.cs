@@ -45,6 +45,7 @@ namespace LFWrapper
             // The record is passed to Module1.wkj and then freed; a missing record skips both
             // steps.
             NativeRecord16F* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 Module1.wkj((boost.FrameBase*)impl);
                 Module1.delete((void*)impl);
