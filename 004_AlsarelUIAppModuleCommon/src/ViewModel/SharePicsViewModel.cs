@@ -1185,8 +1185,8 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 
 		/// <summary>
 		/// The dropped items are inserted in order, starting at the target's position, so they land
-		/// before the target. Dropping onto the first picture makes the first inserted item the
-		/// current picture.
+		/// before the target; duplicates are skipped, as in AddNew. Dropping onto the first picture
+		/// makes the first dropped item the current picture.
 		/// </summary>
 		public void Insert(object parentContext, object target, object dataToDrop, bool isMove, IDragSource ds)
 		{
@@ -1205,6 +1205,10 @@ namespace Alsarel.UI.App.Module.Common.ViewModel
 
 					foreach (IPicture pic in insertPics)
 					{
+						if (PicsToPost.Contains(pic))
+						{
+							continue;
+						}
 						PicsToPost.Insert(startIdx, pic);
 						startIdx++;
 					}
