@@ -1127,7 +1127,6 @@ namespace Alsarel
             _appModel.OpenWindows.Add(bootstrapper.ApplicationShell as Window);
 
             _appModel.WebAlbums = new ObservableCollection<IWebAlbum>();
-            _notificationViewModel = _container.Resolve<INotificationsViewModel>();
             
             _eventaggr = _container.Resolve<IEventAggregator>();
             _eventaggr.GetEvent<LoadingMessageEvent>().Publish(AlsarelStrings.LoadingMessageAppStart);
@@ -1153,6 +1152,7 @@ namespace Alsarel
                 _appSettings.AnalyticsId = _libraryProvider.GetAnalyticsId();
             }
             _appModel.CurrentAppInstance = _libraryProvider.GetApp(_appSettings.AnalyticsId);
+            _notificationViewModel = _container.Resolve<INotificationsViewModel>();
 
             if (CheckGraphicsCapabilities())
             {
