@@ -842,12 +842,9 @@ namespace Alsarel.UI.Models
                     }
                     else
                     {
-                        // When width goes back to 1, the height, if it is below 1, takes over the
-                        // aspect. If both sides are 1, AspectRatio is left unchanged.
-                        if (_AspectRatioHeight < 1)
-                        {
-                            AspectRatio = (1 - _AspectRatioHeight);
-                        }
+                        // When width goes back to 1, the height takes over the aspect, so both
+                        // sides at 1 give aspect 0.
+                        AspectRatio = (1 - _AspectRatioHeight);
                     }
                 }
             }
