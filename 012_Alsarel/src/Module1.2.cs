@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 
-internal partial class Module1
+internal partial class NativeEntryPoints
 {
 	/// <summary>
 	/// The slot is zeroed before wrb runs, so wrb never sees leftover bits in self as an existing

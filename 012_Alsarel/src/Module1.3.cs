@@ -10,7 +10,7 @@ using LFWrapper;
 using BelsaTia;
 using NativeLayouts;
 
-internal partial class Module1
+internal partial class NativeEntryPoints
 {
     internal static unsafe DateTimeTicks* SetNegativeInfinity(DateTimeTicks* ticks)
     {

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.VisualC;
 
-internal partial class Module1
+internal partial class NativeEntryPoints
 {
 	/// <summary>
 	/// Returns storage for _Count 16-byte elements, or null when _Count is zero. The cap
@@ -21,13 +21,13 @@ internal partial class Module1
 			// through agiq just like a failed allocation.
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
 				// agiq is called on both an oversized count and an allocation that returned null;
 				// the null return is only reached if agiq comes back.
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -40,7 +40,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void DeallocateViewPriorityArray(NativeLayouts.cfa* self, LFEIO.ViewPriorityType* _Ptr, ulong _Count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	internal unsafe static NativeLayouts.cez* SelectViewPriorityCopyAllocator(NativeLayouts.cez* self, NativeLayouts.cez* _Al)
@@ -82,11 +82,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -95,7 +95,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateViewParameterArray(NativeLayouts.cff* self, LFEIO.ViewParameter.cdz* _Ptr, ulong _Count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	internal unsafe static NativeLayouts.cfe* SelectViewParameterBlockAllocator(NativeLayouts.cfe* self, NativeLayouts.cfe* _Al)
@@ -129,11 +129,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -142,7 +142,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateViewEntryArray(NativeLayouts.cfk* self, LFEIO.ViewParameter.cee* _Ptr, ulong _Count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	internal unsafe static NativeLayouts.cfj* SelectViewEntryAllocator(NativeLayouts.cfj* self, NativeLayouts.cfj* _Al)
@@ -176,7 +176,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateBoostElements(NativeLayouts.cfz* self, boost.bzu* _Ptr, ulong _Count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	/// <summary>
@@ -231,7 +231,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateFloatArray(NativeLayouts.cep* self, float* _Ptr, ulong count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	/// <summary>
@@ -245,11 +245,11 @@ internal partial class Module1
 		{
 			if (_Count <= 4611686018427387903UL)
 			{
-				result = Module1.@new(_Count * 4UL);
+				result = NativeEntryPoints.@new(_Count * 4UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -279,7 +279,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocatePoint2FArray(NativeLayouts.ceu* self, LFE.Point2F* _Ptr, ulong count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	/// <summary>
@@ -293,11 +293,11 @@ internal partial class Module1
 		{
 			if (_Count <= 2305843009213693951UL)
 			{
-				result = Module1.@new(_Count * 8UL);
+				result = NativeEntryPoints.@new(_Count * 8UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -327,7 +327,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateViewPriorityBlocks(NativeLayouts.cez* self, LFEIO.ViewPriorityType* _Ptr, ulong count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	internal unsafe static LFEIO.ViewPriorityType* AllocateViewPriorityBlocks(NativeLayouts.cez* self, ulong _Count)
@@ -337,11 +337,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -371,7 +371,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateViewParameterBlocks(NativeLayouts.cfe* self, LFEIO.ViewParameter.cdz* _Ptr, ulong count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	internal unsafe static LFEIO.ViewParameter.cdz* AllocateViewParameterBlocks(NativeLayouts.cfe* self, ulong _Count)
@@ -381,11 +381,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -415,7 +415,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateViewEntryBlocks(NativeLayouts.cfj* self, LFEIO.ViewParameter.cee* _Ptr, ulong count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	internal unsafe static LFEIO.ViewParameter.cee* AllocateViewEntryBlocks(NativeLayouts.cfj* self, ulong _Count)
@@ -425,11 +425,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -448,7 +448,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateBoostBlocks(NativeLayouts.cfx* self, boost.bzu* _Ptr, ulong count)
 	{
-		Module1.delete((void*)_Ptr);
+		NativeEntryPoints.delete((void*)_Ptr);
 	}
 
 	internal unsafe static NativeLayouts.cfz* AssignBoostAllocator(NativeLayouts.cfz* self)
@@ -518,11 +518,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -541,11 +541,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -570,7 +570,7 @@ internal partial class Module1
 	{
 		boost._bi.cdp v = f;
 		*(long*)self = 0L;
-		Module1.adcw((boost.aaw*)self, v);
+		NativeEntryPoints.adcw((boost.aaw*)self, v);
 		return self;
 	}
 
@@ -608,7 +608,7 @@ internal partial class Module1
 	internal unsafe static void DestroyBoostRange(boost.bzu* _First, ulong _Count, NativeLayouts.cfz* _Al)
 	{
 		NativeLayouts._Nonscalar_ptr_iterator_tag tag = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
-		Module1.adcs(_First, _Count, _Al, null, tag);
+		NativeEntryPoints.adcs(_First, _Count, _Al, null, tag);
 	}
 
 	/// <summary>
@@ -621,11 +621,11 @@ internal partial class Module1
 		{
 			if (_Count <= 4611686018427387903UL)
 			{
-				result = Module1.@new(_Count * 4UL);
+				result = NativeEntryPoints.@new(_Count * 4UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -639,11 +639,11 @@ internal partial class Module1
 		{
 			if (_Count <= 2305843009213693951UL)
 			{
-				result = Module1.@new(_Count * 8UL);
+				result = NativeEntryPoints.@new(_Count * 8UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -657,11 +657,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -675,11 +675,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -693,11 +693,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -718,11 +718,11 @@ internal partial class Module1
 		{
 			if (_Count <= 1152921504606846975UL)
 			{
-				result = Module1.@new(_Count * 16UL);
+				result = NativeEntryPoints.@new(_Count * 16UL);
 			}
 			if (result == null)
 			{
-				Module1.agiq();
+				NativeEntryPoints.agiq();
 				return null;
 			}
 		}
@@ -741,7 +741,7 @@ internal partial class Module1
 	internal unsafe static boost.aaw* InitBoostBinderAux(boost.aaw* self, boost._bi.cdp f, int unused)
 	{
 		*(long*)self = 0L;
-		Module1.adcw(self, f);
+		NativeEntryPoints.adcw(self, f);
 		return self;
 	}
 
@@ -827,7 +827,7 @@ internal partial class Module1
 	internal unsafe static boost.bzu* CopyBoostRange(boost.bzu* _First, boost.bzu* _Last, boost.bzu* _Dest, NativeLayouts.cfz* _Al)
 	{
 		NativeLayouts._Nonscalar_ptr_iterator_tag tag = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
-		return Module1.adfp(_First, _Last, _Dest, _Al, null, tag);
+		return NativeEntryPoints.adfp(_First, _Last, _Dest, _Al, null, tag);
 	}
 
 	internal unsafe static boost.detail.sp_any_pointer* AssignSpAnyPointerFromBet(boost.detail.sp_any_pointer* self, boost.bet* source)
@@ -859,7 +859,7 @@ internal partial class Module1
 	internal unsafe static LFE.Point2F* CopyPoint2FRange(LFE.Point2F* _First, LFE.Point2F* _Last, LFE.Point2F* _Dest, NativeLayouts.cev* _Al)
 	{
 		NativeLayouts._Nonscalar_ptr_iterator_tag tag = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
-		return Module1.adff(_First, _Last, _Dest, _Al, tag);
+		return NativeEntryPoints.adff(_First, _Last, _Dest, _Al, tag);
 	}
 
 	internal unsafe static LFE.Point2F** AssignPoint2FPointer(LFE.Point2F** _Dest, LFE.Point2F* _Src)
@@ -876,7 +876,7 @@ internal partial class Module1
 	internal unsafe static LFEIO.ViewPriorityType* CopyViewPriorityRange(LFEIO.ViewPriorityType* _First, LFEIO.ViewPriorityType* _Last, LFEIO.ViewPriorityType* _Dest, NativeLayouts.cfa* _Al)
 	{
 		NativeLayouts._Nonscalar_ptr_iterator_tag tag = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
-		return Module1.adfg(_First, _Last, _Dest, _Al, tag);
+		return NativeEntryPoints.adfg(_First, _Last, _Dest, _Al, tag);
 	}
 
 	internal unsafe static LFEIO.ViewPriorityType** AssignViewPriorityPointer(LFEIO.ViewPriorityType** _Dest, LFEIO.ViewPriorityType* _Src)
@@ -893,7 +893,7 @@ internal partial class Module1
 	internal unsafe static LFEIO.ViewParameter.cdz* CopyViewParameterRange(LFEIO.ViewParameter.cdz* _First, LFEIO.ViewParameter.cdz* _Last, LFEIO.ViewParameter.cdz* _Dest, NativeLayouts.cff* _Al)
 	{
 		NativeLayouts._Nonscalar_ptr_iterator_tag tag = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
-		return Module1.adfh(_First, _Last, _Dest, _Al, tag);
+		return NativeEntryPoints.adfh(_First, _Last, _Dest, _Al, tag);
 	}
 
 	internal unsafe static LFEIO.ViewParameter.cdz** AssignViewParameterPointer(LFEIO.ViewParameter.cdz** _Dest, LFEIO.ViewParameter.cdz* _Src)
@@ -910,7 +910,7 @@ internal partial class Module1
 	internal unsafe static LFEIO.ViewParameter.cee* CopyViewEntryRange(LFEIO.ViewParameter.cee* _First, LFEIO.ViewParameter.cee* _Last, LFEIO.ViewParameter.cee* _Dest, NativeLayouts.cfk* _Al)
 	{
 		NativeLayouts._Nonscalar_ptr_iterator_tag tag = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
-		return Module1.adfi(_First, _Last, _Dest, _Al, tag);
+		return NativeEntryPoints.adfi(_First, _Last, _Dest, _Al, tag);
 	}
 
 	internal unsafe static LFEIO.ViewParameter.cee** AssignViewEntryPointer(LFEIO.ViewParameter.cee** _Dest, LFEIO.ViewParameter.cee* _Src)
@@ -949,7 +949,7 @@ internal partial class Module1
 	internal unsafe static boost.bzu* CopyBoostRangeAlt(boost.bzu* _First, boost.bzu* _Last, boost.bzu* _Dest, NativeLayouts.cfz* _Al)
 	{
 		NativeLayouts._Nonscalar_ptr_iterator_tag tag = default(NativeLayouts._Nonscalar_ptr_iterator_tag);
-		return Module1.adfp(_First, _Last, _Dest, _Al, null, tag);
+		return NativeEntryPoints.adfp(_First, _Last, _Dest, _Al, null, tag);
 	}
 
 	internal unsafe static boost.bzu** AssignBoostPointer(boost.bzu** _Dest, boost.bzu* _Src)
@@ -1005,12 +1005,12 @@ internal partial class Module1
 
 	internal unsafe static void DispatchFunctorOperation(boost.detail.function.function_buffer* in_buffer, boost.detail.function.function_buffer* out_buffer, boost.detail.function.functor_manager_operation_type op, boost.detail.function.function_obj_tag tag)
 	{
-		Module1.adfb(in_buffer, out_buffer, op);
+		NativeEntryPoints.adfb(in_buffer, out_buffer, op);
 	}
 
 	internal unsafe static void DispatchFunctorOperation(boost.detail.function.function_buffer* in_buffer, boost.detail.function.function_buffer* out_buffer, boost.detail.function.functor_manager_operation_type op, boost.mpl.ds tag)
 	{
-		Module1.adfb(in_buffer, out_buffer, op);
+		NativeEntryPoints.adfb(in_buffer, out_buffer, op);
 	}
 
 	internal unsafe static NativeLayouts._Scalar_ptr_iterator_tag FloatIteratorTagAlt(float* first, float* last)
@@ -1051,7 +1051,7 @@ internal partial class Module1
 		LFE.FxContainerData* value = x;
 		if (value != null)
 		{
-			Module1.adfr(value, 1U);
+			NativeEntryPoints.adfr(value, 1U);
 		}
 	}
 
@@ -1145,46 +1145,46 @@ internal partial class Module1
 	{
 		// Appending from offset 0 with a length of ulong.MaxValue takes the whole of _Right, since
 		// the length is cut to what is actually available.
-		return Module1.abqo(self, _Right, 0UL, ulong.MaxValue);
+		return NativeEntryPoints.abqo(self, _Right, 0UL, ulong.MaxValue);
 	}
 
 	internal unsafe static NativeLayouts.StdString* AppendString(NativeLayouts.StdString* self, NativeLayouts.StdString* _Right)
 	{
-		return Module1.abqo(self, _Right, 0UL, ulong.MaxValue);
+		return NativeEntryPoints.abqo(self, _Right, 0UL, ulong.MaxValue);
 	}
 
 	internal unsafe static NativeLayouts.StdString* AppendChar(NativeLayouts.StdString* self, [MarshalAs(UnmanagedType.U2)] char _Ch)
 	{
 		// Appends one copy of _Ch.
-		return Module1.abqo(self, 1UL, _Ch);
+		return NativeEntryPoints.abqo(self, 1UL, _Ch);
 	}
 
 	internal unsafe static void SetQrwValue()
 	{
-		Module1.qrw = Module1.agii();
+		NativeEntryPoints.qrw = NativeEntryPoints.agii();
 	}
 
 	internal unsafe static void SetQtkValue()
 	{
-		Module1.qtk = Module1.agii();
+		NativeEntryPoints.qtk = NativeEntryPoints.agii();
 	}
 
 	internal unsafe static void SetQtbValue()
 	{
-		Module1.qtb = Module1.agij();
+		NativeEntryPoints.qtb = NativeEntryPoints.agij();
 	}
 
 	internal static void SetHalfSqrt32()
 	{
 		// √3/2 ≈ 0.8660254, with the product worked out in float.
-		Module1.qsq = (float)Math.Sqrt(3.0) * 0.5f;
+		NativeEntryPoints.qsq = (float)Math.Sqrt(3.0) * 0.5f;
 	}
 
 	internal static void SetTwoOverSqrt32()
 	{
 		// 2/√3 ≈ 1.1547005; the root is rounded to float first, so the result is the reciprocal of
 		// that rounded value and not of the exact root.
-		Module1.qss = (float)(2.0 / (double)(float)Math.Sqrt(3.0));
+		NativeEntryPoints.qss = (float)(2.0 / (double)(float)Math.Sqrt(3.0));
 	}
 
 	/// <summary>
@@ -1192,29 +1192,29 @@ internal partial class Module1
 	/// </summary>
 	internal static void SetQuarterSqrt32()
 	{
-		Module1.qsv = (float)Math.Sqrt(3.0) * 0.25f;
+		NativeEntryPoints.qsv = (float)Math.Sqrt(3.0) * 0.25f;
 	}
 
 	internal static void SetInverseSqrt3()
 	{
 		// 1/√3 ≈ 0.5773503, worked out from the float-rounded root.
-		Module1.qsw = (float)(1.0 / (double)(float)Math.Sqrt(3.0));
+		NativeEntryPoints.qsw = (float)(1.0 / (double)(float)Math.Sqrt(3.0));
 	}
 
 	internal static void SetSqrt22()
 	{
-		Module1.qsn = (float)Math.Sqrt(2.0);
+		NativeEntryPoints.qsn = (float)Math.Sqrt(2.0);
 	}
 
 	internal static void SetSqrt32()
 	{
-		Module1.qsm = (float)Math.Sqrt(3.0);
+		NativeEntryPoints.qsm = (float)Math.Sqrt(3.0);
 	}
 
 	internal static void SetInverseSqrt2()
 	{
 		// 1/√2 ≈ 0.7071068, worked out from the float-rounded root.
-		Module1.qsu = (float)(1.0 / (double)(float)Math.Sqrt(2.0));
+		NativeEntryPoints.qsu = (float)(1.0 / (double)(float)Math.Sqrt(2.0));
 	}
 
 	/// <summary>
@@ -1223,7 +1223,7 @@ internal partial class Module1
 	/// </summary>
 	internal static void SetInverseQsx()
 	{
-		Module1.qso = (float)(1.0 / (double)Module1.qsx);
+		NativeEntryPoints.qso = (float)(1.0 / (double)NativeEntryPoints.qsx);
 	}
 
 	/// <summary>
@@ -1231,7 +1231,7 @@ internal partial class Module1
 	/// </summary>
 	internal static void SetQsxOverQsr()
 	{
-		Module1.qsi = (float)((double)Module1.qsx / (double)Module1.qsr);
+		NativeEntryPoints.qsi = (float)((double)NativeEntryPoints.qsx / (double)NativeEntryPoints.qsr);
 	}
 
 	/// <summary>
@@ -1239,7 +1239,7 @@ internal partial class Module1
 	/// </summary>
 	internal static void SetQsrTimesQso()
 	{
-		Module1.qsk = (float)((double)Module1.qsr * (double)Module1.qso);
+		NativeEntryPoints.qsk = (float)((double)NativeEntryPoints.qsr * (double)NativeEntryPoints.qso);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -1251,12 +1251,12 @@ internal partial class Module1
 
 	internal unsafe static LFWrapper.PictureEnumerator ReadWrappedAbv(LFWrapper.NativeRecord80C* self)
 	{
-		return (LFWrapper.PictureEnumerator)(object)Module1.FetchModelNotifier(Module1.adim(self));
+		return (LFWrapper.PictureEnumerator)(object)NativeEntryPoints.FetchModelNotifier(NativeEntryPoints.adim(self));
 	}
 
 	internal unsafe static LFWrapper.NGExportableFilteredPictureList ReadWrappedPictureList(LFWrapper.bml* self)
 	{
-		return (LFWrapper.NGExportableFilteredPictureList)(object)Module1.FetchModelNotifier(Module1.adin(self));
+		return (LFWrapper.NGExportableFilteredPictureList)(object)NativeEntryPoints.FetchModelNotifier(NativeEntryPoints.adin(self));
 	}
 
 	internal unsafe static BelsaTia.avc* GetAvcHandle(boost.bic* self)
@@ -1289,12 +1289,12 @@ internal partial class Module1
 	/// </summary>
 	internal static void SetHalfSqrt3Alt2()
 	{
-		Module1.qwd = (float)Math.Sqrt(3.0) * 0.5f;
+		NativeEntryPoints.qwd = (float)Math.Sqrt(3.0) * 0.5f;
 	}
 
 	internal static void SetTwoOverSqrt3Alt2()
 	{
 		// Holds the same value as qss, 2/√3, kept in a separate field.
-		Module1.qwb = (float)(2.0 / (double)(float)Math.Sqrt(3.0));
+		NativeEntryPoints.qwb = (float)(2.0 / (double)(float)Math.Sqrt(3.0));
 	}
 }

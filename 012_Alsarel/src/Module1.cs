@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 
-internal unsafe partial class Module1
+internal unsafe partial class NativeEntryPoints
 {
     internal static NativeLayouts.exception_ptr* CopyExceptionPtr(NativeLayouts.exception_ptr* self, NativeLayouts.exception_ptr* _Rhs) { 
         __ExceptionPtrCopy(self, _Rhs);

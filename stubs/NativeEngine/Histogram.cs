@@ -11,9 +11,9 @@ namespace Alsarel.UI
 
 		public unsafe NGHistogramCollection()
 		{
-			m = (NGHistogramCollectionPrivate*)Module1.@new((ulong)sizeof(NGHistogramCollectionPrivate));
+			m = (NGHistogramCollectionPrivate*)NativeEntryPoints.@new((ulong)sizeof(NGHistogramCollectionPrivate));
 			m->data.count = 3 * BinCount;
-			m->data.bins = (int*)Module1.@new((ulong)(3 * BinCount * sizeof(int)));
+			m->data.bins = (int*)NativeEntryPoints.@new((ulong)(3 * BinCount * sizeof(int)));
 		}
 
 		~NGHistogramCollection()
@@ -54,8 +54,8 @@ namespace Alsarel.UI
 		internal unsafe NGHistogram(int* bins, int count)
 		{
 			NativeLayouts.cpd source = new NativeLayouts.cpd { bins = bins, count = count };
-			m = (NGHistogramPrivate*)Module1.@new((ulong)sizeof(NGHistogramPrivate));
-			Module1.aeut(&m->data, &source);
+			m = (NGHistogramPrivate*)NativeEntryPoints.@new((ulong)sizeof(NGHistogramPrivate));
+			NativeEntryPoints.aeut(&m->data, &source);
 		}
 
 		~NGHistogram()
@@ -68,8 +68,8 @@ namespace Alsarel.UI
 			NGHistogramPrivate* ptr = m;
 			if (ptr != null)
 			{
-				Module1.aewa(&ptr->data);
-				Module1.delete(ptr);
+				NativeEntryPoints.aewa(&ptr->data);
+				NativeEntryPoints.delete(ptr);
 			}
 			m = null;
 		}

@@ -1,4 +1,4 @@
-// Stands in for the native entry points of the engine that the wrapper calls through Module1:
+// Stands in for the native entry points of the engine that the wrapper calls through NativeEntryPoints:
 // operator new and delete, the model destructors (wke ... wkk), the NitroCore settings
 // (ahgq ... ahgw), the Photoshop check (ahhc), histogram data copy and release (aeut, aewa), the
 // white-balance check (ahdi), the release of marshalled buffers (agih) and the WinSparkle updater
@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 using Alsarel.UI.Models;
 using Microsoft.Win32;
 
-internal unsafe partial class Module1
+internal unsafe partial class NativeEntryPoints
 {
     /// <summary>
     /// Allocates a zero-filled block that delete releases.
@@ -138,7 +138,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void win_sparkle_check_update_with_ui()
     {
-        System.Reflection.AssemblyName program = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Module1).Assembly).GetName();
+        System.Reflection.AssemblyName program = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(NativeEntryPoints).Assembly).GetName();
         string feed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["UpdateFeed"] ?? string.Empty);
         Version offered = File.Exists(feed) ? new Version(File.ReadAllText(feed).Trim()) : null;
         string message = string.Format("{0} {1} is up to date: no update is available.", program.Name, program.Version);

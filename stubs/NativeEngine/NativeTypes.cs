@@ -57,7 +57,7 @@ namespace NG
         /// </summary>
         internal static WhiteBalanceInfo* FromMode(Alsarel.UI.Models.NGWhiteBalanceMode mode)
         {
-            WhiteBalanceInfo* info = (WhiteBalanceInfo*)Module1.@new((ulong)sizeof(WhiteBalanceInfo));
+            WhiteBalanceInfo* info = (WhiteBalanceInfo*)NativeEntryPoints.@new((ulong)sizeof(WhiteBalanceInfo));
             switch (mode)
             {
                 case Alsarel.UI.Models.NGWhiteBalanceMode.Daylight: info->temperature = 5500; info->tint = 10; break;

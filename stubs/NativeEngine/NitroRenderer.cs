@@ -72,7 +72,7 @@ namespace NG.Player
 
 		public unsafe NitroRenderer()
 		{
-			m = (NitroRendererPrivate*)Module1.@new((ulong)sizeof(NitroRendererPrivate));
+			m = (NitroRendererPrivate*)NativeEntryPoints.@new((ulong)sizeof(NitroRendererPrivate));
 			m_firstTime = true;
 		}
 
@@ -295,7 +295,7 @@ namespace NG.Player
 
 		private unsafe void Shutdown()
 		{
-			Module1.delete(m);
+			NativeEntryPoints.delete(m);
 			m = null;
 			SetPicture(null);
 			SetImage(null);

@@ -86,7 +86,7 @@ public partial class SurfaceSwapper
         }
         if (m_cachedCopySurfaceOriPtr == null)
         {
-            m_cachedCopySurfaceOriPtr = Module1.@new((ulong)(m_frame.BackBufferStride * m_frame.PixelHeight));
+            m_cachedCopySurfaceOriPtr = NativeEntryPoints.@new((ulong)(m_frame.BackBufferStride * m_frame.PixelHeight));
         }
         bool shouldCopyNow = false;
         if (SendSurfaceInfoImpl((IntPtr)m_cachedCopySurfaceOriPtr, &shouldCopyNow) == 0 && shouldCopyNow)
@@ -141,7 +141,7 @@ public partial class SurfaceSwapper
     {
         m_frame = null;
         m_frameShown = false;
-        Module1.delete(m_cachedCopySurfaceOriPtr);
+        NativeEntryPoints.delete(m_cachedCopySurfaceOriPtr);
         m_cachedCopySurfaceOriPtr = null;
         m_bInitSurfaces = false;
     }

@@ -10,12 +10,12 @@ namespace LFWrapper
 		/// </summary>
 		public static void Shutdown()
 		{
-			Module1.win_sparkle_cleanup();
+			NativeEntryPoints.win_sparkle_cleanup();
 		}
 
 		public static void RunUpdateWizard()
 		{
-			Module1.win_sparkle_check_update_with_ui();
+			NativeEntryPoints.win_sparkle_check_update_with_ui();
 		}
 	}
 

@@ -97,7 +97,7 @@ namespace LFWrapper
             NativeRecord16P* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                Module1.delete((void*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
     }
@@ -117,7 +117,7 @@ namespace LFWrapper
             NativeRecord16W* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                Module1.delete((void*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
     }

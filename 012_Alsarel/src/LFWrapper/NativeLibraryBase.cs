@@ -41,13 +41,13 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // Native cleanup through Module1.wkg runs before the memory is freed, and nothing
+            // Native cleanup through NativeEntryPoints.wkg runs before the memory is freed, and nothing
             // happens when no record is attached.
             NativeRecord16J* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                Module1.wkg((boost.CameraBase*)impl);
-                Module1.delete((void*)impl);
+                NativeEntryPoints.wkg((boost.CameraBase*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

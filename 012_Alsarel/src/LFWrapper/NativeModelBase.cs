@@ -46,12 +46,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // The native record is first passed to Module1.wke and then its memory is freed; this
+            // The native record is first passed to NativeEntryPoints.wke and then its memory is freed; this
             // order must be kept, since the record cannot be used once it is deleted.
             NativeRecord16A* impl = m_impl;
             if (impl != null) {
-                Module1.wke((boost.SceneBase*)impl);
-                Module1.delete((void*)impl);
+                NativeEntryPoints.wke((boost.SceneBase*)impl);
+                NativeEntryPoints.delete((void*)impl);
                 m_impl = null;
             }
         }

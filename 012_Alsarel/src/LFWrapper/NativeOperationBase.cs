@@ -45,13 +45,13 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // Module1.wki runs before the memory is freed; when no record is held, neither call is
+            // NativeEntryPoints.wki runs before the memory is freed; when no record is held, neither call is
             // made.
             NativeRecord16O* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                Module1.wki((boost.SensorBase*)impl);
-                Module1.delete((void*)impl);
+                NativeEntryPoints.wki((boost.SensorBase*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -46,13 +46,13 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // Native teardown through Module1.wkh must come before the delete; a null record is
+            // Native teardown through NativeEntryPoints.wkh must come before the delete; a null record is
             // skipped.
             NativeRecord16Y* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                Module1.wkh((boost.LensBase*)impl);
-                Module1.delete((void*)impl);
+                NativeEntryPoints.wkh((boost.LensBase*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -42,13 +42,13 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // Module1.wkk tears down the record before its memory is freed; nothing happens when
+            // NativeEntryPoints.wkk tears down the record before its memory is freed; nothing happens when
             // no record is attached.
             NativeRecord16M* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                Module1.wkk((boost.StreamBase*)impl);
-                Module1.delete((void*)impl);
+                NativeEntryPoints.wkk((boost.StreamBase*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -42,13 +42,13 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // The record is passed to Module1.wkj and then freed; a missing record skips both
+            // The record is passed to NativeEntryPoints.wkj and then freed; a missing record skips both
             // steps.
             NativeRecord16F* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                Module1.wkj((boost.FrameBase*)impl);
-                Module1.delete((void*)impl);
+                NativeEntryPoints.wkj((boost.FrameBase*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

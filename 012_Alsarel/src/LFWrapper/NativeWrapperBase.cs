@@ -39,13 +39,13 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // Module1.wkf receives the record before its memory is freed; reversing the two calls
+            // NativeEntryPoints.wkf receives the record before its memory is freed; reversing the two calls
             // would hand freed memory to native code.
             NativeRecord16D* impl = m_impl;
             if (impl != null) {
                 m_impl = null;
-                Module1.wkf((boost.ImageBase*)impl);
-                Module1.delete((void*)impl);
+                NativeEntryPoints.wkf((boost.ImageBase*)impl);
+                NativeEntryPoints.delete((void*)impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -15,7 +15,7 @@ namespace NG
 
         NGLfpFlashMetadata()
         {
-            this.m = (NGLfpFlashMetadataPrivate*)Module1.@new((ulong)sizeof(NGLfpFlashMetadataPrivate));
+            this.m = (NGLfpFlashMetadataPrivate*)NativeEntryPoints.@new((ulong)sizeof(NGLfpFlashMetadataPrivate));
         }
 
         ~NGLfpFlashMetadata()

@@ -10,7 +10,7 @@ namespace NG
         }
         private void ReleaseNative()
         {
-            Module1.delete((void*) this.m);
+            NativeEntryPoints.delete((void*) this.m);
             // Cleared after deletion so this object never keeps a pointer to freed native memory.
             this.m = null;
         }

@@ -10,7 +10,7 @@ namespace Alsarel.UI
 	{
 		public unsafe NGExportMovieParameters()
 		{
-			m = (NGExportMovieParametersPrivate*)Module1.@new((ulong)sizeof(NGExportMovieParametersPrivate));
+			m = (NGExportMovieParametersPrivate*)NativeEntryPoints.@new((ulong)sizeof(NGExportMovieParametersPrivate));
 		}
 
 		~NGExportMovieParameters()
@@ -56,7 +56,7 @@ namespace Alsarel.UI
 
 		private unsafe void ReleaseNative()
 		{
-			Module1.delete(m);
+			NativeEntryPoints.delete(m);
 			m = null;
 		}
 	}
@@ -70,7 +70,7 @@ namespace Alsarel.UI
 
 		public NGExportLenticularAssetsParameters()
 		{
-			m = (NGExportLenticularAssetsParametersPrivate*)Module1.@new((ulong)sizeof(NGExportLenticularAssetsParametersPrivate));
+			m = (NGExportLenticularAssetsParametersPrivate*)NativeEntryPoints.@new((ulong)sizeof(NGExportLenticularAssetsParametersPrivate));
 		}
 
 		~NGExportLenticularAssetsParameters()
@@ -98,7 +98,7 @@ namespace Alsarel.UI
 
 		private void ReleaseNative()
 		{
-			Module1.delete(m);
+			NativeEntryPoints.delete(m);
 			m = null;
 		}
 	}

@@ -39,12 +39,12 @@ namespace Alsarel.UI
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return Module1.ahgs(Module1.ahgq());
+				return NativeEntryPoints.ahgs(NativeEntryPoints.ahgq());
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				Module1.ahgr(Module1.ahgq(), value);
+				NativeEntryPoints.ahgr(NativeEntryPoints.ahgq(), value);
 			}
 		}
 
@@ -54,12 +54,12 @@ namespace Alsarel.UI
 			get
 			{
 				// Reads through ahgu and writes through ahgt.
-				return Module1.ahgu(Module1.ahgq());
+				return NativeEntryPoints.ahgu(NativeEntryPoints.ahgq());
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				Module1.ahgt(Module1.ahgq(), value);
+				NativeEntryPoints.ahgt(NativeEntryPoints.ahgq(), value);
 			}
 		}
 
@@ -69,12 +69,12 @@ namespace Alsarel.UI
 			get
 			{
 				// Reads through ahgw and writes through ahgv.
-				return Module1.ahgw(Module1.ahgq());
+				return NativeEntryPoints.ahgw(NativeEntryPoints.ahgq());
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				Module1.ahgv(Module1.ahgq(), value);
+				NativeEntryPoints.ahgv(NativeEntryPoints.ahgq(), value);
 			}
 		}
 	}
@@ -171,7 +171,7 @@ namespace Alsarel.UI
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool CanSendToPhotoshop()
 		{
-			return Module1.ahhc();
+			return NativeEntryPoints.ahhc();
 		}
 	}
 }
@@ -349,8 +349,8 @@ namespace Alsarel.UI
 			NGHistogramCollectionPrivate* ptr = m;
 			if (ptr != null)
 			{
-				Module1.aewa((NativeLayouts.cpd*)ptr);
-				Module1.delete(ptr);
+				NativeEntryPoints.aewa((NativeLayouts.cpd*)ptr);
+				NativeEntryPoints.delete(ptr);
 			}
 			m = null;
 		}
@@ -381,12 +381,12 @@ namespace NG
 		/// </summary>
 		public static unsafe void CopyFrom(HistogramData* A_0, HistogramData* A_1)
 		{
-			Module1.aeut((NativeLayouts.cpd*)A_0, (NativeLayouts.cpd*)A_1);
+			NativeEntryPoints.aeut((NativeLayouts.cpd*)A_0, (NativeLayouts.cpd*)A_1);
 		}
 
 		public static unsafe void Destroy(HistogramData* A_0)
 		{
-			Module1.aewa((NativeLayouts.cpd*)A_0);
+			NativeEntryPoints.aewa((NativeLayouts.cpd*)A_0);
 		}
 	}
 }

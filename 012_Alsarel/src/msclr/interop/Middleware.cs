@@ -58,12 +58,12 @@ namespace msclr.interop
 
 		private unsafe void Destruct()
 		{
-			Module1.agih((void*)this._ptr);
+			NativeEntryPoints.agih((void*)this._ptr);
 		}
 
 		private unsafe void ReleaseBuffer()
 		{
-			Module1.agih((void*)this._ptr);
+			NativeEntryPoints.agih((void*)this._ptr);
 		}
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace msclr.interop
 		{
 			if (disposing)
 			{
-				Module1.agih((void*)this._ptr);
+				NativeEntryPoints.agih((void*)this._ptr);
 				this._ptr = null;
 				return;
 			}

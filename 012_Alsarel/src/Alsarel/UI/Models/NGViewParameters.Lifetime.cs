@@ -71,7 +71,7 @@ namespace Alsarel.UI.Models
 
         private unsafe void ReleaseNative()
         {
-            Module1.delete(this.m);
+            NativeEntryPoints.delete(this.m);
             this.m = null;
         }
     }

@@ -14,8 +14,8 @@ namespace Alsarel.UI.Models
         void ReleaseData()
         {
             // m_data is set to null after the delete, so a later Dispose hands a null pointer to
-            // Module1.delete rather than the freed address.
-            Module1.delete((void*)m_data);
+            // NativeEntryPoints.delete rather than the freed address.
+            NativeEntryPoints.delete((void*)m_data);
             m_data = null;
         }
         public int temperature
@@ -36,8 +36,8 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                // Validity is determined on the native side by Module1.ahdi.
-                return Module1.ahdi(m_data);
+                // Validity is determined on the native side by NativeEntryPoints.ahdi.
+                return NativeEntryPoints.ahdi(m_data);
             }
         }
         [
