@@ -72,13 +72,13 @@ internal partial class NativeEntryPoints
 	}
 
 	/// <summary>
-	/// This is the shape of a scalar-deleting destructor. wke always tears down the contents, and
-	/// the memory is freed only when bit 0 of flags is set. The pointer is returned in both cases,
-	/// so after a delete the caller must not dereference it.
+	/// This is the shape of a scalar-deleting destructor. DestroyModelRecord always tears down the
+	/// contents, and the memory is freed only when bit 0 of flags is set. The pointer is returned
+	/// in both cases, so after a delete the caller must not dereference it.
 	/// </summary>
 	internal unsafe static void* DisposeSceneHandle(LFWrapper.NativeRecord16A* self, uint flags)
 	{
-		wke((boost.SceneBase*)self);
+		DestroyModelRecord((boost.SceneBase*)self);
 		// Only bit 0 is read. Other bits in flags are ignored.
 		if ((flags & 1u) != 0u)
 		{
@@ -89,7 +89,7 @@ internal partial class NativeEntryPoints
 
 	internal unsafe static void* DisposeImageHandle(LFWrapper.NativeRecord16D* self, uint flags)
 	{
-		wkf((boost.ImageBase*)self);
+		DestroyWrapperRecord((boost.ImageBase*)self);
 		if ((flags & 1u) != 0u)
 		{
 			delete((void*)self);
@@ -99,7 +99,7 @@ internal partial class NativeEntryPoints
 
 	internal unsafe static void* DisposeCameraHandle(LFWrapper.NativeRecord16J* self, uint flags)
 	{
-		wkg((boost.CameraBase*)self);
+		DestroyLibraryRecord((boost.CameraBase*)self);
 		if ((flags & 1u) != 0u)
 		{
 			delete((void*)self);
@@ -109,7 +109,7 @@ internal partial class NativeEntryPoints
 
 	internal unsafe static void* DisposeLensHandle(LFWrapper.NativeRecord16Y* self, uint flags)
 	{
-		wkh((boost.LensBase*)self);
+		DestroyPictureRecord((boost.LensBase*)self);
 		if ((flags & 1u) != 0u)
 		{
 			delete((void*)self);
@@ -119,7 +119,7 @@ internal partial class NativeEntryPoints
 
 	internal unsafe static void* DisposeSensorHandle(LFWrapper.NativeRecord16O* self, uint flags)
 	{
-		wki((boost.SensorBase*)self);
+		DestroyOperationRecord((boost.SensorBase*)self);
 		if ((flags & 1u) != 0u)
 		{
 			delete((void*)self);
@@ -129,7 +129,7 @@ internal partial class NativeEntryPoints
 
 	internal unsafe static void* DisposeFrameHandle(LFWrapper.NativeRecord16F* self, uint flags)
 	{
-		wkj((boost.FrameBase*)self);
+		DestroySessionRecord((boost.FrameBase*)self);
 		if ((flags & 1u) != 0u)
 		{
 			delete((void*)self);
@@ -139,7 +139,7 @@ internal partial class NativeEntryPoints
 
 	internal unsafe static void* DisposeStreamHandle(LFWrapper.NativeRecord16M* self, uint flags)
 	{
-		wkk((boost.StreamBase*)self);
+		DestroyRequestRecord((boost.StreamBase*)self);
 		if ((flags & 1u) != 0u)
 		{
 			delete((void*)self);
@@ -158,37 +158,37 @@ internal partial class NativeEntryPoints
 	/// </summary>
 	internal unsafe static void DestroySceneHandle(LFWrapper.NativeRecord16A* self)
 	{
-		wke((boost.SceneBase*)self);
+		DestroyModelRecord((boost.SceneBase*)self);
 	}
 
 	internal unsafe static void DestroyImageHandle(LFWrapper.NativeRecord16D* self)
 	{
-		wkf((boost.ImageBase*)self);
+		DestroyWrapperRecord((boost.ImageBase*)self);
 	}
 
 	internal unsafe static void DestroyCameraHandle(LFWrapper.NativeRecord16J* self)
 	{
-		wkg((boost.CameraBase*)self);
+		DestroyLibraryRecord((boost.CameraBase*)self);
 	}
 
 	internal unsafe static void DestroyLensHandle(LFWrapper.NativeRecord16Y* self)
 	{
-		wkh((boost.LensBase*)self);
+		DestroyPictureRecord((boost.LensBase*)self);
 	}
 
 	internal unsafe static void DestroySensorHandle(LFWrapper.NativeRecord16O* self)
 	{
-		wki((boost.SensorBase*)self);
+		DestroyOperationRecord((boost.SensorBase*)self);
 	}
 
 	internal unsafe static void DestroyFrameHandle(LFWrapper.NativeRecord16F* self)
 	{
-		wkj((boost.FrameBase*)self);
+		DestroySessionRecord((boost.FrameBase*)self);
 	}
 
 	internal unsafe static void DestroyStreamHandle(LFWrapper.NativeRecord16M* self)
 	{
-		wkk((boost.StreamBase*)self);
+		DestroyRequestRecord((boost.StreamBase*)self);
 	}
 
 	internal unsafe static NativeLayouts.ListNode** NodeAsPointer(NativeLayouts.ListNode* _Pnode)

@@ -55,7 +55,7 @@ namespace Alsarel.UI
 		{
 			NativeLayouts.cpd source = new NativeLayouts.cpd { bins = bins, count = count };
 			m = (NGHistogramPrivate*)NativeEntryPoints.@new((ulong)sizeof(NGHistogramPrivate));
-			NativeEntryPoints.aeut(&m->data, &source);
+			NativeEntryPoints.CopyHistogramData(&m->data, &source);
 		}
 
 		~NGHistogram()
@@ -68,7 +68,7 @@ namespace Alsarel.UI
 			NGHistogramPrivate* ptr = m;
 			if (ptr != null)
 			{
-				NativeEntryPoints.aewa(&ptr->data);
+				NativeEntryPoints.FreeHistogramData(&ptr->data);
 				NativeEntryPoints.delete(ptr);
 			}
 			m = null;

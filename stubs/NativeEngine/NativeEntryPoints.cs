@@ -1,9 +1,8 @@
-// Stands in for the native entry points of the engine that the wrapper calls through NativeEntryPoints:
-// operator new and delete, the model destructors (wke ... wkk), the NitroCore settings
-// (ahgq ... ahgw), the Photoshop check (ahhc), histogram data copy and release (aeut, aewa), the
-// white-balance check (ahdi), the release of marshalled buffers (agih) and the WinSparkle updater
-// calls (the check compares the program's version with the one the update feed on this machine
-// offers). Native memory is taken from the process heap here and given back here.
+// Stands in for the native entry points of the engine that the wrapper calls: operator new and
+// delete, the model record destructors, the NitroCore settings, the Photoshop check, histogram data
+// copy and release, the white-balance check, the release of marshalled buffers and the WinSparkle
+// updater calls (the check compares the program's version with the one the update feed on this
+// machine offers). Native memory is taken from the process heap here and given back here.
 using System;
 using System.Configuration;
 using System.IO;
@@ -38,26 +37,26 @@ internal unsafe partial class NativeEntryPoints
     /// <summary>
     /// Releases a buffer that marshalling allocated.
     /// </summary>
-    internal static void agih(void* memory)
+    internal static void FreeMarshalledBuffer(void* memory)
     {
         delete(memory);
     }
 
     // The model records hold nothing of their own to release before delete frees them.
-    internal static void wke(boost.SceneBase* record) { }
-    internal static void wkf(boost.ImageBase* record) { }
-    internal static void wkg(boost.CameraBase* record) { }
-    internal static void wkh(boost.LensBase* record) { }
-    internal static void wki(boost.SensorBase* record) { }
-    internal static void wkj(boost.FrameBase* record) { }
-    internal static void wkk(boost.StreamBase* record) { }
+    internal static void DestroyModelRecord(boost.SceneBase* record) { }
+    internal static void DestroyWrapperRecord(boost.ImageBase* record) { }
+    internal static void DestroyLibraryRecord(boost.CameraBase* record) { }
+    internal static void DestroyPictureRecord(boost.LensBase* record) { }
+    internal static void DestroyOperationRecord(boost.SensorBase* record) { }
+    internal static void DestroySessionRecord(boost.FrameBase* record) { }
+    internal static void DestroyRequestRecord(boost.StreamBase* record) { }
 
     static NitroCoreConfig* s_nitroCoreConfig;
 
     /// <summary>
     /// The NitroCore settings of the process, created on first use and kept until it exits.
     /// </summary>
-    internal static NitroCoreConfig* ahgq()
+    internal static NitroCoreConfig* GetNitroCoreConfig()
     {
         if (s_nitroCoreConfig == null)
         {
@@ -66,17 +65,17 @@ internal unsafe partial class NativeEntryPoints
         return s_nitroCoreConfig;
     }
 
-    internal static void ahgr(NitroCoreConfig* config, bool value) { config->autoProcess = value; }
-    internal static bool ahgs(NitroCoreConfig* config) { return config->autoProcess; }
-    internal static void ahgt(NitroCoreConfig* config, bool value) { config->autoCheckForFirmwareUpdates = value; }
-    internal static bool ahgu(NitroCoreConfig* config) { return config->autoCheckForFirmwareUpdates; }
-    internal static void ahgv(NitroCoreConfig* config, bool value) { config->fixupBadLfpsOnUpload = value; }
-    internal static bool ahgw(NitroCoreConfig* config) { return config->fixupBadLfpsOnUpload; }
+    internal static void SetAutoProcess(NitroCoreConfig* config, bool value) { config->autoProcess = value; }
+    internal static bool GetAutoProcess(NitroCoreConfig* config) { return config->autoProcess; }
+    internal static void SetAutoCheckForFirmwareUpdates(NitroCoreConfig* config, bool value) { config->autoCheckForFirmwareUpdates = value; }
+    internal static bool GetAutoCheckForFirmwareUpdates(NitroCoreConfig* config) { return config->autoCheckForFirmwareUpdates; }
+    internal static void SetFixupBadLfpsOnUpload(NitroCoreConfig* config, bool value) { config->fixupBadLfpsOnUpload = value; }
+    internal static bool GetFixupBadLfpsOnUpload(NitroCoreConfig* config) { return config->fixupBadLfpsOnUpload; }
 
     /// <summary>
     /// Photoshop can take pictures only where it is installed.
     /// </summary>
-    internal static bool ahhc()
+    internal static bool IsPhotoshopInstalled()
     {
         try
         {
@@ -94,7 +93,7 @@ internal unsafe partial class NativeEntryPoints
     /// <summary>
     /// Frees the bins that histogram data owns.
     /// </summary>
-    internal static void aewa(NativeLayouts.cpd* data)
+    internal static void FreeHistogramData(NativeLayouts.cpd* data)
     {
         if (data->bins != null)
         {
@@ -107,9 +106,9 @@ internal unsafe partial class NativeEntryPoints
     /// <summary>
     /// Makes destination an independent copy of source.
     /// </summary>
-    internal static void aeut(NativeLayouts.cpd* destination, NativeLayouts.cpd* source)
+    internal static void CopyHistogramData(NativeLayouts.cpd* destination, NativeLayouts.cpd* source)
     {
-        aewa(destination);
+        FreeHistogramData(destination);
         if (source->bins != null)
         {
             destination->bins = (int*)@new((ulong)source->count * sizeof(int));
@@ -121,7 +120,7 @@ internal unsafe partial class NativeEntryPoints
         destination->count = source->count;
     }
 
-    internal static bool ahdi(NG.WhiteBalanceInfo* info)
+    internal static bool IsWhiteBalanceInfoValid(NG.WhiteBalanceInfo* info)
     {
         return info != null && info->valid;
     }

@@ -41,12 +41,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // Native cleanup through NativeEntryPoints.wkg runs before the memory is freed, and nothing
-            // happens when no record is attached.
+            // Native cleanup through NativeEntryPoints.DestroyLibraryRecord runs before the memory
+            // is freed, and nothing happens when no record is attached.
             NativeRecord16J* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                NativeEntryPoints.wkg((boost.CameraBase*)impl);
+                NativeEntryPoints.DestroyLibraryRecord((boost.CameraBase*)impl);
                 NativeEntryPoints.delete((void*)impl);
             }
         }

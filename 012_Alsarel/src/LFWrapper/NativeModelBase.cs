@@ -46,11 +46,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // The native record is first passed to NativeEntryPoints.wke and then its memory is freed; this
-            // order must be kept, since the record cannot be used once it is deleted.
+            // The native record is first passed to NativeEntryPoints.DestroyModelRecord and then
+            // its memory is freed; this order must be kept, since the record cannot be used once it
+            // is deleted.
             NativeRecord16A* impl = m_impl;
             if (impl != null) {
-                NativeEntryPoints.wke((boost.SceneBase*)impl);
+                NativeEntryPoints.DestroyModelRecord((boost.SceneBase*)impl);
                 NativeEntryPoints.delete((void*)impl);
                 m_impl = null;
             }

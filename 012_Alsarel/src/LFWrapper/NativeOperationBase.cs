@@ -45,12 +45,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // NativeEntryPoints.wki runs before the memory is freed; when no record is held, neither call is
-            // made.
+            // NativeEntryPoints.DestroyOperationRecord runs before the memory is freed; when no
+            // record is held, neither call is made.
             NativeRecord16O* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                NativeEntryPoints.wki((boost.SensorBase*)impl);
+                NativeEntryPoints.DestroyOperationRecord((boost.SensorBase*)impl);
                 NativeEntryPoints.delete((void*)impl);
             }
         }

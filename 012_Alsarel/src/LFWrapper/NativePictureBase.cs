@@ -46,12 +46,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // Native teardown through NativeEntryPoints.wkh must come before the delete; a null record is
-            // skipped.
+            // Native teardown through NativeEntryPoints.DestroyPictureRecord must come before the
+            // delete; a null record is skipped.
             NativeRecord16Y* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                NativeEntryPoints.wkh((boost.LensBase*)impl);
+                NativeEntryPoints.DestroyPictureRecord((boost.LensBase*)impl);
                 NativeEntryPoints.delete((void*)impl);
             }
         }

@@ -42,12 +42,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // NativeEntryPoints.wkk tears down the record before its memory is freed; nothing happens when
-            // no record is attached.
+            // NativeEntryPoints.DestroyRequestRecord tears down the record before its memory is
+            // freed; nothing happens when no record is attached.
             NativeRecord16M* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                NativeEntryPoints.wkk((boost.StreamBase*)impl);
+                NativeEntryPoints.DestroyRequestRecord((boost.StreamBase*)impl);
                 NativeEntryPoints.delete((void*)impl);
             }
         }

@@ -42,12 +42,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // The record is passed to NativeEntryPoints.wkj and then freed; a missing record skips both
-            // steps.
+            // The record is passed to NativeEntryPoints.DestroySessionRecord and then freed; a
+            // missing record skips both steps.
             NativeRecord16F* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                NativeEntryPoints.wkj((boost.FrameBase*)impl);
+                NativeEntryPoints.DestroySessionRecord((boost.FrameBase*)impl);
                 NativeEntryPoints.delete((void*)impl);
             }
         }

@@ -39,12 +39,12 @@ namespace LFWrapper
         }
         void ReleaseNative()
         {
-            // NativeEntryPoints.wkf receives the record before its memory is freed; reversing the two calls
-            // would hand freed memory to native code.
+            // NativeEntryPoints.DestroyWrapperRecord receives the record before its memory is
+            // freed; reversing the two calls would hand freed memory to native code.
             NativeRecord16D* impl = m_impl;
             if (impl != null) {
                 m_impl = null;
-                NativeEntryPoints.wkf((boost.ImageBase*)impl);
+                NativeEntryPoints.DestroyWrapperRecord((boost.ImageBase*)impl);
                 NativeEntryPoints.delete((void*)impl);
             }
         }

@@ -25,26 +25,26 @@ namespace Alsarel.UI
 	}
 
 	/// <summary>
-	/// Each property reads or writes through the object returned by ahgq, so the values live on the
-	/// native side and every access goes to native code.
+	/// Each property reads or writes through the object returned by GetNitroCoreConfig, so the
+	/// values live on the native side and every access goes to native code.
 	/// </summary>
 	public class NGNitroCoreConfig : INitroCoreConfig
 	{
 		/// <summary>
-		/// The getter and setter must use the same ahgq result; ahgs reads this flag and ahgr
-		/// writes it.
+		/// The getter and setter must use the same GetNitroCoreConfig result; GetAutoProcess reads
+		/// this flag and SetAutoProcess writes it.
 		/// </summary>
 		public virtual unsafe bool AutoProcessEnabled
 		{
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return NativeEntryPoints.ahgs(NativeEntryPoints.ahgq());
+				return NativeEntryPoints.GetAutoProcess(NativeEntryPoints.GetNitroCoreConfig());
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				NativeEntryPoints.ahgr(NativeEntryPoints.ahgq(), value);
+				NativeEntryPoints.SetAutoProcess(NativeEntryPoints.GetNitroCoreConfig(), value);
 			}
 		}
 
@@ -53,13 +53,14 @@ namespace Alsarel.UI
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				// Reads through ahgu and writes through ahgt.
-				return NativeEntryPoints.ahgu(NativeEntryPoints.ahgq());
+				// Reads through GetAutoCheckForFirmwareUpdates and writes through
+				// SetAutoCheckForFirmwareUpdates.
+				return NativeEntryPoints.GetAutoCheckForFirmwareUpdates(NativeEntryPoints.GetNitroCoreConfig());
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				NativeEntryPoints.ahgt(NativeEntryPoints.ahgq(), value);
+				NativeEntryPoints.SetAutoCheckForFirmwareUpdates(NativeEntryPoints.GetNitroCoreConfig(), value);
 			}
 		}
 
@@ -68,13 +69,13 @@ namespace Alsarel.UI
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				// Reads through ahgw and writes through ahgv.
-				return NativeEntryPoints.ahgw(NativeEntryPoints.ahgq());
+				// Reads through GetFixupBadLfpsOnUpload and writes through SetFixupBadLfpsOnUpload.
+				return NativeEntryPoints.GetFixupBadLfpsOnUpload(NativeEntryPoints.GetNitroCoreConfig());
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				NativeEntryPoints.ahgv(NativeEntryPoints.ahgq(), value);
+				NativeEntryPoints.SetFixupBadLfpsOnUpload(NativeEntryPoints.GetNitroCoreConfig(), value);
 			}
 		}
 	}
@@ -164,14 +165,14 @@ namespace Alsarel.UI
 	}
 
 	/// <summary>
-	/// Reports whether an image can be sent to Photoshop, using ahhc.
+	/// Reports whether an image can be sent to Photoshop, using IsPhotoshopInstalled.
 	/// </summary>
 	public partial class NGSendToPhotoshop
 	{
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool CanSendToPhotoshop()
 		{
-			return NativeEntryPoints.ahhc();
+			return NativeEntryPoints.IsPhotoshopInstalled();
 		}
 	}
 }
@@ -341,15 +342,15 @@ namespace Alsarel.UI
 		}
 
 		/// <summary>
-		/// The histogram data is destroyed with aewa before the storage is deleted. m is then set
-		/// to null, so later calls do nothing.
+		/// The histogram data is destroyed with FreeHistogramData before the storage is deleted. m
+		/// is then set to null, so later calls do nothing.
 		/// </summary>
 		private unsafe void ReleaseNative()
 		{
 			NGHistogramCollectionPrivate* ptr = m;
 			if (ptr != null)
 			{
-				NativeEntryPoints.aewa((NativeLayouts.cpd*)ptr);
+				NativeEntryPoints.FreeHistogramData((NativeLayouts.cpd*)ptr);
 				NativeEntryPoints.delete(ptr);
 			}
 			m = null;
@@ -381,12 +382,12 @@ namespace NG
 		/// </summary>
 		public static unsafe void CopyFrom(HistogramData* A_0, HistogramData* A_1)
 		{
-			NativeEntryPoints.aeut((NativeLayouts.cpd*)A_0, (NativeLayouts.cpd*)A_1);
+			NativeEntryPoints.CopyHistogramData((NativeLayouts.cpd*)A_0, (NativeLayouts.cpd*)A_1);
 		}
 
 		public static unsafe void Destroy(HistogramData* A_0)
 		{
-			NativeEntryPoints.aewa((NativeLayouts.cpd*)A_0);
+			NativeEntryPoints.FreeHistogramData((NativeLayouts.cpd*)A_0);
 		}
 	}
 }

@@ -58,24 +58,24 @@ namespace msclr.interop
 
 		private unsafe void Destruct()
 		{
-			NativeEntryPoints.agih((void*)this._ptr);
+			NativeEntryPoints.FreeMarshalledBuffer((void*)this._ptr);
 		}
 
 		private unsafe void ReleaseBuffer()
 		{
-			NativeEntryPoints.agih((void*)this._ptr);
+			NativeEntryPoints.FreeMarshalledBuffer((void*)this._ptr);
 		}
 
 		/// <summary>
-		/// Both branches pass the same pointer to agih, so explicit dispose and the false path
-		/// release the buffer the same way.
+		/// Both branches pass the same pointer to FreeMarshalledBuffer, so explicit dispose and the
+		/// false path release the buffer the same way.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			if (disposing)
 			{
-				NativeEntryPoints.agih((void*)this._ptr);
+				NativeEntryPoints.FreeMarshalledBuffer((void*)this._ptr);
 				this._ptr = null;
 				return;
 			}

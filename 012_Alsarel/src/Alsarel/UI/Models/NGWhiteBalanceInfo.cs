@@ -36,8 +36,9 @@ namespace Alsarel.UI.Models
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                // Validity is determined on the native side by NativeEntryPoints.ahdi.
-                return NativeEntryPoints.ahdi(m_data);
+                // Validity is determined on the native side by
+                // NativeEntryPoints.IsWhiteBalanceInfoValid.
+                return NativeEntryPoints.IsWhiteBalanceInfoValid(m_data);
             }
         }
         [
