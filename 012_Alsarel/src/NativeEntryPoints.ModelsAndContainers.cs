@@ -76,7 +76,7 @@ internal partial class NativeEntryPoints
 	/// contents, and the memory is freed only when bit 0 of flags is set. The pointer is returned
 	/// in both cases, so after a delete the caller must not dereference it.
 	/// </summary>
-	internal unsafe static void* DisposeSceneHandle(LFWrapper.NativeRecord16A* self, uint flags)
+	internal unsafe static void* DisposeSceneHandle(LFWrapper.NativeModelRecord* self, uint flags)
 	{
 		DestroyModelRecord((boost.SceneBase*)self);
 		// Only bit 0 is read. Other bits in flags are ignored.
@@ -87,7 +87,7 @@ internal partial class NativeEntryPoints
 		return (void*)self;
 	}
 
-	internal unsafe static void* DisposeImageHandle(LFWrapper.NativeRecord16D* self, uint flags)
+	internal unsafe static void* DisposeImageHandle(LFWrapper.NativeWrapperRecord* self, uint flags)
 	{
 		DestroyWrapperRecord((boost.ImageBase*)self);
 		if ((flags & 1u) != 0u)
@@ -97,7 +97,7 @@ internal partial class NativeEntryPoints
 		return (void*)self;
 	}
 
-	internal unsafe static void* DisposeCameraHandle(LFWrapper.NativeRecord16J* self, uint flags)
+	internal unsafe static void* DisposeCameraHandle(LFWrapper.NativeLibraryRecord* self, uint flags)
 	{
 		DestroyLibraryRecord((boost.CameraBase*)self);
 		if ((flags & 1u) != 0u)
@@ -107,7 +107,7 @@ internal partial class NativeEntryPoints
 		return (void*)self;
 	}
 
-	internal unsafe static void* DisposeLensHandle(LFWrapper.NativeRecord16Y* self, uint flags)
+	internal unsafe static void* DisposeLensHandle(LFWrapper.NativePictureRecord* self, uint flags)
 	{
 		DestroyPictureRecord((boost.LensBase*)self);
 		if ((flags & 1u) != 0u)
@@ -117,7 +117,7 @@ internal partial class NativeEntryPoints
 		return (void*)self;
 	}
 
-	internal unsafe static void* DisposeSensorHandle(LFWrapper.NativeRecord16O* self, uint flags)
+	internal unsafe static void* DisposeSensorHandle(LFWrapper.NativeOperationRecord* self, uint flags)
 	{
 		DestroyOperationRecord((boost.SensorBase*)self);
 		if ((flags & 1u) != 0u)
@@ -127,7 +127,7 @@ internal partial class NativeEntryPoints
 		return (void*)self;
 	}
 
-	internal unsafe static void* DisposeFrameHandle(LFWrapper.NativeRecord16F* self, uint flags)
+	internal unsafe static void* DisposeFrameHandle(LFWrapper.NativeSessionRecord* self, uint flags)
 	{
 		DestroySessionRecord((boost.FrameBase*)self);
 		if ((flags & 1u) != 0u)
@@ -137,7 +137,7 @@ internal partial class NativeEntryPoints
 		return (void*)self;
 	}
 
-	internal unsafe static void* DisposeStreamHandle(LFWrapper.NativeRecord16M* self, uint flags)
+	internal unsafe static void* DisposeStreamHandle(LFWrapper.NativeRequestRecord* self, uint flags)
 	{
 		DestroyRequestRecord((boost.StreamBase*)self);
 		if ((flags & 1u) != 0u)
@@ -156,37 +156,37 @@ internal partial class NativeEntryPoints
 	/// This only tears down the contents and never frees self. Use it for handles whose storage is
 	/// owned elsewhere, such as embedded or stack storage.
 	/// </summary>
-	internal unsafe static void DestroySceneHandle(LFWrapper.NativeRecord16A* self)
+	internal unsafe static void DestroySceneHandle(LFWrapper.NativeModelRecord* self)
 	{
 		DestroyModelRecord((boost.SceneBase*)self);
 	}
 
-	internal unsafe static void DestroyImageHandle(LFWrapper.NativeRecord16D* self)
+	internal unsafe static void DestroyImageHandle(LFWrapper.NativeWrapperRecord* self)
 	{
 		DestroyWrapperRecord((boost.ImageBase*)self);
 	}
 
-	internal unsafe static void DestroyCameraHandle(LFWrapper.NativeRecord16J* self)
+	internal unsafe static void DestroyCameraHandle(LFWrapper.NativeLibraryRecord* self)
 	{
 		DestroyLibraryRecord((boost.CameraBase*)self);
 	}
 
-	internal unsafe static void DestroyLensHandle(LFWrapper.NativeRecord16Y* self)
+	internal unsafe static void DestroyLensHandle(LFWrapper.NativePictureRecord* self)
 	{
 		DestroyPictureRecord((boost.LensBase*)self);
 	}
 
-	internal unsafe static void DestroySensorHandle(LFWrapper.NativeRecord16O* self)
+	internal unsafe static void DestroySensorHandle(LFWrapper.NativeOperationRecord* self)
 	{
 		DestroyOperationRecord((boost.SensorBase*)self);
 	}
 
-	internal unsafe static void DestroyFrameHandle(LFWrapper.NativeRecord16F* self)
+	internal unsafe static void DestroyFrameHandle(LFWrapper.NativeSessionRecord* self)
 	{
 		DestroySessionRecord((boost.FrameBase*)self);
 	}
 
-	internal unsafe static void DestroyStreamHandle(LFWrapper.NativeRecord16M* self)
+	internal unsafe static void DestroyStreamHandle(LFWrapper.NativeRequestRecord* self)
 	{
 		DestroyRequestRecord((boost.StreamBase*)self);
 	}

@@ -6,15 +6,15 @@
 
 namespace LFWrapper
 {
-    internal struct NativeRecord16A { }
-    internal struct NativeRecord16D { }
-    internal struct NativeRecord16F { }
-    internal struct NativeRecord16J { }
-    internal struct NativeRecord16M { }
-    internal struct NativeRecord16O { }
-    internal struct NativeRecord16P { }
-    internal struct NativeRecord16W { }
-    internal struct NativeRecord16Y { }
+    internal struct NativeModelRecord { }
+    internal struct NativeWrapperRecord { }
+    internal struct NativeSessionRecord { }
+    internal struct NativeLibraryRecord { }
+    internal struct NativeRequestRecord { }
+    internal struct NativeOperationRecord { }
+    internal struct NativeStatusRecord { }
+    internal struct NativePictureEnumeratorRecord { }
+    internal struct NativePictureRecord { }
 }
 
 namespace boost

@@ -94,7 +94,7 @@ namespace LFWrapper
 
         void ReleaseNative()
         {
-            NativeRecord16P* impl = m_impl;
+            NativeStatusRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.delete((void*)impl);
@@ -114,7 +114,7 @@ namespace LFWrapper
 
         void ReleaseNative()
         {
-            NativeRecord16W* impl = m_impl;
+            NativePictureEnumeratorRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.delete((void*)impl);

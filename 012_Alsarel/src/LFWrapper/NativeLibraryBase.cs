@@ -9,14 +9,14 @@ using Alsarel.UI.Models;
 namespace LFWrapper
 {
     /// <summary>
-    /// Library base class; it owns a NativeRecord16J, raises change notifications and keeps a
+    /// Library base class; it owns a NativeLibraryRecord, raises change notifications and keeps a
     /// registry of named native collections.
     /// </summary>
     public unsafe abstract partial class NativeLibraryBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
-        NativeRecord16J* m_impl;
+        NativeLibraryRecord* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {
             // Subscription changes lock on the instance, so concurrent add and remove calls never
@@ -43,7 +43,7 @@ namespace LFWrapper
         {
             // Native cleanup through NativeEntryPoints.DestroyLibraryRecord runs before the memory
             // is freed, and nothing happens when no record is attached.
-            NativeRecord16J* impl = m_impl;
+            NativeLibraryRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyLibraryRecord((boost.CameraBase*)impl);

@@ -18,7 +18,7 @@ namespace LFWrapper
         PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> 
         m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
-        NativeRecord16A* m_impl;
+        NativeModelRecord* m_impl;
         public virtual 
         event PropertyChangedEventHandler PropertyChanged
         {
@@ -49,7 +49,7 @@ namespace LFWrapper
             // The native record is first passed to NativeEntryPoints.DestroyModelRecord and then
             // its memory is freed; this order must be kept, since the record cannot be used once it
             // is deleted.
-            NativeRecord16A* impl = m_impl;
+            NativeModelRecord* impl = m_impl;
             if (impl != null) {
                 NativeEntryPoints.DestroyModelRecord((boost.SceneBase*)impl);
                 NativeEntryPoints.delete((void*)impl);

@@ -9,7 +9,7 @@ using Alsarel.UI.Models;
 namespace LFWrapper
 {
     /// <summary>
-    /// Base for long-running operation models, owning a NativeRecord16O.
+    /// Base for long-running operation models, owning a NativeOperationRecord.
     /// </summary>
     public unsafe abstract partial class NativeOperationBase : IModelNotifier, IDisposable
     {
@@ -17,7 +17,7 @@ namespace LFWrapper
         PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> 
         m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
-        NativeRecord16O* m_impl;
+        NativeOperationRecord* m_impl;
         public virtual event 
         PropertyChangedEventHandler PropertyChanged
         {
@@ -47,7 +47,7 @@ namespace LFWrapper
         {
             // NativeEntryPoints.DestroyOperationRecord runs before the memory is freed; when no
             // record is held, neither call is made.
-            NativeRecord16O* impl = m_impl;
+            NativeOperationRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyOperationRecord((boost.SensorBase*)impl);

@@ -9,8 +9,8 @@ using Alsarel.UI.Models;
 namespace LFWrapper
 {
     /// <summary>
-    /// Base for picture models; it owns a NativeRecord16Y and does no collection registry work of
-    /// its own.
+    /// Base for picture models; it owns a NativePictureRecord and does no collection registry work
+    /// of its own.
     /// </summary>
     public unsafe abstract partial class NativePictureBase : IModelNotifier, IDisposable
     {
@@ -18,7 +18,7 @@ namespace LFWrapper
         PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> 
         m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
-        NativeRecord16Y* m_impl;
+        NativePictureRecord* m_impl;
         public virtual event 
         PropertyChangedEventHandler PropertyChanged
         {
@@ -48,7 +48,7 @@ namespace LFWrapper
         {
             // Native teardown through NativeEntryPoints.DestroyPictureRecord must come before the
             // delete; a null record is skipped.
-            NativeRecord16Y* impl = m_impl;
+            NativePictureRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyPictureRecord((boost.LensBase*)impl);

@@ -15,7 +15,7 @@ namespace LFWrapper
         /// <summary>
         /// Enumerator base class; ReleaseNative comes from another part of this partial class.
         /// </summary>
-        NativeRecord16W* m_impl;
+        NativePictureEnumeratorRecord* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {
             // Synchronized accessors lock on the instance, so concurrent subscribe and unsubscribe

@@ -9,13 +9,13 @@ using Alsarel.UI.Models;
 namespace LFWrapper
 {
     /// <summary>
-    /// Request base class; it owns a NativeRecord16M and raises change notifications.
+    /// Request base class; it owns a NativeRequestRecord and raises change notifications.
     /// </summary>
     public unsafe abstract partial class NativeRequestBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
-        NativeRecord16M* m_impl;
+        NativeRequestRecord* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {
             // Locking on the instance makes concurrent subscription changes safe from lost
@@ -44,7 +44,7 @@ namespace LFWrapper
         {
             // NativeEntryPoints.DestroyRequestRecord tears down the record before its memory is
             // freed; nothing happens when no record is attached.
-            NativeRecord16M* impl = m_impl;
+            NativeRequestRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyRequestRecord((boost.StreamBase*)impl);

@@ -9,13 +9,13 @@ using Alsarel.UI.Models;
 namespace LFWrapper
 {
     /// <summary>
-    /// Session base class; it owns a NativeRecord16F and raises change notifications.
+    /// Session base class; it owns a NativeSessionRecord and raises change notifications.
     /// </summary>
     public unsafe abstract partial class NativeSessionBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
-        NativeRecord16F* m_impl;
+        NativeSessionRecord* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {
             // Subscription changes lock on the instance, so handlers added from several threads
@@ -44,7 +44,7 @@ namespace LFWrapper
         {
             // The record is passed to NativeEntryPoints.DestroySessionRecord and then freed; a
             // missing record skips both steps.
-            NativeRecord16F* impl = m_impl;
+            NativeSessionRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroySessionRecord((boost.FrameBase*)impl);

@@ -15,7 +15,7 @@ namespace LFWrapper
         /// <summary>
         /// Status base class; ReleaseNative is declared in another part of this partial class.
         /// </summary>
-        NativeRecord16P* m_impl;
+        NativeStatusRecord* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {
             // Locking on the instance keeps concurrent handler changes from overwriting each

@@ -9,14 +9,14 @@ using Alsarel.UI.Models;
 namespace LFWrapper
 {
     /// <summary>
-    /// Same ownership pattern as NativeModelBase, but it holds a NativeRecord16D and has no method
-    /// for registering collections.
+    /// Same ownership pattern as NativeModelBase, but it holds a NativeWrapperRecord and has no
+    /// method for registering collections.
     /// </summary>
     public unsafe abstract partial class NativeWrapperBase : IModelNotifier, IDisposable
     {
         event PropertyChangedEventHandler m_propertyChanged;
         readonly Dictionary<string, IObservableNativeCollectionNotifier> m_collections = new Dictionary<string, IObservableNativeCollectionNotifier>();
-        NativeRecord16D* m_impl;
+        NativeWrapperRecord* m_impl;
         public virtual event PropertyChangedEventHandler PropertyChanged
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
@@ -41,7 +41,7 @@ namespace LFWrapper
         {
             // NativeEntryPoints.DestroyWrapperRecord receives the record before its memory is
             // freed; reversing the two calls would hand freed memory to native code.
-            NativeRecord16D* impl = m_impl;
+            NativeWrapperRecord* impl = m_impl;
             if (impl != null) {
                 m_impl = null;
                 NativeEntryPoints.DestroyWrapperRecord((boost.ImageBase*)impl);
