@@ -53,7 +53,7 @@ namespace Alsarel.UI
 	{
 		internal unsafe NGHistogram(int* bins, int count)
 		{
-			NativeLayouts.cpd source = new NativeLayouts.cpd { bins = bins, count = count };
+			NativeLayouts.HistogramBins source = new NativeLayouts.HistogramBins { bins = bins, count = count };
 			m = (NGHistogramPrivate*)NativeEntryPoints.@new((ulong)sizeof(NGHistogramPrivate));
 			NativeEntryPoints.CopyHistogramData(&m->data, &source);
 		}

@@ -93,7 +93,7 @@ internal unsafe partial class NativeEntryPoints
     /// <summary>
     /// Frees the bins that histogram data owns.
     /// </summary>
-    internal static void FreeHistogramData(NativeLayouts.cpd* data)
+    internal static void FreeHistogramData(NativeLayouts.HistogramBins* data)
     {
         if (data->bins != null)
         {
@@ -106,7 +106,7 @@ internal unsafe partial class NativeEntryPoints
     /// <summary>
     /// Makes destination an independent copy of source.
     /// </summary>
-    internal static void CopyHistogramData(NativeLayouts.cpd* destination, NativeLayouts.cpd* source)
+    internal static void CopyHistogramData(NativeLayouts.HistogramBins* destination, NativeLayouts.HistogramBins* source)
     {
         FreeHistogramData(destination);
         if (source->bins != null)

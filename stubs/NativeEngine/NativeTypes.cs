@@ -33,7 +33,7 @@ namespace NativeLayouts
     /// <summary>
     /// Histogram data: count bins, owned by the block that holds it.
     /// </summary>
-    internal unsafe struct cpd
+    internal unsafe struct HistogramBins
     {
         public int* bins;
         public int count;
@@ -83,12 +83,12 @@ internal struct NitroCoreConfig
 
 internal struct NGHistogramPrivate
 {
-    public NativeLayouts.cpd data;
+    public NativeLayouts.HistogramBins data;
 }
 
 internal struct NGHistogramCollectionPrivate
 {
-    public NativeLayouts.cpd data;
+    public NativeLayouts.HistogramBins data;
 }
 
 internal struct NitroRendererPrivate { }

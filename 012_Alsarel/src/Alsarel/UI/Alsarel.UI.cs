@@ -350,7 +350,7 @@ namespace Alsarel.UI
 			NGHistogramCollectionPrivate* ptr = m;
 			if (ptr != null)
 			{
-				NativeEntryPoints.FreeHistogramData((NativeLayouts.cpd*)ptr);
+				NativeEntryPoints.FreeHistogramData((NativeLayouts.HistogramBins*)ptr);
 				NativeEntryPoints.delete(ptr);
 			}
 			m = null;
@@ -382,12 +382,12 @@ namespace NG
 		/// </summary>
 		public static unsafe void CopyFrom(HistogramData* A_0, HistogramData* A_1)
 		{
-			NativeEntryPoints.CopyHistogramData((NativeLayouts.cpd*)A_0, (NativeLayouts.cpd*)A_1);
+			NativeEntryPoints.CopyHistogramData((NativeLayouts.HistogramBins*)A_0, (NativeLayouts.HistogramBins*)A_1);
 		}
 
 		public static unsafe void Destroy(HistogramData* A_0)
 		{
-			NativeEntryPoints.FreeHistogramData((NativeLayouts.cpd*)A_0);
+			NativeEntryPoints.FreeHistogramData((NativeLayouts.HistogramBins*)A_0);
 		}
 	}
 }
