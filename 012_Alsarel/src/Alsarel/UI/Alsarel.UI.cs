@@ -377,17 +377,17 @@ namespace NG
 		private long m_storage;
 
 		/// <summary>
-		/// Copies the histogram in A_1 into A_0 with native code. Both pointers must refer to valid
-		/// 24-byte blocks.
+		/// Copies the histogram in source into destination with native code. Both pointers must
+		/// refer to valid 24-byte blocks.
 		/// </summary>
-		public static unsafe void CopyFrom(HistogramData* A_0, HistogramData* A_1)
+		public static unsafe void CopyFrom(HistogramData* destination, HistogramData* source)
 		{
-			NativeEntryPoints.CopyHistogramData((NativeLayouts.HistogramBins*)A_0, (NativeLayouts.HistogramBins*)A_1);
+			NativeEntryPoints.CopyHistogramData((NativeLayouts.HistogramBins*)destination, (NativeLayouts.HistogramBins*)source);
 		}
 
-		public static unsafe void Destroy(HistogramData* A_0)
+		public static unsafe void Destroy(HistogramData* data)
 		{
-			NativeEntryPoints.FreeHistogramData((NativeLayouts.HistogramBins*)A_0);
+			NativeEntryPoints.FreeHistogramData((NativeLayouts.HistogramBins*)data);
 		}
 	}
 }
