@@ -32,11 +32,11 @@ namespace LFWrapper
                 this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
             }
         }
-        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
             PropertyChangedEventHandler handler = this.m_propertyChanged;
             if (handler != null) {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
         void ReleaseNative()

@@ -35,13 +35,13 @@ namespace LFWrapper
                 this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
             }
         }
-        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
             // The handler is copied to a local first, so a handler removed on another thread
             // between the null test and the call cannot cause a null invocation.
             PropertyChangedEventHandler handler = this.m_propertyChanged;
             if (handler != null) {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
         void ReleaseNative()

@@ -34,13 +34,13 @@ namespace LFWrapper
                 this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
             }
         }
-        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
             // The delegate is copied locally so a concurrent removal cannot null it between the
             // check and the call.
             PropertyChangedEventHandler handler = this.m_propertyChanged;
             if (handler != null) {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
         void ReleaseNative()

@@ -31,12 +31,12 @@ namespace LFWrapper
                 this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
             }
         }
-        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
             // The delegate is copied first so removal on another thread cannot null it mid-call.
             PropertyChangedEventHandler handler = this.m_propertyChanged;
             if (handler != null) {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -31,13 +31,13 @@ namespace LFWrapper
                 this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
             }
         }
-        protected virtual void raise_PropertyChanged(Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
             // The handler is copied to a local so an unsubscribe on another thread cannot leave a
             // null delegate to invoke.
             PropertyChangedEventHandler handler = this.m_propertyChanged;
             if (handler != null) {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)
