@@ -22,12 +22,12 @@ namespace LFWrapper
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(this.m_propertyChanged, (Delegate)value);
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(this.m_propertyChanged, value);
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, (Delegate)value);
+                this.m_propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(this.m_propertyChanged, value);
             }
         }
         protected virtual void raise_PropertyChanged(Object sender, PropertyChangedEventArgs e)
