@@ -97,7 +97,7 @@ namespace LFWrapper
             NativeStatusRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
     }
@@ -117,7 +117,7 @@ namespace LFWrapper
             NativePictureEnumeratorRecord* impl = m_impl;
             m_impl = null;
             if (impl != null) {
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
     }

@@ -47,7 +47,7 @@ namespace LFWrapper
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyLibraryRecord((boost.CameraBase*)impl);
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

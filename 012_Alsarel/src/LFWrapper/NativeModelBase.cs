@@ -52,7 +52,7 @@ namespace LFWrapper
             NativeModelRecord* impl = m_impl;
             if (impl != null) {
                 NativeEntryPoints.DestroyModelRecord((boost.SceneBase*)impl);
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
                 m_impl = null;
             }
         }

@@ -51,7 +51,7 @@ namespace LFWrapper
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyOperationRecord((boost.SensorBase*)impl);
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -52,7 +52,7 @@ namespace LFWrapper
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyPictureRecord((boost.LensBase*)impl);
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

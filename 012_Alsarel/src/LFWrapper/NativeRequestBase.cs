@@ -48,7 +48,7 @@ namespace LFWrapper
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyRequestRecord((boost.StreamBase*)impl);
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -48,7 +48,7 @@ namespace LFWrapper
             m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroySessionRecord((boost.FrameBase*)impl);
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -45,7 +45,7 @@ namespace LFWrapper
             if (impl != null) {
                 m_impl = null;
                 NativeEntryPoints.DestroyWrapperRecord((boost.ImageBase*)impl);
-                NativeEntryPoints.delete((void*)impl);
+                NativeEntryPoints.delete(impl);
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -10,7 +10,7 @@ namespace NG
         }
         private void ReleaseNative()
         {
-            NativeEntryPoints.delete((void*) this.m);
+            NativeEntryPoints.delete(this.m);
             // Cleared after deletion so this object never keeps a pointer to freed native memory.
             this.m = null;
         }

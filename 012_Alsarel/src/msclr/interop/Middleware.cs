@@ -58,12 +58,12 @@ namespace msclr.interop
 
 		private unsafe void Destruct()
 		{
-			NativeEntryPoints.FreeMarshalledBuffer((void*)this._ptr);
+			NativeEntryPoints.FreeMarshalledBuffer(this._ptr);
 		}
 
 		private unsafe void ReleaseBuffer()
 		{
-			NativeEntryPoints.FreeMarshalledBuffer((void*)this._ptr);
+			NativeEntryPoints.FreeMarshalledBuffer(this._ptr);
 		}
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace msclr.interop
 		{
 			if (disposing)
 			{
-				NativeEntryPoints.FreeMarshalledBuffer((void*)this._ptr);
+				NativeEntryPoints.FreeMarshalledBuffer(this._ptr);
 				this._ptr = null;
 				return;
 			}

@@ -15,7 +15,7 @@ namespace Alsarel.UI.Models
         {
             // m_data is set to null after the delete, so a later Dispose hands a null pointer to
             // NativeEntryPoints.delete rather than the freed address.
-            NativeEntryPoints.delete((void*)m_data);
+            NativeEntryPoints.delete(m_data);
             m_data = null;
         }
         public int temperature
