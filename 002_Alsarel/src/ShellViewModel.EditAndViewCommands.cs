@@ -161,8 +161,8 @@ namespace Alsarel
                 // first; the pictures stay in the library.
                 if (CurrentContext is IAlbumViewModel)
                 {
-                    var albumsRemovedEvent = EventAggregator.GetEvent<RemovePicturesFromAlbumEvent>();
-                    albumsRemovedEvent.Publish(new AlsarelUIEventArgs { Context = this });
+                    var removePicturesFromAlbumEvent = EventAggregator.GetEvent<RemovePicturesFromAlbumEvent>();
+                    removePicturesFromAlbumEvent.Publish(new AlsarelUIEventArgs { Context = this });
                     return;
                 }
                 else if (CurrentContext is ILibrary)
@@ -198,8 +198,8 @@ namespace Alsarel
                         var albumViewModel = pictureViewModel.ParentContext as IAlbumViewModel;
                         if (albumViewModel != null)
                         {
-                            var albumsRemovedEvent = EventAggregator.GetEvent<RemovePicturesFromAlbumEvent>();
-                            albumsRemovedEvent.Publish(new AlsarelUIEventArgs { Context = this, Payload = SelectedPics});
+                            var removePicturesFromAlbumEvent = EventAggregator.GetEvent<RemovePicturesFromAlbumEvent>();
+                            removePicturesFromAlbumEvent.Publish(new AlsarelUIEventArgs { Context = this, Payload = SelectedPics});
                         }
                     }
                 }
@@ -391,8 +391,8 @@ namespace Alsarel
 
         private void OnShowFiltersCommand(object arg)
         {
-            var foo = EventAggregator.GetEvent<AppShowFiltersEvent>();
-            foo.Publish(new AlsarelUIEventArgs { Context = this });
+            var showFiltersEvent = EventAggregator.GetEvent<AppShowFiltersEvent>();
+            showFiltersEvent.Publish(new AlsarelUIEventArgs { Context = this });
         }
 
         private bool CanShowFiltersCommand(object param)
@@ -442,8 +442,8 @@ namespace Alsarel
 
         private void OnSortByRatingCommand(object arg)
         {
-            var sortByDateEvent = EventAggregator.GetEvent<SortByRatingEvent>();
-            sortByDateEvent.Publish(new AlsarelUIEventArgs { Context = this, Payload = CurrentContext});
+            var sortByRatingEvent = EventAggregator.GetEvent<SortByRatingEvent>();
+            sortByRatingEvent.Publish(new AlsarelUIEventArgs { Context = this, Payload = CurrentContext});
         }
 
         private bool CanSortByRatingCommand(object param)
@@ -453,8 +453,8 @@ namespace Alsarel
 
         private void OnSortByNameCommand(object arg)
         {
-            var sortByDateEvent = EventAggregator.GetEvent<SortByNameEvent>();
-            sortByDateEvent.Publish(new AlsarelUIEventArgs { Context = this, Payload = CurrentContext});
+            var sortByNameEvent = EventAggregator.GetEvent<SortByNameEvent>();
+            sortByNameEvent.Publish(new AlsarelUIEventArgs { Context = this, Payload = CurrentContext});
         }
 
         private bool CanSortByNameCommand(object param)
