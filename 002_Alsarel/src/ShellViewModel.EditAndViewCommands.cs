@@ -97,7 +97,7 @@ namespace Alsarel
                     {
                         result = true;
                         var alertViewModel = _container.Resolve<IAlertViewModel>();
-                        alertViewModel.MyContext = (object) this;
+                        alertViewModel.MyContext = this;
                         alertViewModel.AlertButtons = AlertButton.YesNo;
                         alertViewModel.Caption = CommonResources.DeleteCaption;
                         // Picks the count that matches the selection being deleted, so the
@@ -171,7 +171,7 @@ namespace Alsarel
                     if (result)
                     {
                         var alertViewModel = _container.Resolve<IAlertViewModel>();
-                        alertViewModel.MyContext = (object)this;
+                        alertViewModel.MyContext = this;
                         alertViewModel.AlertButtons = AlertButton.YesNo;
                         alertViewModel.Caption = CommonResources.DeleteCaption;
                         // Album wording follows SelectedAlbums.Count, so one album gives
