@@ -19,7 +19,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
-using LFWrapper;
 using ListBox = System.Windows.Controls.ListBox;
 using System.Windows.Forms;
 using Microsoft.Practices.Prism;
