@@ -440,8 +440,7 @@ namespace Alsarel
         }
         private bool CanClearRecentLibraryCommand(object arg)
         {
-            bool result = CurrentApp.RecentLibraries.Count > 0;
-            return result;
+            return CurrentApp.RecentLibraries.Count > 0;
         }
 
         private void OnOpenRecentLibraryCommand(object arg)

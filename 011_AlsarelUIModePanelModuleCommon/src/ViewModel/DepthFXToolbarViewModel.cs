@@ -2592,8 +2592,7 @@ namespace Alsarel.UI.ModePanel.Module.Common.ViewModel
 
         private string LookupSystemPresetName(string presetName)
         {
-            string retName = presetName;
-            return retName;
+            return presetName;
         }
 
         /// <summary>
