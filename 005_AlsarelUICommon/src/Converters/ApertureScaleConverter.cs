@@ -20,7 +20,7 @@ namespace Alsarel.UI.Common.Converters
         /// ln(2 / 0.125) = ln 16, so an internal value of 2.0 maps to position 1 and 0.125 to
         /// position 0.
         /// </summary>
-        private double _rangeLog = Math.Log(2 / 0.125);
+        private double _rangeLog = Math.Log(MaxAperture / 0.125);
 
         #endregion Members
 

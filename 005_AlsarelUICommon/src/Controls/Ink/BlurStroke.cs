@@ -84,7 +84,7 @@ namespace Alsarel.UI.Common.Controls.Ink
 				double delta = BrushSettings.IsFading ? 1.0 / BrushSettings.BrushFade : 0;
 				// A brush is built per stamp only for soft or fading strokes; otherwise BlurStamp
 				// gets null.
-				bool complex = BrushSettings.BrushHardness < 100 || BrushSettings.IsFading;
+				bool complex = BrushSettings.BrushHardness < BrushParameters.HardnessMax || BrushSettings.IsFading;
 				for (int i = 0; i < StylusPoints.Count; i++)
 				{
 					var loc = (Point)StylusPoints[i];

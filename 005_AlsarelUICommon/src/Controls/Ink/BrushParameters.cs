@@ -25,9 +25,9 @@ namespace Alsarel.UI.Common.Controls.Ink
         public const double HardnessMax = 100.0;
 
         private int _BrushSize = 50;
-        private double _BrushHardness = 100;
+        private double _BrushHardness = HardnessMax;
         private double _BrushOpacity = 1;
-        private int _BrushFade = 300;
+        private int _BrushFade = FadeMax;
         /// <summary>
         /// Grey level used for all three colour channels of the brush, 0 to 255.
         /// </summary>
@@ -43,7 +43,7 @@ namespace Alsarel.UI.Common.Controls.Ink
                 {
                     // Clamped to 1..BlurMax. The equality test runs on the raw value, so setting 0
                     // twice while already at 1 raises the change notification twice.
-                    _BrushBlur = value < 1 ? 1 : value > BlurMax ? BlurMax : value;
+                    _BrushBlur = value < BlurMin ? BlurMin : value > BlurMax ? BlurMax : value;
                     OnPropertyChanged("BrushBlur");
                 }
             }
@@ -57,7 +57,7 @@ namespace Alsarel.UI.Common.Controls.Ink
                 if (_BrushFade != value)
                 {
                     // IsFading derives from this field, so its change is announced here as well.
-                    _BrushFade = value < 1 ? 1 : value > FadeMax ? FadeMax : value;
+                    _BrushFade = value < FadeMin ? FadeMin : value > FadeMax ? FadeMax : value;
                     OnPropertyChanged("BrushFade");
                     OnPropertyChanged("IsFading");
                 }
@@ -88,7 +88,7 @@ namespace Alsarel.UI.Common.Controls.Ink
                 {
                     // Clamped to 1..HardnessMax; only a value of exactly 100 gives a solid brush,
                     // anything lower gives a soft radial edge.
-                    _BrushHardness = value < 1.0 ? 1.0 : value > HardnessMax ? HardnessMax : value;
+                    _BrushHardness = value < HardnessMin ? HardnessMin : value > HardnessMax ? HardnessMax : value;
                     OnPropertyChanged("BrushHardness");
                 }
             }
@@ -101,7 +101,7 @@ namespace Alsarel.UI.Common.Controls.Ink
             {
                 if (_BrushSize != value)
                 {
-                    _BrushSize = value < 1 ? 1 : value > SizeMax ? SizeMax : value;
+                    _BrushSize = value < SizeMin ? SizeMin : value > SizeMax ? SizeMax : value;
                     OnPropertyChanged("BrushSize");
                 }
             }

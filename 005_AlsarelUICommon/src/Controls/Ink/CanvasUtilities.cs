@@ -473,7 +473,7 @@ namespace Alsarel.UI.Common.Controls.Ink
         public static Brush GetBrush(this BrushParameters brushSettings, double fadeLevel = 1)
         {
             Brush brush = null;
-            if (brushSettings.BrushHardness < 100)
+            if (brushSettings.BrushHardness < BrushParameters.HardnessMax)
             {
                 // Alpha at the hard edge is fadeLevel*200. For example, fadeLevel 0.5 gives 100;
                 // fadeLevel above 1.275 exceeds 255 and wraps in the byte cast.
