@@ -37,8 +37,7 @@ namespace Alsarel.UI.Common.Converters
             else
             {
                 // For example 0.5 / 0.125 = 4, and ln 4 / ln 16 = 0.5.
-                double logAperture = Math.Log(normalAperture) / _rangeLog;
-                return logAperture;
+                return Math.Log(normalAperture) / _rangeLog;
             }
         }
 
@@ -53,8 +52,7 @@ namespace Alsarel.UI.Common.Converters
             }
             else
             {
-                double internalValue = _scaleMin + _boost * Math.Exp(_rangeLog * normalValue);
-                return internalValue;
+                return _scaleMin + _boost * Math.Exp(_rangeLog * normalValue);
             }
         }
     }

@@ -359,8 +359,7 @@ namespace Alsarel.UI.Models
         {
             // The new filter is a copy of the pasted mask's type and settings, so the same mask
             // can be pasted many times.
-            FilterMask returnFM = CreateMask(targetIndex, pastefm.MaskType, pastefm);
-            return returnFM;
+            return CreateMask(targetIndex, pastefm.MaskType, pastefm);
         }
         /// <summary>
         /// Inserts a mask and updates the rendering engine
@@ -465,8 +464,7 @@ namespace Alsarel.UI.Models
         /// <returns>The new filter effect</returns>
         public FilterEffect InsertEffect(FilterEffect pastefe, int targetIndex)
         {
-            FilterEffect returnFM = CreateEffect(targetIndex, pastefe.EffectType, pastefe);
-            return returnFM;
+            return CreateEffect(targetIndex, pastefe.EffectType, pastefe);
         }
         /// <summary>
         /// Inserts a effect and updates the rendering engine
