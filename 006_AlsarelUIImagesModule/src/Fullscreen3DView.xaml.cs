@@ -713,10 +713,10 @@ namespace Alsarel.UI.Images.Module
         {
             Window viewWindow = null;
 
-            var viewProperty = ((object)this.ViewModel.MyContext).GetType().GetProperty("View");
+            var viewProperty = this.ViewModel.MyContext.GetType().GetProperty("View");
             if (viewProperty != null)
             {
-                var view = viewProperty.GetValue((object)this.ViewModel.MyContext, null);
+                var view = viewProperty.GetValue(this.ViewModel.MyContext, null);
                 if (view is Window)
                 {
                     viewWindow = view as Window;
