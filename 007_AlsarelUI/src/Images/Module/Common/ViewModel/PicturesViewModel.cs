@@ -1460,11 +1460,11 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
         {
             if (_selections != null)
             {
-                bool bOkodokey = true;
+                bool bOkToDelete = true;
                 bool bConfirm = true;
                 if (bConfirm)
                 {
-                    bOkodokey = true;
+                    bOkToDelete = true;
                     // The alert is resolved from the container for each delete. SelectResult is
                     // read after ShowAlert returns, so the dialog must block until the user
                     // answers.
@@ -1474,10 +1474,10 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     alert.Caption = Resources.DeleteCaption;
                     alert.Message = string.Format(Resources.DeletePictureMessage, (_selections.Count > 1 ? Resources.MultiplePictures : Resources.SinglePicture));
                     alert.ShowAlert();
-                    bOkodokey = alert.SelectResult;
+                    bOkToDelete = alert.SelectResult;
                 }
 
-                if (bOkodokey)
+                if (bOkToDelete)
                 {
                     // A copy of the selection is passed, so that any later change to the selection
                     // during deletion does not alter what is deleted.
