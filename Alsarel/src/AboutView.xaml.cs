@@ -56,7 +56,7 @@ namespace Alsarel
         /// </summary>
         private void Link_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            // OriginalString keeps relative paths such as ".\Legal\..." unchanged, so the shell
+            // OriginalString keeps file paths such as "<program folder>\Legal\..." unchanged, so the shell
             // opens them with the associated application.
             Process.Start(new ProcessStartInfo(e.Uri.OriginalString));
             e.Handled = true;
