@@ -456,11 +456,6 @@ namespace Alsarel.Tests
         private class ImportView : DialogView<IImportImageViewModel>, IImportImageView { }
         private class MetadataView : DialogView<IPictureMetadataViewModel>, IPictureMetadataView { }
 
-        private class TimelapseView : DialogView<IExportTimelapseViewModel>, IExportTimelapseView
-        {
-            public void UpdatePlayhead() { }
-        }
-
         private class LoginView : DialogView<ILoginViewModel>, ILoginView
         {
             /// <summary>

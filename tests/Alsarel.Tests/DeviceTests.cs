@@ -133,10 +133,5 @@ namespace Alsarel.Tests
             Receive<PicturesExportedEvent, object>(() => _provider.ExportPictures(timelapseVm.PicsToExport, movie, "tl", timelapseVm.ExportType, ExportWarningOption.OverwriteExistingFiles, frames));
             Assert.Equal(new[] { "tl_0000.png", "tl_0001.png" }, Directory.GetFiles(movie).Select(Path.GetFileName).OrderBy(n => n));
         }
-
-        private class TimelapseView : DialogView<IExportTimelapseViewModel>, IExportTimelapseView
-        {
-            public void UpdatePlayhead() { }
-        }
     }
 }

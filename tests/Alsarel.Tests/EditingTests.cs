@@ -206,14 +206,5 @@ namespace Alsarel.Tests
         {
             return Import(_library, _library.Albums.First(), LightFieldPictures("Editing", colors));
         }
-
-        private class DepthFXToolbarView : IDepthFXToolbarView
-        {
-            public IDepthFXToolbarViewModel ViewModel { get; set; }
-            public void InitiateRename(FilterContainer fc) { }
-            public void ClearSelection(FilterContainer parentFC, ModelBase modelBase) { }
-            public void MakeSelection(FilterContainer parentFC, ModelBase modelBase) { }
-            public void MakeSelection(FilterContainer filtercontainer) { }
-        }
     }
 }

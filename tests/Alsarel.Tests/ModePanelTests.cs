@@ -421,15 +421,6 @@ namespace Alsarel.Tests
             public void ExitPreviewMode() { }
         }
 
-        private class DepthFXToolbarView : IDepthFXToolbarView
-        {
-            public IDepthFXToolbarViewModel ViewModel { get; set; }
-            public void InitiateRename(FilterContainer fc) { }
-            public void ClearSelection(FilterContainer parentFC, ModelBase modelBase) { }
-            public void MakeSelection(FilterContainer parentFC, ModelBase modelBase) { }
-            public void MakeSelection(FilterContainer filtercontainer) { }
-        }
-
         private class AnimationView : IAnimationView
         {
             public IAnimationViewModel ViewModel { get; set; }

@@ -10,7 +10,9 @@ using System.Threading;
 using System.Windows.Threading;
 using Alsarel.UI;
 using Alsarel.UI.App.Module.Common.View;
+using Alsarel.UI.App.Module.Common.View.Export;
 using Alsarel.UI.App.Module.Common.ViewModel;
+using Alsarel.UI.App.Module.Common.ViewModel.Export;
 using Alsarel.UI.Common;
 using Alsarel.UI.Common.Events;
 using Alsarel.UI.Images.Module.Common.View;
@@ -319,6 +321,20 @@ namespace Alsarel.Tests
     }
 
     public class NotificationsView : DialogView<INotificationsViewModel>, INotificationsView { }
+
+    public class TimelapseView : DialogView<IExportTimelapseViewModel>, IExportTimelapseView
+    {
+        public void UpdatePlayhead() { }
+    }
+
+    public class DepthFXToolbarView : IDepthFXToolbarView
+    {
+        public IDepthFXToolbarViewModel ViewModel { get; set; }
+        public void InitiateRename(FilterContainer fc) { }
+        public void ClearSelection(FilterContainer parentFC, ModelBase modelBase) { }
+        public void MakeSelection(FilterContainer parentFC, ModelBase modelBase) { }
+        public void MakeSelection(FilterContainer filtercontainer) { }
+    }
 
     public class SavePresetView : DialogView<ISavePresetViewModel>, ISavePresetView { }
 
