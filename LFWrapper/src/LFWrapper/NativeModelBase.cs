@@ -50,10 +50,10 @@ namespace LFWrapper
             // its memory is freed; this order must be kept, since the record cannot be used once it
             // is deleted.
             NativeModelRecord* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
                 NativeEntryPoints.DestroyModelRecord((boost.SceneBase*)impl);
                 NativeEntryPoints.delete(impl);
-                m_impl = null;
             }
         }
         public virtual void NotifyPropertyChanged(string propertyName)

@@ -42,8 +42,8 @@ namespace LFWrapper
             // NativeEntryPoints.DestroyWrapperRecord receives the record before its memory is
             // freed; reversing the two calls would hand freed memory to native code.
             NativeWrapperRecord* impl = m_impl;
+            m_impl = null;
             if (impl != null) {
-                m_impl = null;
                 NativeEntryPoints.DestroyWrapperRecord((boost.ImageBase*)impl);
                 NativeEntryPoints.delete(impl);
             }
