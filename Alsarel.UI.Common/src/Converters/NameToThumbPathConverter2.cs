@@ -20,10 +20,11 @@ namespace Alsarel.UI.Common.Converters
         static NameToThumbPathConverter2()
         {
             String filter = "*.png;*.jpg;*.bmp";
+            String folder = "C:\\Temp\\pics_thumbs";
             // Directory.GetFiles takes only one pattern, so the filter list is split and the
             // results joined.
-            _files = !Directory.Exists("C:\\Temp\\pics_thumbs") ? new string[0] : filter.Split(';')
-                .SelectMany(f => Directory.GetFiles("C:\\Temp\\pics_thumbs", f))
+            _files = !Directory.Exists(folder) ? new string[0] : filter.Split(';')
+                .SelectMany(f => Directory.GetFiles(folder, f))
                 .ToArray();
 
             _fileCount = _files.Count();
