@@ -333,6 +333,30 @@ namespace Alsarel.Tests
             Assert.False(_appModel.WebAlbumsSortAscending);
         }
 
+        /// <summary>
+        /// Pictures dropped onto an empty playlist play in turn, each for its animation's length,
+        /// and playback stops at the end of the timeline.
+        /// </summary>
+        [Fact]
+        public void PlaylistPlaysEachDroppedPictureInTurnAndStops()
+        {
+            List<IPicture> pics = ImportPictures(Color.Red, Color.Green);
+            foreach (IPicture pic in pics)
+            {
+                pic.Animation.CreateAnimationFrame(pic, new NGPoint(), 1, 0, new NGPoint(), new NGPoint(), NGAnimationEffect.kNone, 0.3f, -1);
+            }
+            var playlist = new PlaylistViewModel(_events, new RegionManager(), _container, new PlaylistView(), _provider, _appModel);
+            playlist.CurrentPlaylist = new Playlist();
+            playlist.AddNew(playlist, playlist, pics.ToArray<object>(), false, null);
+            var shown = new List<IPicture>();
+            playlist.PropertyChanged += (sender, e) => { if (e.PropertyName == "CurrentPicture") shown.Add(playlist.CurrentPicture); };
+
+            PumpUntil(() => !playlist.IsPlaying, () => playlist.TogglePlaybackCommand.Execute(null));
+
+            Assert.Equal(pics, shown);
+            Assert.Equal(playlist.TotalTime, playlist.PlayheadPosition);
+        }
+
         private AlbumViewModel ShowAlbum()
         {
             var album = (AlbumViewModel)_container.Resolve<IAlbumViewModel>();
@@ -392,6 +416,49 @@ namespace Alsarel.Tests
         private class WebAlbumView : IWebAlbumView
         {
             public IWebAlbumViewModel ViewModel { get; set; }
+        }
+
+        /// <summary>
+        /// The playlist's timeline, which only binds to its view model.
+        /// </summary>
+        private class PlaylistView : IPlaylistView
+        {
+            public IPlaylistViewModel ViewModel { get; set; }
+            public void UpdatePlayhead() { }
+            public void KeepPlayheadInView() { }
+        }
+
+        /// <summary>
+        /// A playlist held in memory: its items in order, each showing an animation.
+        /// </summary>
+        private class Playlist : IPlaylist
+        {
+            public event PropertyChangedEventHandler PropertyChanged;
+            public string Id { get { return Name; } }
+            public string Name { get; set; }
+            public int PlaylistItemCount { get { return PlaylistItems.Count; } }
+            public IObservableNativeCollection<IPlaylistItem> PlaylistItems { get; } = new ObservableNativeCollection<IPlaylistItem>();
+            public IEnumerator<IPlaylistItem> GetPlaylistItemsEnumerator() { return PlaylistItems.GetEnumerator(); }
+            public IPlaylistItem CreatePlaylistItem(IAnimation animation, NGPlaylistItemTransition transition, float duration)
+            {
+                return new PlaylistItem { Animation = animation, Transition = transition, TransitionDuration = duration };
+            }
+            public IPlaylistItem GetPlaylistItem(int index) { return PlaylistItems[index]; }
+            public int IndexOfPlaylistItem(IPlaylistItem item) { return PlaylistItems.IndexOf(item); }
+            public void AddPlaylistItem(IPlaylistItem item) { PlaylistItems.Add(item); }
+            public void InsertPlaylistItem(int index, IPlaylistItem item) { PlaylistItems.Insert(index, item); }
+            public bool RemovePlaylistItem(IPlaylistItem item) { return PlaylistItems.Remove(item); }
+            public bool RemovePlaylistItemAt(int index) { return PlaylistItems.Remove(PlaylistItems[index]); }
+            public void MovePlaylistItems(IList<IPlaylistItem> itemsToMove, IPlaylistItem itemNewPositionReference) { throw new NotSupportedException(); }
+        }
+
+        private class PlaylistItem : IPlaylistItem
+        {
+            public event PropertyChangedEventHandler PropertyChanged;
+            public string Id { get { return Animation.Picture.Id; } }
+            public IAnimation Animation { get; set; }
+            public NGPlaylistItemTransition Transition { get; set; }
+            public float TransitionDuration { get; set; }
         }
 
         /// <summary>

@@ -301,10 +301,9 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 		private void PlaybackTimer_Tick(object sender, EventArgs e)
 		{
 			// After this step the setter has already clamped the position to TotalTime, so
-			// reaching the end shows up as equality and the greater-than test below can never be
-			// true.
+			// reaching the end shows up as equality.
 			PlayheadPosition = PlayheadPosition.Add(new TimeSpan(0, 0, 0, 0, 100));
-			if (PlayheadPosition > TotalTime)
+			if (PlayheadPosition >= TotalTime)
 			{
 				PlayheadPosition = TotalTime;
 				// Toggling from the playing state stops the timer.
@@ -315,16 +314,21 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
 
 
         /// <summary>
-        /// Sets the 'current' picture to the picture of the first playlist item.
+        /// Sets the 'current' picture to the picture of the playlist item under the playhead.
         /// </summary>
         private void UpdateCurrentPicture()
         {
-            // Only the first item is taken, so every playhead move shows the first item's picture
-            // whatever the position. An empty playlist leaves CurrentPicture unchanged.
+            // Items follow each other for their animation's duration; at the end of the timeline
+            // the last item is taken. An empty playlist leaves CurrentPicture unchanged.
+            TimeSpan itemEnd = new TimeSpan();
             foreach (IPlaylistItem pi in CurrentPlaylist.PlaylistItems)
             {
-                CurrentPicture = pi.Animation.Picture;
-                break;
+                itemEnd += TimeSpan.FromSeconds(pi.Animation.Duration);
+                if (PlayheadPosition < itemEnd || itemEnd >= TotalTime)
+                {
+                    CurrentPicture = pi.Animation.Picture;
+                    break;
+                }
             }
         }
 
