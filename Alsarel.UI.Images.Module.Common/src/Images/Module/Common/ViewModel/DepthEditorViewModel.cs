@@ -153,16 +153,17 @@ namespace Alsarel.UI.Images.Module.Common.ViewModel
                     // over between pictures.
                     View.Clear(true);
 
+                    // Auto contrast is reset through the field rather than the setter, so
+                    // UpdateAutoContrast and the histogram event are not triggered by a picture
+                    // change. It is reset before the new histogram, so the brush range is not
+                    // clamped to it.
+                    _AutoContrastOn = false;
+                    OnPropertyChanged("AutoContrastOn");
+
                     if (_CurrentPicture != null)
                     {
                         GetDepthMap();
                     }
-
-                    // Auto contrast is reset through the field rather than the setter, so
-                    // UpdateAutoContrast and the histogram event are not triggered by a picture
-                    // change.
-                    _AutoContrastOn = false;
-                    OnPropertyChanged("AutoContrastOn");
                 }
             }
         }
