@@ -515,10 +515,11 @@ namespace Alsarel.UI.Models
 					this.OnPropertyChanged("ImagePositionX");
 					//always adjust for angle
 
+                    // Both rotated coordinates are sent, because each depends on both unrotated
+                    // ones.
                     var tempRotatedPoint = ToRotatedPosition(new Point(_ImagePositionX, _ImagePositionY));
-                    // Only the rotated X is sent here, even though rotation also changes the
-                    // rotated Y; the Y setter handles its own axis.
                     _dfxData.SetFloatProperty("positionX", (float)tempRotatedPoint.X);
+                    _dfxData.SetFloatProperty("positionY", (float)tempRotatedPoint.Y);
 
                     // Writing the backing field avoids the ImagePosition setter, which would
                     // record a second undo step.
@@ -543,6 +544,7 @@ namespace Alsarel.UI.Models
 					this.OnPropertyChanged("ImagePositionY");
 
                     var tempRotatedPoint = ToRotatedPosition(new Point(_ImagePositionX, _ImagePositionY));
+                    _dfxData.SetFloatProperty("positionX", (float)tempRotatedPoint.X);
                     _dfxData.SetFloatProperty("positionY", (float)tempRotatedPoint.Y);
 				    _ImagePosition = new Point(_ImagePositionX, _ImagePositionY);
                     this.OnPropertyChanged("ImagePosition");
@@ -796,6 +798,7 @@ namespace Alsarel.UI.Models
 			byte g = FromNorm(this._dfxData.GetFloatProperty("g"));
 			byte b = FromNorm(this._dfxData.GetFloatProperty("b"));
 			this._ColorValue = Color.FromRgb(r, g, b);
+			this._ColorBrush = new SolidColorBrush(_ColorValue);
 		}
 
 		private void CloneColorData(FilterEffect fe)
