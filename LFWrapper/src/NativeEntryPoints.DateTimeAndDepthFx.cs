@@ -14,7 +14,7 @@ internal partial class NativeEntryPoints
 {
     internal static unsafe DateTimeTicks* SetNegativeInfinity(DateTimeTicks* ticks)
     {
-        *(long*)ticks = -9223372036854775807L;
+        *(long*)ticks = long.MinValue;
         return ticks;
     }
 
