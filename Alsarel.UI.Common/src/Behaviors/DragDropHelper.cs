@@ -690,10 +690,11 @@ namespace Alsarel.UI.Common.Behaviors
                 }
 
                 // The source loses the items only after the target call returned normally, with
-                // Shift held at drop time and a writable source.
+                // Shift held at drop time and a writable source that allows moving, as the preview
+                // showed.
                 if (success && sourceDragSouce != null)
                 {
-                    if (isShiftPressed && !sourceDragSouce.IsReadOnly)
+                    if (isShiftPressed && !sourceDragSouce.IsReadOnly && sourceDragSouce.CanMove)
                     {
                         sourceDragSouce.RemoveItems(draggedItemData);
                     }
