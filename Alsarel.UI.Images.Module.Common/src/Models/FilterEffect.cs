@@ -517,9 +517,7 @@ namespace Alsarel.UI.Models
 
                     // Both rotated coordinates are sent, because each depends on both unrotated
                     // ones.
-                    var tempRotatedPoint = ToRotatedPosition(new Point(_ImagePositionX, _ImagePositionY));
-                    _dfxData.SetFloatProperty("positionX", (float)tempRotatedPoint.X);
-                    _dfxData.SetFloatProperty("positionY", (float)tempRotatedPoint.Y);
+                    InitImagePosition();
 
                     // Writing the backing field avoids the ImagePosition setter, which would
                     // record a second undo step.
@@ -543,9 +541,7 @@ namespace Alsarel.UI.Models
 					_ImagePositionY = ControlsUtils.Clamp(value, -2.0F, 3.0F);
 					this.OnPropertyChanged("ImagePositionY");
 
-                    var tempRotatedPoint = ToRotatedPosition(new Point(_ImagePositionX, _ImagePositionY));
-                    _dfxData.SetFloatProperty("positionX", (float)tempRotatedPoint.X);
-                    _dfxData.SetFloatProperty("positionY", (float)tempRotatedPoint.Y);
+                    InitImagePosition();
 				    _ImagePosition = new Point(_ImagePositionX, _ImagePositionY);
                     this.OnPropertyChanged("ImagePosition");
                     this._CurrentSession.UpdateDfxData();
@@ -827,8 +823,8 @@ namespace Alsarel.UI.Models
 		}
 
         /// <summary>
-        /// Re-sends the current unrotated point in rotated form after a change of scale or
-        /// rotation.
+        /// Re-sends the current unrotated point in rotated form after a change of position, scale
+        /// or rotation.
         /// </summary>
         private void InitImagePosition()
         {
