@@ -690,11 +690,11 @@ namespace Alsarel.UI.Common.Behaviors
                 }
 
                 // The source loses the items only after the target call returned normally, with
-                // Shift held at drop time and a writable source that allows moving, as the preview
-                // showed.
+                // Shift held at drop time and a writable source that allows moving: the rule the
+                // preview is shown with.
                 if (success && sourceDragSouce != null)
                 {
-                    if (isShiftPressed && !sourceDragSouce.IsReadOnly && sourceDragSouce.CanMove)
+                    if (GetIsMove(isShiftPressed, _sourceItemsControl))
                     {
                         sourceDragSouce.RemoveItems(draggedItemData);
                     }
